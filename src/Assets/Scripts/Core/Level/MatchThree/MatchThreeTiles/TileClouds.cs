@@ -1,0 +1,97 @@
+using Assets.Scripts.System.Application;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Assets.Scripts.Core.Level.MatchThree.MatchThreeTiles
+{
+    /// <summary>
+    /// Cloud obstacle drawn from four quarter and four corner renderers around the base sprite.
+    /// </summary>
+    public class TileClouds : MatchThreeTile
+    {
+        [SerializeField]
+        private SpriteRenderer m_quarter1;
+        [SerializeField]
+        private SpriteRenderer m_quarter2;
+        [SerializeField]
+        private SpriteRenderer m_quarter3;
+        [SerializeField]
+        private SpriteRenderer m_quarter4;
+        [SerializeField]
+        private SpriteRenderer m_angle1;
+        [SerializeField]
+        private SpriteRenderer m_angle2;
+        [SerializeField]
+        private SpriteRenderer m_angle3;
+        [SerializeField]
+        private SpriteRenderer m_angle4;
+        /// <summary>
+        /// The list needs at least eight sprites: even indices fill the quarters and odd indices
+        /// fill the corners, so quarter N takes 2(N-1) and corner N takes 2N-1.
+        /// </summary>
+        public void Initialize(List<Sprite> spriteList)
+        {
+            m_quarter1.sprite = spriteList[0];
+            m_quarter2.sprite = spriteList[2];
+            m_quarter3.sprite = spriteList[4];
+            m_quarter4.sprite = spriteList[6];
+
+            m_angle1.sprite = spriteList[1];
+            m_angle2.sprite = spriteList[3];
+            m_angle3.sprite = spriteList[5];
+            m_angle4.sprite = spriteList[7];
+
+            // Events are subscribed here, so the tile must be initialized before it can react to
+            // them.
+            Priority = Singleton<ApplicationContainer>.Instance.GlobalConst.MATCHTHREE_CLOUDS_PRIORITY;
+            InitEvents();
+        }
+
+        /// <summary>
+        /// Clouds ignore the eraser; a click only logs.
+        /// </summary>
+        public override void OnClick()
+        {
+            Debug.Log("click!");
+        }
+        public override void OnMouseEnter()
+        {
+            base.OnMouseEnter();
+        }
+        public override void OnMouseExit()
+        {
+            base.OnMouseExit();
+        }
+        /// <summary>
+        /// Clears every piece of artwork and unsubscribes from events; the GameObject itself stays
+        /// alive.
+        /// </summary>
+        public void DestroyQuarters()
+        {
+            m_quarter1.sprite = null;
+            m_quarter2.sprite = null;
+            m_quarter3.sprite = null;
+            m_quarter4.sprite = null;
+
+            m_angle1.sprite = null;
+            m_angle2.sprite = null;
+            m_angle3.sprite = null;
+            m_angle4.sprite = null;
+
+            UnInitEvents();
+        }
+
+        protected override void InitEvents()
+        {
+            base.InitEvents();
+        }
+        protected override void UnInitEvents()
+        {
+            base.UnInitEvents();
+        }
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Assets.Scripts.System.Application
+{
+    /// <summary>
+    /// Simple is zero and is the default.
+    /// </summary>
+    public enum OfferType
+    {
+        Simple = 0,
+        Event = 1
+    }
+}

@@ -1,0 +1,35 @@
+using System.Security.Cryptography.X509Certificates;
+using UnityEngine.Networking;
+
+namespace Assets.Scripts.System.DataBase.Tools
+{
+    /// <summary>
+    /// Accepts a server certificate only when a chain can be built for it. Revocation is not
+    /// checked.
+    /// </summary>
+    public class ShamanCertificateHandler : CertificateHandler
+    {
+        protected override bool ValidateCertificate(byte[] certificateData)
+        {
+            // Empty or missing certificate data is rejected without being parsed.
+            if (certificateData == null || certificateData.Length == 0)
+            {
+                return false;
+            }
+
+            try
+            {
+                using (X509Certificate2 certificate = new X509Certificate2(certificateData))
+                using (X509Chain chain = new X509Chain())
+                {
+                    chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+                    return chain.Build(certificate);
+                }
+            }
+            catch (global::System.Exception)
+            {
+                return false;
+            }
+        }
+    }
+}

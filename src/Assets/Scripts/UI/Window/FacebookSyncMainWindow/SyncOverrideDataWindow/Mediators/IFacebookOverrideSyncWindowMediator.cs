@@ -1,0 +1,20 @@
+using Assets.Scripts.UI.Window.FacebookSyncMainWindow.Madiators;
+
+namespace Assets.Scripts.UI.Window.FacebookSyncMainWindow.SyncOverrideDataWindow.Mediators
+{
+    /// <summary>
+    /// Mediator interface for the 'Facebook sync' window.
+    /// </summary>
+    public interface IFacebookOverrideSyncWindowMediator : IFacebookSyncMainWindowMediator
+    {
+        /// <summary>
+        /// Executes the show logic.
+        /// </summary>
+        void ExecutShow();
+        
+        /// <summary>
+        /// Closes the current window.
+        /// </summary>
+        void CloseCurrentWindow();
+    }
+}

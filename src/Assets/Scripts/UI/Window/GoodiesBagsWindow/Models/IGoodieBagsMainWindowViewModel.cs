@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+
+namespace Assets.Scripts.UI.Window.GoodiesBagsWindow.Models
+{
+    /// <summary>
+    /// View interface for the 'Goodie bags' main window.
+    /// </summary>
+    public interface IGoodieBagsMainWindowViewModel : IViewModel
+    {
+        /// <summary>
+        /// Returns the 'close window' close button object reference.
+        /// </summary>
+        Button CloseButton { get; }
+        
+        /// <summary>
+        /// Returns the 'confirm' button object reference.
+        /// </summary>
+        Button ConfirmButton { get; }
+        
+        /// <summary>
+        /// Returns the 'Help' button object reference.
+        /// </summary>
+        Button HelpButton { get; }
+        
+        /// <summary>
+        /// Returns the 'Goodie bags' timer text object reference.
+        /// </summary>
+        TextMeshProUGUI TimerText { get; }
+    }
+}

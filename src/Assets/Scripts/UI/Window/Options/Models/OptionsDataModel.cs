@@ -1,0 +1,10 @@
+namespace Assets.Scripts.UI.Window.Options.Models
+{
+    /// <summary>
+    /// Empty placeholder that satisfies IOptionsDataModel.
+    /// </summary>
+    public class OptionsDataModel : IOptionsDataModel
+    {
+
+    }
+}

@@ -1,0 +1,7 @@
+namespace Scripts.System.Tools.NoAds.Abstraction
+{
+    public interface IINoAdsBootstrap
+    {
+        void Initialize();
+    }
+}

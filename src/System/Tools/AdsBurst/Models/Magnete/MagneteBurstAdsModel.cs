@@ -1,0 +1,11 @@
+using System.Tools.AdsBurst.Service;
+
+namespace System.Tools.AdsBurst.Models.Magnete
+{
+    /// <summary>
+    /// Marker subclass. The extra interface is what allows the service to find this model by type.
+    /// </summary>
+    public class MagneteBurstAdsModel : PlelevelAdsBurstModel, IMagneteBurstAdsModel
+    {
+    }
+}

@@ -1,0 +1,67 @@
+namespace System.Tools.BundlePurchase.StaticData
+{
+    /// <summary>
+    /// Fixed reward amounts for the shop bundles. The fields are readonly instance fields rather
+    /// than const, so an instance is needed to read them.
+    /// </summary>
+    public class PurchaseBundleStaticData
+    {
+        //Rewards
+        public readonly int CRYSTAL_PACK_1_COUNT = 1000, CRYSTAL_PACK_2_COUNT = 6000, CRYSTAL_PACK_3_COUNT = 14000,
+            CRYSTAL_PACK_4_COUNT = 30000, CRYSTAL_PACK_5_COUNT = 65000, CRYSTAL_PACK_6_COUNT = 125000,
+
+            BEGINNER_SHOP_OFFER_CRYSTAL_COUNT = 3000,
+            BEGINNER_SHOP_OFFER_ADDTIME_COUNT = 1,
+            BEGINNER_SHOP_OFFER_MAGNET_COUNT = 1,
+            BEGINNER_SHOP_OFFER_WILDCARD_COUNT = 1,
+
+            APPRENTICE_OFFER_CRYSTAL_COUNT = 6000,
+            APPRENTICE_OFFER_ADDTIME_COUNT = 2,
+            APPRENTICE_OFFER_MAGNET_COUNT = 2,
+            APPRENTICE_OFFER_WILDCARD_COUNT = 2,
+
+            ADEPT_OFFER_CRYSTAL_COUNT = 12000,
+            ADEPT_OFFER_HINT_COUNT = 3,
+            ADEPT_OFFER_TIMEFREEZE_COUNT = 3,
+            ADEPT_OFFER_LINEHINT_COUNT = 3,
+            ADEPT_OFFER_ADDTIME_COUNT = 3,
+            ADEPT_OFFER_MAGNET_COUNT = 3,
+            ADEPT_OFFER_WILDCARD_COUNT = 3,
+
+            EXPERT_OFFER_CRYSTAL_COUNT = 25000,
+            EXPERT_OFFER_HINT_COUNT = 5,
+            EXPERT_OFFER_TIMEFREEZE_COUNT = 5,
+            EXPERT_OFFER_LINEHINT_COUNT = 5,
+            EXPERT_OFFER_ADDTIME_COUNT = 5,
+            EXPERT_OFFER_MAGNET_COUNT = 5,
+            EXPERT_OFFER_WILDCARD_COUNT = 5,
+
+            MASTER_OFFER_CRYSTAL_COUNT = 50000,
+            MASTER_OFFER_HINT_COUNT = 7,
+            MASTER_OFFER_TIMEFREEZE_COUNT = 7,
+            MASTER_OFFER_LINEHINT_COUNT = 7,
+            MASTER_OFFER_ADDTIME_COUNT = 7,
+            MASTER_OFFER_MAGNET_COUNT = 7,
+            MASTER_OFFER_WILDCARD_COUNT = 7,
+            MASTER_OFFER_DOUBLESCORE_COUNT = 7,
+
+            ARCHMAGE_OFFER_CRYSTAL_COUNT = 120000,
+            ARCHMAGE_OFFER_HINT_COUNT = 13,
+            ARCHMAGE_OFFER_TIMEFREEZE_COUNT = 13,
+            ARCHMAGE_OFFER_LINEHINT_COUNT = 13,
+            ARCHMAGE_OFFER_ADDTIME_COUNT = 13,
+            ARCHMAGE_OFFER_MAGNET_COUNT = 13,
+            ARCHMAGE_OFFER_WILDCARD_COUNT = 13,
+            ARCHMAGE_OFFER_DOUBLESCORE_COUNT = 13,
+
+            SANTA_OFFER_CRYSTAL_COUNT = 70000,
+            SANTA_OFFER_HINT_COUNT = 10,
+            SANTA_OFFER_TIMEFREEZE_COUNT = 10,
+            SANTA_OFFER_LINEHINT_COUNT = 10,
+            SANTA_OFFER_ADDTIME_COUNT = 10,
+            SANTA_OFFER_MAGNET_COUNT = 10,
+            SANTA_OFFER_WILDCARD_COUNT = 10,
+            SANTA_OFFER_DOUBLESCORE_COUNT = 10, 
+            SANTA_OFFER_UNLIM_ENERGY_HOURS = 3;
+    }
+}
