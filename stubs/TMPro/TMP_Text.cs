@@ -1,0 +1,70 @@
+// Stand-in for TextMesh Pro (TMPro): text components that keep their text and settings, draw nothing.
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public enum TextAlignmentOptions
+    {
+        TopLeft = 257, Top = 258, TopRight = 260,
+        Left = 513, Center = 514, Right = 516,
+        BottomLeft = 1025, Bottom = 1026, BottomRight = 1028
+    }
+
+    public abstract class TMP_Text : MaskableGraphic
+    {
+        [SerializeField] protected string m_text = "";
+        [SerializeField] protected float m_fontSize = 36f;
+        [SerializeField] protected float m_fontSizeMax = 72f;
+        [SerializeField] protected bool m_enableAutoSizing;
+        [SerializeField] protected TextAlignmentOptions m_textAlignment = TextAlignmentOptions.TopLeft;
+        [SerializeField] protected Material m_fontMaterial;
+        [SerializeField] protected bool m_overrideHtmlColors;
+
+        public virtual string text { get => m_text; set => m_text = value ?? ""; }
+        public float fontSize { get => m_fontSize; set => m_fontSize = value; }
+        public float fontSizeMax { get => m_fontSizeMax; set => m_fontSizeMax = value; }
+        public bool enableAutoSizing { get => m_enableAutoSizing; set => m_enableAutoSizing = value; }
+        public TextAlignmentOptions alignment { get => m_textAlignment; set => m_textAlignment = value; }
+        public virtual Material fontMaterial { get => m_fontMaterial; set => m_fontMaterial = value; }
+        public bool overrideColorTags { get => m_overrideHtmlColors; set => m_overrideHtmlColors = value; }
+
+        public void SetText(string sourceText) => text = sourceText;
+    }
+
+    public class TextMeshProUGUI : TMP_Text
+    {
+    }
+
+    public class TextMeshPro : TMP_Text
+    {
+    }
+
+    public class TMP_InputField : Selectable
+    {
+        [Serializable]
+        public class OnChangeEvent : UnityEvent<string> { }
+
+        [SerializeField] protected string m_Text = "";
+        [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+
+        public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+
+        /// <summary>Setting a different text fires onValueChanged, as typing would.</summary>
+        public string text
+        {
+            get => m_Text;
+            set
+            {
+                string v = value ?? "";
+                if (v == m_Text) return;
+                m_Text = v;
+                m_OnValueChanged.Invoke(v);
+            }
+        }
+
+        public void ActivateInputField() { }
+    }
+}

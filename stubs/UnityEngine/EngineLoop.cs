@@ -1,0 +1,87 @@
+// Stand-in for the Unity engine (the player loop): the host and the other stand-ins drive frames and register scenes through it.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class EngineLoop
+    {
+        /// <summary>Each frame, after Time advances, before MonoBehaviour.Update.</summary>
+        public static event Action BeforeUpdate;
+
+        /// <summary>Each frame, after LateUpdate.</summary>
+        public static event Action AfterLateUpdate;
+
+        internal static bool InFrame { get; private set; }
+
+        static readonly List<Object> s_DestroyQueue = new List<Object>();
+        static readonly List<(Object obj, float time)> s_TimedDestroys = new List<(Object, float)>();
+        internal static readonly List<Action> s_EndOfFrame = new List<Action>();
+
+        /// <summary>One frame: time advances 1/60 s (times timeScale), then Start of new behaviours, BeforeUpdate,
+        /// coroutines and Invoke, Update, LateUpdate, AfterLateUpdate, end-of-frame coroutines, the destroy queue.</summary>
+        public static void RunFrame()
+        {
+            Time.Advance();
+            InFrame = true;
+            try
+            {
+                AsyncOperation.AdvanceAll();
+                Lifecycle.RunStarts();
+                Hook(BeforeUpdate);
+                Lifecycle.RunInvokes();
+                Coroutine.StepAll(false);
+                Lifecycle.RunUpdates("Update");
+                Lifecycle.RunUpdates("LateUpdate");
+                Hook(AfterLateUpdate);
+                Coroutine.StepAll(true);
+                RunDestroys();
+            }
+            finally
+            {
+                InFrame = false;
+            }
+            foreach (Action a in s_EndOfFrame.ToArray())
+            {
+                s_EndOfFrame.Remove(a);
+                a();
+            }
+        }
+
+        static void Hook(Action hook)
+        {
+            if (hook == null) return;
+            foreach (Action a in hook.GetInvocationList())
+            {
+                try { a(); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
+        }
+
+        /// <summary>The host: build() creates the scene's root objects; SceneManager.LoadScene calls it with that scene current.</summary>
+        public static void RegisterScene(string name, Action build) => SceneManagement.SceneManager.Register(name, build);
+
+        internal static void QueueDestroy(Object obj)
+        {
+            if (!s_DestroyQueue.Contains(obj)) s_DestroyQueue.Add(obj);
+        }
+
+        internal static void ScheduleDestroy(Object obj, float time) => s_TimedDestroys.Add((obj, time));
+
+        static void RunDestroys()
+        {
+            foreach (var (obj, time) in s_TimedDestroys.ToArray())
+                if (Time.time >= time)
+                {
+                    s_TimedDestroys.Remove((obj, time));
+                    QueueDestroy(obj);
+                }
+            while (s_DestroyQueue.Count > 0)
+            {
+                Object obj = s_DestroyQueue[0];
+                s_DestroyQueue.RemoveAt(0);
+                Object.DestroyNow(obj);
+            }
+        }
+    }
+}

@@ -1,0 +1,101 @@
+// Stand-in helper for the Unity engine (prefabs are not in the repository): fills a component as a blank placeholder prefab would give it.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// Adds a component whose serialized references to a GameObject or a component are blank children named after the
+    /// fields, carrying that component (filled the same way); arrays and lists are empty, values keep their defaults.
+    /// The fields are set before any Awake runs in the tree, as Unity deserializes first.
+    /// </summary>
+    public static class Placeholders
+    {
+        const int MaxDepth = 4;
+        const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+        public static Component AddFilledComponent(GameObject go, Type type)
+        {
+            Lifecycle.Suspend();
+            Component c = null;
+            try
+            {
+                c = go.AddComponent(type, false);
+                if (c != null) Fill(c, new List<Type> { type }, 0);
+            }
+            finally
+            {
+                Lifecycle.Resume(go);
+            }
+            return c;
+        }
+
+        static bool IsSerialized(FieldInfo f) =>
+            !f.IsNotSerialized && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
+
+        static void Fill(object target, List<Type> chain, int depth)
+        {
+            GameObject owner = (target as Component)?.gameObject;
+            for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(Fields))
+                {
+                    if (!IsSerialized(f)) continue;
+                    object value = f.GetValue(target);
+                    object filled = FillValue(f.FieldType, f.Name, value, owner, chain, depth);
+                    if (!ReferenceEquals(filled, value)) f.SetValue(target, filled);
+                }
+        }
+
+        static object FillValue(Type type, string name, object value, GameObject owner, List<Type> chain, int depth)
+        {
+            if (type == typeof(string)) return value ?? "";
+            if (type.IsArray) return value ?? Array.CreateInstance(type.GetElementType(), 0);
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return value ?? Activator.CreateInstance(type);
+            if (type == typeof(GameObject)) return value ?? Child(owner, name).gameObject;
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                if (value != null || type.IsAbstract || depth >= MaxDepth || chain.Contains(type)) return value;
+                Transform child = Child(owner, name);
+                if (type.IsInstanceOfType(child)) return child;
+                if (typeof(Transform).IsAssignableFrom(type)) return child.gameObject.AddComponent(type, false);
+                Component c = child.gameObject.AddComponent(type, false);
+                if (c == null) return null;
+                chain.Add(type);
+                Fill(c, chain, depth + 1);
+                chain.RemoveAt(chain.Count - 1);
+                return c;
+            }
+            if (type.IsClass && type.IsSerializable && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
+                && type.Namespace?.StartsWith("System") != true && depth < MaxDepth)
+            {
+                if (value == null && type.GetConstructor(Type.EmptyTypes) == null) return null;
+                object plain = value ?? Activator.CreateInstance(type);
+                FillPlain(plain, owner, chain, depth + 1);
+                return plain;
+            }
+            return value;
+        }
+
+        // a [Serializable] plain object inside a component: its references fill under the same owner
+        static void FillPlain(object target, GameObject owner, List<Type> chain, int depth)
+        {
+            for (Type t = target.GetType(); t != null && t != typeof(object); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(Fields))
+                {
+                    if (!IsSerialized(f)) continue;
+                    object value = f.GetValue(target);
+                    object filled = FillValue(f.FieldType, f.Name, value, owner, chain, depth);
+                    if (!ReferenceEquals(filled, value)) f.SetValue(target, filled);
+                }
+        }
+
+        static Transform Child(GameObject owner, string name)
+        {
+            var child = new GameObject(name, owner.m_SceneHandle, owner.m_Transform is RectTransform);
+            child.m_Transform.SetParentRaw(owner.m_Transform);
+            return child.m_Transform;
+        }
+    }
+}
