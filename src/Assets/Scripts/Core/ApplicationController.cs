@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using Assets.Scripts.Core.GameEvents;
+using Assets.Scripts.Core.NewLevels.Models;
 using Assets.Scripts.Services.UnlimBoostersService;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase;

@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 using UnityEngine;
 using Zenject;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.DataBase.Networck.PlayFabService;
+using static Assets.Scripts.System.DataBase.Networck.PlayFabService;
 using Assets.Scripts.System.DataBase.Tools;
 using Assets.Scripts.System.Tools.Popup;
 using Core.GameEvents;

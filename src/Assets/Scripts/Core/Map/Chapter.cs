@@ -1,6 +1,5 @@
 using Assets.Scripts.Core.SwipeVisuals;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.DataBase.BundleData;
 using Assets.Scripts.System.SequenceHandlers.ChapterLoadedSequence;
 using Assets.Scripts.System.SequenceHandlers.ForcedHistorySequence;
 using Assets.Scripts.System.SequenceHandlers.LevelCompleteSequence;

@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.System.DataBase.Models.Global;
 using UnityEngine;
 
 namespace Assets.Scripts.Core.Puzzle

@@ -1,19 +1,14 @@
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.GameEvents;
 using Assets.Scripts.Core.Level;
+using Assets.Scripts.Core.Level.Starbuilding;
 using Assets.Scripts.Core.Level.TutorialCore;
 using Assets.Scripts.Core.Map;
 using Assets.Scripts.Core.PartTimeEvents;
 using Assets.Scripts.Core.Puzzle;
 using Assets.Scripts.Core.SpecialEvent;
-using Assets.Scripts.Infrastructure;
-using Assets.Scripts.Infrastructure.GameTimer;
 using Assets.Scripts.Services.LoosePriority.Hub;
 using Assets.Scripts.Services.UnlimBoostersService;
-using Assets.Scripts.Services.UrlServiceMessages;
-using Assets.Scripts.Services.UrlServiceMessages.Commands;
-using Assets.Scripts.Services.UrlService;
-using Assets.Scripts.Services.UrlService.Handlers;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase;
 using Assets.Scripts.System.DataBase.Models.History;
@@ -33,9 +28,7 @@ using Assets.Scripts.System.Tools.MysteryBalloonOffer.Handler.Implementation;
 using Assets.Scripts.System.Tools.Popup;
 using Assets.Scripts.System.Tools.Purchases.PurchaseService;
 using Assets.Scripts.System.Tools.Purchasing;
-using Assets.Scripts.System.Tools.RuntimeData;
 using Assets.Scripts.System.Tools.TaskManager;
-using Assets.Scripts.System.Tools.Utilities.Handler;
 using Assets.Scripts.System.Tools.Waterfall;
 using Assets.Scripts.UI;
 using System;
@@ -123,7 +116,7 @@ namespace Assets.Scripts.System.Application
         private ApplicationController.ApplicationControllerFactory m_applicationControllerFactory;
         
         private LevelController m_LevelController;
-        private StarBuildingController m_starBuildingController;
+        private StarBuildingLocationManager m_starBuildingController;
         
         private EnergyController m_energyController;
         private PermissionController m_permissionController;

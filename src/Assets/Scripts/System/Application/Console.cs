@@ -6,7 +6,6 @@ using Assets.Scripts.Core.GameEvents;
 using Assets.Scripts.Core.Level;
 using Assets.Scripts.System.DataBase;
 using Assets.Scripts.System.DataBase.Models.Level;
-using Assets.Scripts.System.DataBase.Models.Profile;
 using Assets.Scripts.System.DataBase.Models.UnlimBoosters;
 using Assets.Scripts.System.Tools.Purchasing;
 using Assets.Scripts.UI.Window;
@@ -40,7 +39,7 @@ namespace Assets.Scripts.System.Application
             set { s_visible = value; }
         }
 
-        private static Dictionary<string, Command> m_registeredCommands = new Dictionary<string, Command>();
+        private static Dictionary<string, ConsoleController.Command> m_registeredCommands = new Dictionary<string, ConsoleController.Command>();
 
         private static Console s_instance;
 
@@ -878,7 +877,7 @@ namespace Assets.Scripts.System.Application
         public static void RegisterCommand(string command, CommandHandler handler, string[] paramCandidates = null,
             bool multipleArgs = false)
         {
-            Command cmd = new Command();
+            ConsoleController.Command cmd = new ConsoleController.Command();
             cmd.handler = handler;
             // Dictionary.Add throws ArgumentException on a name that is already registered. Start
             // must therefore run only once per process, because the table is static and is never

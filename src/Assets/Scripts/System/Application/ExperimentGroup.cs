@@ -8,5 +8,6 @@ namespace Assets.Scripts.System.Application
         None = 0,
         Baseline = 1,
         A = 2,
+        Experiment = 3,
     }
 }

@@ -1,4 +1,3 @@
-using Assets.Scripts.UI.StarBuilding;
 using System;
 using System.Threading.Tasks;
 using UnityEngine;

@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using Assets.Scripts.ModelsData.DataModelsResource;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase.Models.Level;
-using Assets.Scripts.System.DataBase.Models.User;
+using Task = System.Threading.Tasks.Task;
 using Assets.Scripts.System.Tools;
 using Cysharp.Threading.Tasks;
 using UnityEngine;

@@ -8,7 +8,6 @@ using Assets.Scripts.System.DataBase.Models.PlayfabValidation;
 using Assets.Scripts.System.DataBase.Tools;
 using Assets.Scripts.System.Tools;
 using Assets.Scripts.System.Tools.Purchasing;
-using Assets.Scripts.UI.Panel.DataSourceWindow;
 using Assets.Scripts.UI.Panel.SplashScreen;
 using Newtonsoft.Json;
 using PlayFab;

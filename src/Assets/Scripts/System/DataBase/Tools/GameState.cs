@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.Common.Singleton;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase.Model.Profile;
 

@@ -7,9 +7,7 @@ using Assets.Scripts.System.DataBase.Tools;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.Level.TutorialCore;
 using Assets.Scripts.Core.Map;
-using Assets.Scripts.Core.UI;
 using Assets.Scripts.DataTools;
-using Assets.Scripts.Meta;
 using Assets.Scripts.System.WheelOfFortune;
 
 namespace Assets.Scripts.System.Sequences.ChapterTutorial
@@ -153,7 +151,7 @@ namespace Assets.Scripts.System.Sequences.ChapterTutorial
                     // The tutorial's UI objects are switched before the panel is shown so the
                     // arrow step has its targets in place.
                     ApplicationContainer.Instance.EventHolder.SwitchObjectsForTutorial(
-                        m_globalConst.TUTORIAL_STEP_NUMBER + 23.ToString());
+                        m_globalConst.TUTORIAL_STEP_NUMBER + 23.ToString(), 0, true);
                     ApplicationContainer.Instance.EventHolder.OnShowTutorial(tutorialData);
                 }
                 else if (!ApplicationContainer.Instance.TutorialController.IsActive

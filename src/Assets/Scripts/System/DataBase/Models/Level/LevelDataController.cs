@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase.Models.Difficulty;
-using Assets.Scripts.System.DataBase.Models.Level.Quest;
 using Assets.Scripts.System.DataBase.Tools;
 using Assets.Scripts.System.Tools;
 using Assets.Scripts.System.Tools.CampaignConfig;

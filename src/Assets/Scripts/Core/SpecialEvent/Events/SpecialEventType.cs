@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Core.SpecialEvent.Events
+{
+    public enum SpecialEventType
+    {
+        Halloween,
+        NewYear
+    }
+}

@@ -1,0 +1,9 @@
+namespace Assets.Scripts.System.DataBase.Models.UnlimBoosters
+{
+    /// <summary>
+    /// Key of the unlimited wild card booster, a pre-level booster that runs until its end time.
+    /// </summary>
+    public interface IUnlimWildCard : IUnlimPreLevelBoostModel
+    {
+    }
+}
