@@ -1,11 +1,108 @@
 // The host program: the engine's part of the game, and no more (see ../shared/DESIGN.md, "The host").
+// It registers each scene that the game's code loads with the root objects and the project's
+// components that the scene holds, loads the first scene, runs the frame loop, and taps the
+// buttons named on its command line. The game's types are looked up by name, so that a scene
+// still builds while a part of the game stays out of the build (the README lists those).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Zenject;
+
 namespace Host
 {
     public static class Program
     {
+        const int DefaultFrames = 1200;
+        const string FirstScene = "Starter";
+
+        static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
+
         public static int Main(string[] args)
         {
+            int frames = args.Length > 0 && int.TryParse(args[0], out int n) ? n : DefaultFrames;
+            var taps = new Queue<string>(args.Skip(args.Length > 0 && int.TryParse(args[0], out _) ? 1 : 0));
+
+            RegisterScenes();
+            SceneManager.LoadScene(FirstScene);
+            for (int frame = 0; frame < frames; frame++)
+            {
+                EngineLoop.RunFrame();
+                if (taps.Count > 0 && Tap(taps.Peek()))
+                    Debug.Log("Host: tapped " + taps.Dequeue());
+            }
+            foreach (string tap in taps)
+                Debug.LogWarning("Host: no active button named " + tap + " showed");
             return 0;
+        }
+
+        /// <summary>The scenes that the code loads, each with the objects it holds.</summary>
+        public static void RegisterScenes()
+        {
+            EngineLoop.RegisterScene(FirstScene, () => Root("Starter", "Starter"));
+            EngineLoop.RegisterScene("main", () => Context(
+                new[] { "ApplicationContainerInstaller", "ApplicationSceneInstaller" },
+                new[] { "Assets.Scripts.ModelsData.DataModelsResource.DataModelsResource" },
+                () => Root("ApplicationContainer", "Assets.Scripts.System.Application.ApplicationContainer")));
+            EngineLoop.RegisterScene("Map", () => Context(
+                new[] { "MapSceneInstaller" }, new string[0],
+                () => Root("MapController", "Assets.Scripts.Core.Map.MapController")));
+            EngineLoop.RegisterScene("CoreGame", () => Context(
+                new[] { "GameCoreInstaller" }, new[] { "DataModelsCoreGameInstaller" },
+                () => { }));
+            EngineLoop.RegisterScene("Pazzles", () => Context(
+                new[] { "PazzleScenInstaller" }, new string[0],
+                () => Root("PuzzleController", "Assets.Scripts.Core.Puzzle.PuzzleController")));
+            EngineLoop.RegisterScene("StarBuilding", () => Context(
+                new[] { "StarBuildingInstaller" }, new string[0],
+                () => { }));
+        }
+
+        /// <summary>A scene context with its installers; the scene's other roots are built before it runs,
+        /// so that it injects them before their Awake, as the scene's own context would.</summary>
+        static void Context(string[] monoInstallers, string[] assetInstallers, Action roots)
+        {
+            var go = new GameObject("SceneContext");
+            var context = go.AddComponent<SceneContext>();
+            foreach (Type type in assetInstallers.Select(Find).Where(t => t != null))
+                context.ScriptableObjectInstallers.Add((ScriptableObjectInstaller)ScriptableObject.CreateInstance(type));
+            foreach (Type type in monoInstallers.Select(Find).Where(t => t != null))
+                context.Installers.Add((MonoInstaller)Placeholders.AddFilledComponent(go, type));
+            roots();
+            context.Run();
+        }
+
+        /// <summary>A root object that carries the named components, their serialized references filled.</summary>
+        static GameObject Root(string name, params string[] components)
+        {
+            var go = new GameObject(name);
+            foreach (Type type in components.Select(Find).Where(t => t != null))
+                Placeholders.AddFilledComponent(go, type);
+            return go;
+        }
+
+        static Type Find(string name)
+        {
+            if (!s_types.TryGetValue(name, out Type type))
+            {
+                type = AppDomain.CurrentDomain.Load("Program").GetTypes().FirstOrDefault(t => t.FullName == name);
+                if (type == null)
+                    Debug.LogWarning("Host: the game's type " + name + " is not in the build");
+                s_types[name] = type;
+            }
+            return type;
+        }
+
+        /// <summary>Invokes the onClick of the active, interactable button whose object has that name.</summary>
+        public static bool Tap(string name)
+        {
+            Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name && b.isActiveAndEnabled && b.interactable);
+            if (button == null)
+                return false;
+            button.onClick.Invoke();
+            return true;
         }
     }
 }

@@ -1,5 +1,4 @@
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.Infrastructure.Services;
 using Assets.Scripts.UI.Window;
 using Assets.Scripts.UI.Window.AdressableProblemsWindow.Mediator;
 using Assets.Scripts.UI.Window.AdressableProblemsWindow.RuntimeData;

@@ -1,3 +1,4 @@
+using Assets.Scripts.System.Application;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Tools.CoroutineHandler;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.Data.Models;
 using UI.Panel.InGamePanel.Models;
 using UnityEngine;
 using Assets.Scripts.UI.Tools;

@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.Log;
 using Assets.Scripts.UI.Window;
 using UnityEngine;
 

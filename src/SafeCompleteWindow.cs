@@ -1,6 +1,5 @@
 using Assets.Scripts.UI.Window.Safe_Event.Safe_Complete_Window.Mediator;
 using Assets.Scripts.UI.Window.Safe_Event.Safe_Complete_Window.Models;
-using Assets.Scripts.UI.Window.Safe_Event.Safe_Start_Window.Models;
 using Zenject;
 using UnityEngine;
 using UnityEngine.UI;

@@ -20,17 +20,6 @@ namespace Cysharp.Threading.Tasks
             });
         }
 
-        public static void Forget<T>(this UniTask<T> task)
-        {
-            UniTask<T>.Awaiter awaiter = task.GetAwaiter();
-            awaiter.UnsafeOnCompleted(() =>
-            {
-                try { awaiter.GetResult(); }
-                catch (OperationCanceledException) { }
-                catch (Exception e) { Debug.LogException(e); }
-            });
-        }
-
         /// <summary>Ends as the task does, or canceled as soon as the token is (the task itself runs on).</summary>
         public static UniTask AttachExternalCancellation(this UniTask task, CancellationToken cancellationToken)
         {
@@ -66,16 +55,14 @@ namespace Cysharp.Threading.Tasks
 
     public static class UniTaskCancellationExtensions
     {
-        /// <summary>A token canceled when the object is destroyed (already canceled if it is gone).</summary>
-        public static CancellationToken GetCancellationTokenOnDestroy(this GameObject gameObject)
+        /// <summary>A token canceled when the component's object is destroyed (already canceled if it is gone).</summary>
+        public static CancellationToken GetCancellationTokenOnDestroy(this Component component)
         {
-            if (gameObject == null) return new CancellationToken(true);
+            if (component == null) return new CancellationToken(true);
+            GameObject gameObject = component.gameObject;
             AsyncDestroyTrigger trigger = gameObject.GetComponent<AsyncDestroyTrigger>() ?? gameObject.AddComponent<AsyncDestroyTrigger>();
             return trigger.CancellationToken;
         }
-
-        public static CancellationToken GetCancellationTokenOnDestroy(this Component component) =>
-            component == null ? new CancellationToken(true) : component.gameObject.GetCancellationTokenOnDestroy();
     }
 }
 

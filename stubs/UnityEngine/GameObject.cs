@@ -232,9 +232,9 @@ namespace UnityEngine
             m_Transform.SetParentRaw(null);
             foreach (GameObject g in all)
             {
+                s_All.Remove(g);
                 foreach (Component c in g.m_Components) c.m_Destroyed = true;
                 g.m_Destroyed = true;
-                s_All.Remove(g);
             }
         }
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
@@ -80,8 +81,29 @@ namespace UnityEngine
             }
         }
 
+        // a reference to an engine object is written as its instance id, and reading one leaves the field as it is
+        sealed class ObjectReferenceConverter : JsonConverter
+        {
+            public override bool CanConvert(Type objectType) => typeof(Object).IsAssignableFrom(objectType);
+
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+            {
+                writer.WriteStartObject();
+                writer.WritePropertyName("instanceID");
+                writer.WriteValue(value is Object o && o != null ? o.GetInstanceID() : 0);
+                writer.WriteEndObject();
+            }
+
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+            {
+                reader.Skip();
+                return existingValue;
+            }
+        }
+
         static readonly JsonSerializerSettings s_Settings = new JsonSerializerSettings
         {
+            Converters = { new ObjectReferenceConverter() },
             ContractResolver = new UnityContractResolver(),
             ObjectCreationHandling = ObjectCreationHandling.Replace,
             ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
@@ -93,7 +115,19 @@ namespace UnityEngine
         public static string ToJson(object obj, bool prettyPrint)
         {
             if (obj == null) return "";
-            return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, s_Settings);
+            Formatting formatting = prettyPrint ? Formatting.Indented : Formatting.None;
+            if (!(obj is Object)) return JsonConvert.SerializeObject(obj, formatting, s_Settings);
+            // an engine object itself is written field by field (only references to one are written as ids)
+            var serializer = JsonSerializer.Create(s_Settings);
+            var contract = (JsonObjectContract)serializer.ContractResolver.ResolveContract(obj.GetType());
+            (obj as ISerializationCallbackReceiver)?.OnBeforeSerialize();
+            var json = new JObject();
+            foreach (JsonProperty p in contract.Properties)
+            {
+                object value = p.ValueProvider.GetValue(obj);
+                json[p.PropertyName] = value == null ? JValue.CreateNull() : JToken.FromObject(value, serializer);
+            }
+            return json.ToString(formatting);
         }
 
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));

@@ -13,14 +13,21 @@ namespace UnityEngine
         internal static void Register(MonoBehaviour mb) => s_Behaviours.Add(mb);
         internal static void Unregister(MonoBehaviour mb) => s_Behaviours.Remove(mb);
 
-        // a method of any visibility, on the type or a base type
+        // a method of any visibility, on the type or a base type; one without parameters first, else one with a single parameter
         internal static MethodInfo FindMethod(Type type, string name)
         {
             if (s_Methods.TryGetValue((type, name), out MethodInfo found)) return found;
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            MethodInfo withOne = null;
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && found == null; t = t.BaseType)
                 foreach (MethodInfo m in t.GetMethods(flags))
-                    if (m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition) { found = m; break; }
+                {
+                    if (m.Name != name || m.IsGenericMethodDefinition) continue;
+                    int n = m.GetParameters().Length;
+                    if (n == 0) { found = m; break; }
+                    if (n == 1 && withOne == null) withOne = m;
+                }
+            found ??= withOne;
             s_Methods[(type, name)] = found;
             return found;
         }

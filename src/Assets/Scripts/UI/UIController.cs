@@ -676,7 +676,7 @@ namespace Assets.Scripts.UI
             ShowYesNoDialog(message, null, yes, no, null, null);
         }
 
-        public void ShowMessageDialog(string message, string header, string button, Action onFinish)
+        public void ShowMessageDialog(string message, string header, string button, Action onFinish = null)
         {
             ApplicationContainer.Instance.RunTimeDataHub.MessageWindowDataModel.Message = message;
             ApplicationContainer.Instance.RunTimeDataHub.MessageWindowDataModel.Header = header;
@@ -693,7 +693,7 @@ namespace Assets.Scripts.UI
         /// The tips window is created from the prefab once and moved to the front on every show, so
         /// it stays above windows opened since it was last shown.
         /// </summary>
-        public void ShowTips(string header, string message, Vector3 position, Action onFinish)
+        public void ShowTips(string header, string message, Vector3 position, Action onFinish = null)
         {
             if (!m_tips)
             {
@@ -703,7 +703,7 @@ namespace Assets.Scripts.UI
             m_tips.transform.SetAsLastSibling();
         }
 
-        public void ShowTips(string header, string message, bool isLeft, Action onFinish)
+        public void ShowTips(string header, string message, bool isLeft, Action onFinish = null)
         {
             if (!m_tips)
             {

@@ -372,7 +372,7 @@ namespace Assets.Scripts.Core.GameEvents
         /// </summary>
         private void CheckTimedEventStatus(ITimedGameEvent evt)
         {
-            if (ApplicationContainer.Instance.ApplicationController.CurrentScene != SceneType.Hub)
+            if (ApplicationContainer.Instance.ApplicationController.CurrentScene != SceneLoaded.Map)
             {
                 return;
             }
@@ -453,7 +453,7 @@ namespace Assets.Scripts.Core.GameEvents
         {
             if (
                 ApplicationContainer.Instance.ApplicationController.CurrentScene !=
-                SceneType.Hub)
+                SceneLoaded.Map)
             {
                 onEventEntryWindowClosed?.Invoke();
                 return;
@@ -586,7 +586,7 @@ namespace Assets.Scripts.Core.GameEvents
         /// </summary>
         private void CheckPermanentEventStatus(IPermanentGameEvent evt)
         {
-            if (ApplicationContainer.Instance.ApplicationController.CurrentScene != SceneType.Hub)
+            if (ApplicationContainer.Instance.ApplicationController.CurrentScene != SceneLoaded.Map)
             {
                 return;
             }

@@ -30,7 +30,7 @@ namespace Assets.Scripts.Core.Puzzle
             get { return m_truePosition; }
         }
 
-        public void InitializePuzzle(int index, bool isPlaced, Action<int> onPlacedAction)
+        public void InitializePuzzle(int index, bool isPlaced, Action<int> onPlacedAction = null)
         {
             // 1.777... is 16:9; narrower screens get wider drag margins on the sides and bottom.
             if (Singleton<System.Application.ApplicationContainer>.Instance.AspectRatio < 1.777777777f)

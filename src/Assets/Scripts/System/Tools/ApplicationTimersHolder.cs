@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Core.GameEvents;
-using Assets.Scripts.Settings.Data;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.UI.Window;
-using Scripts.Game.Common.Solitaire.DataSaver;
 using Scripts.System.Tools;
 using Scripts.System.Tools.MapEventsPriority.Internal.Data;
 using Zenject;

@@ -126,7 +126,7 @@ namespace Assets.Scripts.System.Tools
 
         public Action<int> OnInGamePanelElementsInstantMoveEvent;
 
-        public void OnInGamePanelElementsInstantMove(int index)
+        public void OnInGamePanelElementsInstantMove(int index = 0)
         {
             OnInGamePanelElementsInstantMoveEvent?.Invoke(index);
         }
@@ -295,7 +295,7 @@ namespace Assets.Scripts.System.Tools
         /// Callers that omit isShowPanel get true, so the panel reappears unless they say
         /// otherwise.
         /// </summary>
-        public void OnWindowCloseNew(IBaseWindow window, bool isRemoveFromPool, bool isShowPanel = true)
+        public void OnWindowCloseNew(IBaseWindow window, bool isRemoveFromPool = true, bool isShowPanel = true)
         {
             OnWindowCloseNewEvent?.Invoke(window, isRemoveFromPool, isShowPanel);
         }
@@ -564,7 +564,7 @@ namespace Assets.Scripts.System.Tools
 
         public Action<float, bool, bool, bool, bool> OnLevelTimeRestoredEvent;
 
-        public void OnLevelTimeRestored(float time, bool bonusWild, bool bonusHint, bool bonusFreeze, bool restorePairs)
+        public void OnLevelTimeRestored(float time, bool bonusWild, bool bonusHint, bool bonusFreeze, bool restorePairs = false)
         {
             OnLevelTimeRestoredEvent?.Invoke(time, bonusWild, bonusHint, bonusFreeze, restorePairs);
         }
@@ -1151,7 +1151,7 @@ namespace Assets.Scripts.System.Tools
 
         public Action<LevelModel, List<NonConsumableLevelBoostType>, int> OnShowLevelPreviewEvent;
 
-        public void ShowLevelPreview(LevelModel levelModel, List<NonConsumableLevelBoostType> preSelectedBoosters, int bonuseIndex = -1)
+        public void ShowLevelPreview(LevelModel levelModel, List<NonConsumableLevelBoostType> preSelectedBoosters = null, int bonuseIndex = -1)
         {
             OnShowLevelPreviewEvent?.Invoke(levelModel, preSelectedBoosters, bonuseIndex);
         }
@@ -1190,7 +1190,7 @@ namespace Assets.Scripts.System.Tools
         #region Popups
         public Action<ShopWindow.ShopWindowTab, bool, Action, bool> OnShowShopWindowEvent;
 
-        public void ShowShopWindow(ShopWindow.ShopWindowTab tab, bool fullsize, Action onCloseClick, bool outOnClose = true)
+        public void ShowShopWindow(ShopWindow.ShopWindowTab tab, bool fullsize = false, Action onCloseClick = null, bool outOnClose = true)
         {
             OnShowShopWindowEvent?.Invoke(tab, fullsize, onCloseClick, outOnClose);
         }
@@ -1369,7 +1369,7 @@ namespace Assets.Scripts.System.Tools
         #region Loading
         public Action<Action> OnShowLoadingScreenEvent;
 
-        public void ShowLoadingScreen(Action invock)
+        public void ShowLoadingScreen(Action invock = null)
         {
             OnShowLoadingScreenEvent?.Invoke(invock);
         }
@@ -1965,7 +1965,7 @@ namespace Assets.Scripts.System.Tools
         /// <summary>
         /// fill defaults to 1.
         /// </summary>
-        public void ChangeSiluetPanel(Sprite objective, int index, Action onFinish, float fill = 1)
+        public void ChangeSiluetPanel(Sprite objective, int index, Action onFinish = null, float fill = 1)
         {
             OnChangeSiluetPanelEvent?.Invoke(objective, index, onFinish, fill);
         }
@@ -2035,7 +2035,7 @@ namespace Assets.Scripts.System.Tools
 
         public Action<string, int, Action> OnChangeWordsPanelEvent;
 
-        public void ChangeWordsPanel(string objective, int index, Action onFinish)
+        public void ChangeWordsPanel(string objective, int index, Action onFinish = null)
         {
             OnChangeWordsPanelEvent?.Invoke(objective, index, onFinish);
         }
@@ -2129,7 +2129,7 @@ namespace Assets.Scripts.System.Tools
         
         public Action<Vector3, Action> OnPlayWildcartMatchAnimationEvent;
 
-        public void PlayWildcardMatchAnimation(Vector3 position, Action onFinish)
+        public void PlayWildcardMatchAnimation(Vector3 position, Action onFinish = null)
         {
             OnPlayWildcartMatchAnimationEvent?.Invoke(position, onFinish);
         }
@@ -2325,7 +2325,7 @@ namespace Assets.Scripts.System.Tools
         #region WheelOfFortune
         public Action<bool, Action> OnShowWOFWindowEvent;
 
-        public void ShowWheelOfFortuneWindow(bool openShop, Action onClose = null)
+        public void ShowWheelOfFortuneWindow(bool openShop = false, Action onClose = null)
         {
             OnShowWOFWindowEvent?.Invoke(openShop, onClose);
         }
@@ -2512,7 +2512,7 @@ namespace Assets.Scripts.System.Tools
 
         public Action<bool> OnShowStarbuildingCoreLoopWindowEvent;
 
-        public void ShowStarbuildingCoreLoopWindow(bool showSBMenu)
+        public void ShowStarbuildingCoreLoopWindow(bool showSBMenu = false)
         {
             OnShowStarbuildingCoreLoopWindowEvent?.Invoke(showSBMenu);
         }
@@ -2558,7 +2558,7 @@ namespace Assets.Scripts.System.Tools
 
         public Action<bool, int> OnHighliteSiluelByHintEvent;
 
-        public void HighliteSiluelByHint(bool isActive, int index)
+        public void HighliteSiluelByHint(bool isActive, int index = 0)
         {
             OnHighliteSiluelByHintEvent?.Invoke(isActive, index);
         }
@@ -2667,7 +2667,7 @@ namespace Assets.Scripts.System.Tools
         public Action<Action> OnShowRateUsWindowEvent;
         public Action<Action> OnShowADSUnavailableWindowEvent;
 
-        public void ShowNoConnectionWindow(Action onRetry, Action onClose)
+        public void ShowNoConnectionWindow(Action onRetry, Action onClose = null)
         {
             OnShowNoConnectionWindowEvent?.Invoke(onRetry, onClose);
         }
@@ -3210,7 +3210,7 @@ namespace Assets.Scripts.System.Tools
         /// Returns false when nobody listens, and onCloseOrTrigger is then never invoked. Callers
         /// relying on the callback should check the result.
         /// </summary>
-        public bool ShowPersonalOfferIfNeeded(Action onCloseOrTrigger)
+        public bool ShowPersonalOfferIfNeeded(Action onCloseOrTrigger = null)
         {
             return OnShowPersonalOfferIfNeededEvent != null && OnShowPersonalOfferIfNeededEvent.Invoke(onCloseOrTrigger);
         }
@@ -3727,7 +3727,7 @@ namespace Assets.Scripts.System.Tools
 
         public Action<TimeSpan, Action> OnStartWOFTimeTickEvent;
 
-        public void OnStartWOFTimeTick(TimeSpan span, Action onComplete)
+        public void OnStartWOFTimeTick(TimeSpan span, Action onComplete = null)
         {
             OnStartWOFTimeTickEvent?.Invoke(span, onComplete);
         }
@@ -4130,7 +4130,7 @@ namespace Assets.Scripts.System.Tools
 
         public Action<Action> OnShowNewYearPopupEvent;
 
-        public void OnShowNewYearPopup(Action onClose)
+        public void OnShowNewYearPopup(Action onClose = null)
         {
             OnShowNewYearPopupEvent?.Invoke(onClose);
         }
@@ -4204,7 +4204,7 @@ namespace Assets.Scripts.System.Tools
 
         public Action<FirstPurchaseOfferShowType, bool, Action> OnShowFirstPurchaseOfferWindowEvent;
 
-        public void ShowFirstPurchaseOfferWindow(FirstPurchaseOfferShowType showType, bool isOpenedFromShop, Action onCloseAction)
+        public void ShowFirstPurchaseOfferWindow(FirstPurchaseOfferShowType showType, bool isOpenedFromShop, Action onCloseAction = null)
         {
             OnShowFirstPurchaseOfferWindowEvent?.Invoke(showType, isOpenedFromShop, onCloseAction);
         }
@@ -4264,7 +4264,7 @@ namespace Assets.Scripts.System.Tools
 
         public Action<LevelModel, List<NonConsumableLevelBoostType>, int> OnShowCycledLevelPreviewEvent;
 
-        public void ShowCycledLevelPreview(LevelModel levelModel, List<NonConsumableLevelBoostType> preSelectedBoosters, int bonuseIndex = -1)
+        public void ShowCycledLevelPreview(LevelModel levelModel, List<NonConsumableLevelBoostType> preSelectedBoosters = null, int bonuseIndex = -1)
         {
             OnShowCycledLevelPreviewEvent?.Invoke(levelModel, preSelectedBoosters, bonuseIndex);
         }

@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace Assets.Scripts.System.Tools
@@ -18,6 +20,16 @@ namespace Assets.Scripts.System.Tools
 			}
 
 			return component;
+		}
+
+		/// <summary>
+		/// Reads a date saved with the invariant culture; a string that does not parse gives
+		/// DateTime.MinValue.
+		/// </summary>
+		public static DateTime TryParseDate(this string self)
+		{
+			DateTime.TryParse(self, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime result);
+			return result;
 		}
 	}
 }

@@ -1,4 +1,4 @@
-using Assets.Scripts.Core.NewLevels.Items.LevelBotPointer;
+using static Assets.Scripts.Core.NewLevels.Items.LevelBotPointer;
 using Assets.Scripts.Core.NewLevels.Models;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase.Models.Bot;

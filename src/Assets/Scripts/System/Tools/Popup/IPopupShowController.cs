@@ -27,7 +27,7 @@ namespace Assets.Scripts.System.Tools.Popup
         /// <summary>
         /// onClose is called after the popup closes, so the next popup can follow.
         /// </summary>
-        void ShowPopup(PopupType type, Action onClose);
+        void ShowPopup(PopupType type, Action onClose = null);
         void ForcePopupToShow(PopupType type);
         void ForcePopupTriggerState(PopupType type, bool state);
         void SetPopupRespawn(PopupType type, float respawn);

@@ -143,7 +143,7 @@ namespace Assets.Scripts.System.Tools.Popup
             return m_popupItems[type].IsAdChargesAvailable();
         }
 
-        public void ShowPopup(PopupType type, Action onClose)
+        public void ShowPopup(PopupType type, Action onClose = null)
         {
             m_popupItems[type].ShowPopup(onClose);
         }

@@ -1,8 +1,6 @@
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase;
-using Assets.Scripts.System.Scene.Reward;
 using Assets.Scripts.System.Tools;
-using Assets.Scripts.System.Tools.FacebookSDK;
 using Zenject;
 
 namespace Assets.Scripts.System.Tools.RoyalClub

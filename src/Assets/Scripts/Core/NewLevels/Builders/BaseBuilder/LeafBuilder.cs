@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Assets.Scripts.Core.NewLevels.GameLogicTools;
 using Assets.Scripts.Core.NewLevels.Items;
-using Assets.Scripts.Core.NewLevels.Items.LevelItemLeaf;
+using static Assets.Scripts.Core.NewLevels.Items.LevelItemLeaf;
 using Assets.Scripts.Core.NewLevels.Models;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using Assets.Scripts.Core.NewLevels.GameLogicTools;
 using Assets.Scripts.Core.NewLevels.Items;
-using Assets.Scripts.Core.NewLevels.Items.MemoriesCard;
+using static Assets.Scripts.Core.NewLevels.Items.MemoriesCard;
 using Assets.Scripts.System.DataBase.Models.Level;
 using System.Collections.Generic;
 using UnityEngine;
