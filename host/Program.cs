@@ -45,7 +45,13 @@ namespace Host
             EngineLoop.RegisterScene("main", () => Context(
                 new[] { "ApplicationContainerInstaller", "ApplicationSceneInstaller" },
                 new[] { "Assets.Scripts.ModelsData.DataModelsResource.DataModelsResource" },
-                () => Root("ApplicationContainer", "Assets.Scripts.System.Application.ApplicationContainer")));
+                () =>
+                {
+                    var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+                    camera.AddComponent<Camera>();
+                    Root("ApplicationContainer", "Assets.Scripts.System.Application.ApplicationContainer",
+                        "Assets.Scripts.Core.SpecialEvent.SpecialEventsHolder", "Assets.Scripts.Core.PartTimeEvents.PartTimeEventController");
+                }));
             EngineLoop.RegisterScene("Map", () => Context(
                 new[] { "MapSceneInstaller" }, new string[0],
                 () => Root("MapController", "Assets.Scripts.Core.Map.MapController")));

@@ -236,7 +236,7 @@ public class PersonalOfferElement : MonoBehaviour
         foreach (RewardData reward in m_currentOfferModel.RewardsList)
         {
 
-            if (reward.Type is PersonalOfferRewardsType.Crystals)
+            if (reward.Type is PersonalOfferElementType.Crystal)
             {
                 // If several crystal rewards exist, the last one's count is the one shown.
                 m_currentCrystalCount = reward.Count;

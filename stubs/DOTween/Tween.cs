@@ -218,15 +218,6 @@ namespace DG.Tweening
             return this;
         }
 
-        public Sequence Insert(float atPosition, Tween t)
-        {
-            if (!Nest(t)) return this;
-            m_LastStart = atPosition;
-            Add(atPosition, t, null);
-            m_Duration = Math.Max(m_Duration, atPosition + t.Span);
-            return this;
-        }
-
         public Sequence AppendCallback(TweenCallback callback)
         {
             Add(m_Duration, null, callback);

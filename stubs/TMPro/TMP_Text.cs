@@ -8,9 +8,7 @@ namespace TMPro
 {
     public enum TextAlignmentOptions
     {
-        TopLeft = 257, Top = 258, TopRight = 260,
-        Left = 513, Center = 514, Right = 516,
-        BottomLeft = 1025, Bottom = 1026, BottomRight = 1028
+        TopLeft = 257, Center = 514, Right = 516
     }
 
     public abstract class TMP_Text : MaskableGraphic
@@ -50,7 +48,7 @@ namespace TMPro
         [SerializeField] protected string m_Text = "";
         [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
-        public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        public OnChangeEvent onValueChanged => m_OnValueChanged;
 
         /// <summary>Setting a different text fires onValueChanged, as typing would.</summary>
         public string text

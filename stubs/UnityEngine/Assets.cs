@@ -29,6 +29,8 @@ namespace UnityEngine
         public Rect rect { get; internal set; }
         public Vector2 pivot { get; internal set; }
         public Vector2[] vertices { get; } = new Vector2[0];
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = pivot };
     }
 
     public class Material : Object

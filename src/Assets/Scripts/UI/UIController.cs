@@ -28,8 +28,11 @@ using Assets.Scripts.UI.Window.BotBattlePreviewWindow;
 using Assets.Scripts.UI.Window.BotDifficulty;
 using Assets.Scripts.UI.Window.BuildInfoWindow;
 using Assets.Scripts.UI.Window.BuyWindow;
+using Assets.Scripts.UI.Window.ChooseAvatarWindow;
+using Assets.Scripts.UI.Window.ConfirmMessageWideWindow;
 using Assets.Scripts.UI.Window.CreateProfile;
 using Assets.Scripts.UI.Window.CrownCollectionCoreLoopWindow;
+using Assets.Scripts.UI.Window.Cups_Event.Cups_CoreloopWindow;
 using Assets.Scripts.UI.Window.DailyOffer;
 using Assets.Scripts.UI.Window.DailyOfferCoreloop;
 using Assets.Scripts.UI.Window.DailyOfferEnd;
@@ -38,12 +41,17 @@ using Assets.Scripts.UI.Window.DataUploadToCloudWindow.RuntimeData;
 using Assets.Scripts.UI.Window.Difficulty;
 using Assets.Scripts.UI.Window.EventWindows.Halloween;
 using Assets.Scripts.UI.Window.ExtraEnergyMessage;
+using Assets.Scripts.UI.Window.FacebookAttentionWindow;
+using Assets.Scripts.UI.Window.FacebookSyncMainWindow.SyncNewDataWindow;
+using Assets.Scripts.UI.Window.FacebookSyncMainWindow.SyncOverrideDataWindow;
 using Assets.Scripts.UI.Window.FirstPurchaseOffer;
 using Assets.Scripts.UI.Window.FirstPurchaseOffer.Data;
 using Assets.Scripts.UI.Window.FirstPurchaseOffer.RuntimeData;
 using Assets.Scripts.UI.Window.FlowerPowerWindow;
 using Assets.Scripts.UI.Window.GameModeSelect;
+using Assets.Scripts.UI.Window.GetItemWindow;
 using Assets.Scripts.UI.Window.GetItemWindow.RuntimeData;
+using Assets.Scripts.UI.Window.GetRewardWindow;
 using Assets.Scripts.UI.Window.GetRewardWindow.RuntimeData;
 using Assets.Scripts.UI.Window.GoodiesBagsWindow;
 using Assets.Scripts.UI.Window.InfoLoopWindow;
@@ -60,6 +68,7 @@ using Assets.Scripts.UI.Window.ListPlayers;
 using Assets.Scripts.UI.Window.LocationCompleteWindow;
 using Assets.Scripts.UI.Window.LocationCompleteWindow.RuntimeData;
 using Assets.Scripts.UI.Window.LoseLevelAdPlacement;
+using Assets.Scripts.UI.Window.MainTasksWindow.LeaderboardController;
 using Assets.Scripts.UI.Window.MessageWindow;
 using Assets.Scripts.UI.Window.MessageWindow.RuntimeData;
 using Assets.Scripts.UI.Window.Options;
@@ -99,6 +108,8 @@ using Scripts.System.Tools.StarterPack.UI.DiscardPopup.RuntimeData;
 using Scripts.System.Tools.StarterPack.UI.MainPopup;
 using UI.Panel.InGamePanel;
 using UI.Panel.SwipeVisualsPanel;
+using UI.Window.Cups_Event.Cups_LeaderboardWindow;
+using UI.Window.Cups_Event.Cups_MainWindow;
 using UI.Window.Cups_Event.CupsEventFinalize;
 using UI.Window.Cups_Event.CupsEventFinalize.Data;
 using UI.Window.Cups_Event.CupsEventFinalize.RuntimeData;
@@ -641,7 +652,7 @@ namespace Assets.Scripts.UI
             // shown over the in-game panel while it stays visible.
             if (shouldHideSidePanels && m_inGamePanel != null && !ApplicationContainer.Instance.PopupQueueController.IsPopupSequenceActive)
             {
-                m_eventHolder.IngamePanelElementsMove(isIn: true);
+                m_eventHolder.IngamePanelElementsMove(isHide: true);
             }
             // The fade is moved behind this window rather than behind the stack's top window.
             // Reshowing a lower window therefore brings that window to the front.
@@ -671,17 +682,17 @@ namespace Assets.Scripts.UI
             DisplayWindow(m_yesNoDialog);
         }
 
-        public void ShowYesNoDialog(string message, Action yes, Action no)
+        public void ShowYesNoDialog(string message, Action yes, Action no = null)
         {
             ShowYesNoDialog(message, null, yes, no, null, null);
         }
 
-        public void ShowMessageDialog(string message, string header, string button, Action onFinish = null)
+        public void ShowMessageDialog(string message, string header = null, string button = null, Action callback = null)
         {
             ApplicationContainer.Instance.RunTimeDataHub.MessageWindowDataModel.Message = message;
             ApplicationContainer.Instance.RunTimeDataHub.MessageWindowDataModel.Header = header;
             ApplicationContainer.Instance.RunTimeDataHub.MessageWindowDataModel.ButtonOk = button;
-            ApplicationContainer.Instance.RunTimeDataHub.MessageWindowDataModel.OnOk = onFinish;
+            ApplicationContainer.Instance.RunTimeDataHub.MessageWindowDataModel.OnOk = callback;
             if (m_messageWindow == null)
             {
                 m_messageWindow = CreateNewWindow<MessageWindow>(ApplicationContainer.Instance.GlobalConst.UIYMessageWindowWindowPath);
@@ -1563,7 +1574,7 @@ namespace Assets.Scripts.UI
             }
             if (m_inGamePanel != null && isShowPanel)
             {
-                m_eventHolder.IngamePanelElementsMove(isIn: false);
+                m_eventHolder.IngamePanelElementsMove(isHide: false);
             }
             m_windowBlockPanel.SetActive(value: false);
         }
@@ -1607,7 +1618,7 @@ namespace Assets.Scripts.UI
                 // not slide in and out between queued popups.
                 if (isShowPanel && !ApplicationContainer.Instance.PopupQueueController.IsPopupSequenceActive)
                 {
-                    m_eventHolder.IngamePanelElementsMove(isIn: false);
+                    m_eventHolder.IngamePanelElementsMove(isHide: false);
                 }
                 m_windowBlockPanel.SetActive(value: false);
             }
@@ -1711,7 +1722,7 @@ namespace Assets.Scripts.UI
             m_starMenuWindow.Show();
             if (m_inGamePanel != null)
             {
-                m_eventHolder.IngamePanelElementsMove(isIn: true);
+                m_eventHolder.IngamePanelElementsMove(isHide: true);
             }
         }
 
@@ -1858,7 +1869,7 @@ namespace Assets.Scripts.UI
             }
             if (m_inGamePanel != null)
             {
-                m_eventHolder.IngamePanelElementsMove(isIn: true);
+                m_eventHolder.IngamePanelElementsMove(isHide: true);
             }
             m_puzzleLoadingPanel.Show(onMiddle, onFinish, isOpen, step);
             m_puzzleLoadingPanel.transform.SetAsLastSibling();
@@ -1880,7 +1891,7 @@ namespace Assets.Scripts.UI
             }
             if (m_inGamePanel != null)
             {
-                m_eventHolder.IngamePanelElementsMove(isIn: true);
+                m_eventHolder.IngamePanelElementsMove(isHide: true);
             }
             m_mapLoadingPanel.Show();
             m_mapLoadingPanel.transform.SetAsLastSibling();

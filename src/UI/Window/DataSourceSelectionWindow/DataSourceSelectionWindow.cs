@@ -1,13 +1,9 @@
-using Assets.Scripts.Menu.SaveLoad;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.ProgressBar;
 using Assets.Scripts.System.Tools;
 using Assets.Scripts.System.Tools.SpineTools;
-using Assets.Scripts.UI.Widgets.ProgressBar;
 using Assets.Scripts.UI.Window;
 using Assets.Scripts.UI.Window.DataSourceSelectionWindow.Mediator;
 using Assets.Scripts.UI.Window.DataSourceSelectionWindow.ViewModel;
-using Assets.Scripts.UI.Window.EquipmentWindow;
 using DG.Tweening;
 using I2.Loc;
 using Spine.Unity;

@@ -1,4 +1,3 @@
-using System.Tools.StateMachine;
 using TMPro;
 
 namespace UI.Window.MainTasksWindow

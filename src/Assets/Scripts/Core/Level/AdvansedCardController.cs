@@ -18,7 +18,7 @@ namespace Assets.Scripts.Core.Level
         [SerializeField] private List<Transform> m_stackAnchores;
         private List<CardStack> m_stacks = new List<CardStack>();
         Transform ICardController.transform => transform;
-        public void InitializeStack(List<Card> cardsList, bool cardsFaceUp, bool stackClosed)
+        public void InitializeStack(List<Card> cardsList, bool cardsFaceUp = true, bool stackClosed = false)
         {
             // The new stack takes the next free slot, so there must already be at least Count + 1
             // anchors. Otherwise indexing the anchor throws.
@@ -64,7 +64,7 @@ namespace Assets.Scripts.Core.Level
             m_stacks[index].RecalculatePositions();
         }
 
-        public void AddCardsRandom(List<Card> cardsList, int index, bool cardsFaceUp)
+        public void AddCardsRandom(List<Card> cardsList, int index = 0, bool cardsFaceUp = true)
         {
             int randomIndex = 0;
             foreach (Card card in cardsList)
@@ -204,7 +204,7 @@ namespace Assets.Scripts.Core.Level
             // started above still animates it. Both write the card's position.
             m_stacks[destinationStack].RecalculatePositions();
         }
-        public void FlipCard(int stack, Action onFinish)
+        public void FlipCard(int stack, Action onFinish = null)
         {
             StartCoroutine(FlipCard(m_stacks[stack].Top.transform, m_stacks[stack].FaceUp, ApplicationContainer.Instance.GlobalConst.CARD_FLIP_DURATION, onFinish));
         }

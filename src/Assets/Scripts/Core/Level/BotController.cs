@@ -8,8 +8,6 @@ using Assets.Scripts.System.DataBase.Tools;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase.Models.Level;
 using Assets.Scripts.System.DataBase.Models.Bot;
-using Assets.Scripts.System.DataBase.Models.Profile;
-using Assets.Scripts.System.DataBase.Models.Settings;
 using Console = Assets.Scripts.System.Application.Console;
 
 namespace Assets.Scripts.Core.Level

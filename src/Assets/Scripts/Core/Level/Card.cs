@@ -1,9 +1,7 @@
-using Assets.Scripts.System.UI;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 using TMPro;
-using Assets.Scripts.DesignPatterns;
 
 namespace Assets.Scripts.Core.Level
 {

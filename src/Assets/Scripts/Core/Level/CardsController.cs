@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.System.Application;
-using EventBusSystem;
 using UnityEngine;
 using Zenject;
 using Random = UnityEngine.Random;

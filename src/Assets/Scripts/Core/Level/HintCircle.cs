@@ -1,5 +1,4 @@
 using Assets.Scripts.System.Application;
-using EventBusSystem;
 using UnityEngine;
 
 namespace Assets.Scripts.Core.Level
@@ -12,7 +11,7 @@ namespace Assets.Scripts.Core.Level
     {
         private int m_key;
 
-        public void Initialize(int key)
+        public void Initialize(int key = -1)
         {
             m_key = key;
             InitEvent();

@@ -1,4 +1,3 @@
-using Assets.Scripts.Core.UI;
 using Assets.Scripts.DataTools;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase.Models.Level;
@@ -7,7 +6,6 @@ using Assets.Scripts.System.Tools;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using static Assets.Scripts.System.Tools.GameAnalyticsConstants;
 using static Singleton<Assets.Scripts.System.Application.ApplicationContainer>;
 
 namespace Assets.Scripts.Core.Level

@@ -1,11 +1,9 @@
 namespace Assets.Scripts.Core.Level
 {
-    using Assets.Scripts.Core.Level.Boosts;
     using Assets.Scripts.Core.Level.HO;
     using Assets.Scripts.System.Application;
     using Assets.Scripts.System.DataBase.Models.Level;
     using Assets.Scripts.System.Tools;
-    using Assets.Scripts.Utility;
     using DG.Tweening;
     using global::System;
     using global::System.Collections;
@@ -218,7 +216,7 @@ namespace Assets.Scripts.Core.Level
                 Singleton<ApplicationContainer>.Instance.UIController.Loadingscreen.FinalizeLoading(OnLevelLoadingComplete);
             }
 
-            Singleton<ApplicationContainer>.Instance.EventHolder.OnAddScore.Invoke(0, false);
+            Singleton<ApplicationContainer>.Instance.EventHolder.OnAddScore(0, false);
         }
 
         protected virtual void OnLevelLoadingComplete()
@@ -230,7 +228,7 @@ namespace Assets.Scripts.Core.Level
 
             if(m_nonConsumableLevelBoosts.Contains(NonConsumableLevelBoostType.DoubleScore))
             {
-                Singleton<ApplicationContainer>.Instance.EventHolder.OnShowX2Window.Invoke(null);
+                Singleton<ApplicationContainer>.Instance.EventHolder.OnShowX2Window(null);
             }
         }
 
@@ -326,7 +324,7 @@ namespace Assets.Scripts.Core.Level
                 }
                 else
                 {
-                    Singleton<ApplicationContainer>.Instance.EventHolder.OnBotResume.Invoke();
+                    Singleton<ApplicationContainer>.Instance.EventHolder.OnBotResume();
                 }
             }
             // The freeze runs last, after the timer has been prolonged and paused, so it covers
@@ -337,7 +335,7 @@ namespace Assets.Scripts.Core.Level
 
         protected virtual void ProlongBot()
         {
-            Singleton<ApplicationContainer>.Instance.EventHolder.OnBotResume.Invoke();
+            Singleton<ApplicationContainer>.Instance.EventHolder.OnBotResume();
         }
 
         protected void ReinitTime(float time)
@@ -352,7 +350,7 @@ namespace Assets.Scripts.Core.Level
         protected void ChangeLevelTime(float currentTime)
         {
             // Formats whole seconds as m:ss; e.g. 125.7 gives "2:05".
-            Singleton<ApplicationContainer>.Instance.EventHolder.OnChangeTimInIngamePanel.Invoke(string.Format($"{((int)currentTime) / 60}:{((int)currentTime) % 60:00}"));
+            Singleton<ApplicationContainer>.Instance.EventHolder.OnChangeTimInIngamePanel(string.Format($"{((int)currentTime) / 60}:{((int)currentTime) % 60:00}"));
         }
 
         protected void LittleTimeLeft()
@@ -411,12 +409,12 @@ namespace Assets.Scripts.Core.Level
             return mode;
         }
 
-        protected virtual void CalculateScore(bool isBot)
+        protected virtual void CalculateScore(bool isBot = false)
         {
             if(!isBot)
             {
-                Singleton<ApplicationContainer>.Instance.EventHolder.OnChangePairInIngamePanel.Invoke(m_hitCount);
-                Singleton<ApplicationContainer>.Instance.EventHolder.OnAddScore.Invoke(m_baseScore, m_comboScoreFactor > 1);
+                Singleton<ApplicationContainer>.Instance.EventHolder.OnChangePairInIngamePanel(m_hitCount);
+                Singleton<ApplicationContainer>.Instance.EventHolder.OnAddScore(m_baseScore, m_comboScoreFactor > 1);
 
                 if (m_maxComboBoostEnabled)
                 {
@@ -425,7 +423,7 @@ namespace Assets.Scripts.Core.Level
                     // maximum, and the factor is not changed or timed.
                     m_comboScore += Singleton<ApplicationContainer>.Instance.GlobalConst.BASE_MATCH_SCORE * (Singleton<ApplicationContainer>.Instance.GlobalConst.MAX_COMBO_FACTOR - 1);
 
-                    Singleton<ApplicationContainer>.Instance.EventHolder.ComboChanged.Invoke(Singleton<ApplicationContainer>.Instance.GlobalConst.MAX_COMBO_FACTOR);
+                    Singleton<ApplicationContainer>.Instance.EventHolder.ComboChanged(Singleton<ApplicationContainer>.Instance.GlobalConst.MAX_COMBO_FACTOR);
                 }
                 else
                 {
@@ -441,11 +439,11 @@ namespace Assets.Scripts.Core.Level
                     if (m_comboScoreFactor < Singleton<ApplicationContainer>.Instance.GlobalConst.MAX_COMBO_FACTOR)
                     {
                         m_comboScoreFactor++;
-                        Singleton<ApplicationContainer>.Instance.EventHolder.ComboChanged.Invoke(m_comboScoreFactor);
+                        Singleton<ApplicationContainer>.Instance.EventHolder.ComboChanged(m_comboScoreFactor);
                     }
                     else
                     {
-                        Singleton<ApplicationContainer>.Instance.EventHolder.ComboChanged.Invoke(m_comboScoreFactor);
+                        Singleton<ApplicationContainer>.Instance.EventHolder.ComboChanged(m_comboScoreFactor);
                     }
 
                     // While a tutorial is active the combo timer is not restarted, so the combo

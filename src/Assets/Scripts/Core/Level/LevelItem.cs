@@ -65,7 +65,7 @@ namespace Assets.Scripts.Core.Level
         public bool IsDruggable { get => m_isDruggable; set => m_isDruggable = value; }
         public bool IsMatchItem { get => m_isMatchItem; set { m_isMatchItem = value; } }
 
-        internal void Initialize(Sprite sprite, bool polygonCollider, ElementType elementType, bool isDrugble, List<LevelController.AreaRect> areas)
+        internal void Initialize(Sprite sprite, bool polygonCollider, ElementType elementType, bool isDrugble = false, List<LevelController.AreaRect> areas = null)
         {
             // A wider screen, with aspect ratio 1.5 or more, gets a larger horizontal margin, 2
             // instead of 1.2. That margin keeps free drags away from the left and right edges. The
@@ -217,7 +217,7 @@ namespace Assets.Scripts.Core.Level
         /// <param name="endPos">Конечная локальная позиция</param>
         /// <param name="onFinish">По заврешению</param>
         /// <param name="moveSpeed">Скорость передвижения</param>
-        public virtual void MoveTo(Vector3 endPos, global::System.Action onFinish, float moveSpeed, float force)
+        public virtual void MoveTo(Vector3 endPos, global::System.Action onFinish, float moveSpeed = 3f, float force = 1.5f)
         {
             // The collider stays off while the item moves, so it cannot be clicked. Move turns it
             // back on only when the target is reached. StopMove does not restore it.
@@ -264,7 +264,7 @@ namespace Assets.Scripts.Core.Level
         /// </summary>
         /// <param name="time">Время затухания</param>
         /// <param name="onFinish">По завершению</param>
-        public void FadeOut(float time, global::System.Action onFinish)
+        public void FadeOut(float time, global::System.Action onFinish = null)
         {
             // FadeOut and FadeIn store their handle in the same field without stopping the
             // previous fade. Two overlapping fades both keep running.
@@ -276,7 +276,7 @@ namespace Assets.Scripts.Core.Level
         /// </summary>
         /// <param name="time">Время освещения</param>
         /// <param name="onFinish">По завершению</param>
-        public void FadeIn(float time, global::System.Action onFinish)
+        public void FadeIn(float time, global::System.Action onFinish = null)
         {
             m_fadeCoroutine = StartCoroutine(Fade(-1, time, onFinish));
         }

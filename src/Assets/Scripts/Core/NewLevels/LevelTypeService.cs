@@ -2,20 +2,15 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase.Models.Difficulty;
-using Assets.Scripts.System.DataBase.Models.Global;
 using Assets.Scripts.System.DataBase.Models.Level;
-using Assets.Scripts.System.DataBase.Models.RandomEvents;
 using UnityEngine;
 using Zenject;
-using Core.Gameplay.Cards;
 using Core.NewLevels.GameLogictTools;
 using Assets.Scripts.Core.GameEvents;
 using Assets.Scripts.Core.Level.HO;
 using Assets.Scripts.Core.NewLevels.Builders;
 using Assets.Scripts.Core.NewLevels.GameLogicTools;
 using Assets.Scripts.Core.NewLevels.Models;
-using Assets.Scripts.System.DataBase.Models.SpecialConditions;
-using Assets.Scripts.System.AnaliticsLayer;
 
 namespace Assets.Scripts.Core.NewLevels
 {

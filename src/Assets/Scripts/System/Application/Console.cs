@@ -6,6 +6,7 @@ using Assets.Scripts.Core.GameEvents;
 using Assets.Scripts.Core.Level;
 using Assets.Scripts.System.DataBase;
 using Assets.Scripts.System.DataBase.Models.Level;
+using Assets.Scripts.System.DataBase.Model.Profile;
 using Assets.Scripts.System.DataBase.Models.UnlimBoosters;
 using Assets.Scripts.System.Tools.Purchasing;
 using Assets.Scripts.UI.Window;
@@ -241,7 +242,7 @@ namespace Assets.Scripts.System.Application
 
         private static string CommandClearAllBoosters(string[] commandInput)
         {
-            ProfileController profileController = Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles;
+            ProfilesContainer profileController = Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles;
             profileController.ResetAllBoosters();
             return "All Booster have been reseted";
         }
@@ -620,7 +621,7 @@ namespace Assets.Scripts.System.Application
                     buyFunctionsChain.Insert(0, () =>
                     {
                         Singleton<ApplicationContainer>.Instance.PurchaseService.BuyProductID(products[cachedIndex].ProductID,
-                            elementAction, stubPurchase: true);
+                            elementAction, isTestMode: true);
                     });
                 }
             }

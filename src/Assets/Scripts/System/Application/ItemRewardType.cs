@@ -42,6 +42,7 @@ namespace Assets.Scripts.System.Application
         None = 28,
         MaskedBallVIPPass = 29,
         WOFFreeSpin = 30,
-        RoyalCrown = 31
+        RoyalCrown = 31,
+        UnlimimtedLife = 32
     }
 }

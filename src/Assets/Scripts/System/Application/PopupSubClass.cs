@@ -7,5 +7,6 @@ namespace Assets.Scripts.System.Application
     {
         Regular = 0,
         LongUpdating = 1,
+        Event = 2,
     }
 }

@@ -23,7 +23,6 @@ using Assets.Scripts.System.DataBase.Models.UnlimBoosters;
 using Assets.Scripts.System.Tools.Purchasing;
 using Assets.Scripts.UI.Panel;
 using Assets.Scripts.UI.Window;
-using Assets.Scripts.UI.Window.ConfirmMessageWindow;
 using Assets.Scripts.UI.Window.ConfirmMessageWideWindow;
 using Assets.Scripts.UI.Window.ShopWindow;
 using Assets.Scripts.UI.Window.RoyalClubSteam.Data;
@@ -36,8 +35,6 @@ using UnityEngine.Purchasing;
 using Vector3 = UnityEngine.Vector3;
 using Assets.Scripts.UI.Window.FirstPurchaseOffer.Data;
 using Assets.Scripts.UI.Window.LevelBoostersAcquireWindow;
-using Assets.Scripts.UI.Window.WheelOfFortuneWindow;
-using Assets.Scripts.UI.Window.PreLevelBoostAcquire;
 using UnityEngine.UI;
 
 namespace Assets.Scripts.System.Tools
@@ -4204,7 +4201,7 @@ namespace Assets.Scripts.System.Tools
 
         public Action<FirstPurchaseOfferShowType, bool, Action> OnShowFirstPurchaseOfferWindowEvent;
 
-        public void ShowFirstPurchaseOfferWindow(FirstPurchaseOfferShowType showType, bool isOpenedFromShop, Action onCloseAction = null)
+        public void ShowFirstPurchaseOfferWindow(FirstPurchaseOfferShowType showType, bool isOpenedFromShop = true, Action onCloseAction = null)
         {
             OnShowFirstPurchaseOfferWindowEvent?.Invoke(showType, isOpenedFromShop, onCloseAction);
         }

@@ -62,6 +62,14 @@ namespace Assets.Scripts.System.Tools
         }
 
         /// <summary>
+        /// Whole seconds, formatted as above; callers also write seconds.FmtInterval().
+        /// </summary>
+        public static string FmtInterval(this int interval, bool leadingZeroMinutes = false, bool timerDelimiterEnabled = true)
+        {
+            return FmtInterval((float)interval, leadingZeroMinutes, timerDelimiterEnabled);
+        }
+
+        /// <summary>
         /// Clock-style timer: mm:ss under an hour, otherwise hh:mm:ss. Hours do not wrap at 24, so
         /// 90061 gives "25:01:01".
         /// </summary>

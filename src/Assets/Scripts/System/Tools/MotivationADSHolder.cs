@@ -565,7 +565,7 @@ namespace Assets.Scripts.System.Tools
             }
             else
             {
-                Singleton<ApplicationContainer>.Instance.EventHolder.ShowShopWindow(ShopWindow.ShopWindowTab.CrystalTab, needShowCamera: false, m_onClose, needShowLevelCounter: true);
+                Singleton<ApplicationContainer>.Instance.EventHolder.ShowShopWindow(ShopWindow.ShopWindowTab.CrystalTab, false, m_onClose, true);
                 UnityEngine.Debug.Log((object)"[AdsController] MotivationADSHolder. TryToInvoke. show pending window");
             }
         }

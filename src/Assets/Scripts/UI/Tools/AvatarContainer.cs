@@ -1,7 +1,4 @@
-using Assets.Scripts.Systems.Database;
-using Assets.Scripts.Systems.Localization;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.UI.CustomPopups;
 using Cysharp.Threading.Tasks;
 using System;
 using System.Collections.Generic;

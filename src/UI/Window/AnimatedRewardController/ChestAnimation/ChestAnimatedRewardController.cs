@@ -323,7 +323,7 @@ namespace UI.Window.AnimatedRewardController.ChestAnimation
                 endPositionPath[0],
                 fixedPath.ToArray(),
                 flyDuration,
-                onFinish: () =>
+                onFinishFlyTrigger: () =>
                 {
                     // Each reward's finish callback runs this step, so the button unlocks as soon
                     // as the first reward lands.

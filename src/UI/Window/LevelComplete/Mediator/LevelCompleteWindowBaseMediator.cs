@@ -9,16 +9,11 @@ using Assets.Scripts.System.Tools;
 using Assets.Scripts.UI.Window;
 using UI.Panel.InGamePanel;
 using Core.GameEvents;
-using Settings;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Core.GameEvents;
-using Assets.Scripts.Core.GameEvents.Configs;
-using Assets.Scripts.Core.GameEvents.States;
-using Assets.Scripts.Core.GameEvents.States.Tables;
-using Assets.Scripts.Core.GameEvents.States.Tables.Rows.Strongbox;
 using Assets.Scripts.Services.UnlimBoostersService;
 using Assets.Scripts.System.DataBase.Models;
 using Assets.Scripts.System.DataBase.Models.UnlimBoosters;
@@ -28,18 +23,11 @@ using Assets.Scripts.UI.Spine_Elements.Events.CommonEventsProgress.Controller;
 using Assets.Scripts.UI.Spine_Elements.Events.Flowers_Event.FlowersUpgrade.Controller;
 using DG.Tweening;
 using I2.Loc;
-using Sirenix.Serialization;
 using TMPro;
-using UI.Window.InGameOrPartTimeEvent;
 using UI.Window.LevelComplete.CupsEvent;
 using UI.Window.LevelComplete.Data;
 using UI.Window.LevelComplete.RuntimeData;
 using UI.Window.LevelComplete.ViewModel;
-using UI.Window.Metagame.InGameEvents.Progress;
-using UI.Window.NonIngameWindows.NotEnoughCrystal;
-using UI.Window.Popup.UpgradeEventLevelCompletePopup;
-using UI.Window.PopupWindow.ExtraCrystalPopup;
-using UI.Window.PopupWindow.TreasurePathPopup;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
@@ -1451,15 +1439,15 @@ namespace UI.Window.LevelComplete.Mediator
                 case GameEventType.Flowers:
                     m_flowersEventController.TriggerNewAnimation(
                         hasUpgrade
-                            ? FlowerPreviewAnimationType.Upgrade
-                            : FlowerPreviewAnimationType.Ruin,
+                            ? FlowerPreviewAnimationType.Update
+                            : FlowerPreviewAnimationType.Bounce,
                         evt.Progress.RewardsLevel);
                     break;
                 case GameEventType.Bags:
                     m_bagEventController.TriggerNewAnimation(
                         hasUpgrade
-                            ? BagPreviewAnimationType.Upgrade
-                            : BagPreviewAnimationType.Ruin,
+                            ? BagPreviewAnimationType.Update
+                            : BagPreviewAnimationType.Bounce,
                         evt.Progress.RewardsLevel);
                     break;
             }

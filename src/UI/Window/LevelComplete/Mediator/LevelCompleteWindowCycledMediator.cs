@@ -1,13 +1,10 @@
 using System;
 using Assets.Scripts.Core.GameEvents;
-using Assets.Scripts.Designer.Bag;
 using Assets.Scripts.Services.UnlimBoostersService;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.Application.Data.Saves;
 using Assets.Scripts.System.DataBase;
 using Assets.Scripts.System.Tools;
 using Assets.Scripts.UI.Window;
-using Assets.Scripts.UI.Window.Common.ElementGroup;
 using DG.Tweening;
 using UI.Window.LevelComplete.CupsEvent;
 using UI.Window.LevelComplete.RuntimeData;

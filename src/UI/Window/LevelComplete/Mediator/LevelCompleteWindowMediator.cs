@@ -1,9 +1,7 @@
-using Assets.Scripts.Designer.Bag;
 using Assets.Scripts.Services.UnlimBoostersService;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase;
 using Assets.Scripts.System.Tools;
-using Assets.Scripts.UI.Window.Common.ElementGroup;
 using DG.Tweening;
 using UI.Window.LevelComplete.RuntimeData;
 using UnityEngine;

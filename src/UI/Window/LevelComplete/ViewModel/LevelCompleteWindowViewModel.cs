@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Assets.Scripts.UI.Spine_Elements.Events.CommonEventsProgress.Model;
 using Assets.Scripts.UI.Spine_Elements.Events.Flowers_Event.FlowersUpgrade.Model;
 using Assets.Scripts.UI.Window;
-using Assets.Scripts.UI.Window.LevelComplete.View;
 using TMPro;
 using UI.Spine_Elements.Events.Bags_Event.BagsUpgrade.Model;
 using UnityEngine;

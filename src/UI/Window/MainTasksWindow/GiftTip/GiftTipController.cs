@@ -1,4 +1,3 @@
-using System.DataBase.Models.Achievements.MainAchievements.StarCountAchievements;
 using Assets.Scripts.DataBase.Models.Achievements.AchievementReward;
 using Assets.Scripts.System.Application;
 using DG.Tweening;

@@ -170,7 +170,7 @@ namespace UI.Window.MainTasksWindow.LeaderboardController
                Singleton<ApplicationContainer>.Instance.UIController.WindowsTransform).GetComponent<LeaderboardAnimationReward>();
 
             m_animatedReward.Initialize(m_rewardSpawnTransform.transform.position,
-                m_leaderboardReward.RewardModels);
+                m_leaderboardReward.RewardModels, null);
 
             // Hides the spawn marker so the static reward and the flying copy are not both on
             // screen.

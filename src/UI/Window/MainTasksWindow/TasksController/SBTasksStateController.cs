@@ -10,7 +10,6 @@ using TMPro;
 using UI.Window.AnimatedRewardController;
 using UI.Window.MainTasksWindow.TasksController;
 using UI.Window.MainTasksWindow.GiftTip;
-using UI.Window.MainTasksWindow.GiftTip.ViewModels;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -6,8 +6,6 @@ using DG.Tweening;
 using I2.Loc;
 using System.Collections;
 using TMPro;
-using UI.ClickButtonGradient;
-using UI.UIController.CoreUiController;
 using UnityEngine;
 using UnityEngine.UI;
 

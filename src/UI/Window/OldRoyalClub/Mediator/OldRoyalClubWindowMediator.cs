@@ -1,6 +1,5 @@
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase;
-using Assets.Scripts.System.DataBase.Battle.View;
 using Assets.Scripts.System.Tools;
 using Assets.Scripts.System.Tools.Purchasing;
 using Assets.Scripts.UI.Window;

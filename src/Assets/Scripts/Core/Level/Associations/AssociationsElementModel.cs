@@ -7,7 +7,7 @@ namespace Assets.Scripts.Core.Level.Associations
     /// Serializable data for one association element: a key, a sprite and the keys of the
     /// components it combines from.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class AssociationsElementModel
     {
         [SerializeField] private string m_key;

@@ -1,5 +1,4 @@
 using Assets.Scripts.Core.Level.Builders;
-using Assets.Scripts.Core.Level.Constraints;
 using Assets.Scripts.Core.Level.HO;
 using Assets.Scripts.Core.Level.TutorialCore;
 using Assets.Scripts.System.Application;

@@ -5,7 +5,6 @@ using Assets.Scripts.Core.Level.Associations;
 using Assets.Scripts.Core.Level.HO;
 using Assets.Scripts.System.DataBase.Models.Level;
 using Assets.Scripts.System.Application;
-using UI.Screens;
 using UnityEngine;
 
 namespace Assets.Scripts.Core.Level.Builders

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Core.Level.HO;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase.Models.Level;
-using Assets.Scripts.Utils;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
@@ -24,19 +23,19 @@ namespace Assets.Scripts.Core.Level.Builders
             // helper below reads the field's area.
             SetUpField(m_currentModel.Word > 0 || m_currentModel.Siluet > 0);
 
-            itemGroups = new List<HO_Element[]>();
-            itemsScale = Vector3.one;
+            m_itemGroups = new List<HO_Element[]>();
+            m_itemScale = Vector3.one;
 
             // This test passes for any aspect ratio below about 1.3353, not only near 4:3. For
             // example, 1.25 and 1.333 both give a 0.7 scale, while 1.777 keeps full scale.
             if ((Singleton<ApplicationContainer>.Instance.AspectRatio - 1.33333337f) < 0.002d)
             {
-                itemsScale = Vector3.one * 0.7f;
+                m_itemScale = Vector3.one * 0.7f;
             }
 
             // In this path, decoys are built before the objectives, so they take sprites out of
-            // itemList first. The color and halves paths build decoys after the objectives.
-            BuildFakeItems(out fakeItems, levelModel.FakeCount, itemsScale, true);
+            // m_sprites first. The color and halves paths build decoys after the objectives.
+            BuildFakeItems(out fakeItems, levelModel.FakeCount, m_itemScale, true);
 
             int forWhile;
 
@@ -74,13 +73,13 @@ namespace Assets.Scripts.Core.Level.Builders
             
             // Groups are reversed, so the last group created, which sits highest in z, comes first
             // in the returned list.
-            itemGroups.Reverse();
-            BuildAdditionalObjects(itemGroups.Count, false);
+            m_itemGroups.Reverse();
+            BuildAdditionalObjects(m_itemGroups.Count, false);
             // TopZ leaves three spare StepZ slots above every decoy and group. For example, 10
             // decoys and 8 groups give 21 * StepZ.
-            TopZ = (m_currentModel.FakeCount + itemGroups.Count + 3) * StepZ;
-            // The list is copied, so later changes to itemGroups do not reach the caller's list.
-            instants = new List<HO_Element[]>(itemGroups);
+            TopZ = (m_currentModel.FakeCount + m_itemGroups.Count + 3) * StepZ;
+            // The list is copied, so later changes to m_itemGroups do not reach the caller's list.
+            instants = new List<HO_Element[]>(m_itemGroups);
         }
 
 		public void BuildColorItems(LevelModel levelModel, ICollection<Sprite> spriteList, GameObject itemPrefab, Transform parent, out List<HO_Element[]> instants, 
@@ -90,12 +89,12 @@ namespace Assets.Scripts.Core.Level.Builders
 
 			SetUpField(m_currentModel.Word > 0 || m_currentModel.Siluet > 0);
 			
-            itemGroups = new List<HO_Element[]>();
-            itemsScale = Vector3.one;
+            m_itemGroups = new List<HO_Element[]>();
+            m_itemScale = Vector3.one;
 
             if ((Singleton<ApplicationContainer>.Instance.AspectRatio - 1.33333337f) < 0.002d)
             {
-                itemsScale = Vector3.one * 0.7f;
+                m_itemScale = Vector3.one * 0.7f;
             }
 
             int forWhile;
@@ -128,11 +127,11 @@ namespace Assets.Scripts.Core.Level.Builders
                     break;
             }
            
-            itemGroups.Reverse();
-			BuildFakeColorItems(out fakeItems, levelModel.FakeCount, itemsScale, true);
-			BuildAdditionalObjects(itemGroups.Count, false);
-            TopZ = (m_currentModel.FakeCount + itemGroups.Count + 3) * StepZ;
-            instants = new List<HO_Element[]>(itemGroups);
+            m_itemGroups.Reverse();
+			BuildFakeColorItems(out fakeItems, levelModel.FakeCount, m_itemScale, true);
+			BuildAdditionalObjects(m_itemGroups.Count, false);
+            TopZ = (m_currentModel.FakeCount + m_itemGroups.Count + 3) * StepZ;
+            instants = new List<HO_Element[]>(m_itemGroups);
         }
 
 		public void BuildHalvesItems(LevelModel levelModel, ICollection<Sprite> spriteList, GameObject itemPrefab, Transform parent, out List<HO_Element[]> instants, out List<HO_Element> fakeItems, Func<Sprite> getCristal, GameObject commonPrefab, GameObject leavesPrefab, Sprite bombSprite, ref List<LeavesHO> leavesList, ref List<CellLeaves> leavesPositions, List<LevelController.AreaRect> areas)
@@ -141,12 +140,12 @@ namespace Assets.Scripts.Core.Level.Builders
 
 			SetUpField(m_currentModel.Word > 0 || m_currentModel.Siluet > 0);
 			
-            itemGroups = new List<HO_Element[]>();
-            itemsScale = Vector3.one * 1.3f;
+            m_itemGroups = new List<HO_Element[]>();
+            m_itemScale = Vector3.one * 1.3f;
 
             if ((Singleton<ApplicationContainer>.Instance.AspectRatio - 1.33333337f) < 0.002d)
             {
-                itemsScale = Vector3.one * 0.7f;
+                m_itemScale = Vector3.one * 0.7f;
             }
 
             int forWhile;
@@ -164,16 +163,16 @@ namespace Assets.Scripts.Core.Level.Builders
 
             GenerateObjectivesHalves(forWhile, TrashZ);
             
-            itemGroups.Reverse();
-			BuildFakeHalvesItems(out fakeItems, levelModel.FakeCount, itemsScale, true);
-			BuildAdditionalObjects(itemGroups.Count, false);
-            TopZ = (m_currentModel.FakeCount + itemGroups.Count + 3) * StepZ;
-            instants = new List<HO_Element[]>(itemGroups);
+            m_itemGroups.Reverse();
+			BuildFakeHalvesItems(out fakeItems, levelModel.FakeCount, m_itemScale, true);
+			BuildAdditionalObjects(m_itemGroups.Count, false);
+            TopZ = (m_currentModel.FakeCount + m_itemGroups.Count + 3) * StepZ;
+            instants = new List<HO_Element[]>(m_itemGroups);
         }
 
         /// <summary>
         /// Builds count pairs. Each pair shares one sprite and one KeyPair. Each sprite is removed
-        /// from itemList once used, so itemList must hold at least count sprites.
+        /// from m_sprites once used, so m_sprites must hold at least count sprites.
         /// </summary>
         private void GenerateObjectivesPair(int count, float startZ = 0)
         {
@@ -192,11 +191,11 @@ namespace Assets.Scripts.Core.Level.Builders
             
             for (var i = 0; i < count; i++)
             {
-                index = Random.Range(0, itemList.Count);
+                index = Random.Range(0, m_sprites.Count);
 
                 // The first item of a pair is placed next to the previous pair's second item. The
                 // very first one gets a random spot.
-                currentObj = CreateItem(itemList[index], prevObj, ElementType.HoElement, itemsScale, startZ, true, true, m_currentModel.IsBlackWhite, false);
+                currentObj = CreateItem(m_sprites[index], prevObj, ElementType.HoElement, m_itemScale, startZ, true, true, m_currentModel.IsBlackWhite, false);
                 if (m_currentModel.IsHeap)
                 {
                     index2 = Random.Range(0, positions.Count);
@@ -214,7 +213,7 @@ namespace Assets.Scripts.Core.Level.Builders
 
                 // The second member sits half a step above the first in z. It is the only member
                 // that can get the staying flag.
-                prevObj = CreateItem(itemList[index], currentObj, ElementType.HoElement, itemsScale, startZ + StepZ / 2, true, true, false, m_currentModel.IsStaying);
+                prevObj = CreateItem(m_sprites[index], currentObj, ElementType.HoElement, m_itemScale, startZ + StepZ / 2, true, true, false, m_currentModel.IsStaying);
 
                 if (m_currentModel.IsHeap)
                 {
@@ -230,7 +229,7 @@ namespace Assets.Scripts.Core.Level.Builders
 
                 // The sprite is removed only after both members use it, so the same index stays
                 // valid within this iteration.
-                itemList.RemoveAt(index);
+                m_sprites.RemoveAt(index);
 
                 currentObj.IsBlocked = true;
                 // KeyPair is the group's loop index. All members of one group share it.
@@ -245,7 +244,7 @@ namespace Assets.Scripts.Core.Level.Builders
                     currentObj.SetShader(Singleton<ApplicationContainer>.Instance.UIController.BWMaterial);
                 }
 
-                itemGroups.Add(new[] { currentObj, prevObj });
+                m_itemGroups.Add(new[] { currentObj, prevObj });
             }
         }
 
@@ -271,9 +270,9 @@ namespace Assets.Scripts.Core.Level.Builders
 
             for (var i = 0; i < count; i++)
             {
-                index = Random.Range(0, itemList.Count);
+                index = Random.Range(0, m_sprites.Count);
 
-                currentObj = CreateItem(itemList[index], cloneObj, ElementType.HoElement, itemsScale, startZ, true, true, false, false);
+                currentObj = CreateItem(m_sprites[index], cloneObj, ElementType.HoElement, m_itemScale, startZ, true, true, false, false);
                 if (m_currentModel.IsHeap)
                 {
                     index2 = Random.Range(0, positions.Count);
@@ -282,7 +281,7 @@ namespace Assets.Scripts.Core.Level.Builders
                     currentObj.IsDruggable = true;
                 }
 
-                prevObj = CreateItem(itemList[index], currentObj, ElementType.HoElement, itemsScale, startZ + StepZ / 3, true, true,  false, m_currentModel.IsStaying);
+                prevObj = CreateItem(m_sprites[index], currentObj, ElementType.HoElement, m_itemScale, startZ + StepZ / 3, true, true,  false, m_currentModel.IsStaying);
                 if (m_currentModel.IsHeap)
                 {
                     index2 = Random.Range(0, positions.Count);
@@ -291,7 +290,7 @@ namespace Assets.Scripts.Core.Level.Builders
                     prevObj.IsDruggable = true;
                 }
 
-                cloneObj = CreateItem(itemList[index], prevObj, ElementType.HoElement, itemsScale, startZ + 2 * StepZ / 3, true, true, false, false);
+                cloneObj = CreateItem(m_sprites[index], prevObj, ElementType.HoElement, m_itemScale, startZ + 2 * StepZ / 3, true, true, false, false);
                 if (m_currentModel.IsHeap)
                 {
                     index2 = Random.Range(0, positions.Count);
@@ -306,7 +305,7 @@ namespace Assets.Scripts.Core.Level.Builders
                     cloneObj.transform.localPosition = CheckTripplePosition(currentObj.transform.localPosition, prevObj.transform.localPosition, cloneObj.transform.localPosition);
                 }
                 
-                itemList.RemoveAt(index);
+                m_sprites.RemoveAt(index);
 
                 currentObj.IsBlocked = true;
                 currentObj.KeyPair = i;
@@ -315,7 +314,7 @@ namespace Assets.Scripts.Core.Level.Builders
                 cloneObj.IsBlocked = true;
                 cloneObj.KeyPair = i;
 
-                itemGroups.Add(new[] { currentObj, prevObj, cloneObj });
+                m_itemGroups.Add(new[] { currentObj, prevObj, cloneObj });
             }
         }
 
@@ -343,11 +342,11 @@ namespace Assets.Scripts.Core.Level.Builders
 
             for (var i = 0; i < count; i++)
             {
-                index = Random.Range(0, itemList.Count);
+                index = Random.Range(0, m_sprites.Count);
 
                 // Each iteration starts next to the previous iteration's third item. After a pair
                 // iteration, cloneObj still points at the last triple's third item.
-                currentObj = CreateItem(itemList[index], cloneObj, ElementType.HoElement, itemsScale, startZ, true, true,  false, false);
+                currentObj = CreateItem(m_sprites[index], cloneObj, ElementType.HoElement, m_itemScale, startZ, true, true,  false, false);
                 currentObj.IsBlocked = true;
                 currentObj.KeyPair = i;
 
@@ -359,7 +358,7 @@ namespace Assets.Scripts.Core.Level.Builders
                     currentObj.IsDruggable = true;
                 }
 
-                prevObj = CreateItem(itemList[index], currentObj, ElementType.HoElement, itemsScale, startZ + StepZ / 2, true, true, false, m_currentModel.IsStaying);
+                prevObj = CreateItem(m_sprites[index], currentObj, ElementType.HoElement, m_itemScale, startZ + StepZ / 2, true, true, false, m_currentModel.IsStaying);
 
                 prevObj.IsBlocked = true;
                 prevObj.KeyPair = i;
@@ -374,11 +373,11 @@ namespace Assets.Scripts.Core.Level.Builders
 
                 if (flag)
                 {
-                    cloneObj = CreateItem(itemList[index], prevObj, ElementType.HoElement, itemsScale, startZ + 2 * StepZ / 3, true, true, false, false);
+                    cloneObj = CreateItem(m_sprites[index], prevObj, ElementType.HoElement, m_itemScale, startZ + 2 * StepZ / 3, true, true, false, false);
 
                     cloneObj.IsBlocked = true;
                     cloneObj.KeyPair = i;
-                    itemGroups.Add(new[] { currentObj, prevObj, cloneObj });
+                    m_itemGroups.Add(new[] { currentObj, prevObj, cloneObj });
                     
 
                     if (m_currentModel.IsHeap)
@@ -395,16 +394,16 @@ namespace Assets.Scripts.Core.Level.Builders
                 }
                 else
                 {
-                    itemGroups.Add(new[] { currentObj, prevObj});
+                    m_itemGroups.Add(new[] { currentObj, prevObj});
                 }
 
-                itemList.RemoveAt(index);
+                m_sprites.RemoveAt(index);
                 flag = !flag;
             }
         }
 
         /// <summary>
-        /// Color mode expects itemList in blocks of three consecutive related sprites. index picks
+        /// Color mode expects m_sprites in blocks of three consecutive related sprites. index picks
         /// a block, and Count / 3 drops any trailing partial block.
         /// </summary>
         private void GenerateObjectivesColorPair(int count, float startZ = 0)
@@ -422,11 +421,11 @@ namespace Assets.Scripts.Core.Level.Builders
 
             for (var i = 0; i < count; i++)
             {
-                index = Random.Range(0, itemList.Count / 3);
+                index = Random.Range(0, m_sprites.Count / 3);
 
                 // A color pair uses the first two sprites of a block, which differ from each
                 // other. It does not repeat one sprite.
-                currentObj = CreateItem(itemList[index *3 ], prevObj, ElementType.HoElement, itemsScale, startZ, true, true, m_currentModel.IsBlackWhite, false);
+                currentObj = CreateItem(m_sprites[index *3 ], prevObj, ElementType.HoElement, m_itemScale, startZ, true, true, m_currentModel.IsBlackWhite, false);
                 if (m_currentModel.IsHeap)
                 {
                     index2 = Random.Range(0, positions.Count);
@@ -441,7 +440,7 @@ namespace Assets.Scripts.Core.Level.Builders
 
                 currentObj.IsBlocked = true;
                 currentObj.KeyPair = i;
-                prevObj = CreateItem(itemList[index * 3 + 1], currentObj, ElementType.HoElement, itemsScale, startZ + StepZ / 2, true, true, false, m_currentModel.IsStaying);
+                prevObj = CreateItem(m_sprites[index * 3 + 1], currentObj, ElementType.HoElement, m_itemScale, startZ + StepZ / 2, true, true, false, m_currentModel.IsStaying);
                 if (m_currentModel.IsHeap)
                 {
                     index2 = Random.Range(0, positions.Count);
@@ -458,8 +457,8 @@ namespace Assets.Scripts.Core.Level.Builders
 
                 // The whole block of three is removed, even though only two sprites were used, so
                 // block alignment stays intact for the next pick.
-                itemList.RemoveRange(index * 3, 3);
-                itemGroups.Add(new[] { currentObj, prevObj });
+                m_sprites.RemoveRange(index * 3, 3);
+                m_itemGroups.Add(new[] { currentObj, prevObj });
                 
             }
         }
@@ -483,9 +482,9 @@ namespace Assets.Scripts.Core.Level.Builders
 
             for (var i = 0; i < count; i++)
             {
-                index = Random.Range(0, itemList.Count / 3);
+                index = Random.Range(0, m_sprites.Count / 3);
 
-                currentObj = CreateItem(itemList[index * 3], cloneObj, ElementType.HoElement, itemsScale, startZ, true, true, false, false);
+                currentObj = CreateItem(m_sprites[index * 3], cloneObj, ElementType.HoElement, m_itemScale, startZ, true, true, false, false);
                 currentObj.IsBlocked = true;
                 currentObj.KeyPair = i;
 
@@ -497,7 +496,7 @@ namespace Assets.Scripts.Core.Level.Builders
                     currentObj.IsDruggable = true;
                 }
 
-                prevObj = CreateItem(itemList[index * 3 + 1], currentObj, ElementType.HoElement, itemsScale, startZ + StepZ / 3, true, true, false, m_currentModel.IsStaying);
+                prevObj = CreateItem(m_sprites[index * 3 + 1], currentObj, ElementType.HoElement, m_itemScale, startZ + StepZ / 3, true, true, false, m_currentModel.IsStaying);
                 prevObj.IsBlocked = true;
                 prevObj.KeyPair = i;
 
@@ -509,7 +508,7 @@ namespace Assets.Scripts.Core.Level.Builders
                     prevObj.IsDruggable = true;
                 }
 
-                cloneObj = CreateItem(itemList[index * 3 + 2], prevObj, ElementType.HoElement, itemsScale, startZ + 2 * StepZ / 3, true, true, false, false);
+                cloneObj = CreateItem(m_sprites[index * 3 + 2], prevObj, ElementType.HoElement, m_itemScale, startZ + 2 * StepZ / 3, true, true, false, false);
                 cloneObj.IsBlocked = true;
                 cloneObj.KeyPair = i;
 
@@ -525,8 +524,8 @@ namespace Assets.Scripts.Core.Level.Builders
                     cloneObj.transform.localPosition = CheckTripplePosition(currentObj.transform.localPosition, prevObj.transform.localPosition, cloneObj.transform.localPosition);
                 }
 
-                itemList.RemoveRange(index * 3, 3);
-                itemGroups.Add(new[] { currentObj, prevObj, cloneObj });
+                m_sprites.RemoveRange(index * 3, 3);
+                m_itemGroups.Add(new[] { currentObj, prevObj, cloneObj });
             }
         }
 
@@ -553,9 +552,9 @@ namespace Assets.Scripts.Core.Level.Builders
 
             for (var i = 0; i < count; i++)
             {
-                index = Random.Range(0, itemList.Count / 3);
+                index = Random.Range(0, m_sprites.Count / 3);
 
-                currentObj = CreateItem(itemList[index * 3], cloneObj, ElementType.HoElement, itemsScale, startZ, true, true, false, false);
+                currentObj = CreateItem(m_sprites[index * 3], cloneObj, ElementType.HoElement, m_itemScale, startZ, true, true, false, false);
                 currentObj.IsBlocked = true;
                 currentObj.KeyPair = i;
 
@@ -567,7 +566,7 @@ namespace Assets.Scripts.Core.Level.Builders
                     currentObj.IsDruggable = true;
                 }
 
-                prevObj = CreateItem(itemList[index * 3 + 1], currentObj, ElementType.HoElement, itemsScale, startZ + StepZ / 2, true, true, false, m_currentModel.IsStaying);
+                prevObj = CreateItem(m_sprites[index * 3 + 1], currentObj, ElementType.HoElement, m_itemScale, startZ + StepZ / 2, true, true, false, m_currentModel.IsStaying);
                 prevObj.IsBlocked = true;
                 prevObj.KeyPair = i;
 
@@ -581,7 +580,7 @@ namespace Assets.Scripts.Core.Level.Builders
 
                 if (flag)
                 {
-                    cloneObj = CreateItem(itemList[index * 3 + 2], prevObj, ElementType.HoElement, itemsScale, startZ + 2 * StepZ / 3, true, true, false, false);
+                    cloneObj = CreateItem(m_sprites[index * 3 + 2], prevObj, ElementType.HoElement, m_itemScale, startZ + 2 * StepZ / 3, true, true, false, false);
                     cloneObj.IsBlocked = true;
                     cloneObj.KeyPair = i;
 
@@ -596,16 +595,16 @@ namespace Assets.Scripts.Core.Level.Builders
                     {
                         cloneObj.transform.localPosition = CheckTripplePosition(currentObj.transform.localPosition, prevObj.transform.localPosition, cloneObj.transform.localPosition);
                     }
-                    itemGroups.Add(new[] { currentObj, prevObj, cloneObj });
+                    m_itemGroups.Add(new[] { currentObj, prevObj, cloneObj });
                 }
                 else
                 {
-                    itemGroups.Add(new[] { currentObj, prevObj });
+                    m_itemGroups.Add(new[] { currentObj, prevObj });
                 }
 
-                // All three block entries are removed in both branches, so itemList keeps its
+                // All three block entries are removed in both branches, so m_sprites keeps its
                 // multiple-of-three layout.
-                itemList.RemoveRange(index * 3, 3);
+                m_sprites.RemoveRange(index * 3, 3);
                 flag = !flag;
             }
         }
@@ -613,7 +612,7 @@ namespace Assets.Scripts.Core.Level.Builders
 
 
         /// <summary>
-        /// Halves mode expects itemList in blocks of two consecutive sprites. Each group takes one
+        /// Halves mode expects m_sprites in blocks of two consecutive sprites. Each group takes one
         /// block, and its two members are the two different sprites.
         /// </summary>
         private void GenerateObjectivesHalves(int count, float startZ = 0)
@@ -631,9 +630,9 @@ namespace Assets.Scripts.Core.Level.Builders
 
             for (var i = 0; i < count; i ++)
 			{
-                index = Random.Range(0, itemList.Count / 2);
+                index = Random.Range(0, m_sprites.Count / 2);
 
-                currentObj = CreateItem(itemList[index * 2], prevObj, ElementType.HoElement, itemsScale, startZ, true, true, m_currentModel.IsBlackWhite, false);
+                currentObj = CreateItem(m_sprites[index * 2], prevObj, ElementType.HoElement, m_itemScale, startZ, true, true, m_currentModel.IsBlackWhite, false);
                 currentObj.IsBlocked = true;
                 currentObj.KeyPair = i;
                 if (m_currentModel.IsHeap)
@@ -648,7 +647,7 @@ namespace Assets.Scripts.Core.Level.Builders
                     }
                 }
 
-                prevObj = CreateItem(itemList[index * 2 + 1], currentObj, ElementType.HoElement, itemsScale, startZ + StepZ/2, true, true, false, m_currentModel.IsStaying);
+                prevObj = CreateItem(m_sprites[index * 2 + 1], currentObj, ElementType.HoElement, m_itemScale, startZ + StepZ/2, true, true, false, m_currentModel.IsStaying);
                 prevObj.IsBlocked = true;
                 prevObj.KeyPair = i;
                 if (m_currentModel.IsHeap)
@@ -664,8 +663,8 @@ namespace Assets.Scripts.Core.Level.Builders
                 }
 
                 // Removing both sprites keeps the blocks of two aligned for the next pick.
-                itemList.RemoveRange(index * 2, 2);
-                itemGroups.Add(new[] { currentObj, prevObj });
+                m_sprites.RemoveRange(index * 2, 2);
+                m_itemGroups.Add(new[] { currentObj, prevObj });
    
 			}
         }
@@ -692,11 +691,11 @@ namespace Assets.Scripts.Core.Level.Builders
             HO_Element currentObjSmall2 = null;
             for (var i = 0; i < count / 2; i++)
             {
-                index = Random.Range(0, itemList.Count);
+                index = Random.Range(0, m_sprites.Count);
 
-                // Big and small items scale the base itemsScale by the BIG and SMALL coefficients
+                // Big and small items scale the base m_itemScale by the BIG and SMALL coefficients
                 // from GlobalConst.
-                currentObjBig = CreateItem(itemList[index], currentObjSmall1, ElementType.HoElementBig, itemsScale * Singleton<ApplicationContainer>.Instance.GlobalConst.BIG_ITEM_SCALE_COEFF, startZ, true, true, m_currentModel.IsBlackWhite, false);
+                currentObjBig = CreateItem(m_sprites[index], currentObjSmall1, ElementType.HoElementBig, m_itemScale * Singleton<ApplicationContainer>.Instance.GlobalConst.BIG_ITEM_SCALE_COEFF, startZ, true, true, m_currentModel.IsBlackWhite, false);
                 currentObjBig.IsBlocked = true;
                 currentObjBig.KeyPair = i;
 
@@ -712,7 +711,7 @@ namespace Assets.Scripts.Core.Level.Builders
                     }
                 }
 
-                currentObjSmall1 = CreateItem(itemList[index], currentObjBig, ElementType.HoElementSmol, itemsScale * Singleton<ApplicationContainer>.Instance.GlobalConst.SMALL_ITEM_SCALE_COEFF, startZ + StepZ / 4, true, true, false, m_currentModel.IsStaying);
+                currentObjSmall1 = CreateItem(m_sprites[index], currentObjBig, ElementType.HoElementSmol, m_itemScale * Singleton<ApplicationContainer>.Instance.GlobalConst.SMALL_ITEM_SCALE_COEFF, startZ + StepZ / 4, true, true, false, m_currentModel.IsStaying);
                 currentObjSmall1.IsBlocked = true;
                 currentObjSmall1.KeyPair = i;
 
@@ -728,7 +727,7 @@ namespace Assets.Scripts.Core.Level.Builders
                     }
                 }
 
-                currentObjBig2 = CreateItem(itemList[index], currentObjSmall1, ElementType.HoElementBig, itemsScale * Singleton<ApplicationContainer>.Instance.GlobalConst.BIG_ITEM_SCALE_COEFF, startZ + StepZ / 2, true, true, m_currentModel.IsBlackWhite, false);
+                currentObjBig2 = CreateItem(m_sprites[index], currentObjSmall1, ElementType.HoElementBig, m_itemScale * Singleton<ApplicationContainer>.Instance.GlobalConst.BIG_ITEM_SCALE_COEFF, startZ + StepZ / 2, true, true, m_currentModel.IsBlackWhite, false);
                 currentObjBig2.IsBlocked = true;
                 currentObjBig2.KeyPair = i;
 
@@ -744,7 +743,7 @@ namespace Assets.Scripts.Core.Level.Builders
                     }
                 }
 
-                currentObjSmall2 = CreateItem(itemList[index], currentObjBig2, ElementType.HoElementSmol, itemsScale * Singleton<ApplicationContainer>.Instance.GlobalConst.SMALL_ITEM_SCALE_COEFF, startZ + 3 * StepZ / 4, true, true, false, m_currentModel.IsStaying);
+                currentObjSmall2 = CreateItem(m_sprites[index], currentObjBig2, ElementType.HoElementSmol, m_itemScale * Singleton<ApplicationContainer>.Instance.GlobalConst.SMALL_ITEM_SCALE_COEFF, startZ + 3 * StepZ / 4, true, true, false, m_currentModel.IsStaying);
                 currentObjSmall2.IsBlocked = true;
                 currentObjSmall2.KeyPair = i;
 
@@ -766,7 +765,7 @@ namespace Assets.Scripts.Core.Level.Builders
                     currentObjSmall2.transform.localPosition = CheckTripplePosition(currentObjBig.transform.localPosition, currentObjBig2.transform.localPosition, currentObjSmall2.transform.localPosition);
                 }
 
-                itemList.RemoveAt(index);
+                m_sprites.RemoveAt(index);
 
                 if (m_currentModel.IsBlackWhite)
                 {
@@ -776,10 +775,10 @@ namespace Assets.Scripts.Core.Level.Builders
 
                 // Each run adds four groups, one for every big and small combination, all with the
                 // same KeyPair. With count 6, that gives 12 groups.
-                itemGroups.Add(new[] { currentObjBig, currentObjSmall1 });
-                itemGroups.Add(new[] { currentObjBig, currentObjSmall2 });
-                itemGroups.Add(new[] { currentObjBig2, currentObjSmall1 });
-                itemGroups.Add(new[] { currentObjBig2, currentObjSmall2 });
+                m_itemGroups.Add(new[] { currentObjBig, currentObjSmall1 });
+                m_itemGroups.Add(new[] { currentObjBig, currentObjSmall2 });
+                m_itemGroups.Add(new[] { currentObjBig2, currentObjSmall1 });
+                m_itemGroups.Add(new[] { currentObjBig2, currentObjSmall2 });
             }
         }
 
@@ -803,9 +802,9 @@ namespace Assets.Scripts.Core.Level.Builders
 
             for (var i = 0; i < count; i ++)
 			{
-                index = Random.Range(0, itemList.Count / 3);
+                index = Random.Range(0, m_sprites.Count / 3);
 
-                currentObjBig = CreateItem(itemList[index * 3], currentObjSmall, ElementType.HoElementBig, itemsScale * Singleton<ApplicationContainer>.Instance.GlobalConst.BIG_ITEM_SCALE_COEFF, startZ, true, true, m_currentModel.IsBlackWhite, false);
+                currentObjBig = CreateItem(m_sprites[index * 3], currentObjSmall, ElementType.HoElementBig, m_itemScale * Singleton<ApplicationContainer>.Instance.GlobalConst.BIG_ITEM_SCALE_COEFF, startZ, true, true, m_currentModel.IsBlackWhite, false);
 
                 currentObjBig.IsBlocked = true;
                 currentObjBig.KeyPair = i;
@@ -822,7 +821,7 @@ namespace Assets.Scripts.Core.Level.Builders
                     }
                 }
 
-                currentObjSmall = CreateItem(itemList[index * 3 + 1], currentObjBig, ElementType.HoElementSmol, itemsScale * Singleton<ApplicationContainer>.Instance.GlobalConst.SMALL_ITEM_SCALE_COEFF, startZ + StepZ / 2, true, true, false, m_currentModel.IsStaying);
+                currentObjSmall = CreateItem(m_sprites[index * 3 + 1], currentObjBig, ElementType.HoElementSmol, m_itemScale * Singleton<ApplicationContainer>.Instance.GlobalConst.SMALL_ITEM_SCALE_COEFF, startZ + StepZ / 2, true, true, false, m_currentModel.IsStaying);
 
                 currentObjSmall.IsBlocked = true;
                 currentObjSmall.KeyPair = i;
@@ -840,20 +839,20 @@ namespace Assets.Scripts.Core.Level.Builders
                 }
 
 
-                itemList.RemoveRange(index * 3, 3);
+                m_sprites.RemoveRange(index * 3, 3);
 
                 if (m_currentModel.IsBlackWhite)
                 {
                     currentObjBig.SetShader(Singleton<ApplicationContainer>.Instance.UIController.BWMaterial);
                 }
 
-                itemGroups.Add(new[] { currentObjBig, currentObjSmall });
+                m_itemGroups.Add(new[] { currentObjBig, currentObjSmall });
             }
         }
 
 
         /// <summary>
-        /// Builds count decoys from random sprites. Each sprite is taken out of itemList, so decoys
+        /// Builds count decoys from random sprites. Each sprite is taken out of m_sprites, so decoys
         /// never share a sprite with objectives built later.
         /// </summary>
         private void BuildFakeItems(out List<HO_Element> fakeList, int count, Vector3 scale, bool isRotate = true)
@@ -863,10 +862,10 @@ namespace Assets.Scripts.Core.Level.Builders
             fakeList = new List<HO_Element>();
             for (var i=0; i<count; i++)
             {
-                Sprite sprite = (Sprite) itemList[Random.Range(0, itemList.Count)];
+                Sprite sprite = (Sprite) m_sprites[Random.Range(0, m_sprites.Count)];
                 // Remove works by value and drops the first equal entry, which is the picked
                 // sprite itself.
-                itemList.Remove(sprite);
+                m_sprites.Remove(sprite);
                 HO_Element element = UnityEngine.Object.Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
                 {
                     element.Initialize(sprite, ElementType.Trash, BoxType.none, false, false, m_itemsAreaShape);
@@ -934,7 +933,7 @@ namespace Assets.Scripts.Core.Level.Builders
         }
 
         /// <summary>
-        /// Takes entry 0 of a random three-sprite block and removes the whole block, so itemList
+        /// Takes entry 0 of a random three-sprite block and removes the whole block, so m_sprites
         /// keeps its layout of three.
         /// </summary>
         private void BuildFakeColorItems(out List<HO_Element> fakeList, int count, Vector3 scale, bool isRotate = true)
@@ -945,9 +944,9 @@ namespace Assets.Scripts.Core.Level.Builders
             int index = 0;
             for (var i = 0; i < count; i++)
             {
-                index = Random.Range(0, itemList.Count / 3);
-                sprite = (Sprite)itemList[index * 3];
-                itemList.RemoveRange(index*3,3);
+                index = Random.Range(0, m_sprites.Count / 3);
+                sprite = (Sprite)m_sprites[index * 3];
+                m_sprites.RemoveRange(index*3,3);
                 HO_Element element = UnityEngine.Object.Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
                 {
                     element.Initialize(sprite, ElementType.Trash, BoxType.none, false, false, m_itemsAreaShape);
@@ -997,9 +996,9 @@ namespace Assets.Scripts.Core.Level.Builders
             int index = 0;
             for (var i = 0; i < count; i++)
             {
-                index = Random.Range(0, itemList.Count / 2);
-                sprite = (Sprite)itemList[index * 2];
-                itemList.RemoveRange(index * 2, 2);
+                index = Random.Range(0, m_sprites.Count / 2);
+                sprite = (Sprite)m_sprites[index * 2];
+                m_sprites.RemoveRange(index * 2, 2);
                 HO_Element element = UnityEngine.Object.Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
                 {
                     element.Initialize(sprite, ElementType.Trash, BoxType.none, false, false, m_itemsAreaShape);
@@ -1063,14 +1062,14 @@ namespace Assets.Scripts.Core.Level.Builders
 
                 // Position only applies when randomizePosition is set. Heap callers overwrite x, y
                 // and z afterwards.
-                element.transform.localPosition = new Vector3(pos.x, pos.y, startZ + StepZ * itemGroups.Count);
+                element.transform.localPosition = new Vector3(pos.x, pos.y, startZ + StepZ * m_itemGroups.Count);
             }
 
             element.transform.rotation = Quaternion.Euler(new Vector3(0, 0, angle));
             if (m_currentModel.IsStaying & stayingFlag)
             {
                 // Records the same z the item was placed at, so a staying item can return to it.
-                element.SetStartZ(startZ + StepZ * itemGroups.Count);
+                element.SetStartZ(startZ + StepZ * m_itemGroups.Count);
             }
 
             if ((Singleton<ApplicationContainer>.Instance.AspectRatio - 1.33333337f) < 0.002d)

@@ -6,7 +6,6 @@ using Assets.Scripts.Core.Level.HO;
 using Assets.Scripts.System.Application;
 using System;
 using DG.Tweening;
-using Assets.Scripts.Utils;
 
 namespace Assets.Scripts.Core.Level.Builders
 {
@@ -89,7 +88,7 @@ namespace Assets.Scripts.Core.Level.Builders
         /// <summary>
         /// setup field area
         /// </summary>
-        protected void SetUpField(bool hasBoottomField)
+        protected void SetUpField(bool hasBoottomField = false)
         {
             // One leaf row is dropped when a bottom field exists, and the grid starts one row
             // higher.

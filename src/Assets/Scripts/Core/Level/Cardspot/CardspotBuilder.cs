@@ -1,8 +1,6 @@
 using System.Linq;
 using UnityEngine;
 
-using Assets.Scripts.System.Log;
-using Assets.Scripts.System.Camera;
 using Assets.Scripts.System.Application;
 
 using Assets.Scripts.Core.Level.HO;
@@ -37,7 +35,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
 			GameObject cardPrefab)
 		{
 			m_currentModel = levelModel;
-			m_spriteList = new List<Sprite>(spriteList);
+			m_sprites = new List<Sprite>(spriteList);
 			m_itemPrefab = itemPrefab;
 			m_itemsParent = parent;
 			m_cardPrefab = cardPrefab;
@@ -45,11 +43,11 @@ namespace Assets.Scripts.Core.Level.Cardspot
 			m_isBlackWhite = levelModel.IsBlackWhite;
 			m_fakeCount = levelModel.FakeCount;
 
-			m_generatedItems = new List<HO_Element[]>();
+			m_itemGroups = new List<HO_Element[]>();
 
 			GeneratePair(cardController);
 
-			instants = new List<HO_Element[]>(m_generatedItems);
+			instants = new List<HO_Element[]>(m_itemGroups);
 		}
 
 		public void BuildColorItems(
@@ -62,7 +60,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
 			GameObject cardPrefab)
 		{
 			m_currentModel = levelModel;
-			m_spriteList = new List<Sprite>(spriteList);
+			m_sprites = new List<Sprite>(spriteList);
 			m_itemPrefab = itemPrefab;
 			m_itemsParent = parent;
 			m_cardPrefab = cardPrefab;
@@ -70,11 +68,11 @@ namespace Assets.Scripts.Core.Level.Cardspot
 			m_isBlackWhite = levelModel.IsBlackWhite;
 			m_fakeCount = levelModel.FakeCount;
 
-			m_generatedItems = new List<HO_Element[]>();
+			m_itemGroups = new List<HO_Element[]>();
 
 			GenerateColorPair(cardController);
 
-			instants = new List<HO_Element[]>(m_generatedItems);
+			instants = new List<HO_Element[]>(m_itemGroups);
 		}
 
 		public void BuildHalvesItems(
@@ -87,7 +85,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
 			GameObject cardPrefab)
 		{
 			m_currentModel = levelModel;
-			m_spriteList = new List<Sprite>(spriteList);
+			m_sprites = new List<Sprite>(spriteList);
 			m_itemPrefab = itemPrefab;
 			m_itemsParent = parent;
 			m_cardPrefab = cardPrefab;
@@ -95,11 +93,11 @@ namespace Assets.Scripts.Core.Level.Cardspot
 			m_isBlackWhite = levelModel.IsBlackWhite;
 			m_fakeCount = levelModel.FakeCount;
 
-			m_generatedItems = new List<HO_Element[]>();
+			m_itemGroups = new List<HO_Element[]>();
 
 			GenerateHalves(cardController);
 
-			instants = new List<HO_Element[]>(m_generatedItems);
+			instants = new List<HO_Element[]>(m_itemGroups);
 		}
 
 		private void GeneratePair(AdvansedCardController cardsController)
@@ -128,7 +126,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
 			{
 				pair = CreatePair(keyIndex);
 				keyIndex++;
-				m_generatedItems.Add(pair);
+				m_itemGroups.Add(pair);
 				levelItems[i].Add(pair[0]);
 				levelItems[i + 1].Add(pair[1]);
 
@@ -141,7 +139,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
 
 			for (int i = 0; i < m_currentModel.PairCount + 1; i++)
 			{
-				var card = Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
+				var card = GameObject.Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
 				cards.Add(card);
 				card.AssignItems(levelItems[i], true);
 			}
@@ -157,7 +155,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
 				cards.Clear();
 				for (int i = 0; i < m_fakeCount; i++)
 				{
-					var card = Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
+					var card = GameObject.Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
 					cards.Add(card);
 					BuildFakeItems(out fakeList, m_currentModel.ItemsOnCard, m_defaultScale);
 					card.AssignItems(new List<LevelItem>(fakeList), true, true);
@@ -194,7 +192,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
 			{
 				pair = CreatePairColor(keyIndex);
 				keyIndex++;
-				m_generatedItems.Add(pair);
+				m_itemGroups.Add(pair);
 				levelItems[i].Add(pair[0]);
 				levelItems[i + 1].Add(pair[1]);
 
@@ -204,7 +202,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
 
 			for (int i = 0; i < m_currentModel.PairCount + 1; i++)
 			{
-				var card = Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
+				var card = GameObject.Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
 				cards.Add(card);
 				card.AssignItems(levelItems[i], true);
 			}
@@ -217,7 +215,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
 				cards.Clear();
 				for (int i = 0; i < m_fakeCount; i++)
 				{
-					var card = Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
+					var card = GameObject.Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
 					cards.Add(card);
 					BuildFakeColorItems(out fakeList, m_currentModel.ItemsOnCard, m_defaultScale);
 					card.AssignItems(new List<LevelItem>(fakeList), true, true);
@@ -252,7 +250,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
 			{
 				pair = CreateHalves(keyIndex);
 				keyIndex++;
-				m_generatedItems.Add(pair);
+				m_itemGroups.Add(pair);
 				levelItems[i].Add(pair[0]);
 				levelItems[i + 1].Add(pair[1]);
 
@@ -262,7 +260,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
 
 			for (int i = 0; i < m_currentModel.PairCount + 1; i++)
 			{
-				var card = Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
+				var card = GameObject.Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
 				cards.Add(card);
 				card.AssignItems(levelItems[i], true);
 			}
@@ -275,7 +273,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
 				cards.Clear();
 				for (int i = 0; i < m_fakeCount; i++)
 				{
-					var card = Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
+					var card = GameObject.Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
 					cards.Add(card);
 					BuildFakeHalvesItems(out fakeList, m_currentModel.ItemsOnCard, m_defaultScale);
 					card.AssignItems(new List<LevelItem>(fakeList), true, true);
@@ -299,9 +297,9 @@ namespace Assets.Scripts.Core.Level.Cardspot
 			{
 				// A sprite is removed once drawn, so no picture appears twice in a level. The list
 				// must hold enough sprites for every filler and pair, or the index throws.
-				tagetSprite = m_spriteList[Random.Range(0, m_spriteList.Count)];
-				m_spriteList.Remove(tagetSprite);
-				trashItem = Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
+				tagetSprite = m_sprites[Random.Range(0, m_sprites.Count)];
+				m_sprites.Remove(tagetSprite);
+				trashItem = GameObject.Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
 				trashItem.Initialize(tagetSprite, ElementType.HoElement);
 				trashItem.transform.localScale = scale;
 				trashItem.name = string.Format("Trash ({0})", i);
@@ -354,11 +352,11 @@ namespace Assets.Scripts.Core.Level.Cardspot
 			{
 				// spriteIndex picks a group, and spriteIndex * 3 is its first sprite. With 9
 				// sprites, indices 0 to 2 map to sprites 0, 3 or 6.
-				spriteIndex = Random.Range(0, m_spriteList.Count/3);
-				tagetSprite = m_spriteList[spriteIndex * 3];
+				spriteIndex = Random.Range(0, m_sprites.Count/3);
+				tagetSprite = m_sprites[spriteIndex * 3];
 
-				m_spriteList.RemoveRange(spriteIndex * 3, 3);
-				trashItem = Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
+				m_sprites.RemoveRange(spriteIndex * 3, 3);
+				trashItem = GameObject.Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
 				trashItem.Initialize(tagetSprite, ElementType.HoElement, BoxType.none, false, false, m_itemsAreaShape);
 				trashItem.transform.localScale = scale;
 				trashItem.name = $"Trash ({i})";
@@ -388,11 +386,11 @@ namespace Assets.Scripts.Core.Level.Cardspot
 			{
 				// spriteIndex picks a pair, and spriteIndex * 2 is its first half. With 6 sprites,
 				// indices 0 to 2 map to sprites 0, 2 or 4.
-				spriteIndex = Random.Range(0, m_spriteList.Count / 2);
-				tagetSprite = m_spriteList[spriteIndex * 2];
+				spriteIndex = Random.Range(0, m_sprites.Count / 2);
+				tagetSprite = m_sprites[spriteIndex * 2];
 
-				m_spriteList.RemoveRange(spriteIndex * 2, 2);
-				trashItem = Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
+				m_sprites.RemoveRange(spriteIndex * 2, 2);
+				trashItem = GameObject.Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
 				trashItem.Initialize(tagetSprite, ElementType.HoElement, BoxType.none, false, false, m_itemsAreaShape);
 				trashItem.transform.localScale = scale;
 				trashItem.name = $"Trash ({i})";
@@ -421,13 +419,13 @@ namespace Assets.Scripts.Core.Level.Cardspot
 			HO_Element element2 = null;
 			var d = 0;
 
-			d = Random.Range(0, m_spriteList.Count);
+			d = Random.Range(0, m_sprites.Count);
 
-			element1 = CreateItem(m_spriteList[d], element1, ElementType.HoElement, m_itemScale, 0, false, m_currentModel.IsBlackWhite);
+			element1 = CreateItem(m_sprites[d], element1, ElementType.HoElement, m_itemScale, 0, false, m_currentModel.IsBlackWhite);
 			// The second element sits half a StepZ deeper than the first, so the two never share a
 			// depth.
-			element2 = CreateItem(m_spriteList[d], element2, ElementType.HoElement, m_itemScale, 0 + StepZ / 2.0f, false, false);
-			m_spriteList.RemoveAt(d);
+			element2 = CreateItem(m_sprites[d], element2, ElementType.HoElement, m_itemScale, 0 + StepZ / 2.0f, false, false);
+			m_sprites.RemoveAt(d);
 
 			element1.IsBlocked = true;
 			element1.KeyPair = keyindex;
@@ -452,13 +450,13 @@ namespace Assets.Scripts.Core.Level.Cardspot
 			HO_Element element2 = null;
 			var d = 0;
 
-			d = Random.Range(0, m_spriteList.Count / 3);
+			d = Random.Range(0, m_sprites.Count / 3);
 
 			// The first and second sprites of a three-sprite group become the pair, and the whole
 			// group is then removed. The third sprite is never shown.
-			element1 = CreateItem(m_spriteList[d * 3], element1, ElementType.HoElement, m_itemScale, 0, false, m_currentModel.IsBlackWhite);
-			element2 = CreateItem(m_spriteList[d * 3 + 1], element2, ElementType.HoElement, m_itemScale, 0 + StepZ / 2.0f, false, false);
-			m_spriteList.RemoveRange(d*3, 3);
+			element1 = CreateItem(m_sprites[d * 3], element1, ElementType.HoElement, m_itemScale, 0, false, m_currentModel.IsBlackWhite);
+			element2 = CreateItem(m_sprites[d * 3 + 1], element2, ElementType.HoElement, m_itemScale, 0 + StepZ / 2.0f, false, false);
+			m_sprites.RemoveRange(d*3, 3);
 
 			element1.IsBlocked = true;
 			element1.KeyPair = keyindex;
@@ -481,13 +479,13 @@ namespace Assets.Scripts.Core.Level.Cardspot
 			HO_Element element2 = null;
 			var d = 0;
 
-			d = Random.Range(0, m_spriteList.Count / 2);
+			d = Random.Range(0, m_sprites.Count / 2);
 
 			// Both halves of the picture are taken from one sprite pair, and the pair is then
 			// removed from the pool.
-			element1 = CreateItem(m_spriteList[d*2], element1, ElementType.HoElement, m_itemScale, 0, false, m_currentModel.IsBlackWhite);
-			element2 = CreateItem(m_spriteList[d*2 + 1], element2, ElementType.HoElement, m_itemScale, 0 + StepZ / 2.0f, false, false);
-			m_spriteList.RemoveRange(d*2, 2);
+			element1 = CreateItem(m_sprites[d*2], element1, ElementType.HoElement, m_itemScale, 0, false, m_currentModel.IsBlackWhite);
+			element2 = CreateItem(m_sprites[d*2 + 1], element2, ElementType.HoElement, m_itemScale, 0 + StepZ / 2.0f, false, false);
+			m_sprites.RemoveRange(d*2, 2);
 
 			element1.IsBlocked = true;
 			element1.KeyPair = keyindex;
@@ -510,7 +508,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
 		public HO_Element CreateItem(Sprite sprite, LevelItem prevItem, ElementType type,
 			Vector3 scale, float startZ, bool randomizeRatation, bool BWFlag)
 		{
-			var instItem = Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
+			var instItem = GameObject.Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
 			instItem.Initialize(sprite, type);
 			instItem.transform.localScale = scale;
 			var rot = 0f;
@@ -521,7 +519,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
 			}
 			// Depth grows by StepZ for every pair already generated, so later pairs sit deeper.
 			// The first pair is at z 0 and 0.5·StepZ, the next at StepZ and 1.5·StepZ.
-			instItem.transform.localPosition = new Vector3(0, 0, startZ + StepZ * m_generatedItems.Count);
+			instItem.transform.localPosition = new Vector3(0, 0, startZ + StepZ * m_itemGroups.Count);
 			instItem.transform.rotation = Quaternion.Euler(new Vector3(0, 0, rot));
 
 			return instItem;

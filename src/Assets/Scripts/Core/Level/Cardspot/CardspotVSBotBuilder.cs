@@ -32,14 +32,14 @@ namespace Assets.Scripts.Core.Level.Cardspot
             Transform parent, AdvansedCardController cardController, GameObject cardPrefab)
         {
             m_currentModel = levelModel;
-            // This copies the sprite list because the generators remove sprites from bbh as they
+            // This copies the sprite list because the generators remove sprites from m_sprites as they
             // use them. The caller's collection is left untouched.
-            bbh = new List<Sprite>(spriteList);
+            m_sprites = new List<Sprite>(spriteList);
             m_itemPrefab = itemPrefab;
             m_itemsParent = parent;
             m_cardPrefab = cardPrefab;
 
-            bbi = new List<HO_Element[]>();
+            m_itemGroups = new List<HO_Element[]>();
 
             m_isBlackWhite = levelModel.IsBlackWhite;
 
@@ -52,7 +52,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
             Transform parent, out List<HO_Element[]> playerObjectives, out List<HO_Element[]> botObjectives, AdvansedCardController cardController, GameObject cardPrefab)
         {
             m_currentModel = levelModel;
-            bbh = new List<Sprite>(spriteList);
+            m_sprites = new List<Sprite>(spriteList);
             m_itemPrefab = itemPrefab;
             m_itemsParent = parent;
             m_cardPrefab = cardPrefab;
@@ -62,9 +62,9 @@ namespace Assets.Scripts.Core.Level.Cardspot
             m_fakeCount = levelModel.FakeCount;
 
             playerObjectives = new List<HO_Element[]>();
-            // bbi is the same list the caller gets as playerObjectives, so the pairs added during
-            // generation show up there. CreateItem also reads bbi.Count for Z depth.
-            bbi = playerObjectives;
+            // m_itemGroups is the same list the caller gets as playerObjectives, so the pairs added during
+            // generation show up there. CreateItem also reads m_itemGroups.Count for Z depth.
+            m_itemGroups = playerObjectives;
             botObjectives = new List<HO_Element[]>();
             m_instantsBot = botObjectives;
             GenerateColorPair(cardController);
@@ -74,7 +74,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
             Transform parent, out List<HO_Element[]> playerObjectives, out List<HO_Element[]> botObjectives, AdvansedCardController cardController, GameObject cardPrefab)
         {
             m_currentModel = levelModel;
-            bbh = new List<Sprite>(spriteList);
+            m_sprites = new List<Sprite>(spriteList);
             m_itemPrefab = itemPrefab;
             m_itemsParent = parent;
             m_cardPrefab = cardPrefab;
@@ -84,7 +84,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
             m_fakeCount = levelModel.FakeCount;
 
             playerObjectives = new List<HO_Element[]>();
-            bbi = playerObjectives;
+            m_itemGroups = playerObjectives;
             botObjectives = new List<HO_Element[]>();
             m_instantsBot = botObjectives;
             GenerateHalves(cardController);
@@ -98,7 +98,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
         {
             // 60 sprites are picked and addressed by preset index. Indices run 1..31 for six-item
             // cards and 1..57 for eight-item cards, so 60 is enough and index 0 is never used.
-            var tmp = ApplicationContainer.Instance.Utility.ListOperation.RandomSelect(bbh, 60);
+            var tmp = ApplicationContainer.Instance.Utility.ListOperation.RandomSelect(m_sprites, 60);
             List<List<LevelItem>> actorItems = new List<List<LevelItem>>();
             int[][] _card;
             if (m_currentModel.ItemsOnCard == 6)
@@ -139,7 +139,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
             List<Card> playerCards = new List<Card>();
             List<Card> nonCalculateCards = new List<Card>();
 
-            var firstCard = Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
+            var firstCard = GameObject.Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
             // The last list is the first face-up card. It is not dealt again in the loops below,
             // which stop at PairCount*2+10.
             firstCard.AssignItems(actorItems[actorItems.Count - 1], true);
@@ -149,13 +149,13 @@ namespace Assets.Scripts.Core.Level.Cardspot
             // go to a separate stack.
             for (i = 0; i < m_currentModel.PairCount + 5; i++)
             {
-                Card newCard = Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
+                Card newCard = GameObject.Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
                 playerCards.Add(newCard);
                 newCard.AssignItems(actorItems[i], true);
             }
             for (; i < m_currentModel.PairCount * 2 + 10; i++)
             {
-                Card newCard = Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
+                Card newCard = GameObject.Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
                 nonCalculateCards.Add(newCard);
                 newCard.AssignItems(actorItems[i], true);
             }
@@ -193,10 +193,10 @@ namespace Assets.Scripts.Core.Level.Cardspot
             actorItems[m_currentModel.PairCount].AddRange(tmp);
             for (int i = 0; i < m_currentModel.PairCount; i++)
             {
-                // This is called before bbi.Add, so pair i is placed at Z depth StepZ * i.
+                // This is called before m_itemGroups.Add, so pair i is placed at Z depth StepZ * i.
                 item = CreatePairColor(i);
 
-                bbi.Add(item);
+                m_itemGroups.Add(item);
 
 
                 actorItems[i].Add(item[0]);
@@ -212,7 +212,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
 
             for (int i = 0; i < m_currentModel.PairCount + 1; i++)
             {
-                Card newCard = Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
+                Card newCard = GameObject.Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
                 playerCards.Add(newCard);
                 newCard.AssignItems(actorItems[i], true);
             }
@@ -225,7 +225,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
                 playerCards.Clear();
                 for (int i = 0; i < m_fakeCount; i++)
                 {
-                    Card newCard = Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
+                    Card newCard = GameObject.Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
                     playerCards.Add(newCard);
                     BuildFakeColorItems(out tmp, m_currentModel.ItemsOnCard, m_defaultScale);
                     newCard.AssignItems(new List<LevelItem>(tmp), true, true);
@@ -261,7 +261,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
             {
                 item = CreateHalves(i);
 
-                bbi.Add(item);
+                m_itemGroups.Add(item);
 
 
                 actorItems[i].Add(item[0]);
@@ -275,7 +275,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
 
             for (int i = 0; i < m_currentModel.PairCount + 1; i++)
             {
-                Card newCard = Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
+                Card newCard = GameObject.Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
                 playerCards.Add(newCard);
                 newCard.AssignItems(actorItems[i], true);
             }
@@ -286,7 +286,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
                 playerCards.Clear();
                 for (int i = 0; i < m_fakeCount; i++)
                 {
-                    Card newCard = Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
+                    Card newCard = GameObject.Instantiate(m_cardPrefab, cardsController.transform).GetComponent<Card>();
                     playerCards.Add(newCard);
                     BuildFakeHalvesItems(out tmp, m_currentModel.ItemsOnCard, m_defaultScale);
                     newCard.AssignItems(new List<LevelItem>(tmp), true, true);
@@ -300,7 +300,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
         }
 
         /// <summary>
-        /// Each call consumes count sprites from bbh, so decoys never repeat a picture and bbh must
+        /// Each call consumes count sprites from m_sprites, so decoys never repeat a picture and m_sprites must
         /// hold at least count sprites.
         /// </summary>
         private void BuildFakeItems(out List<HO_Element> fakeList, int count, Vector3 scale, bool isRotate = true)
@@ -311,9 +311,9 @@ namespace Assets.Scripts.Core.Level.Cardspot
             fakeList = new List<HO_Element>();
             for (int i = 0; i < count; i++)
             {
-                sprite = bbh[Random.Range(0, bbh.Count)];
-                bbh.Remove(sprite);
-                item = Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
+                sprite = m_sprites[Random.Range(0, m_sprites.Count)];
+                m_sprites.Remove(sprite);
+                item = GameObject.Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
                 item.Initialize(sprite, ElementType.HoElement);
                 item.transform.localScale = scale;
                 item.name = string.Format("Trash ({0})", i);
@@ -355,7 +355,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
         }
 
         /// <summary>
-        /// bbh is read as consecutive groups of three related sprites. Only the first sprite of a
+        /// m_sprites is read as consecutive groups of three related sprites. Only the first sprite of a
         /// group becomes a decoy. The whole group is removed so no later match or decoy comes from
         /// the same group.
         /// </summary>
@@ -368,11 +368,11 @@ namespace Assets.Scripts.Core.Level.Cardspot
             for (int i = 0; i < count; i++)
             {
                 // Random.Range with ints excludes the upper bound, so spritePair always addresses
-                // a complete group when bbh.Count is a multiple of 3.
-                spritePair = Random.Range(0, bbh.Count / 3);
-                sprite = bbh[spritePair * 3];
-                bbh.RemoveRange(spritePair * 3, 3);
-                item = Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
+                // a complete group when m_sprites.Count is a multiple of 3.
+                spritePair = Random.Range(0, m_sprites.Count / 3);
+                sprite = m_sprites[spritePair * 3];
+                m_sprites.RemoveRange(spritePair * 3, 3);
+                item = GameObject.Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
                 item.Initialize(sprite, ElementType.HoElement, BoxType.none, false, false, m_itemsAreaShape);
                 item.transform.localScale = scale;
                 item.name = string.Format("Trash ({0})", i);
@@ -403,10 +403,10 @@ namespace Assets.Scripts.Core.Level.Cardspot
             int spritePair = 0;
             for (int i = 0; i < count; i++)
             {
-                spritePair = Random.Range(0, bbh.Count / 2);
-                sprite = bbh[spritePair * 2];
-                bbh.RemoveRange(spritePair * 2, 2);
-                item = Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
+                spritePair = Random.Range(0, m_sprites.Count / 2);
+                sprite = m_sprites[spritePair * 2];
+                m_sprites.RemoveRange(spritePair * 2, 2);
+                item = GameObject.Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
                 item.Initialize(sprite, ElementType.HoElement, BoxType.none, false, false, m_itemsAreaShape);
                 item.transform.localScale = scale;
                 item.name = string.Format("Trash ({0})", i);
@@ -434,13 +434,13 @@ namespace Assets.Scripts.Core.Level.Cardspot
             HO_Element item1 = null;
             HO_Element item2 = null;
             int index = 0;
-            index = Random.Range(0, bbh.Count);
+            index = Random.Range(0, m_sprites.Count);
 
-            item1 = CreateItem(bbh[index], item1, ElementType.HoElement, m_itemScale, 0f, false, m_currentModel.IsBlackWhite);
+            item1 = CreateItem(m_sprites[index], item1, ElementType.HoElement, m_itemScale, 0f, false, m_currentModel.IsBlackWhite);
             // The extra half step puts the second item between this pair's depth and the next
             // pair's depth. This keeps Z values distinct.
-            item2 = CreateItem(bbh[index], item2, ElementType.HoElement, m_itemScale, 0f + StepZ / 2, false, false);
-            bbh.RemoveAt(index);
+            item2 = CreateItem(m_sprites[index], item2, ElementType.HoElement, m_itemScale, 0f + StepZ / 2, false, false);
+            m_sprites.RemoveAt(index);
             item1.IsBlocked = true;
             item1.KeyPair = keyindex;
             item1.name = string.Format("Item ({0}-0)", keyindex);
@@ -464,11 +464,11 @@ namespace Assets.Scripts.Core.Level.Cardspot
             int index = 0;
             // The match is the first and second sprite of a three-sprite group. The third is
             // discarded with the group so it cannot appear as a lookalike elsewhere.
-            index = Random.Range(0, bbh.Count/3);
+            index = Random.Range(0, m_sprites.Count/3);
 
-            item1 = CreateItem(bbh[index*3], item1, ElementType.HoElement, m_itemScale, 0f, false, m_currentModel.IsBlackWhite);
-            item2 = CreateItem(bbh[index*3+1], item2, ElementType.HoElement, m_itemScale, 0f + StepZ / 2, false, false);
-            bbh.RemoveRange(index * 3, 3);
+            item1 = CreateItem(m_sprites[index*3], item1, ElementType.HoElement, m_itemScale, 0f, false, m_currentModel.IsBlackWhite);
+            item2 = CreateItem(m_sprites[index*3+1], item2, ElementType.HoElement, m_itemScale, 0f + StepZ / 2, false, false);
+            m_sprites.RemoveRange(index * 3, 3);
             item1.IsBlocked = true;
             item1.KeyPair = keyindex;
             item1.name = string.Format("Item ({0}-0)", keyindex);
@@ -490,13 +490,13 @@ namespace Assets.Scripts.Core.Level.Cardspot
             HO_Element item1 = null;
             HO_Element item2 = null;
             int index = 0;
-            // The two items are the two halves stored next to each other in bbh. The index must
+            // The two items are the two halves stored next to each other in m_sprites. The index must
             // address an even slot so the halves stay paired.
-            index = Random.Range(0, bbh.Count/2);
+            index = Random.Range(0, m_sprites.Count/2);
 
-            item1 = CreateItem(bbh[index * 2], item1, ElementType.HoElement, m_itemScale, 0f, false, m_currentModel.IsBlackWhite);
-            item2 = CreateItem(bbh[index * 2 + 1], item2, ElementType.HoElement, m_itemScale, 0f + StepZ / 2, false, false);
-            bbh.RemoveRange(index * 2, 2);
+            item1 = CreateItem(m_sprites[index * 2], item1, ElementType.HoElement, m_itemScale, 0f, false, m_currentModel.IsBlackWhite);
+            item2 = CreateItem(m_sprites[index * 2 + 1], item2, ElementType.HoElement, m_itemScale, 0f + StepZ / 2, false, false);
+            m_sprites.RemoveRange(index * 2, 2);
             item1.IsBlocked = true;
             item1.KeyPair = keyindex;
             item1.name = string.Format("Item ({0}-0)", keyindex);
@@ -515,7 +515,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
 
         public HO_Element CreateItem(Sprite sprite, LevelItem prevItem, ElementType type, Vector3 scale, float startZ, bool randomizeRatation, bool BWFlag)
         {
-            HO_Element item1 = Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
+            HO_Element item1 = GameObject.Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
             item1.Initialize(sprite, type);
             item1.transform.localScale = scale;
 
@@ -530,9 +530,9 @@ namespace Assets.Scripts.Core.Level.Cardspot
                 item1.SetShader(ApplicationContainer.Instance.UIController.BWMaterial);
             }
 
-            // Depth grows with the number of pairs already in bbi. Items created for the same pair
+            // Depth grows with the number of pairs already in m_itemGroups. Items created for the same pair
             // therefore sit at the same base depth.
-            item1.transform.localPosition = new Vector3(0, 0, startZ + StepZ * bbi.Count);
+            item1.transform.localPosition = new Vector3(0, 0, startZ + StepZ * m_itemGroups.Count);
             item1.transform.rotation = Quaternion.Euler(new Vector3(0, 0, degress));
 
             return item1;
@@ -543,7 +543,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
         /// </summary>
         public HO_Element CreateItem(Sprite sprite, int key, Vector3 scale, bool randomizeRatation, bool BWFlag)
         {
-            HO_Element item1 = Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
+            HO_Element item1 = GameObject.Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
             item1.Initialize(sprite, ElementType.HoElement);
             item1.transform.localScale = scale;
 

@@ -1,4 +1,3 @@
-using Assets.Scripts.Core.DataBase;
 using Assets.Scripts.Core.Level.HO;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase.Models.Level;
@@ -69,7 +68,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
         private bool m_isMatchAnimation;
 
 
-        internal override void Initialize(LevelModel levelModel, List<NonConsumableLevelBoostType> boost, List<AreaRect> areas)
+        internal override void Initialize(LevelModel levelModel, List<NonConsumableLevelBoostType> boost, List<LevelController.AreaRect> areas)
         {
             base.Initialize(levelModel, boost, areas);
 
@@ -249,7 +248,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
                     m_isMatchAnimation = true;
                     // Built before the animation so the score, hit count and completion check run
                     // only after the effect reaches the match counter.
-                    System.Action afterMatch = AfterMatchRecalculate(item.IsActiveByBot);
+                    global::System.Action afterMatch = AfterMatchRecalculate(item.IsActiveByBot);
 
                     // Reparenting detaches the matched card from its pile so the pile shift below
                     // does not move it mid-flight.
@@ -307,7 +306,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
                         {
                             m_loseLevelLocked = true;
                             m_isMatchAnimation = true;
-                            System.Action afterMatch = AfterMatchRecalculate(item.IsActiveByBot);
+                            global::System.Action afterMatch = AfterMatchRecalculate(item.IsActiveByBot);
                             active_card.transform.parent = m_toolParent;
                             active_card.MatchCardItem(center_card.transform.position, active_card.transform.localScale, center_card.transform.rotation.eulerAngles, () =>
                             {
@@ -355,7 +354,7 @@ namespace Assets.Scripts.Core.Level.Cardspot
             {
                 m_loseLevelLocked = true;
                 m_isMatchAnimation = true;
-                System.Action afterMatch = () => HitcountIncreace(false);
+                global::System.Action afterMatch = () => HitcountIncreace(false);
 
                 // CalculateScore reads fake.IsActiveByBot, which is always false here because the
                 // search filters bot items out, so the point goes to the player.
@@ -578,11 +577,11 @@ namespace Assets.Scripts.Core.Level.Cardspot
             }
         }
 
-        private System.Action AfterMatchRecalculate(bool isBot)
+        private global::System.Action AfterMatchRecalculate(bool isBot)
         {
             // Order matters: hit count and score change first so CheckComplete sees the new
             // totals, and the effect is hidden last.
-            System.Action afterMatch = () => HitcountIncreace(isBot);
+            global::System.Action afterMatch = () => HitcountIncreace(isBot);
             afterMatch += () => CalculateScore(isBot);
             afterMatch += CheckComplete;
             afterMatch += () => m_magickParticleInstant.gameObject.SetActive(false);

@@ -48,7 +48,7 @@ namespace Assets.Scripts.Core.Level.HO
                 ApplicationContainer.Instance.EventHolder.TutorialTriggered(TutorialTriggerType.Complete,ApplicationContainer.Instance.GlobalConst.TUTORIAL_KEY_LEAVES, 0);
         }
 
-        public void SinusMove(Vector3 position, float duration, Action onFinish)
+        public void SinusMove(Vector3 position, float duration, Action onFinish = null)
         {
             // The collider is off during the slide so the leaf cannot be grabbed mid-move.
             Collider.enabled = false;

@@ -9,8 +9,6 @@ using Random = UnityEngine.Random;
 using Assets.Scripts.System.DataBase.Models.Level;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.Tools;
-using Assets.Scripts.System.Utilities;
-using Assets.Scripts.System.Application.Consumables;
 using Assets.Scripts.Core.Level.Builders;
 using Assets.Scripts.Core.Level.TutorialCore;
 using HOBuilder = Assets.Scripts.Core.Level.Builders.HOBuilderNew;

@@ -1,5 +1,4 @@
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.Application.Events;
 using UnityEngine;
 
 namespace Assets.Scripts.Core.Level.Ice

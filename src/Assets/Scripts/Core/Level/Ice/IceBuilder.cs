@@ -1,10 +1,6 @@
 using Assets.Scripts.Core.Level.HO;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.AssetBundles;
-using Assets.Scripts.System.Audio;
 using Assets.Scripts.System.DataBase.Models.Level;
-using Assets.Scripts.System.Utils;
-using Assets.Scripts.System.Utils.Sound;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,8 +30,8 @@ namespace Assets.Scripts.Core.Level.Ice
             m_icePrefab = icePrefab;
             m_ammoPrefab = ammoPrefab;
             m_isBlackWhite = levelModel.IsBlackWhite;
-            // bbi is reset here, so each build starts with no pairs.
-            bbi = new List<HO_Element[]>();
+            // m_itemGroups is reset here, so each build starts with no pairs.
+            m_itemGroups = new List<HO_Element[]>();
             iceInstants = new List<IceElement>();
             m_iceInstants = iceInstants;
             ammoInstants = new List<AmmoElement>();
@@ -43,14 +39,14 @@ namespace Assets.Scripts.Core.Level.Ice
 
             // Fake items take the front depths, so objectives start at FakeCount * StepZ.
             GenerateObjectivesIce(levelModel.PairCount, levelModel.FakeCount * StepZ);
-            // Reversed before ammo is built, because the depth range below uses bbi.Count.
-            bbi.Reverse();
+            // Reversed before ammo is built, because the depth range below uses m_itemGroups.Count.
+            m_itemGroups.Reverse();
             // Three ammo pieces per ice block: integer division gives PairCount / 4 ice blocks,
             // e.g. PairCount 10 gives 2 blocks and 6 ammo. Depth runs from three steps to one step
             // per pair.
-            BuildAmmo(m_currentModel.PairCount / 4 * 3, StepZ * 3, bbi.Count * StepZ);
-            BuildAdditionalObjects(bbi.Count, true);
-            instants = new List<HO_Element[]>(bbi);
+            BuildAmmo(m_currentModel.PairCount / 4 * 3, StepZ * 3, m_itemGroups.Count * StepZ);
+            BuildAdditionalObjects(m_itemGroups.Count, true);
+            instants = new List<HO_Element[]>(m_itemGroups);
         }
 
         public void BuildIceColor(LevelModel levelModel, ICollection<Sprite> spriteList, GameObject itemPrefab, GameObject icePrefab, GameObject ammoPrefab, Transform parent, out List<HO_Element[]> instants, out List<IceElement> iceInstants, out List<AmmoElement> ammoInstants, Func<Sprite> getCristal, GameObject commonPrefab, GameObject leavesPrefab, Sprite bombSprite, ref List<LeavesHO> leavesList, ref List<CellLeaves> leavesPositions, List<LevelController.AreaRect> areas)
@@ -61,17 +57,17 @@ namespace Assets.Scripts.Core.Level.Ice
             m_icePrefab = icePrefab;
             m_ammoPrefab = ammoPrefab;
             m_isBlackWhite = levelModel.IsBlackWhite;
-            bbi = new List<HO_Element[]>();
+            m_itemGroups = new List<HO_Element[]>();
             iceInstants = new List<IceElement>();
             m_iceInstants = iceInstants;
             ammoInstants = new List<AmmoElement>();
             m_ammoInstants = ammoInstants;
 
             GenerateObjectivesColorIce(levelModel.PairCount, levelModel.FakeCount * StepZ);
-            bbi.Reverse();
-            BuildAmmo(m_currentModel.PairCount / 4 * 3, StepZ * 3, bbi.Count * StepZ);
-            BuildAdditionalObjects(bbi.Count, true);
-            instants = new List<HO_Element[]>(bbi);
+            m_itemGroups.Reverse();
+            BuildAmmo(m_currentModel.PairCount / 4 * 3, StepZ * 3, m_itemGroups.Count * StepZ);
+            BuildAdditionalObjects(m_itemGroups.Count, true);
+            instants = new List<HO_Element[]>(m_itemGroups);
         }
 
         private void GenerateObjectivesIce(int count, float startZ)
@@ -88,10 +84,10 @@ namespace Assets.Scripts.Core.Level.Ice
             {                
                 {
 
-                    index = Random.Range(0, bbh.Count);
+                    index = Random.Range(0, m_sprites.Count);
 
 
-                    first = CreateItem(bbh[index], first,
+                    first = CreateItem(m_sprites[index], first,
                          ElementType.HoElement, Vector3.one, true, m_currentModel.IsBlackWhite);
 
                     // Each cell is removed once taken, so no two items overlap; the grid must have
@@ -101,7 +97,7 @@ namespace Assets.Scripts.Core.Level.Ice
                     tmpGridLines.RemoveAt(index_Grid);
 
 
-                        second = CreateItem(bbh[index], second,
+                        second = CreateItem(m_sprites[index], second,
                          ElementType.HoElement, Vector3.one, true, false);
 
                         index_Grid = Random.Range(0, tmpGridLines.Count);
@@ -119,9 +115,9 @@ namespace Assets.Scripts.Core.Level.Ice
                         m_iceInstants.Add(ice);
                     }
 
-                    // The used sprite is removed so no two pairs share a sprite; bbh must hold at
+                    // The used sprite is removed so no two pairs share a sprite; m_sprites must hold at
                     // least count sprites.
-                    bbh.RemoveAt(index);
+                    m_sprites.RemoveAt(index);
 
                     // Both items start blocked and share KeyPair i, which ties the pair together.
                     first.IsBlocked = true;
@@ -135,7 +131,7 @@ namespace Assets.Scripts.Core.Level.Ice
                         first.SetShader(ApplicationContainer.Instance.UIController.BWMaterial);
                     }
 
-                    bbi.Add(new HO_Element[]
+                    m_itemGroups.Add(new HO_Element[]
                     {
                         first,
                         second
@@ -158,11 +154,11 @@ namespace Assets.Scripts.Core.Level.Ice
             {
                 {
 
-                    // bbh is read in groups of three sprites; a random group is chosen, e.g.
-                    // bbh.Count 9 gives group 0, 1 or 2.
-                    index = Random.Range(0, bbh.Count /3);
+                    // m_sprites is read in groups of three sprites; a random group is chosen, e.g.
+                    // m_sprites.Count 9 gives group 0, 1 or 2.
+                    index = Random.Range(0, m_sprites.Count /3);
 
-                    first = CreateItem(bbh[index * 3], first,
+                    first = CreateItem(m_sprites[index * 3], first,
                          ElementType.HoElement, Vector3.one, true, m_currentModel.IsBlackWhite);
 
                     index_Grid = Random.Range(0, tmpGridLines.Count);
@@ -171,7 +167,7 @@ namespace Assets.Scripts.Core.Level.Ice
 
                     // The second item uses the next sprite of the same group; the group's third
                     // sprite is never placed.
-                    second = CreateItem(bbh[index*3 + 1], second,
+                    second = CreateItem(m_sprites[index*3 + 1], second,
                          ElementType.HoElement, Vector3.one, true, false);
 
                     index_Grid = Random.Range(0, tmpGridLines.Count);
@@ -185,8 +181,8 @@ namespace Assets.Scripts.Core.Level.Ice
                         m_iceInstants.Add(ice);
                     }
 
-                    // The whole group of three is removed, so bbh.Count must stay a multiple of 3.
-                    bbh.RemoveRange(index * 3, 3);
+                    // The whole group of three is removed, so m_sprites.Count must stay a multiple of 3.
+                    m_sprites.RemoveRange(index * 3, 3);
 
                     first.IsBlocked = true;
                     first.KeyPair = i;
@@ -197,7 +193,7 @@ namespace Assets.Scripts.Core.Level.Ice
                         first.SetShader(ApplicationContainer.Instance.UIController.BWMaterial);
                     }
 
-                    bbi.Add(new HO_Element[]
+                    m_itemGroups.Add(new HO_Element[]
                     {
                         first,
                         second

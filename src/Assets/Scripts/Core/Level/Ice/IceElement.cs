@@ -1,6 +1,5 @@
+using Assets.Scripts.Core.Level.HO;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.Audio;
-using Assets.Scripts.System.Utils;
 using UnityEngine;
 
 namespace Assets.Scripts.Core.Level.Ice

@@ -1,33 +1,17 @@
 using Assets.Scripts.Core;
-using Assets.Scripts.Core.CameraProvider;
-using Assets.Scripts.Core.DataBaseModels;
-using Assets.Scripts.Core.Infrastructure;
-using Assets.Scripts.Core.MapSystem;
-using Assets.Scripts.Core.Popups.PopupMinigameEnd;
-using Assets.Scripts.Core.Popups.PopupPause;
-using Assets.Scripts.Core.Popups.PopupTutorial;
-using Assets.Scripts.Core.Popups.PopupWin;
-using Assets.Scripts.Core.ScriptableObjects.GlobalMinigamePopup;
 using Assets.Scripts.DataTools;
 using Assets.Scripts.System;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.EventHolder;
-using Assets.Scripts.System.Infrastructure;
-using Assets.Scripts.System.Window;
-using Core.Level.MatchThree.Spine;
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using I2.Loc;
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Core.Popups.HUD.MatchThree;
 using DG.Tweening.Core;
 using TMPro;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
-using Cost = Assets.Scripts.System.DataBase.Tools.Cost;
-using GameServices = Assets.Scripts.System.Infrastructure.GameServices;
 using Sequence = DG.Tweening.Sequence;
 
 namespace Assets.Scripts.Core.Level.MatchThree

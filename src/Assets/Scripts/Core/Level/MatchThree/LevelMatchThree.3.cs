@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Core.Boosters.TimeCapsule;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase.Models;
 using Assets.Scripts.System.DataBase.Models.Level;
-using Assets.Scripts.System.UI.Windows.Game;
-using Assets.Scripts.Utils;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.U2D;
@@ -269,7 +266,7 @@ namespace Assets.Scripts.Core.Level.MatchThree
         /// more, and animates the swap back when nothing happened. Either cell may be null, but
         /// later steps also read the other cell's item.
         /// </summary>
-        private void SwapCollapse(MatchThreeCell aCell, MatchThreeCell bCell, bool isMovedByHand = false,
+        private void SwapCollapse(MatchThreeCell aCell, MatchThreeCell bCell = null, bool isMovedByHand = false,
             bool isBalloonMove = false)
         {
             bool changeCollapse = false;

@@ -466,7 +466,7 @@ namespace Assets.Scripts.Core.Level.MatchThree
 
         }
 
-        private void DecreaseMove(int decreaseCount)
+        private void DecreaseMove(int decreaseCount = 1)
         {
             // In profile mode 1 moves count down and stop at zero; in every other mode each move
             // adds to the counter.

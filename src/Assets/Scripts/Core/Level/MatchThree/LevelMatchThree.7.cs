@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Core.Level.MatchThree.MatchThreeTiles;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.Layout;
-using Assets.Scripts.System.Popup;
 using Assets.Scripts.System.Tools;
 using Spine.Unity;
 using UnityEngine;

@@ -4,13 +4,7 @@ using UnityEngine;
 using DG.Tweening;
 using I2.Loc;
 using Spine.Unity;
-using Assets.Scripts.Core.MatchThreeServices;
-using Assets.Scripts.Core.Tutorial;
-using Assets.Scripts.Services.Legacy;
-using Assets.Scripts.Services.TimeServices;
-using Assets.Scripts.Services.TimeServices.Interfaces;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.UI.Dialogs;
 
 namespace Assets.Scripts.Core.Level.MatchThree
 {
@@ -603,7 +597,7 @@ namespace Assets.Scripts.Core.Level.MatchThree
         /// saved key marks the step as done, so this runs once per saved state. Match controls and
         /// hint checks are turned back on, since the tutorial had turned them off.
         /// </summary>
-        void BombCollaps(MatchThreeCell currentCell, MatchThreeCell bCell)
+        void BombCollaps(MatchThreeCell currentCell, MatchThreeCell bCell = null)
         {
             if (m_currentLevelModel.LevelNumber == 4)
             {

@@ -1,18 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.System.Analytics;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.Application.Windows.Currency;
 using Assets.Scripts.System.DataBase.Models;
 using Assets.Scripts.System.DataBase.Models.Level;
-using Assets.Scripts.System.DataBase.Models.Skins;
-using Assets.Scripts.System.Infrastructure;
-using Assets.Scripts.UI.Common.Containers;
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using TMPro;
-using Tile;
 using UnityEngine;
 using UnityEngine.UI;
 

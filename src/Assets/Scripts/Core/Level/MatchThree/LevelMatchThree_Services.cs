@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Core.Level.MatchThree;
 using Assets.Scripts.Core.Level.MatchThree.MatchThreeItems;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.Attribute;
-using Assets.Scripts.System.Database;
 using Assets.Scripts.System.Tools;
 using DG.Tweening;
 using TMPro;

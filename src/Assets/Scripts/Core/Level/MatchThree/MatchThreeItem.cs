@@ -1,10 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.Utils.Singletons;
 using Core;
 using DG.Tweening;
-using Fabric;
 using MorfingSystem.Scripts;
 using UnityEngine;
 

@@ -1,7 +1,4 @@
 using Assets.Scripts.System.Application;
-using Assets.Scripts.Utils.Singletons;
-using Fabric;
-using TigerForge;
 using UnityEngine;
 
 namespace Assets.Scripts.Core.Level.MatchThree

@@ -413,7 +413,7 @@ namespace Assets.Scripts.Core.Level.Memory
 					{
 						// Resume only while the level is still running, so a freeze that ends
 						// after a win or loss does not restart the timer.
-						if (m_currentState == GameState.Started)
+						if (m_currentState == GameState.InProgress)
 							m_timer.Resume();
 
 					}

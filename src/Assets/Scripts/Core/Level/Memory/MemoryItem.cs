@@ -1,4 +1,3 @@
-using Assets.Scripts.Core.Timer;
 using Assets.Scripts.System.Application;
 using System;
 using UnityEngine;

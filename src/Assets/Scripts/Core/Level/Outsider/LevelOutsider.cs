@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Core.General;
 using Assets.Scripts.DataTools;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase.Models.Level;
-using Assets.Scripts.UITools;
 using DG.Tweening;
 using I2.Loc;
 using UnityEngine;

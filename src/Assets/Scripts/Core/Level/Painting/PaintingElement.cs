@@ -1,5 +1,4 @@
 using Assets.Scripts.System.Application;
-using Tracking;
 using UnityEngine;
 
 namespace Assets.Scripts.Core.Level.Painting

@@ -494,7 +494,7 @@ namespace Assets.Scripts.Core.Level.Pepline
                             {
                                 // Resumes only if the level is still being played, so that a
                                 // freeze ending after a win or loss does not restart the clock.
-                                if(m_currentState == State.PLAYED)
+                                if(m_currentState == GameState.InProgress)
                                     m_timer.Resume();
                             }));
         }

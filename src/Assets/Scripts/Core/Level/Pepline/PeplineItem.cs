@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.Application.ABTest;
-using Assets.Scripts.UI.Panels.Chests;
 using UnityEngine;
 
 namespace Assets.Scripts.Core.Level.Pepline

@@ -8,7 +8,6 @@ using System;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.Core.Level;
 using Assets.Scripts.System.DataBase.Models.Level;
-using Assets.Scripts.Models.TransitModels;
 using Assets.Scripts.Core.Level.HO;
 using Assets.Scripts.Core.Level.Sorting;
 

@@ -22,8 +22,8 @@ namespace Assets.Scripts.Core.Level.Sorting
 
         #region public method
         /// <summary>
-        /// This fills bbi with matched sets according to the level Type, then builds extras sized
-        /// by bbi.Count. The sprite list is copied, but the inner Sprites lists are still shared
+        /// This fills m_itemGroups with matched sets according to the level Type, then builds extras sized
+        /// by m_itemGroups.Count. The sprite list is copied, but the inner Sprites lists are still shared
         /// and are consumed as sets are made. For "bigsmall" no sets are generated here; only
         /// m_isBigsmall is set.
         /// </summary>
@@ -47,7 +47,7 @@ namespace Assets.Scripts.Core.Level.Sorting
             // The field layout depends on whether the level uses words or silhouettes.
             SetUpField(m_currentModel.Word > 0 || m_currentModel.Siluet > 0);
 
-            bbi = new List<HO_Element[]>();
+            m_itemGroups = new List<HO_Element[]>();
 
             Vector3 scale = Vector3.one;
 
@@ -73,9 +73,9 @@ namespace Assets.Scripts.Core.Level.Sorting
                     break;
             }
 
-            BuildAdditionalObjects(bbi.Count);
+            BuildAdditionalObjects(m_itemGroups.Count);
 
-            instants = new List<HO_Element[]>(bbi);
+            instants = new List<HO_Element[]>(m_itemGroups);
         }
 
         #endregion
@@ -175,7 +175,7 @@ namespace Assets.Scripts.Core.Level.Sorting
                     item1.SetShader(ApplicationContainer.Instance.UIController.BWMaterial);
                 }
 
-                bbi.Add(new[] { item1, item2 });
+                m_itemGroups.Add(new[] { item1, item2 });
             }
         }
 
@@ -258,7 +258,7 @@ namespace Assets.Scripts.Core.Level.Sorting
                 item3.KeyPair = keyIndex;
                 keyIndex++;
 
-                bbi.Add(new[] { item1, item2, item3 });
+                m_itemGroups.Add(new[] { item1, item2, item3 });
             }
         }
 
@@ -357,11 +357,11 @@ namespace Assets.Scripts.Core.Level.Sorting
                         item3.transform.localPosition = grid[gridIndex * 3 + 2];
                     }
 
-                    bbi.Add(new[] { item1, item2, item3 });
+                    m_itemGroups.Add(new[] { item1, item2, item3 });
                 }
                 else
                 {
-                    bbi.Add(new[] { item1, item2 });
+                    m_itemGroups.Add(new[] { item1, item2 });
                 }
                 if (!m_currentModel.IsHeap)
                 {
@@ -392,7 +392,7 @@ namespace Assets.Scripts.Core.Level.Sorting
             HO_Element item = Object.Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
             // Staying applies only when both the level and the caller ask for it, so a caller can
             // exclude an item by passing false.
-            item.Initialize(sprite, type, boxType, sortignType: false, isStaying: m_currentModel.IsStaying & stayingFlag, m_itemsAreaShape);
+            item.Initialize(sprite, type, boxType, isDrugble: false, isStaying: m_currentModel.IsStaying & stayingFlag, m_itemsAreaShape);
 
             item.transform.localScale = scale;
 
@@ -407,7 +407,7 @@ namespace Assets.Scripts.Core.Level.Sorting
             {
                 // Staying items are layered by how many sets already exist, so later sets sit
                 // further along Z.
-                item.SetStartZ(startZ + StepZ * bbi.Count);
+                item.SetStartZ(startZ + StepZ * m_itemGroups.Count);
             }
 
             return item;

@@ -497,7 +497,7 @@ namespace Assets.Scripts.Core.Level.Stack
 
         private void LoseLevelBot()
         {
-            LoseLevel(isBot: true);
+            LoseLevel(loseByBot: true);
         }
 
         protected override void OnResum()

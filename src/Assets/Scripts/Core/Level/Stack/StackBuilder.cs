@@ -44,7 +44,7 @@ namespace Assets.Scripts.Core.Level.Stack
         public void BuildSimpleItems(LevelModel levelModel, ICollection<Sprite> spriteList, GameObject itemPrefab, Transform parent, out List<HO_Element[]> instants, out List<HO_Element>[] stacks)
         {
             m_currentModel = levelModel;
-            m_spriteList = new List<Sprite>(spriteList);
+            m_sprites = new List<Sprite>(spriteList);
             m_itemPrefab = itemPrefab;
             m_itemsParent = parent;
             m_isBlackWhite = levelModel.IsBlackWhite;
@@ -52,7 +52,7 @@ namespace Assets.Scripts.Core.Level.Stack
             // screen. The z offset passed below uses the unclamped FakeCount.
             m_fakeCount = Mathf.Clamp(levelModel.FakeCount, 0, m_itemsOnScreenCount - 1);
 
-            m_instantElement = new List<HO_Element[]>();
+            m_itemGroups = new List<HO_Element[]>();
             stacks = new List<HO_Element>[m_stackCount];
             stacks[0] = new List<HO_Element>();
             stacks[1] = new List<HO_Element>();
@@ -82,8 +82,8 @@ namespace Assets.Scripts.Core.Level.Stack
             }
             // Groups are created bottom-up, so reversing puts the last-created group first in the
             // returned list.
-            m_instantElement.Reverse();
-            instants = new List<HO_Element[]>(m_instantElement);
+            m_itemGroups.Reverse();
+            instants = new List<HO_Element[]>(m_itemGroups);
         }
 
         /// <summary>
@@ -93,13 +93,13 @@ namespace Assets.Scripts.Core.Level.Stack
         public void BuildColorItems(LevelModel levelModel, ICollection<Sprite> spriteList, GameObject itemPrefab, Transform parent, out List<HO_Element[]> instants, out List<HO_Element>[] stacks)
         {
             m_currentModel = levelModel;
-            m_spriteList = new List<Sprite>(spriteList);
+            m_sprites = new List<Sprite>(spriteList);
             m_itemPrefab = itemPrefab;
             m_itemsParent = parent;
             m_isBlackWhite = levelModel.IsBlackWhite;
             m_fakeCount = Mathf.Clamp(levelModel.FakeCount, 0, m_itemsOnScreenCount - 1);
 
-            m_instantElement = new List<HO_Element[]>();
+            m_itemGroups = new List<HO_Element[]>();
             stacks = new List<HO_Element>[m_stackCount];
             stacks[0] = new List<HO_Element>();
             stacks[1] = new List<HO_Element>();
@@ -123,8 +123,8 @@ namespace Assets.Scripts.Core.Level.Stack
                     GenerateStackColorTripplespairs(levelModel.FakeCount * StepZ);
                     break;
             }
-            m_instantElement.Reverse();
-            instants = new List<HO_Element[]>(m_instantElement);
+            m_itemGroups.Reverse();
+            instants = new List<HO_Element[]>(m_itemGroups);
         }
 
         /// <summary>
@@ -134,13 +134,13 @@ namespace Assets.Scripts.Core.Level.Stack
         public void BuildHalvesItems(LevelModel levelModel, ICollection<Sprite> spriteList, GameObject itemPrefab, Transform parent, out List<HO_Element[]> instants, out List<HO_Element>[] stacks)
         {
             m_currentModel = levelModel;
-            m_spriteList = new List<Sprite>(spriteList);
+            m_sprites = new List<Sprite>(spriteList);
             m_itemPrefab = itemPrefab;
             m_itemsParent = parent;
             m_isBlackWhite = levelModel.IsBlackWhite;
             m_fakeCount = Mathf.Clamp(levelModel.FakeCount, 0, m_itemsOnScreenCount - 1);
 
-            m_instantElement = new List<HO_Element[]>();
+            m_itemGroups = new List<HO_Element[]>();
             stacks = new List<HO_Element>[m_stackCount];
             stacks[0] = new List<HO_Element>();
             stacks[1] = new List<HO_Element>();
@@ -153,8 +153,8 @@ namespace Assets.Scripts.Core.Level.Stack
             m_stacks = stacks;
 
             GenerateStackHalves(levelModel.FakeCount * StepZ);
-            m_instantElement.Reverse();
-            instants = new List<HO_Element[]>(m_instantElement);
+            m_itemGroups.Reverse();
+            instants = new List<HO_Element[]>(m_itemGroups);
         }
 
 
@@ -178,7 +178,7 @@ namespace Assets.Scripts.Core.Level.Stack
                 pair = CreatePair(index, startZ);
                 index++;
 
-                m_instantElement.Add(pair);
+                m_itemGroups.Add(pair);
 
                 if (m_stacks[stack1].Count > i)
                 {
@@ -262,7 +262,7 @@ namespace Assets.Scripts.Core.Level.Stack
                 tripple = CreateTripple(index, startZ);
                 index++;
 
-                m_instantElement.Add(tripple);
+                m_itemGroups.Add(tripple);
 
                 if (m_stacks[index1].Count > i)
                 {
@@ -345,7 +345,7 @@ namespace Assets.Scripts.Core.Level.Stack
                     tripple = CreateTripple(index, startZ);
                     index++;
 
-                    m_instantElement.Add(tripple);
+                    m_itemGroups.Add(tripple);
 
                     if (m_stacks[index1].Count > i)
                     {
@@ -385,7 +385,7 @@ namespace Assets.Scripts.Core.Level.Stack
                     pair = CreatePair(index, startZ);
                     index++;
 
-                    m_instantElement.Add(pair);
+                    m_itemGroups.Add(pair);
 
                     if (m_stacks[index1].Count > i)
                     {
@@ -457,7 +457,7 @@ namespace Assets.Scripts.Core.Level.Stack
                 pair = CreatePairColor(index, startZ);
                 index++;
 
-                m_instantElement.Add(pair);
+                m_itemGroups.Add(pair);
 
                 if (m_stacks[stack1].Count > i)
                 {
@@ -527,7 +527,7 @@ namespace Assets.Scripts.Core.Level.Stack
                 tripple = CreateTrippleColor(index, startZ);
                 index++;
 
-                m_instantElement.Add(tripple);
+                m_itemGroups.Add(tripple);
 
                 if (m_stacks[index1].Count > i)
                 {
@@ -606,7 +606,7 @@ namespace Assets.Scripts.Core.Level.Stack
                     tripple = CreateTrippleColor(index, startZ);
                     index++;
 
-                    m_instantElement.Add(tripple);
+                    m_itemGroups.Add(tripple);
 
                     if (m_stacks[index1].Count > i)
                     {
@@ -646,7 +646,7 @@ namespace Assets.Scripts.Core.Level.Stack
                     pair = CreatePairColor(index, startZ);
                     index++;
 
-                    m_instantElement.Add(pair);
+                    m_itemGroups.Add(pair);
 
                     if (m_stacks[index1].Count > i)
                     {
@@ -714,7 +714,7 @@ namespace Assets.Scripts.Core.Level.Stack
                 halves = CreateHalves(index, startZ);
                 index++;
 
-                m_instantElement.Add(halves);
+                m_itemGroups.Add(halves);
 
                 if (m_stacks[stack1].Count > i)
                 {
@@ -812,8 +812,8 @@ namespace Assets.Scripts.Core.Level.Stack
             {
                 // This runs out once the list is empty: Random.Range(0, 0) returns 0 and indexing
                 // the empty list throws.
-                sprite = m_spriteList[Random.Range(0, m_spriteList.Count)];
-                m_spriteList.Remove(sprite);
+                sprite = m_sprites[Random.Range(0, m_sprites.Count)];
+                m_sprites.Remove(sprite);
                 item = GameObject.Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
                 item.Initialize(sprite, ElementType.HoElement);
                 item.transform.localScale = scale;
@@ -858,9 +858,9 @@ namespace Assets.Scripts.Core.Level.Stack
             {
                 // Picks a whole three-sprite group and shows only its first sprite. If fewer than
                 // three sprites remain, RemoveRange throws.
-                i = Random.Range(0, m_spriteList.Count / 3);
-                sprite = m_spriteList[i * 3];
-                m_spriteList.RemoveRange(i * 3, 3);
+                i = Random.Range(0, m_sprites.Count / 3);
+                sprite = m_sprites[i * 3];
+                m_sprites.RemoveRange(i * 3, 3);
                 item = GameObject.Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
                 item.Initialize(sprite, ElementType.HoElement, BoxType.none, false, false, m_itemsAreaShape);
                 item.transform.localScale = scale;
@@ -886,9 +886,9 @@ namespace Assets.Scripts.Core.Level.Stack
             {
                 // Picks a whole two-sprite group and shows only its first sprite. If fewer than
                 // two sprites remain, RemoveRange throws.
-                i = Random.Range(0, m_spriteList.Count / 2);
-                sprite = m_spriteList[i * 2];
-                m_spriteList.RemoveRange(i * 2, 2);
+                i = Random.Range(0, m_sprites.Count / 2);
+                sprite = m_sprites[i * 2];
+                m_sprites.RemoveRange(i * 2, 2);
                 item = GameObject.Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
                 item.Initialize(sprite, ElementType.HoElement, BoxType.none, false, false, m_itemsAreaShape);
                 item.transform.localScale = scale;
@@ -914,12 +914,12 @@ namespace Assets.Scripts.Core.Level.Stack
             HO_Element item1 = null;
             HO_Element item2 = null;
             int c = 0;
-            c = Random.Range(0, m_spriteList.Count);
-            item1 = CreateItem(m_spriteList[c], item1, ElementType.HoElement, m_itemScale, startZ, false, m_currentModel.IsBlackWhite);
+            c = Random.Range(0, m_sprites.Count);
+            item1 = CreateItem(m_sprites[c], item1, ElementType.HoElement, m_itemScale, startZ, false, m_currentModel.IsBlackWhite);
             // Half a StepZ apart so the two items of one group never share a depth.
-            item2 = CreateItem(m_spriteList[c], item2, ElementType.HoElement, m_itemScale, startZ + StepZ / 2, false, false);
+            item2 = CreateItem(m_sprites[c], item2, ElementType.HoElement, m_itemScale, startZ + StepZ / 2, false, false);
             // Removed only after both items are created, because both read index c.
-            m_spriteList.RemoveAt(c);
+            m_sprites.RemoveAt(c);
             item1.IsBlocked = true;
             item1.KeyPair = keyindex;
             item1.name = string.Format("Item ({0}-0)", keyindex);
@@ -941,12 +941,12 @@ namespace Assets.Scripts.Core.Level.Stack
             HO_Element item2 = null;
             HO_Element item3 = null;
             int c = 0;
-            c = Random.Range(0, m_spriteList.Count);
-            item1 = CreateItem(m_spriteList[c], item1, ElementType.HoElement, m_itemScale, startZ, false, m_currentModel.IsBlackWhite);
-            item2 = CreateItem(m_spriteList[c], item2, ElementType.HoElement, m_itemScale, startZ + StepZ / 2, false, false);
+            c = Random.Range(0, m_sprites.Count);
+            item1 = CreateItem(m_sprites[c], item1, ElementType.HoElement, m_itemScale, startZ, false, m_currentModel.IsBlackWhite);
+            item2 = CreateItem(m_sprites[c], item2, ElementType.HoElement, m_itemScale, startZ + StepZ / 2, false, false);
             // The third item sits at two thirds of a StepZ, past the second at one half.
-            item3 = CreateItem(m_spriteList[c], item3, ElementType.HoElement, m_itemScale, startZ + StepZ * 2 / 3, false, false);
-            m_spriteList.RemoveAt(c);
+            item3 = CreateItem(m_sprites[c], item3, ElementType.HoElement, m_itemScale, startZ + StepZ * 2 / 3, false, false);
+            m_sprites.RemoveAt(c);
             item1.IsBlocked = true;
             item1.KeyPair = keyindex;
             item1.name = string.Format("Item ({0}-0)", keyindex);
@@ -967,10 +967,10 @@ namespace Assets.Scripts.Core.Level.Stack
             int c = 0;
             // Count / 3 keeps c on a group boundary, so c * 3 + 1 stays inside the same colour
             // group.
-            c = Random.Range(0, m_spriteList.Count / 3);
-            item1 = CreateItem(m_spriteList[c * 3], item1, ElementType.HoElement, m_itemScale, startZ, false, m_currentModel.IsBlackWhite);
-            item2 = CreateItem(m_spriteList[c * 3 + 1], item2, ElementType.HoElement, m_itemScale, startZ + StepZ / 2, false, false);
-            m_spriteList.RemoveRange(c * 3, 3);
+            c = Random.Range(0, m_sprites.Count / 3);
+            item1 = CreateItem(m_sprites[c * 3], item1, ElementType.HoElement, m_itemScale, startZ, false, m_currentModel.IsBlackWhite);
+            item2 = CreateItem(m_sprites[c * 3 + 1], item2, ElementType.HoElement, m_itemScale, startZ + StepZ / 2, false, false);
+            m_sprites.RemoveRange(c * 3, 3);
             item1.IsBlocked = true;
             item1.KeyPair = keyindex;
             item1.name = string.Format("Item ({0}-0)", keyindex);
@@ -990,12 +990,12 @@ namespace Assets.Scripts.Core.Level.Stack
             HO_Element item2 = null;
             HO_Element item3 = null;
             int c = 0;
-            c = Random.Range(0, m_spriteList.Count / 3);
+            c = Random.Range(0, m_sprites.Count / 3);
             // No item of a colour triple is given the black-and-white material here.
-            item1 = CreateItem(m_spriteList[c * 3], item1, ElementType.HoElement, m_itemScale, startZ, false, false);
-            item2 = CreateItem(m_spriteList[c * 3 + 1], item2, ElementType.HoElement, m_itemScale, startZ + StepZ / 3, false, false);
-            item3 = CreateItem(m_spriteList[c * 3 + 2], item3, ElementType.HoElement, m_itemScale, startZ + StepZ * 2 / 3, false, false);
-            m_spriteList.RemoveRange(c * 3, 3);
+            item1 = CreateItem(m_sprites[c * 3], item1, ElementType.HoElement, m_itemScale, startZ, false, false);
+            item2 = CreateItem(m_sprites[c * 3 + 1], item2, ElementType.HoElement, m_itemScale, startZ + StepZ / 3, false, false);
+            item3 = CreateItem(m_sprites[c * 3 + 2], item3, ElementType.HoElement, m_itemScale, startZ + StepZ * 2 / 3, false, false);
+            m_sprites.RemoveRange(c * 3, 3);
             item1.IsBlocked = true;
             item1.KeyPair = keyindex;
             item1.name = string.Format("Item ({0}-0)", keyindex);
@@ -1015,10 +1015,10 @@ namespace Assets.Scripts.Core.Level.Stack
             HO_Element item2 = null;
             int c = 0;
             // Count / 2 keeps c on a pair boundary, so c * 2 + 1 is the matching half.
-            c = Random.Range(0, m_spriteList.Count / 2);
-            item1 = CreateItem(m_spriteList[c * 2], item1, ElementType.HoElement, m_itemScale, startZ, false, m_currentModel.IsBlackWhite);
-            item2 = CreateItem(m_spriteList[c * 2 + 1], item2, ElementType.HoElement, m_itemScale, startZ + StepZ / 2, false, false);
-            m_spriteList.RemoveRange(c * 2, 2);
+            c = Random.Range(0, m_sprites.Count / 2);
+            item1 = CreateItem(m_sprites[c * 2], item1, ElementType.HoElement, m_itemScale, startZ, false, m_currentModel.IsBlackWhite);
+            item2 = CreateItem(m_sprites[c * 2 + 1], item2, ElementType.HoElement, m_itemScale, startZ + StepZ / 2, false, false);
+            m_sprites.RemoveRange(c * 2, 2);
             item1.IsBlocked = true;
             item1.KeyPair = keyindex;
             item1.name = string.Format("Item ({0}-0)", keyindex);
@@ -1046,10 +1046,10 @@ namespace Assets.Scripts.Core.Level.Stack
             {
                 rotationAngle = Random.Range(0, 360);
             }
-            // This is called before the group is added to m_instantElement, so every group gets
+            // This is called before the group is added to m_itemGroups, so every group gets
             // its own StepZ layer. For example, the fourth group (Count 3) starts at startZ + 3 *
             // StepZ.
-            item.transform.localPosition = new Vector3(0f, 0f, startZ + StepZ * m_instantElement.Count);
+            item.transform.localPosition = new Vector3(0f, 0f, startZ + StepZ * m_itemGroups.Count);
             item.transform.rotation = Quaternion.Euler(new Vector3(0, 0, rotationAngle));
 
             return item;

@@ -1,3 +1,4 @@
+using Assets.Scripts.UI.Window.BuyWindow;
 using System.Collections.Generic;
 using UnityEngine;
 

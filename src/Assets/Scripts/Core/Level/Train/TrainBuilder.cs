@@ -33,7 +33,7 @@ namespace Assets.Scripts.Core.Level.Train
             SetUpField(true);
             m_isBlackWhite = levelModel.IsBlackWhite;
             m_isHalf = levelModel.Type == "trainHalf";
-            bbi = new List<HO_Element[]>();
+            m_itemGroups = new List<HO_Element[]>();
             var scale = Vector3.one;
             var type = levelModel.Siluet;
             // Decoys take Z layers 0 to FakeCount-1, so objectives start at FakeCount * StepZ and
@@ -42,9 +42,9 @@ namespace Assets.Scripts.Core.Level.Train
             GenerateObjectives(levelModel.PairCount, levelModel.FakeCount * StepZ);
             // Pairs are added in creation order; reversing puts the last-created pair first in the
             // returned list.
-            bbi.Reverse();
-            BuildAdditionalObjects(bbi.Count, false);
-            instants = new List<HO_Element[]>(bbi);
+            m_itemGroups.Reverse();
+            BuildAdditionalObjects(m_itemGroups.Count, false);
+            instants = new List<HO_Element[]>(m_itemGroups);
         }
 
         private void GenerateObjectives(int count, float startZ = 0)
@@ -59,28 +59,28 @@ namespace Assets.Scripts.Core.Level.Train
                     // In half mode the sprite list is read as consecutive pairs, even index for
                     // the big picture and odd for the small one; with 5 sprites there are 2 pairs
                     // and the last sprite is never picked.
-                    index = UnityEngine.Random.Range(0, Mathf.FloorToInt(bbh.Count / 2));
+                    index = UnityEngine.Random.Range(0, Mathf.FloorToInt(m_sprites.Count / 2));
 
                     // Passing the previous big picture makes each new one positioned relative to
                     // it; the first has no predecessor and gets a random position.
-                    prefab = CreateItem(bbh[index * 2], prefab, Vector3.one, false, startZ);
+                    prefab = CreateItem(m_sprites[index * 2], prefab, Vector3.one, false, startZ);
                     // The small counterpart stays at the origin with no rotation and is hidden
                     // below; only the big one is placed.
-                    second = CreateItem(bbh[index * 2 + 1], null, Vector3.one, true, 0, false, false);
+                    second = CreateItem(m_sprites[index * 2 + 1], null, Vector3.one, true, 0, false, false);
 
                     // Removing at the same index twice drops both halves of the pair, because the
                     // second removal hits the element that shifted down.
-                    bbh.RemoveAt(index * 2);
-                    bbh.RemoveAt(index * 2);
+                    m_sprites.RemoveAt(index * 2);
+                    m_sprites.RemoveAt(index * 2);
                 }
                 else
                 {
-                    index = UnityEngine.Random.Range(0, bbh.Count);
+                    index = UnityEngine.Random.Range(0, m_sprites.Count);
 
-                    prefab = CreateItem(bbh[index], prefab, Vector3.one, false, startZ);
-                    second = CreateItem(bbh[index], null, Vector3.one, true, 0, false, false);
+                    prefab = CreateItem(m_sprites[index], prefab, Vector3.one, false, startZ);
+                    second = CreateItem(m_sprites[index], null, Vector3.one, true, 0, false, false);
 
-                    bbh.RemoveAt(index);
+                    m_sprites.RemoveAt(index);
                 }
                 prefab.IsBlocked = true;
                 prefab.KeyPair = i;
@@ -97,7 +97,7 @@ namespace Assets.Scripts.Core.Level.Train
                     prefab.SetShader(Singleton<ApplicationContainer>.Instance.UIController.BWMaterial);
                 }
 
-                bbi.Add(new HO_Element[] { prefab, second });
+                m_itemGroups.Add(new HO_Element[] { prefab, second });
             }
         }
 
@@ -108,10 +108,10 @@ namespace Assets.Scripts.Core.Level.Train
             Sprite sprite = null;
             for (int i = 0; i < count; i++)
             {
-                // Each decoy sprite is removed so it cannot reappear as a decoy or a target; bbh
+                // Each decoy sprite is removed so it cannot reappear as a decoy or a target; m_sprites
                 // must hold at least FakeCount sprites, plus those the pairs need.
-                sprite = bbh[UnityEngine.Random.Range(0, bbh.Count)];
-                bbh.Remove(sprite);
+                sprite = m_sprites[UnityEngine.Random.Range(0, m_sprites.Count)];
+                m_sprites.Remove(sprite);
 
                 element = UnityEngine.Object.Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
                 element.Initialize(sprite, ElementType.HoElement,BoxType.none, false, false, m_itemsAreaShape);
@@ -181,7 +181,7 @@ namespace Assets.Scripts.Core.Level.Train
             }
             // Z grows with the number of pairs already added, so two elements of the same pair
             // share one layer.
-            element.transform.localPosition = new Vector3(localX, localY, startZ + (StepZ * bbi.Count));
+            element.transform.localPosition = new Vector3(localX, localY, startZ + (StepZ * m_itemGroups.Count));
             element.transform.rotation = Quaternion.Euler(new Vector3(0, 0, rotation));
             return element;
         }

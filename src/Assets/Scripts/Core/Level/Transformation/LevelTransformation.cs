@@ -7,7 +7,6 @@ using Assets.Scripts.Core.Level.Builders;
 using Assets.Scripts.Core.Level.HO;
 using Assets.Scripts.DataTools;
 using Assets.Scripts.Core.Level.TutorialCore;
-using Assets.Scripts.Meta.Level;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase.Models.Level;
 using Assets.Scripts.System.Tools;

@@ -48,7 +48,7 @@ namespace Assets.Scripts.Core.NewLevels.GameLogicTools
             if (m_levelDataModel.IsPause)
                 return;
 
-            if (m_levelDataModel.IsCardspot && m_cardSpotServiceModel.CurrentState != CardSpotServiceModel.States.Catch)
+            if (m_levelDataModel.IsCardspot && m_cardSpotServiceModel.CurrentState != CardSpotServiceModel.State.Free)
                 return;
 
             if (m_activeItemsModel.ActiveItems.Count == 0)

@@ -13,6 +13,7 @@ using DG.Tweening;
 using UnityEngine;
 using Zenject;
 using UnlimBoosters = Assets.Scripts.System.DataBase.Models.UnlimBoosters;
+using UnlimBoostersService = Assets.Scripts.Services.UnlimBoostersService;
 
 #endregion
 

@@ -5,16 +5,9 @@ using Zenject;
 using Cysharp.Threading.Tasks;
 using System;
 using Random = UnityEngine.Random;
-using Assets.Scripts.Core.ExternalTools;
 using Assets.Scripts.Core.NewLevels.Models;
-using Assets.Scripts.UI.PleaseWait;
-using Assets.Scripts.Utils.Tools;
 using UnityEngine;
-using Assets.Scripts.Core.Configs.SO.Leaderboard.Common;
 using Assets.Scripts.Core.GameEvents;
-using Assets.Scripts.Core.ServerWork;
-using Leaderboard = Assets.Scripts.Core.ServerWork.Leaderboard;
-using Assets.Scripts.System.Application.Services.ABTestServices;
 
 namespace Assets.Scripts.Core.NewLevels.GameLogicTools
 {

@@ -151,7 +151,7 @@ namespace Assets.Scripts.Core.NewLevels.GameLogicTools
                     }
                     else
                     {
-                        string tempFillSprite = m_wordSiluetLevelService.FillSprite;
+                        float tempFillSprite = m_wordSiluetLevelService.FillSprite;
                         ApplicationContainer.Instance.EventHolder.OnChangePairInIngamePanel(m_levelDataModel.TurnCount);
                         Sequence s = DOTween.Sequence();
                         LevelItem tempLevelItem = levelItems[i];

@@ -62,7 +62,7 @@ namespace Assets.Scripts.Core.NewLevels.Items
         /// <summary>
         /// Swaps the visible look instantly by alpha. Going to B hides A's collider and shows B's.
         /// </summary>
-        public void TransformInstnce(bool AtoB)
+        public void TransformInstnce(bool AtoB = false)
         {
             if (AtoB)
             {

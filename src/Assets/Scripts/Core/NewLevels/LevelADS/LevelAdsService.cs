@@ -5,11 +5,8 @@ using Assets.Scripts.System.Application;
 using Assets.Scripts.Core.NewLevels.Models;
 using Assets.Scripts.Core.Level.TutorialCore;
 using Assets.Scripts.System.Tools.Advertisment;
-using Assets.Scripts.System.DataBase.Models.GameState;
 using Zenject;
-using Assets.Scripts.System.DataBase.Controller;
 using System;
-using Assets.Scripts.UI.AdsLevel;
 
 namespace Assets.Scripts.Core.NewLevels.LevelADS
 {

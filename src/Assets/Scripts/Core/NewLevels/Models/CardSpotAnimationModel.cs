@@ -54,7 +54,7 @@ namespace Assets.Scripts.Core.NewLevels.Models
         /// </summary>
         public enum State
         {
-            Play,
+            Animated,
             Complite
         }
     }

@@ -26,7 +26,7 @@ namespace Assets.Scripts.Core.NewLevels.Models
 
         public Card TempRightCart { get => m_tempTutorialCard; set => m_tempTutorialCard = value; }
 
-        public enum State {NOP,Start,Wait,Match,ScipCard}
+        public enum State {NOP,Start,Wait,Free,Match,ScipCard}
 
     }
 

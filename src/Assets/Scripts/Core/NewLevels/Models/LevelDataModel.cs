@@ -2,7 +2,6 @@ using Assets.Scripts.Core.NewLevels.Items;
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts.DataTools;
-using Assets.Scripts.UI.DiaryMemories;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase.Models.Level;
 

@@ -1112,7 +1112,7 @@ namespace Assets.Scripts.System.DataBase.Networck
             }), ErrorAction);
         }
 
-        public void Cup_GetScoreTable(Action<List<CupScoreDTO>> successAction, Action error)
+        public void Cup_GetScoreTable(Action<List<CupScoreDTO>> successAction, Action error = null)
         {
             if (!IsLoggedIntoCloud)
             {

@@ -29,7 +29,7 @@ namespace Assets.Scripts.System.Sequences.Advertisement
 
         public void Execute()
         {
-            if (m_applicationController.CurrentScene != SceneType.MainMenu)
+            if (m_applicationController.CurrentScene != SceneLoaded.Map)
             {
                 Release?.Invoke();
                 return;

@@ -54,7 +54,7 @@ namespace Assets.Scripts.System.Sequences.ChapterTutorial
         {
             // Tutorials are only chosen on the main map scene. Other scenes release at once so the
             // chain is not blocked.
-            if (m_applicationController.CurrentScene != SceneType.MainMenu)
+            if (m_applicationController.CurrentScene != SceneLoaded.Map)
             {
                 Release?.Invoke();
                 return;

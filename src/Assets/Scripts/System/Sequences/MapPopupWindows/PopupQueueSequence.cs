@@ -43,7 +43,7 @@ namespace Assets.Scripts.System.Sequences.MapPopupWindows
 
         public void Execute()
         {
-            if (m_applicationController.CurrentScene != Assets.Scripts.System.Scene.EnumSceneName.Bootstrap)
+            if (m_applicationController.CurrentScene != SceneLoaded.Map)
             {
                 Release?.Invoke();
                 return;

@@ -14,13 +14,13 @@ namespace Assets.Scripts.System.Tools.ConditionHandler
             var valid = false;
             switch (request)
             {
-                case ConditionRequest.Valid:
+                case ConditionRequest.IsEnergyPopupAvailable:
                     var energyController = Singleton<ApplicationContainer>.Instance.EnergyController;
                     valid = !energyController.IsEnergyUnlimit() &&
                             energyController.EnergyCount < energyController.LevelPrice * 5f;
                     break;
                 default:
-                    // Any request other than Valid throws instead of passing through the chain.
+                    // Any request other than IsEnergyPopupAvailable throws instead of passing through the chain.
                     throw new ArgumentException($"[{GetType()}] Unsupported condition for this handler: {request}");
             }
             

@@ -13,7 +13,7 @@ namespace Assets.Scripts.System.Tools.ConditionHandler
             var valid = false;
             switch (request)
             {
-                case ConditionRequest.Valid:
+                case ConditionRequest.IsEnergyPopupAvailable:
                     // Only the key's presence is checked; its stored value is not read.
                     valid = !Singleton<ApplicationContainer>.Instance.DataBaseHolder.GameState.HasKey(
                         Singleton<ApplicationContainer>.Instance.GlobalConst.ENERGY_POPUP_TRIGGERED);

@@ -15,7 +15,7 @@ namespace Assets.Scripts.System.Tools.ConditionHandler
             var isPayingUser = Singleton<ApplicationContainer>.Instance.PurchaseController.IsPayingUser;
             switch (request)
             {
-                case ConditionRequest.Valid:
+                case ConditionRequest.IsEnergyPopupAvailable:
                     valid = !isPayingUser;
                     break;
                 default:

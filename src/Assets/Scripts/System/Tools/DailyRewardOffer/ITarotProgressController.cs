@@ -6,6 +6,7 @@ namespace Assets.Scripts.System.Tools.DailyRewardOffer
 {
     /// <summary>
     /// Day-streak progress for the tarot offer, plus the deck chosen for each day.
+    /// Bundles are chosen by day progress.
     /// </summary>
     public interface ITarotProgressController
     {
@@ -21,6 +22,9 @@ namespace Assets.Scripts.System.Tools.DailyRewardOffer
         /// </summary>
         TarotDeckModel GetActualDeckForBundle(TarotBundleModel bundle);
         void UpdateUserProgress();
+        /// <summary>
+        /// Returns the current tier as a DailyPopupTier value.
+        /// </summary>
         DailyPopupTier GetParsedCurrentTier();
     }
 }

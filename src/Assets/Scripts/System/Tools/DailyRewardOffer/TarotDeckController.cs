@@ -118,7 +118,7 @@ namespace Assets.Scripts.System.Tools.DailyRewardOffer
         public DailyAdvertisementType GetDailyAdvertisementType()
         {
             // Decided by the last configured reward of the deck, not by what was drawn.
-            return m_currentDeck.Rewards.Last().RewardType == ItemRewardType.Gem ? DailyAdvertisementType.Crystal : DailyAdvertisementType.Boost;
+            return m_currentDeck.Rewards.Last().RewardType == ItemRewardType.Crystal ? DailyAdvertisementType.Crystal : DailyAdvertisementType.Boost;
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -71,7 +71,7 @@ namespace Assets.Scripts.System.Tools.PersonalOffer
 			{
 				// Each read stamps the cooldown with the current local time.
 				return m_offerSettings.DolphinCooldown.CopyWith(
-					lastOfferTime: DateTime.Now
+					lastDate: DateTime.Now
 				);
 			}
 		}

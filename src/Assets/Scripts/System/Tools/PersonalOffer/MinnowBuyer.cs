@@ -63,7 +63,7 @@ namespace Assets.Scripts.System.Tools.PersonalOffer
 			get
 			{
 				return m_offerSettings.MinnowCooldown.CopyWith(
-					lastOfferTime: DateTime.Now
+					lastDate: DateTime.Now
 				);
 			}
 		}

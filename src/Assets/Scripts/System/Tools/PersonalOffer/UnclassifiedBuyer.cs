@@ -26,7 +26,7 @@ namespace Assets.Scripts.System.Tools.PersonalOffer
 			get
 			{
 				return m_offerSettings.UnclassifiedCooldown.CopyWith(
-					lastOfferTime: DateTime.Now
+					lastDate: DateTime.Now
 				);
 			}
 		}

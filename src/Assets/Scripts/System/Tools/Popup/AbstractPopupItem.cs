@@ -9,7 +9,6 @@ namespace Assets.Scripts.System.Tools.Popup
 
     using UnityEngine;
 
-    using ZenroTia.Architecture;
 
     /// <summary>
     /// Shared state for a popup: the in-session trigger flag, a forced-show flag, persisted shown

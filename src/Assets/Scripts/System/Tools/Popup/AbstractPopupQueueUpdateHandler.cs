@@ -8,7 +8,6 @@ namespace Assets.Scripts.System.Tools.Popup
 
     using UnityEngine;
 
-    using ZenroTia.Architecture;
 
     /// <summary>
     /// Base for queue update strategies; holds the priority list, the current queue and the show

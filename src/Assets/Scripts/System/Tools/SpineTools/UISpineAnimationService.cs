@@ -28,7 +28,7 @@ namespace Assets.Scripts.System.Tools.SpineTools
             animator.AnimationState.SetAnimation(trackIndex, referenceAsset, loop);
         }
 
-        public void SetAnimation(AnimationReferenceAsset referenceAsset, bool loop)
+        public void SetAnimation(AnimationReferenceAsset referenceAsset, bool loop = true)
         {
             // Uses track 1, not 0, so this layers over whatever plays on track 0.
             m_skeletonGraphic.AnimationState.SetAnimation(1, referenceAsset, loop);

@@ -42,7 +42,7 @@ namespace Assets.Scripts.System.Tools.TapToContinueAnimator
         /// Pulsing takes precedence over needStartAnimation; with neither, the label is reset to
         /// scale 1 and any running animation is stopped.
         /// </summary>
-        public void SetUpLabel(TapToType currentType, bool needPulsatingAnimation, bool needStartAnimation = false, Action onLabelScaledAction = null)
+        public void SetUpLabel(TapToType currentType, bool needPulsatingAnimation = false, bool needStartAnimation = false, Action onLabelScaledAction = null)
         {
             SetUpLabelText(currentType);
 

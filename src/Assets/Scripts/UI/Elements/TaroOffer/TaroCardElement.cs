@@ -182,7 +182,7 @@ namespace Assets.Scripts.UI.Elements.TaroOffer
         /// The direction comes from the current X scale: above 1 means it is big, so it shrinks and
         /// the shine is hidden. Otherwise it grows and the shine is shown.
         /// </summary>
-        public void TriggerSizeChangeAnimation(Action onAnimationEnd)
+        public void TriggerSizeChangeAnimation(Action onAnimationEnd = null)
         {
             if (m_cardRect.localScale.x > 1) // scale down
             {
@@ -324,14 +324,14 @@ namespace Assets.Scripts.UI.Elements.TaroOffer
         }
 
         /// <summary>
-        /// The hand destination uses world position, and the other destinations use the anchored
+        /// The deck destination uses world position, and the other destinations use the anchored
         /// position, so endPosition must be in the matching space. startPosition is never read.
         /// </summary>
-        public void AnimateCardMove(float preDelay, TaroOfferPopupMediator.CardMoveDestination destination, Vector3 startPosition, Vector3 endPosition, Vector3 endRotation, float duration, Ease ease)
+        public void AnimateCardMove(float preDelay, TaroOfferPopupMediator.CardMoveDestination destination, Vector3 startPosition, Vector3 endPosition, Vector3 endRotation, float duration, Ease ease = Ease.OutQuad)
         {
             m_isCardTapEligible = false;
 
-            if (destination == TaroOfferPopupMediator.CardMoveDestination.Hand)
+            if (destination == TaroOfferPopupMediator.CardMoveDestination.Deck)
             {
                 m_cardRect
                     .DOMove(endPosition, duration)

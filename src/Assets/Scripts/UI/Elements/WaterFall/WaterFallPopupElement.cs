@@ -3,7 +3,6 @@ using UI.Spine_Elements.AnimatedRoyalElement;
 using System;
 using System.Collections.Generic;
 using Cysharp.Threading.Tasks;
-using Cysharp.Threading.Tasks.Linq;
 using DG.Tweening;
 using I2.Loc;
 using Newtonsoft.Json;

@@ -37,7 +37,7 @@ namespace Assets.Scripts.UI.Panel.LoadingScreen
             m_process = 0;
         }
 
-        public void FinalizeLoading(Action onFinish)
+        public void FinalizeLoading(Action onFinish = null)
         {
             m_onFinish = onFinish;
             // Continues filling to 1.0 from where SetData stopped, reaching the finish branch in
@@ -67,7 +67,7 @@ namespace Assets.Scripts.UI.Panel.LoadingScreen
                 case SceneLoaded.Pazle:
                     ApplicationContainer.Instance.AudioController.PlayMusic(MusicTrackList.map.ToString());
                     break;
-                case SceneLoaded.Loader:
+                case SceneLoaded.Map:
                     ApplicationContainer.Instance.AudioController.PlayMusic(MusicTrackList.map.ToString());
                     break;
                 case SceneLoaded.Game:

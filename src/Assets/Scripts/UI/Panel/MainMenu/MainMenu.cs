@@ -1,6 +1,3 @@
-using Assets.Scripts.Sdk;
-using Assets.Scripts.System.Common;
-using Assets.Scripts.System.Configs;
 using System;
 using System.Collections.Generic;
 using TMPro;

@@ -1,11 +1,9 @@
 using System;
-using System.Tools;
+using System.Tools.CoroutineHandler;
 using Assets.Scripts.Core.Level.TutorialCore;
 using Assets.Scripts.System.Application;
 using DG.Tweening;
 using TMPro;
-using UI.Canvases;
-using UI.Elements;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -22,7 +20,7 @@ namespace Assets.Scripts.UI.UIAnimations.WildCardAnimation
         private readonly int PushTextAnimationTrigger = Animator.StringToHash("Txt");
         
         private readonly WildCardAnimationModel m_wildCardAnimationModel;
-        private readonly CoroutineHandler.CoroutineRunner m_coroutineRunner;
+        private readonly CoroutineRunner m_coroutineRunner;
         
         private Vector3 m_firstWildcardRoot;
         private Coroutine m_wildcardShakeRoutine;

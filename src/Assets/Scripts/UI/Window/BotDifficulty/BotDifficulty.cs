@@ -2,7 +2,7 @@ namespace Assets.Scripts.UI.Window.BotDifficulty
 {
     using Assets.Scripts.System.Application;
     using Assets.Scripts.System.DataBase.Models.Level;
-    using System;
+    using global::System;
     using UnityEngine.UI;
 
     /// <summary>

@@ -2,9 +2,9 @@ namespace Assets.Scripts.UI.Window.BuyWindow
 {
     using Assets.Scripts.System.Application;
     using Assets.Scripts.UI.Window;
-    using System;
-    using System.Collections;
-    using System.Collections.Generic;
+    using global::System;
+    using global::System.Collections;
+    using global::System.Collections.Generic;
     using TMPro;
     using UnityEngine;
     using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.Tools;
 using Assets.Scripts.UI.Window.ShopWindow;
-using Coffee.UIExtensions;
 using I2.Loc;
 using System;
 using TMPro;

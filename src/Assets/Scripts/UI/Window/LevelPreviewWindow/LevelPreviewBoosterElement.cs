@@ -68,7 +68,7 @@ namespace Assets.Scripts.UI.Window.LevelPreviewWindow
         /// Must run when the level starts; it applies or clears the hint boosters and resets the
         /// shared offer state.
         /// </summary>
-        public void ApplyPreLevelBoosters(bool hasDeclinedOffer)
+        public void ApplyPreLevelBoosters(bool hasDeclinedOffer = true)
         {
             if (!IsPreLevelBoosterActive())
                 return;

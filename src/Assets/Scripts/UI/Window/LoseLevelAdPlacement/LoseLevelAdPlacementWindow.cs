@@ -1,11 +1,8 @@
-using Assets.Scripts.Core.Tool.DataBase;
-using Assets.Scripts.Core.Tool.DataBase.Runtime;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.Tools;
 using Assets.Scripts.UI.Window.LoseLevelAdPlacement.Mediator;
 using Assets.Scripts.UI.Window.LoseLevelAdPlacement.RuntimeData;
 using Assets.Scripts.UI.Window.LoseLevelAdPlacement.ViewModel;
-using Assets.Scripts.UI.Windows.Views;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -7,10 +7,7 @@ using Assets.Scripts.System.Application;
 using Assets.Scripts.System.Tools;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Assets.Scripts.UI.Window.Shop.Models;
-using Assets.Scripts.UI.Window.Shop.Mediator;
 using Cysharp.Threading.Tasks;
-using Assets.Scripts.System.Temp;
 
 namespace Assets.Scripts.UI.Window.Options
 {

@@ -717,10 +717,10 @@ namespace Assets.Scripts.UI.Window.ShopWindow
                 // seasonal product therefore grants the same rewards as its regular type.
                 Singleton<ApplicationContainer>.Instance.RewardClaimHandler.RegisterNewShopReward(m_type);
                 // The first-purchase bonus is read before SetOfferPurchased below marks it used.
-                // Swapping the two lines would always give SimpleReward. Every buy method here
+                // Swapping the two lines would always give Purchased. Every buy method here
                 // relies on this order.
                 var l_claimType = Singleton<ApplicationContainer>.Instance.FirstPurchaseOfferController.IsOfferActive(FirstPurchaseOfferType.Crystals) 
-                    ? RewardClaimType.DoubleReward : RewardClaimType.SimpleReward;
+                    ? RewardClaimType.IncreasedPurchase : RewardClaimType.Purchased;
                 Singleton<ApplicationContainer>.Instance.RewardClaimHandler.DisplayRewards(l_claimType);
                 Singleton<ApplicationContainer>.Instance.FirstPurchaseOfferController.SetOfferPurchased(FirstPurchaseOfferType.Crystals);
             });
@@ -733,7 +733,7 @@ namespace Assets.Scripts.UI.Window.ShopWindow
                 Singleton<ApplicationContainer>.Instance.AnaliticsEventHolder.PurchaseBundle(m_productID);
                 Singleton<ApplicationContainer>.Instance.RewardClaimHandler.RegisterNewShopReward(m_type);
                 var l_claimType = Singleton<ApplicationContainer>.Instance.FirstPurchaseOfferController.IsOfferActive(FirstPurchaseOfferType.Crystals) 
-                    ? RewardClaimType.DoubleReward : RewardClaimType.SimpleReward;
+                    ? RewardClaimType.IncreasedPurchase : RewardClaimType.Purchased;
                 Singleton<ApplicationContainer>.Instance.RewardClaimHandler.DisplayRewards(l_claimType);
                 Singleton<ApplicationContainer>.Instance.FirstPurchaseOfferController.SetOfferPurchased(FirstPurchaseOfferType.Crystals);
             });
@@ -746,7 +746,7 @@ namespace Assets.Scripts.UI.Window.ShopWindow
                 Singleton<ApplicationContainer>.Instance.AnaliticsEventHolder.PurchaseBundle(m_productID);
                 Singleton<ApplicationContainer>.Instance.RewardClaimHandler.RegisterNewShopReward(m_type);
                 var l_claimType = Singleton<ApplicationContainer>.Instance.FirstPurchaseOfferController.IsOfferActive(FirstPurchaseOfferType.Crystals) 
-                    ? RewardClaimType.DoubleReward : RewardClaimType.SimpleReward;
+                    ? RewardClaimType.IncreasedPurchase : RewardClaimType.Purchased;
                 Singleton<ApplicationContainer>.Instance.RewardClaimHandler.DisplayRewards(l_claimType);
                 Singleton<ApplicationContainer>.Instance.FirstPurchaseOfferController.SetOfferPurchased(FirstPurchaseOfferType.Crystals);
             });
@@ -759,7 +759,7 @@ namespace Assets.Scripts.UI.Window.ShopWindow
                 Singleton<ApplicationContainer>.Instance.AnaliticsEventHolder.PurchaseBundle(m_productID);
                 Singleton<ApplicationContainer>.Instance.RewardClaimHandler.RegisterNewShopReward(m_type);
                 var l_claimType = Singleton<ApplicationContainer>.Instance.FirstPurchaseOfferController.IsOfferActive(FirstPurchaseOfferType.Crystals) 
-                    ? RewardClaimType.DoubleReward : RewardClaimType.SimpleReward;
+                    ? RewardClaimType.IncreasedPurchase : RewardClaimType.Purchased;
                 Singleton<ApplicationContainer>.Instance.RewardClaimHandler.DisplayRewards(l_claimType);
                 Singleton<ApplicationContainer>.Instance.FirstPurchaseOfferController.SetOfferPurchased(FirstPurchaseOfferType.Crystals);
             });
@@ -772,7 +772,7 @@ namespace Assets.Scripts.UI.Window.ShopWindow
                 Singleton<ApplicationContainer>.Instance.AnaliticsEventHolder.PurchaseBundle(m_productID);
                 Singleton<ApplicationContainer>.Instance.RewardClaimHandler.RegisterNewShopReward(m_type);
                 var l_claimType = Singleton<ApplicationContainer>.Instance.FirstPurchaseOfferController.IsOfferActive(FirstPurchaseOfferType.Crystals) 
-                    ? RewardClaimType.DoubleReward : RewardClaimType.SimpleReward;
+                    ? RewardClaimType.IncreasedPurchase : RewardClaimType.Purchased;
                 Singleton<ApplicationContainer>.Instance.RewardClaimHandler.DisplayRewards(l_claimType);
                 Singleton<ApplicationContainer>.Instance.FirstPurchaseOfferController.SetOfferPurchased(FirstPurchaseOfferType.Crystals);
             });
@@ -785,7 +785,7 @@ namespace Assets.Scripts.UI.Window.ShopWindow
                 Singleton<ApplicationContainer>.Instance.AnaliticsEventHolder.PurchaseBundle(m_productID);
                 Singleton<ApplicationContainer>.Instance.RewardClaimHandler.RegisterNewShopReward(m_type);
                 var l_claimType = Singleton<ApplicationContainer>.Instance.FirstPurchaseOfferController.IsOfferActive(FirstPurchaseOfferType.Crystals) 
-                    ? RewardClaimType.DoubleReward : RewardClaimType.SimpleReward;
+                    ? RewardClaimType.IncreasedPurchase : RewardClaimType.Purchased;
                 Singleton<ApplicationContainer>.Instance.RewardClaimHandler.DisplayRewards(l_claimType);
                 Singleton<ApplicationContainer>.Instance.FirstPurchaseOfferController.SetOfferPurchased(FirstPurchaseOfferType.Crystals);
             });
@@ -798,7 +798,7 @@ namespace Assets.Scripts.UI.Window.ShopWindow
                 Singleton<ApplicationContainer>.Instance.AnaliticsEventHolder.PurchaseBundle(m_productID);
                 Singleton<ApplicationContainer>.Instance.RewardClaimHandler.RegisterNewShopReward(m_type);
                 var l_claimType = Singleton<ApplicationContainer>.Instance.FirstPurchaseOfferController.IsOfferActive(FirstPurchaseOfferType.Crystals) 
-                    ? RewardClaimType.DoubleReward : RewardClaimType.SimpleReward;
+                    ? RewardClaimType.IncreasedPurchase : RewardClaimType.Purchased;
                 Singleton<ApplicationContainer>.Instance.RewardClaimHandler.DisplayRewards(l_claimType);
                 Singleton<ApplicationContainer>.Instance.FirstPurchaseOfferController.SetOfferPurchased(FirstPurchaseOfferType.Crystals);
             });
@@ -811,7 +811,7 @@ namespace Assets.Scripts.UI.Window.ShopWindow
                 Singleton<ApplicationContainer>.Instance.AnaliticsEventHolder.PurchaseBundle(m_productID);
                 Singleton<ApplicationContainer>.Instance.RewardClaimHandler.RegisterNewShopReward(m_type);
                 var l_claimType = Singleton<ApplicationContainer>.Instance.FirstPurchaseOfferController.IsOfferActive(FirstPurchaseOfferType.Crystals) 
-                    ? RewardClaimType.DoubleReward : RewardClaimType.SimpleReward;
+                    ? RewardClaimType.IncreasedPurchase : RewardClaimType.Purchased;
                 Singleton<ApplicationContainer>.Instance.RewardClaimHandler.DisplayRewards(l_claimType);
                 Singleton<ApplicationContainer>.Instance.FirstPurchaseOfferController.SetOfferPurchased(FirstPurchaseOfferType.Crystals);
             });
@@ -824,7 +824,7 @@ namespace Assets.Scripts.UI.Window.ShopWindow
                 Singleton<ApplicationContainer>.Instance.AnaliticsEventHolder.PurchaseBundle(m_productID);
                 Singleton<ApplicationContainer>.Instance.RewardClaimHandler.RegisterNewShopReward(m_type);
                 var l_claimType = Singleton<ApplicationContainer>.Instance.FirstPurchaseOfferController.IsOfferActive(FirstPurchaseOfferType.Crystals) 
-                    ? RewardClaimType.DoubleReward : RewardClaimType.SimpleReward;
+                    ? RewardClaimType.IncreasedPurchase : RewardClaimType.Purchased;
                 Singleton<ApplicationContainer>.Instance.RewardClaimHandler.DisplayRewards(l_claimType);
                 Singleton<ApplicationContainer>.Instance.FirstPurchaseOfferController.SetOfferPurchased(FirstPurchaseOfferType.Crystals);
             });
@@ -837,7 +837,7 @@ namespace Assets.Scripts.UI.Window.ShopWindow
                 Singleton<ApplicationContainer>.Instance.AnaliticsEventHolder.PurchaseBundle(m_productID);
                 Singleton<ApplicationContainer>.Instance.RewardClaimHandler.RegisterNewShopReward(m_type);
                 var l_claimType = Singleton<ApplicationContainer>.Instance.FirstPurchaseOfferController.IsOfferActive(FirstPurchaseOfferType.Crystals) 
-                    ? RewardClaimType.DoubleReward : RewardClaimType.SimpleReward;
+                    ? RewardClaimType.IncreasedPurchase : RewardClaimType.Purchased;
                 Singleton<ApplicationContainer>.Instance.RewardClaimHandler.DisplayRewards(l_claimType);
                 Singleton<ApplicationContainer>.Instance.FirstPurchaseOfferController.SetOfferPurchased(FirstPurchaseOfferType.Crystals);
             });

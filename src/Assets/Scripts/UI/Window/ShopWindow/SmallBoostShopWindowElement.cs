@@ -1,12 +1,10 @@
 using System;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.UI.Window.MainMenuWindow.DailyLoginWindow;
 using TMPro;
 using UI.Tools.SpecialEventDecorator;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
-using Logger = Assets.Scripts.System.Logger;
 
 namespace Assets.Scripts.UI.Window.ShopWindow
 {

@@ -265,8 +265,8 @@ namespace Assets.Scripts.UI.Window.ShopWindow
         {
             ApplicationContainer.Instance.RewardClaimHandler.RegisterNewShopReward(m_type);
             // Read before InvokeTransaction marks the offer purchased, so the first purchase still
-            // shows as FirstPurchase.
-            RewardClaimType rewardClaimType = ApplicationContainer.Instance.FirstPurchaseOfferController.IsOfferActive(FirstPurchaseOfferType.Crystals) ? RewardClaimType.FirstPurchase : RewardClaimType.Default;
+            // shows as IncreasedPurchase.
+            RewardClaimType rewardClaimType = ApplicationContainer.Instance.FirstPurchaseOfferController.IsOfferActive(FirstPurchaseOfferType.Crystals) ? RewardClaimType.IncreasedPurchase : RewardClaimType.Purchased;
             ApplicationContainer.Instance.RewardClaimHandler.DisplayRewards(rewardClaimType);
             m_onBuyItem?.Invoke();
         }

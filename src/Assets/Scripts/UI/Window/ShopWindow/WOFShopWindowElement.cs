@@ -1,5 +1,4 @@
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.IDisposableConteiner;
 using Assets.Scripts.System.Tools;
 using Assets.Scripts.System.WheelOfFortune;
 using I2.Loc;

@@ -1,8 +1,7 @@
 using Assets.Scripts.Core.Level.TutorialCore;
 using Assets.Scripts.System.DataBase;
 using System;
-using UI.Levels;
-using UI.Panel;
+using UI.Panel.InGamePanel;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -97,7 +96,7 @@ namespace Assets.Scripts.UI.Window.SisonWindow
                     if (System.Application.ApplicationContainer.Instance.DataBaseHolder.LevelDataController.GetLevelCountComplete() < 2)
                     {
                         System.Application.ApplicationContainer.Instance.EventHolder.OnFirstPlay();
-                        System.Application.ApplicationContainer.Instance.EventHolder.OnExitToMap(showReward: false, rewardCoins: -1, isSpecialEvent: false);
+                        System.Application.ApplicationContainer.Instance.EventHolder.OnExitToMap(false, -1);
                         System.Application.ApplicationContainer.Instance.EventHolder.OnLoadMap(System.Application.ApplicationContainer.Instance.DataBaseHolder.LevelDataController.GetCurrentMapIndex(), false);
                         System.Application.ApplicationContainer.Instance.EventHolder.OnMapActive();
                     }
@@ -108,11 +107,11 @@ namespace Assets.Scripts.UI.Window.SisonWindow
                         if (isQuitFromSB == 1)
                         {
                             System.Application.ApplicationContainer.Instance.EventHolder.OnStarBuildingOpen(false);
-                            System.Application.ApplicationContainer.Instance.EventHolder.OnSwitchInGamePanelState(InGamePanel.InGamePanelStateType.StarBuildingPanelState);
+                            System.Application.ApplicationContainer.Instance.EventHolder.OnSwitchInGamePanelState(InGamePanelStateType.StarBuildingPanelState);
                         }
                         else
                         {
-                            System.Application.ApplicationContainer.Instance.EventHolder.OnExitToMap(showReward: false, rewardCoins: -1, isSpecialEvent: false);
+                            System.Application.ApplicationContainer.Instance.EventHolder.OnExitToMap(false, -1);
                             System.Application.ApplicationContainer.Instance.EventHolder.OnLoadMap(System.Application.ApplicationContainer.Instance.DataBaseHolder.LevelDataController.GetCurrentMapIndex(), false);
                         }
                     }

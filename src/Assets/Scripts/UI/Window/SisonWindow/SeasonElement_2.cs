@@ -1,7 +1,6 @@
 using Assets.Scripts.Core.Level.TutorialCore;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.UI.Panel;
-using Lanmera.Core.Tools;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using System;
 using Assets.Scripts.Core.Level.TutorialCore;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.UI.Panel;
-using Lanmera.Core.Tools;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;

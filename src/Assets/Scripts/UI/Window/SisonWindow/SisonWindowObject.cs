@@ -1,7 +1,6 @@
 using Assets.Scripts.UI.Window.SisonWindow.Mediators;
 using Assets.Scripts.UI.Window.SisonWindow.Models;
 using Assets.Scripts.System.Tools;
-using Lanmera.Core.Tools;
 using UnityEngine;
 using Zenject;
 

@@ -1,4 +1,3 @@
-using Assets.Scripts.UI.Elements.Card;
 using Assets.Scripts.UI.Window.TaroOffer.Mediator;
 using Assets.Scripts.UI.Window.TaroOffer.ViewModel;
 using Cysharp.Threading.Tasks;

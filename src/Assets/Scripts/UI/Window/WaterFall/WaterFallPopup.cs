@@ -1,7 +1,6 @@
 using System;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.Tools;
-using Assets.Scripts.System.Tools.ImageShaderController;
 using Assets.Scripts.UI.Elements;
 using Assets.Scripts.UI.Window.WaterFall.Mediator;
 using Assets.Scripts.UI.Window.WaterFall.ViewModel;

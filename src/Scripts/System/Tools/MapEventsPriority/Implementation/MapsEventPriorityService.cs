@@ -157,7 +157,7 @@ namespace Scripts.System.Tools.MapEventsPriority.Implementation
         private bool IsAlreadyCreated(MapEventType elementType) => m_cachedMapElements.ContainsKey(key: elementType);
 
         private bool NeedNewCreation(MapEventType elementType) =>
-            m_mapEventsConditionHandler.CheckEventConditionForCreation(eventType: elementType);
+            m_mapEventsConditionHandler.CheckEventConditionForCreation(mapEventType: elementType);
 
         private void HandleElementUpdate(MapEventType elementType) =>
             m_cachedMapElements[key: elementType].UpdateElement();

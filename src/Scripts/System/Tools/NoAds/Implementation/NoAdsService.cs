@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.Controller;
 using Assets.Scripts.System.DataBase;
 using Assets.Scripts.System.Tools;
-using Assets.Scripts.System.Tools.AdsWrapper.Monetization;
 using Assets.Scripts.System.Tools.Purchasing;
 using Scripts.System.Tools.NoAds.Abstraction;
 using Scripts.System.Tools.NoAds.Data;

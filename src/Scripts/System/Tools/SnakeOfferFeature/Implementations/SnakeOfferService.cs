@@ -226,7 +226,7 @@ namespace Scripts.System.Tools.SnakeOfferFeature.Implementations
             m_eventHolder.OnMapActive();
 
             // The map priority list is refreshed only when the player is already on the map scene.
-            if (ApplicationContainer.Instance.ApplicationController != null && ApplicationContainer.Instance.ApplicationController.CurrentScene == ApplicationScene.Maps)
+            if (ApplicationContainer.Instance.ApplicationController != null && ApplicationContainer.Instance.ApplicationController.CurrentScene == SceneLoaded.Map)
             {
                 ApplicationContainer.Instance.MapsEventPriorityService.CreateOrUpdate();
             }

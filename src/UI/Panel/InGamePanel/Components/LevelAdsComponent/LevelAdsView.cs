@@ -70,7 +70,7 @@ namespace UI.Panel.InGamePanel.Components.LevelAdsComponent
             }
             switch(typeImage)
             {
-                case ConsumableLevelBoostType.Freeze:
+                case ConsumableLevelBoostType.FreezeTime:
                 price = ApplicationContainer.Instance.GlobalConst.CRYSTAL_PLACEMENT_PRICES[CrystalPlacementType.BulbFreeze];
                 icon = ApplicationContainer.Instance.GlobalConst.ICON_TIMEFREEZE_NAME;
                 break;

@@ -1,5 +1,4 @@
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.DataBase.Networck.PlayFabService;
 using Assets.Scripts.System.Tools;
 using Assets.Scripts.UI.Window;
 using Assets.Scripts.Core.GameEvents;

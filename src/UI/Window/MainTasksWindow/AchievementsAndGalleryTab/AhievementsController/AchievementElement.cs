@@ -1,12 +1,10 @@
 using Assets.Scripts.Core.Level.TutorialCore;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.DataBase.GameData.Objects.Achievements;
 using Assets.Scripts.System.Tools;
 using System.Collections;
 using System.DataBase.Models.Achievements;
 using TMPro;
 using UI.Window.AnimatedRewardController.ChestAnimation;
-using UI.Window.AnimatedRewardController.View;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -338,7 +336,7 @@ namespace UI.Window.MainTasksWindow.AchievementsAndGalleryTab.AhievementsControl
                 m_animatedRewardController = Instantiate(m_animatedChestPrefab,
                     ApplicationContainer.Instance.UIController.WindowsTransform).GetComponent<ChestAnimatedRewardController>();
                 
-                m_animatedRewardController.Initialize(m_chestHolderObject.transform.position, m_currentReward.RewardModels);
+                m_animatedRewardController.Initialize(m_chestHolderObject.transform.position, m_currentReward.RewardModels, null);
                 m_animatedRewardController.StartRewardAnimationSequence();
                 ApplicationContainer.Instance.EventHolder.OnSetActiveStarBuildingControls(false);
                 ApplicationContainer.Instance.EventHolder.OnSetMainTaskButtonsActivity(false);

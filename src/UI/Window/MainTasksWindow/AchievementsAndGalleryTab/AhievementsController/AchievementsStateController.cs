@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.UI.StateControllers;
 using System.DataBase.Models.Achievements;
 using Assets.Scripts.Core.Level.TutorialCore;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.DataBase.GameData.Objects.Achievements;
-using UI.Components.DynamicScrollContainer;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

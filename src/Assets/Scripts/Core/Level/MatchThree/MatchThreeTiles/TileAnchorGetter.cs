@@ -1,6 +1,5 @@
 using Assets.Scripts.Core.Level.MatchThree;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.Utils.Singletons;
 using UnityEngine;
 
 namespace Assets.Scripts.Core.Level.MatchThree.MatchThreeTiles

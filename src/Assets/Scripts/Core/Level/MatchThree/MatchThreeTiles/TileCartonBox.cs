@@ -1,7 +1,5 @@
 using Assets.Scripts.System.Application;
 using UnityEngine;
-using Assets.Scripts.System.Audio.Controller;
-using Assets.Scripts.System.Application.Events;
 
 namespace Assets.Scripts.Core.Level.MatchThree.MatchThreeTiles
 {

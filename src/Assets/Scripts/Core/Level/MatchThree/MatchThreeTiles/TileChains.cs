@@ -1,6 +1,5 @@
 using Assets.Scripts.System.Application;
 using UnityEngine;
-using Assets.Scripts.System.Audio.Controller;
 
 namespace Assets.Scripts.Core.Level.MatchThree.MatchThreeTiles
 {

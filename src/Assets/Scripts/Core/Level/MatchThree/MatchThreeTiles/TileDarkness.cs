@@ -2,8 +2,6 @@ using Assets.Scripts.System.Application;
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts.Core.Level.MatchThree.MatchThreeItems;
-using Assets.Scripts.System.Application.Events;
-using Assets.Scripts.System.Audio.Controller;
 
 namespace Assets.Scripts.Core.Level.MatchThree.MatchThreeTiles
 {

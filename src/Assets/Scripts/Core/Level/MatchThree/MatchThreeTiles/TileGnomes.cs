@@ -1,5 +1,4 @@
 using Assets.Scripts.DataTools;
-using Assets.Scripts.Providers.Currency.Controller;
 using Assets.Scripts.System.Application;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,8 +1,5 @@
 using Assets.Scripts.Core.Level.MatchThree.MatchThreeItems;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.Application.Events;
-using Assets.Scripts.System.Audio.Controller;
-using Assets.Scripts.System.Utilities.Controller;
 using UnityEngine;
 
 namespace Assets.Scripts.Core.Level.MatchThree.MatchThreeTiles

@@ -1,11 +1,5 @@
 using Assets.Scripts.Core.Level.MatchThree.MatchThreeItems;
-using Assets.Scripts.Core.Panel.Controller;
-using Assets.Scripts.Providers.LevelProvider;
-using Assets.Scripts.Providers.LevelProvider.Model;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.Application.Events;
-using Assets.Scripts.System.Audio.Controller;
-using Assets.Scripts.System.Utilities.Controller;
 using System.Collections.Generic;
 using UnityEngine;
 

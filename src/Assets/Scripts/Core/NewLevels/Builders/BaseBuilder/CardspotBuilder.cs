@@ -4,7 +4,6 @@ using Assets.Scripts.Core.NewLevels.GameLogicTools;
 using Assets.Scripts.Core.NewLevels.Items;
 using static Assets.Scripts.Core.NewLevels.Items.Card;
 using static Assets.Scripts.Core.NewLevels.Items.LevelItem;
-using Assets.Scripts.Core.NewLevels.Meta;
 using Assets.Scripts.Core.NewLevels.Models;
 using Assets.Scripts.System.DataBase.Models.Level;
 using UnityEngine;

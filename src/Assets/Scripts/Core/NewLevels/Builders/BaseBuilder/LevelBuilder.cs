@@ -9,6 +9,7 @@ using Assets.Scripts.Core.GameEvents;
 using Assets.Scripts.Core.NewLevels.GameLogicTools;
 using Assets.Scripts.Core.NewLevels.Items;
 using static Assets.Scripts.Core.NewLevels.Items.Card;
+using static Assets.Scripts.Core.NewLevels.Items.LevelItem;
 using static Assets.Scripts.Core.NewLevels.Items.MemoriesCard;
 using static Assets.Scripts.Core.NewLevels.Items.LevelItemBombs;
 using static Assets.Scripts.Core.NewLevels.Items.LevelItemLeaf;

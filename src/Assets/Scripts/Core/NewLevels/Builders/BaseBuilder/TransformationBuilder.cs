@@ -1,7 +1,6 @@
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.NewLevels.GameLogicTools;
 using Assets.Scripts.Core.NewLevels.Items;
-using Assets.Scripts.Core.NewLevels.Items.ItemTransforms;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase.Models.Level;
 using System.Collections.Generic;

@@ -81,7 +81,7 @@ namespace Assets.Scripts.System.Tools.BundlePurchase.Storage
             // pairs. Any new reward type has to be added to both the normal and the alternative
             // constant sets.
             bool isBeginnerEnabled = Singleton<ApplicationContainer>.Instance.FeatureConfigManager.Config.IsBeginnerOfferAlternativeEnabled;
-            ProductID beginnerPackId = isBeginnerEnabled ? ProductID.BeginnerPackAlternative : ProductID.BeginnerPack;
+            ProductID beginnerPackId = isBeginnerEnabled ? ProductID.BeginersOfferNew : ProductID.BeginnerPack;
             int crystalCount = isBeginnerEnabled 
                 ? Singleton<ApplicationContainer>.Instance.GlobalConst.BEGINNER_OFFER_ALTERNATIVE_CRYSTAL_COUNT 
                 : Singleton<ApplicationContainer>.Instance.GlobalConst.BEGINNER_OFFER_CRYSTAL_COUNT;

@@ -1,8 +1,4 @@
 using System;
-using Assets.Scripts.System.UI.Tools;
-using Assets.Scripts.UI.Attributes;
-using Assets.Scripts.UI.ElementBehaviours;
-using Assets.Scripts.UI.Models;
 using Assets.Scripts.UI.Tools;
 using DG.Tweening;
 using UnityEngine;

@@ -96,7 +96,7 @@ namespace Assets.Scripts.UI.Window.BeginnerOffer.Mediator
             m_isAlternativeOffer = Singleton<ApplicationContainer>.Instance.FeatureConfigManager.Config
                 .IsBeginnerOfferAlternativeEnabled;
 
-            m_productId = m_isAlternativeOffer == true ? ProductID.BeginnerAlternativeOffer : ProductID.BeginersOffer;
+            m_productId = m_isAlternativeOffer == true ? ProductID.BeginersOfferNew : ProductID.BeginersOffer;
         }
 
 

@@ -9,7 +9,7 @@ namespace Assets.Scripts.UI.Window.BeginnerOffer.ViewModel
 	/// Inspector-bound references for the offer window, including red and orange sprite sets for
 	/// the timer bar's body, start and end caps.
 	/// </summary>
-	[System.Serializable]
+	[global::System.Serializable]
 	public class BeginnerOfferViewModel : IBeginnerOfferViewModel
 	{
 		[SerializeField] 

@@ -1,6 +1,6 @@
 namespace Assets.Scripts.UI.Window.BotBattlePreviewWindow.RuntimeData
 {
-    using System;
+    using global::System;
 
     /// <summary>
     /// Which bot to preview and what to run when the preview ends.

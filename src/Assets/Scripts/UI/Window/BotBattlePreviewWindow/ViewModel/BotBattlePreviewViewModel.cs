@@ -1,6 +1,6 @@
 namespace Assets.Scripts.UI.Window.BotBattlePreviewWindow.ViewModel
 {
-    using System;
+    using global::System;
     using TMPro;
     using UnityEngine;
     using UnityEngine.UI;

@@ -3,7 +3,7 @@ namespace Assets.Scripts.UI.Window.BuildInfoWindow.Mediators
     using Assets.Scripts.System.Application;
     using Assets.Scripts.System.Tools;
     using Assets.Scripts.UI.Window.BuildInfoWindow.Models;
-    using System;
+    using global::System;
     using Zenject;
 
     /// <summary>

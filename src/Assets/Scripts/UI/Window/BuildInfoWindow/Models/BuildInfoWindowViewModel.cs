@@ -1,6 +1,6 @@
 namespace Assets.Scripts.UI.Window.BuildInfoWindow.Models
 {
-    using System;
+    using global::System;
     using TMPro;
     using UnityEngine;
     using UnityEngine.UI;

@@ -1,7 +1,7 @@
 namespace Assets.Scripts.UI.Window.BuildInfoWindow.Models
 {
     using Assets.Scripts.System.DataBase.Model.BuildInfo;
-    using System;
+    using global::System;
 
     /// <summary>
     /// Input for the build info window: the data to display and an optional callback run after

@@ -81,7 +81,7 @@ namespace Assets.Scripts.UI.Window.CreateProfile.Mediator
                 ApplicationContainer.Instance.DataBaseHolder.PlayFabService.Cup_UpdateProfile(
 
                     ApplicationContainer.Instance.DataBaseHolder.Profiles.CurrentProfileName,
-                    global::System.Globalization.RegionInfo.CurrentRegion.ToString());
+                    global::System.Globalization.RegionInfo.CurrentRegion.ToString(), null);
             }
 
             // The window closes before the tutorial step or the next window is triggered; the

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.Application.Configs.Model;
-using Assets.Scripts.System.Services.Analytics.Wrap;
 using Assets.Scripts.System.Tools;
 using Assets.Scripts.System.Tools.DailyRewardOffer;
 using Assets.Scripts.System.Tools.DailyRewardOffer.Model;
@@ -202,7 +200,7 @@ namespace Assets.Scripts.UI.Window.DailyOffer.Mediator
                 // open, and today's card is then opened by OpenCurrentDailyReward.
                 viewElement.SetUpView((viewElement.RewardDayIndex < currentProgress)
                     ? DailyTaroViewStatus.Opened
-                    : DailyTaroViewStatus.ReadyToOpen);
+                    : DailyTaroViewStatus.Closed);
                 }
         }
 

@@ -32,7 +32,7 @@ namespace Assets.Scripts.UI.Window.DailyOfferCoreloop.Mediator
 
         public void OnTapToContinueClick()
         {
-            m_eventHolder.OnWindowCloseNew(m_viewModel.ThisWindow, closeRequest: true, willResetSortingLayer: true);
+            m_eventHolder.OnWindowCloseNew(m_viewModel.ThisWindow, true, true);
         }
     }
 }

@@ -37,7 +37,7 @@ namespace Assets.Scripts.UI.Window.DailyOfferEnd.Mediator
         public void OnGotchaButtonClick()
         {
             // Closes first and only then runs the callback, the reverse of the save-source dialog.
-            m_eventHolder.OnWindowCloseNew(m_viewModel.ThisWindow, closeRequest: true, willResetSortingLayer: true);
+            m_eventHolder.OnWindowCloseNew(m_viewModel.ThisWindow, true, true);
             m_runtimeData.OnCloseAction?.Invoke();
         }
     }

@@ -43,7 +43,7 @@ namespace Assets.Scripts.UI.Window.DataSourceSelectionWindow.Mediator
             // The callback runs before the close request, so it sees the window still open.
             m_runtimeData.OnLocalSaveAction?.Invoke();
             ApplicationContainer.Instance.AudioController.OnButtonClickSound();
-            m_eventHolder.OnWindowCloseNew(m_viewModel.ThisWindow, closeRequest: true, willResetSortingLayer: true);
+            m_eventHolder.OnWindowCloseNew(m_viewModel.ThisWindow, true, true);
         }
 
         public void OnCancelButtonClick()
@@ -51,7 +51,7 @@ namespace Assets.Scripts.UI.Window.DataSourceSelectionWindow.Mediator
             // Same order as the OK path, but runs the other-source callback instead.
             m_runtimeData.OnSourceAction?.Invoke();
             ApplicationContainer.Instance.AudioController.OnButtonClickSound();
-            m_eventHolder.OnWindowCloseNew(m_viewModel.ThisWindow, closeRequest: true, willResetSortingLayer: true);
+            m_eventHolder.OnWindowCloseNew(m_viewModel.ThisWindow, true, true);
         }
 
         private void InitializeTextComponents(string headerText, string messageText)

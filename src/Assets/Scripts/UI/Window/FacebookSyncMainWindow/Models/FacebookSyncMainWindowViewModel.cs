@@ -1,4 +1,3 @@
-using Assets.Scripts.UI.Window.FacebookWindow.Models;
 using System;
 using TMPro;
 using UnityEngine;

@@ -3,7 +3,6 @@ using Assets.Scripts.System.Tools;
 using Assets.Scripts.UI.Window.FirstPurchaseOffer.Mediator;
 using Assets.Scripts.UI.Window.FirstPurchaseOffer.RuntimeData;
 using Assets.Scripts.UI.Window.FirstPurchaseOffer.ViewModel;
-using Assets.Scripts.Utilities.LogHistoryReport.Abstract;
 
 namespace Assets.Scripts.UI.Window.FirstPurchaseOffer.Mediator
 {

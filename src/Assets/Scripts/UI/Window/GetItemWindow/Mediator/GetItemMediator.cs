@@ -7,6 +7,7 @@ using Assets.Scripts.System.DataBase.Models;
 using Assets.Scripts.System.DataBase.Models.Rewards;
 using Assets.Scripts.System.Tools;
 using Assets.Scripts.UI.Window.GetItemWindow.RuntimeData;
+using Assets.Scripts.UI.Window.GetRewardWindow;
 using Assets.Scripts.UI.Window.GetItemWindow.ViewModel;
 using DG.Tweening;
 using I2.Loc;
@@ -241,7 +242,7 @@ namespace Assets.Scripts.UI.Window.GetItemWindow.Mediator
         {
             switch (rewardClaimType)
             {
-                case RewardClaimType.IAP:
+                case RewardClaimType.Purchased:
                     SetEnjoyPurchaseText();
                     return;
                 case RewardClaimType.IncreasedPurchase:

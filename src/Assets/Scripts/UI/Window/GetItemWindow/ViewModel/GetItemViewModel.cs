@@ -1,5 +1,6 @@
 using System;
 using Assets.Scripts.System.Tools.TapToContinueAnimator;
+using Assets.Scripts.UI.Window.GetRewardWindow;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,3 +1,4 @@
+using Assets.Scripts.UI.Window.GetRewardWindow;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.Window.GetItemWindow.ViewModel

@@ -285,7 +285,7 @@ namespace Assets.Scripts.UI.Window.GetRewardWindow.Mediator
         {
             switch (rewardClaimType)
             {
-                case RewardClaimType.IAP:
+                case RewardClaimType.Purchased:
                     SetEnjoyPurchaseText();
                     return;
                 case RewardClaimType.IncreasedPurchase:

@@ -1,8 +1,6 @@
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.Tools;
 using Assets.Scripts.System.Tools.TapToContinueAnimator;
-using Assets.Scripts.UI.Element;
-using Assets.Scripts.UI.Window.HeartExhaustedWindow.Model;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

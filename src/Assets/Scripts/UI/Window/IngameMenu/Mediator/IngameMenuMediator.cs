@@ -4,13 +4,11 @@ using Assets.Scripts.System.DataBase;
 using Assets.Scripts.System.DataBase.Models;
 using Assets.Scripts.System.Tools;
 using Assets.Scripts.Core.Level.TutorialCore;
-using Assets.Scripts.System.Tools.TransformAnimation;
 using Assets.Scripts.UI.Window.IngameMenu.ViewModel;
 using I2.Loc;
-using UI.Panel;
+using UI.Panel.InGamePanel;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.UI.Window.IngameMenu.View;
 
 namespace Assets.Scripts.UI.Window.IngameMenu.Mediator
 {
@@ -47,7 +45,7 @@ namespace Assets.Scripts.UI.Window.IngameMenu.Mediator
             // unconditionally.
             if (ApplicationContainer.Instance.TutorialController.IsActive)
             {
-                m_eventHolder.OnTutorialTriggeredEvent(TutorialTriggerType.Pause, string.Empty);
+                m_eventHolder.TutorialTriggered(TutorialTriggerType.Pause, string.Empty);
             }
 
             // Any volume above zero counts as on, so exactly one of each on/off pair is visible.
@@ -87,7 +85,7 @@ namespace Assets.Scripts.UI.Window.IngameMenu.Mediator
         // INPUT BUTTONS -------------------------------------------------------------------------
         public void OnContinueButtonClick()
         {
-            m_eventHolder.OnTutorialTriggeredEvent(TutorialTriggerType.Pause, string.Empty);
+            m_eventHolder.TutorialTriggered(TutorialTriggerType.Pause, string.Empty);
             m_eventHolder.OnWindowCloseNew(m_viewModel.ThisWindow);
         }
 
@@ -196,7 +194,7 @@ namespace Assets.Scripts.UI.Window.IngameMenu.Mediator
             m_eventHolder.OnUnloadPuzzle();
             m_eventHolder.OnBotStop();
             m_eventHolder.OnWindowCloseNew(m_viewModel.ThisWindow);
-            m_eventHolder.OnSwitchInGamePanelState(InGamePanel.InGamePanelStateType.MapPanelState);
+            m_eventHolder.OnSwitchInGamePanelState(InGamePanelStateType.MapPanelState);
         }
 
         public void OnMainMenuClick()

@@ -9,7 +9,7 @@ namespace Assets.Scripts.UI.Window.IngameMenu.ViewModel
   /// Serializable so the Inspector fills these references; the properties only expose them
   /// read-only, apart from ThisWindow.
   /// </summary>
-  [System.Serializable]
+  [global::System.Serializable]
   public class IngameMenuViewModel : IIngameMenuViewModel
   {
     [SerializeField]

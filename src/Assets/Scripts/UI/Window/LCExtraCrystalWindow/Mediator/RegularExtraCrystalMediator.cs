@@ -3,6 +3,7 @@ using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase;
 using Assets.Scripts.System.Tools;
 using Assets.Scripts.System.Tools.RoyalClub;
+using Assets.Scripts.System.Tools.TapToContinueAnimator.Data;
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using TMPro;
@@ -38,7 +39,7 @@ namespace Assets.Scripts.UI.Window.LCExtraCrystalWindow.Mediator {
             SetUpMultiplierText();
 
             m_viewModel.TapToContinueAnimator.gameObject.SetActive(true);
-            m_viewModel.TapToContinueAnimator.SetUpLabel(TapToContinueAnimator.Data.TapToType.TapToSkip, false, false);
+            m_viewModel.TapToContinueAnimator.SetUpLabel(TapToType.TapToSkip, false, false);
 
             TriggerAdButtonPulsateAnimation().Forget();
         }

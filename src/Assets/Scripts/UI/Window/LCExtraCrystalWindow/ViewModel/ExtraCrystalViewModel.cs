@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase.Models.RunTimeData;
 using Assets.Scripts.System.Tools.TapToContinueAnimator;
-using Assets.Scripts.UI.ViewModel;
 using DG.Tweening;
 using Spine.Unity;
 using TMPro;

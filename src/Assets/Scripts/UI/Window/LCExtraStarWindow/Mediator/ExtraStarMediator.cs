@@ -77,7 +77,7 @@ namespace Assets.Scripts.UI.Window.LCExtraStarWindow.Mediator
             SetAdIcon();
 
             m_viewModel.TapToContinueAnimator.SetUpLabel(
-                Assets.Scripts.System.Tools.TapToContinueAnimator.Data.TapToType.TapToSkip, shouldAnimate: false, shouldHaveBackground: false, null);
+                Assets.Scripts.System.Tools.TapToContinueAnimator.Data.TapToType.TapToSkip, false, false, null);
         }
 
         public void DisplayWindowContent()
@@ -217,7 +217,7 @@ namespace Assets.Scripts.UI.Window.LCExtraStarWindow.Mediator
             // Buttons are re-enabled here because TriggerAdAsync disabled them.
             SwitchButtonsInteractStatus(true);
 
-            m_eventHolder.OnWindowCloseNew(m_viewModel.ThisWindow, shouldShowOffer: true, shouldNotifyWindow: true);
+            m_eventHolder.OnWindowCloseNew(m_viewModel.ThisWindow, true, true);
         }
 
         private void HideCloudBubble()
@@ -228,7 +228,7 @@ namespace Assets.Scripts.UI.Window.LCExtraStarWindow.Mediator
             m_viewModel.CloudObject.transform.DOScale(Vector3.zero, m_viewModel.CloudScaleDuration)
                 .SetEase(Ease.InBack).SetRecyclable().OnComplete(() =>
                 {
-                    m_eventHolder.OnWindowCloseNew(m_viewModel.ThisWindow, shouldShowOffer: true, shouldNotifyWindow: true);
+                    m_eventHolder.OnWindowCloseNew(m_viewModel.ThisWindow, true, true);
                 }).Play();
         }
 

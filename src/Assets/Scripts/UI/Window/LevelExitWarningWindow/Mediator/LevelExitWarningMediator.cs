@@ -2,7 +2,6 @@ using Assets.Scripts.Core.Level.HO;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.Tools;
 using Assets.Scripts.UI.Window.LevelExitWarningWindow.RuntimeData;
-using Assets.Scripts.UI.Window.LevelExitWarningWindow.View;
 using Assets.Scripts.UI.Window.LevelExitWarningWindow.ViewModel;
 
 namespace Assets.Scripts.UI.Window.LevelExitWarningWindow.Mediator

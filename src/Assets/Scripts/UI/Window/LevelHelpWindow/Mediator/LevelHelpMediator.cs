@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.RuntimeData.LevelModels;
 using Assets.Scripts.System.Tools;
 using Assets.Scripts.UI;
 using Assets.Scripts.UI.Window.LevelHelpWindow.RuntimeData;

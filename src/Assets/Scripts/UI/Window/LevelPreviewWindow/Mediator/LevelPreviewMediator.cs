@@ -5,7 +5,6 @@ using Assets.Scripts.Services.UnlimBoostersService;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase;
 using Assets.Scripts.System.Tools;
-using Assets.Scripts.UI.View;
 
 namespace Assets.Scripts.UI.Window.LevelPreviewWindow.Mediator
 {

@@ -1,22 +1,14 @@
 using Assets.Scripts.Core.GameEvents;
-using Assets.Scripts.Core.GameEvents.Tournament;
 using Assets.Scripts.Core.Level.TutorialCore;
-using Assets.Scripts.Services.SideMenuService.OfferController.Models;
-using Assets.Scripts.Services.SideMenuService.Offers;
-using Assets.Scripts.Services.SideMenuService.Offers.ViewModel;
 using Assets.Scripts.Services.UnlimBoostersService;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase;
-using Assets.Scripts.System.DataBase.Models.ConditionalOfferModel;
 using Assets.Scripts.System.DataBase.Models.LevelDecorDifficulty;
 using Assets.Scripts.System.DataBase.Models.UnlimBoosters;
 using Assets.Scripts.System.Tools;
 using Assets.Scripts.System.Tools.EnergyCountHandler;
-using Assets.Scripts.UI.New.SideMenu.Offers;
 using Assets.Scripts.UI.Spine_Elements.Events.CommonEventsProgress.Controller;
-using Assets.Scripts.UI.Spine_Elements.Events.CommonEventsProgress.ViewModel;
 using Assets.Scripts.UI.Spine_Elements.Events.Flowers_Event.FlowersIdle.Controller;
-using Assets.Scripts.UI.Spine_Elements.Events.Offers.ViewModel;
 using Assets.Scripts.UI.Window.Cups_Event.CupLevelPreviewController;
 using Assets.Scripts.UI.Window.LevelPreviewWindow.RuntimeData;
 using Assets.Scripts.UI.Window.LevelPreviewWindow.ViewModel;
@@ -32,7 +24,7 @@ using System.Tools.AdsBurst.Models.Doublescore;
 using System.Tools.AdsBurst.Models.Magnete;
 using System.Tools.AdsBurst.Models.Wildcart;
 using TMPro;
-using UI.Panel;
+using UI.Panel.InGamePanel;
 using UI.Spine_Elements.Events.Bags_Event.BagsUpgrade.Controller;
 using UnityEngine;
 using UnityEngine.UI;
@@ -407,7 +399,7 @@ namespace Assets.Scripts.UI.Window.LevelPreviewWindow.Mediator
 		{
 			DisposeTweens();
 			m_viewModelBase.LevelPreviewBoosters.Close();
-			m_eventHolder.OnSwitchInGamePanelState(InGamePanel.InGamePanelStateType.MapPanelState);
+			m_eventHolder.OnSwitchInGamePanelState(InGamePanelStateType.MapPanelState);
 			m_bagEventController?.Dispose();
 		}
 
@@ -1251,7 +1243,7 @@ namespace Assets.Scripts.UI.Window.LevelPreviewWindow.Mediator
 			AddNonConsumable(model.BoosterType);
 			model.IsCurrentlyActive = true;
 			// timeLeft is truncated to whole seconds before formatting.
-			model.BoosterTimerText.text = Fmt.FmtInterval((int)timeLeft, noSeconds: false, showZero: true);
+			model.BoosterTimerText.text = Fmt.FmtInterval((int)timeLeft, false, true);
 		}
 		
 		private bool IsBoosterUnlimited(NonConsumableLevelBoostType currentType)

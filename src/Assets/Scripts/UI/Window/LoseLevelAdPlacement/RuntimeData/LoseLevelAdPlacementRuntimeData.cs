@@ -1,4 +1,3 @@
-using Assets.Scripts.Core.NewLevels.Controllers;
 using Assets.Scripts.Core.NewLevels.Models;
 using Zenject;
 

@@ -1,13 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Core.PopupService.Scripts;
-using Assets.Scripts.Core.Tool.EventDispatcher.Scripts;
-using Assets.Scripts.Core.Windows.Views;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase;
 using Assets.Scripts.System.Tools;
-using Assets.Scripts.UI.Window.LobbyWindow.GiftController.ViewModel;
 using Assets.Scripts.UI.Window.MainTasksWindow.RuntimeData;
 using Assets.Scripts.UI.Window.MainTasksWindow.ViewModel;
 using Assets.Scripts.UI.Window.NoTasks;

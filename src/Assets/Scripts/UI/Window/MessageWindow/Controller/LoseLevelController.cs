@@ -6,7 +6,6 @@ using Assets.Scripts.System.DataBase.Models.LevelDecorDifficulty;
 using Assets.Scripts.System.Tools;
 using Assets.Scripts.UI.Window.MessageWindow.RuntimeData;
 using Assets.Scripts.UI.Window.MessageWindow.ViewModel;
-using DataAccess;
 using Newtonsoft.Json;
 using TMPro;
 using UnityEngine;

@@ -5,11 +5,9 @@ using Assets.Scripts.UI.Window.MessageWindow.Models;
 using Assets.Scripts.UI.Window.MessageWindow.RuntimeData;
 using Assets.Scripts.UI.Window.MessageWindow.ViewModel;
 using Cysharp.Threading.Tasks;
-using DataAccess;
 using DG.Tweening;
 using Newtonsoft.Json;
 using TMPro;
-using UI.Toast;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -11,7 +11,6 @@ using UnityEngine.UI;
 using Assets.Scripts.UI.Window.MessageWindow.Controller;
 using Assets.Scripts.UI.Window.MessageWindow.RuntimeData;
 using Assets.Scripts.UI.Window.MessageWindow.ViewModel;
-using Assets.Scripts.UI.Window.LevelExitWindowRelated;
 using I2.Loc;
 
 namespace Assets.Scripts.UI.Window.MessageWindow.Mediator

@@ -1,5 +1,4 @@
 using Assets.Scripts.UI.Window.NoWiFiWindow.ViewModel;
-using Assets.Scripts.UI.Windows;
 using UnityEngine;
 using UnityEngine.UI;
 

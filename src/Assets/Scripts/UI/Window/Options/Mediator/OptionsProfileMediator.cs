@@ -1,9 +1,8 @@
 using Assets.Scripts.Core.Level.TutorialCore;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.UI.Managers;
 using Assets.Scripts.UI.Tools;
 using Assets.Scripts.UI.Window.ChooseAvatarWindow;
-using Assets.Scripts.UI.Window.ChooseAvatarWindow.ProfileAvatarModel;
+using static Assets.Scripts.UI.Window.ChooseAvatarWindow.ProfileAvatarModel;
 using Assets.Scripts.UI.Window.Options.Models;
 using System;
 using System.Collections.Generic;

@@ -10,7 +10,7 @@ namespace Assets.Scripts.UI.Window.Options.Models
     /// <summary>
     /// Serialized so the language window can fill it from the inspector.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class OptionsLangueViewModel : IOptionsLangueViewModel
     {
         /// <summary>

@@ -4,7 +4,6 @@ using System;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.Tools;
 using Assets.Scripts.UI.Window.Options.Models;
-using Assets.Scripts.UI.Window.Shop.Mediator;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,7 +13,7 @@ namespace Assets.Scripts.UI.Window.Options.Models
     /// <summary>
     /// Inspector references for the main settings window, shared by Options and its mediator.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class OptionsViewModel : IOptionsViewModel
     {
         [SerializeField] private BaseWindow m_thisWindow;

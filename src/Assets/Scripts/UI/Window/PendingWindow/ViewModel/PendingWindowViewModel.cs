@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Window.PendingWindow.ViewModel
 {
-    [System.Serializable]
+    [global::System.Serializable]
     public class PendingWindowViewModel : IPendingWindowViewModel
     {
         public List<CanvasGroup> SpinnerCanvasElements => m_spinnerCanvasElements;

@@ -2,8 +2,6 @@ using Assets.Scripts.Core.Level.TutorialCore;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase;
 using Assets.Scripts.System.Tools;
-using Assets.Scripts.UI.Panels;
-using Assets.Scripts.UI.Window.LevelFailWindow;
 using Assets.Scripts.UI.Window.PuzzleWindow.RuntimeData;
 using Assets.Scripts.UI.Window.PuzzleWindow.ViewModel;
 using Assets.Scripts.UI.Window.ShopWindow;

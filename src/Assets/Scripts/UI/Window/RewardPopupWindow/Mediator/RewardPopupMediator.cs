@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Meta.EnergySys;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase;
 using Assets.Scripts.System.Tools;
@@ -9,7 +8,6 @@ using Assets.Scripts.System.Tools.RoyalClub;
 using Assets.Scripts.UI.Window.RewardPopupWindow.RuntimeData;
 using Assets.Scripts.UI.Window.RewardPopupWindow.ViewModel;
 using Assets.Scripts.UI.Window.ShopWindow;
-using Assets.Scripts.UI.Window.TournamentWindow;
 using Cysharp.Threading.Tasks;
 using I2.Loc;
 using TMPro;

@@ -10,7 +10,7 @@ namespace Assets.Scripts.UI.Window.RoyalClub.ViewModel
     /// Serializable so the window can keep it as an inspector field; every reference below is
     /// assigned in the editor, and a missing one makes the matching property return null.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class RoyalClubViewModel : IRoyalClubViewModel
     {
         [Header("Common")]

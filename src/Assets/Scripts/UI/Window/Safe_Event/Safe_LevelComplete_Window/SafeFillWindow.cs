@@ -1,10 +1,8 @@
-using Assets.Scripts.UI.Window.Safe_Event.Safe_LevelComplete_Window.Data;
 using Assets.Scripts.UI.Window.Safe_Event.Safe_LevelComplete_Window.Mediator;
 using Assets.Scripts.UI.Window.Safe_Event.Safe_LevelComplete_Window.ViewModel;
 using DG.Tweening;
 using I2.Loc;
 using TMPro;
-using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Configuration;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase;
 using Assets.Scripts.System.Tools;
@@ -9,6 +8,7 @@ using Assets.Scripts.System.Tools.EnergyCountHandler;
 using Assets.Scripts.UI.Window.FirstPurchaseOffer.Data;
 using Assets.Scripts.UI.Window.ShopWindow.RuntimeData;
 using Assets.Scripts.UI.Window.ShopWindow.ViewModel;
+using static Assets.Scripts.UI.Window.ShopWindow.ShopWindow;
 using Assets.Scripts.Core.SpecialEvent.Events;
 using DG.Tweening;
 using TMPro;
@@ -17,7 +17,6 @@ using UnityEngine.UI;
 using Random = UnityEngine.Random;
 using Object = UnityEngine.Object;
 using Console = Assets.Scripts.System.Application.Console;
-using Assets.Scripts.System.Application.SpecialEvents;
 
 namespace Assets.Scripts.UI.Window.ShopWindow.Mediator
 {

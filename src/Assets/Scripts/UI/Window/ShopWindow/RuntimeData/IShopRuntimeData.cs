@@ -1,4 +1,5 @@
 using System;
+using static Assets.Scripts.UI.Window.ShopWindow.ShopWindow;
 
 namespace Assets.Scripts.UI.Window.ShopWindow.RuntimeData
 {

@@ -1,5 +1,5 @@
 using System;
-using Assets.Scripts.UI.Window.ShopWindow;
+using static Assets.Scripts.UI.Window.ShopWindow.ShopWindow;
 
 namespace Assets.Scripts.UI.Window.ShopWindow.RuntimeData
 {

@@ -1,7 +1,6 @@
 using Assets.Scripts.Core.Level.TutorialCore;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.UI.Window.SisonWindow.Models;
-using Scripts.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 

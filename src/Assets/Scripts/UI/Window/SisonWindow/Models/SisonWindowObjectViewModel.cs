@@ -9,7 +9,7 @@ namespace Assets.Scripts.UI.Window.SisonWindow.Models
     /// Serialized so that its scene references can be set in the inspector. ThisWindow is filled in
     /// at runtime by Construct.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class SisonWindowObjectViewModel : ISisonWindowObjectViewModel
     {
         public BaseWindow ThisWindow { get; set; }

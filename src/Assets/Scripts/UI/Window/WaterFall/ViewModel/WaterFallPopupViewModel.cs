@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.System.Sound;
 using Assets.Scripts.System.Tools.TapToContinueAnimator;
 using Assets.Scripts.UI.Elements;
 using Assets.Scripts.UI.Elements.WaterFall;

@@ -1,9 +1,7 @@
 using System;
 using Assets.Scripts.Core.Level;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.Tools.ImageShaderController;
 using Assets.Scripts.UI.Elements;
-using Assets.Scripts.UI.Window.BuyWindow.Mediator;
 using Assets.Scripts.UI.Window.ShopWindow;
 using Assets.Scripts.UI.Window.WheelOfFortune.Mediator;
 using Assets.Scripts.UI.Window.WheelOfFortune.RuntimeData;

@@ -1,6 +1,4 @@
 using System;
-using Assets.Scripts.UI.Attributes;
-using Assets.Scripts.UI.Models;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,5 @@
 namespace UI.Panel.InGamePanel.Controllers.CommonPanels.LevelPanels
 {
-    using Assets.Scripts.UI.Panel.InGamePanel.Controllers.Core;
-    using UI.Controllers.StateManagement;
     using UI.Panel.InGamePanel.Models.LevelModels;
     using UnityEngine;
     using Assets.Scripts.System.Tools;

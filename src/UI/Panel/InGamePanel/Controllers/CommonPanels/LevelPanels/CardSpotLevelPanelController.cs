@@ -4,7 +4,6 @@ namespace UI.Panel.InGamePanel.Controllers.CommonPanels.LevelPanels
     using Assets.Scripts.System.DataBase.Models.Level;
     using Assets.Scripts.System.DataBase.Tools;
     using Assets.Scripts.System.Tools;
-    using Assets.Scripts.UI.Panel.InGamePanel.Controllers.Core;
     using Cysharp.Threading.Tasks;
     using System.Collections;
     using System.Collections.Generic;

@@ -1,12 +1,9 @@
 using Assets.Scripts.Core.GameEvents;
 using Assets.Scripts.Core.Level.TutorialCore;
-using Assets.Scripts.Core.Tools.MonoBehaviour_Link.Main.Common;
-using Assets.Scripts.Repository;
+using Assets.Scripts.System.Application;
 using Assets.Scripts.System.Tools;
 using DG.Tweening;
 using I2.Loc;
-using Scripts.System.Services.Gameplay.ContentOperations;
-using Scripts.System.Tools.ApplicationCommons;
 using Scripts.System.Tools.ContentOperations.Abstractions;
 using Scripts.System.Tools.ContentOperations.Internal.Data;
 using Scripts.System.Tools.MapEventsPriority.Abstraction;
@@ -19,7 +16,6 @@ using UI.Panel.InGamePanel.Models;
 using UI.Panel.InGamePanel.Models.MapModels;
 using UI.Panel.InGamePanel.StateMachine;
 using UI.Window.Cups_Event.CupsEventFinalize.Data;
-using UI.Window.Cups_Event.View;
 using UnityEngine;
 using UnityEngine.UI;
 using static Singleton<Assets.Scripts.System.Application.ApplicationContainer>;
@@ -371,7 +367,7 @@ namespace UI.Panel.InGamePanel.Controllers.CommonPanels.MapPanels
                     m_eventHolder.TutorialTriggered(TutorialTriggerType.Complete, Instance.GlobalConst.TUTORIAL_KEY_GOTO_NEXT_CHAPTER);
                 }
 
-                if (Instance.ApplicationController.CurrentScene == Scripts.System.Services.Gameplay.MyApplicationScene.Map)
+                if (Instance.ApplicationController.CurrentScene == SceneLoaded.Map)
                 {
                     // The puzzle sits between chapters index and index + 2. Going left from
                     // chapter index + 2 enters it with step -1. Otherwise the map only turns one
@@ -431,7 +427,7 @@ namespace UI.Panel.InGamePanel.Controllers.CommonPanels.MapPanels
                     m_eventHolder.RestoreTutorialHighlitedUIObjects();
                 }
 
-                if (Instance.ApplicationController.CurrentScene == Scripts.System.Services.Gameplay.MyApplicationScene.Map)
+                if (Instance.ApplicationController.CurrentScene == SceneLoaded.Map)
                 {
                     // This mirrors the left-hand check. Going right from the chapter equal to the
                     // puzzle index enters the puzzle with step 1, so with index 4, chapter 4 leads

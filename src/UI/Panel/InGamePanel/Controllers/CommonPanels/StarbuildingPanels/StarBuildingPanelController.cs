@@ -1,6 +1,5 @@
 namespace UI.Panel.InGamePanel.Controllers.CommonPanels.StarbuildingPanels
 {
-    using Animation;
     using Assets.Scripts.System.Application;
     using DG.Tweening;
     using Models;

@@ -31,9 +31,9 @@ namespace Assets.Scripts.System.Tools.MysteryBalloonOffer.Controller.Implementat
         {
             foreach (var currentBalloon in m_configuration.AvailableBalloons)
             {
-                // Balloons already Recharging or with status None are skipped, so repeated calls
+                // Balloons already Recharging or with status InActive are skipped, so repeated calls
                 // do not start a second timer.
-                if (currentBalloon.BalloonType == balloonType && currentBalloon.BalloonStatus != MysteryBalloonStatus.Recharging && currentBalloon.BalloonStatus != MysteryBalloonStatus.None)
+                if (currentBalloon.BalloonType == balloonType && currentBalloon.BalloonStatus != MysteryBalloonStatus.Recharging && currentBalloon.BalloonStatus != MysteryBalloonStatus.InActive)
                 {
                     currentBalloon.ChangeStatus(MysteryBalloonStatus.Recharging);
                     

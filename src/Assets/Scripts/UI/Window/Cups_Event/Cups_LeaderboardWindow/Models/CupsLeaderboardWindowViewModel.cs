@@ -5,6 +5,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Scripts.System.Tools;
+using UI.Window.Cups_Event.Cups_LeaderboardElement;
 
 namespace Assets.Scripts.UI.Window.Cups_Event.Cups_LeaderboardWindow.Models
 {    [Serializable]

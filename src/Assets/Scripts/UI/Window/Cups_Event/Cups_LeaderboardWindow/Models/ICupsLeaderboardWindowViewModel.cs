@@ -2,6 +2,7 @@ using Assets.Scripts.UI.Window.Cups_Event.Cups_LeaderboardWindow.Elements.Reward
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
+using UI.Window.Cups_Event.Cups_LeaderboardElement;
 
 namespace Assets.Scripts.UI.Window.Cups_Event.Cups_LeaderboardWindow.Models
 {

@@ -62,7 +62,7 @@ namespace Assets.Scripts.UI.Window.Cups_Event.Cups_MainWindow.Mediator
             // Zero or negative time shows the localized finished label instead of the countdown.
             if (span.TotalSeconds > 0)
             {
-                m_viewModel.TimerText.text = Fmt.FmtInterval((float)span.TotalSeconds, showDays: false, showSeconds: true);
+                m_viewModel.TimerText.text = Fmt.FmtInterval((float)span.TotalSeconds, false, true);
             }
             else
             {

@@ -10,7 +10,7 @@ namespace Assets.Scripts.UI.Window.Safe_Event.Safe_Complete_Window.Models
     /// Inspector-serialized references for the strongbox reward window; the window assigns
     /// ThisWindow at runtime.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class SafeCompleteWindowViewModel : ISafeCompleteWindowViewModel
     {
         [Header("Window Components")]

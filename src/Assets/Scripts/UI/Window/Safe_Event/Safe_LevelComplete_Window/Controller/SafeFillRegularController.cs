@@ -4,7 +4,6 @@ using Assets.Scripts.System.Tools;
 using Assets.Scripts.System.Application;
 using DG.Tweening;
 using UnityEngine;
-using Assets.Scripts.System.Application.Services.AudioController;
 using Assets.Scripts.UI.Window.Safe_Event.Safe_LevelComplete_Window.RuntimeData;
 using Assets.Scripts.UI.Window.Safe_Event.Safe_LevelComplete_Window.ViewModel;
 using Assets.Scripts.System.Tools.TapToContinueAnimator;

@@ -6,7 +6,7 @@ namespace Assets.Scripts.UI.Window.Safe_Event.Safe_Main_Window.Data
     /// Inspector data for one progress bar variant; the mediator picks one by ProgressType and
     /// toggles its objects.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class SafeProgressBarData
     {
         [SerializeField] private SafeProgressBarType m_progressType;

@@ -1,9 +1,6 @@
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.Models;
-using Assets.Scripts.System.Sound;
 using Assets.Scripts.System.Tools.Purchasing;
 using Assets.Scripts.System.Tools.RoyalClub;
-using Assets.Scripts.UI.Widgets;
 using Assets.Scripts.UI.Window.Safe_Event.Safe_Main_Window.Data;
 using Assets.Scripts.UI.Window.Safe_Event.Safe_Main_Window.Model;
 using I2.Loc;

@@ -10,7 +10,7 @@ namespace Assets.Scripts.UI.Window.Safe_Event.Safe_Main_Window.Model
     /// <summary>
     /// Serializable so its fields can be wired in the Unity inspector on the owning window.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class SafeMainWindowViewModel : ISafeMainWindowViewModel
     {
         [Header("Window Holders")]

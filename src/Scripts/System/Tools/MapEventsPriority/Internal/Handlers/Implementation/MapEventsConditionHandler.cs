@@ -1,18 +1,14 @@
 using System;
 using System.Globalization;
-using Assets.Scripts.Core.Customization;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase;
-using Assets.Scripts.System.DataBase.ServerAccesses;
 using Assets.Scripts.System.Tools;
 using Assets.Scripts.System.Tools.Popup;
-using Assets.Scripts.System.Tools.Shop;
 using Assets.Scripts.System.Tools.Waterfall;
 using Assets.Scripts.System.WheelOfFortune;
 using Cysharp.Threading.Tasks;
 using Scripts.System.Tools.MapEventsPriority.Internal.Data;
 using Scripts.System.Tools.MapEventsPriority.Internal.Handlers.Abstraction;
-using Scripts.System.Tools.ScratchCards24SaleFeature;
 using Scripts.System.Tools.SnakeOfferFeature.Abstractions;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.System.Application;
-using Assets.Scripts.System.Controller;
 using Assets.Scripts.System.DataBase;
 using Assets.Scripts.System.Tools;
 using Assets.Scripts.System.Tools.Popup;
@@ -10,7 +9,6 @@ using Scripts.System.Scripts.System.Tools.MapEventsPriority.Internal.Abstraction
 using Spine;
 using Spine.Unity;
 using TMPro;
-using UI.Window.GemsWindow;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

@@ -4,10 +4,7 @@ using Assets.Scripts.System.DataBase.Models.DoTweenConfigurations.SpecialOffersC
 using Assets.Scripts.System.DataBase.Models.DoTweenConfigurations.SpecialOffersConfig.Data;
 using Assets.Scripts.System.Tools;
 using Assets.Scripts.System.Tools.Popup;
-using Assets.Scripts.System.Tools.Session;
-using Scripts.System.Core.EventBus.Runtime;
 using Scripts.System.Scripts.System.Tools.MapEventsPriority.Internal.Abstraction;
-using Scripts.System.Scripts.System.Tools.MapEventsPriority.Internal.Model;
 using Scripts.System.Tools.MapEventsPriority.Abstraction;
 using Scripts.System.Tools.MapEventsPriority.Internal.Data;
 using Scripts.System.Tools.SnakeOfferFeature.Abstractions;

@@ -248,7 +248,7 @@ namespace Scripts.System.Tools.MapEventsPriority.Internal.Model.Implementation
                     // highlight lands on the button's final position.
                     m_eventsHolder.OnInGamePanelElementsInstantMove(0);
                     m_wofTutorButton.gameObject.SetActive(true);
-                    m_eventsHolder.TutorialHighliteObjectsUI(new System.Collections.Generic.List<Transform>{m_wofTutorButton.transform});
+                    m_eventsHolder.TutorialHighliteObjectsUI(new global::System.Collections.Generic.List<Transform>{m_wofTutorButton.transform});
                 }
                 else
                 {

@@ -18,7 +18,6 @@ namespace Scripts.System.Tools.StarterPack.UI.MainPopup.Mediator
 
     using Spine.Unity;
 
-    using Assets.Scripts.Utils.Debug;
 
     /// <summary>
     /// Drives the starter-pack popup: it builds a new pack, sets up the Spine box and royal

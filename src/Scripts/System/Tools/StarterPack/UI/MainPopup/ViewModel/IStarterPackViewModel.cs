@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Assets.Scripts.System.Tools.TapToContinueAnimator;
 using Assets.Scripts.UI.Window;
+using Assets.Scripts.UI.Window.GetRewardWindow;
 using UI.Spine_Elements.AnimatedRoyalElement;
 using Spine.Unity;
 using Scripts.System.Tools.StarterPack.Internal.Model;

@@ -6,6 +6,7 @@ namespace Scripts.System.Tools.StarterPack.UI.MainPopup.ViewModel
 
     using Assets.Scripts.System.Tools.TapToContinueAnimator;
     using Assets.Scripts.UI.Window;
+    using Assets.Scripts.UI.Window.GetRewardWindow;
 
     using DG.Tweening;
 

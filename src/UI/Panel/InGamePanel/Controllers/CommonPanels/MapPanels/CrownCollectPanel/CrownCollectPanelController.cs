@@ -10,7 +10,6 @@ namespace UI.Panel.InGamePanel.Controllers.CommonPanels.MapPanels.CrownCollectPa
     using DG.Tweening;
     using System;
     using System.DataBase.Models.Achievements;
-    using UI.Controllers.StateManagement;
     using UI.Panel.InGamePanel.Models.MapModels;
     using UI.Window.AnimatedRewardController.ChestAnimation;
     using UnityEngine;
@@ -215,7 +214,7 @@ namespace UI.Panel.InGamePanel.Controllers.CommonPanels.MapPanels.CrownCollectPa
 
             // The fill animation runs only inside a game session. Outside it the bar shows the
             // stored value, and the callback is not invoked.
-            if (ApplicationContainer.Instance.ApplicationController.CurrentScene != SceneType.GAME_SESSION)
+            if (ApplicationContainer.Instance.ApplicationController.CurrentScene != SceneLoaded.Game)
             {
                 return;
             }

@@ -6,7 +6,7 @@ namespace Assets.Scripts.UI.Spine_Elements.Events.Flowers_Event.FlowersIdle.Mode
 	/// <summary>
 	/// Inspector data for the idle flower: skeleton, idle clip and skin names.
 	/// </summary>
-	[System.Serializable]
+	[global::System.Serializable]
 	public class FlowerIdleModel
 	{
 		[SerializeField] private GameObject m_flowerAnimationHolder;

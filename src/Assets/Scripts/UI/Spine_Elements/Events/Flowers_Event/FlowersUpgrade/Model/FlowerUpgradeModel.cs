@@ -6,7 +6,7 @@ namespace Assets.Scripts.UI.Spine_Elements.Events.Flowers_Event.FlowersUpgrade.M
 	/// <summary>
 	/// Inspector data for the upgrade flower: skeleton, clips and skin names.
 	/// </summary>
-	[System.Serializable]
+	[global::System.Serializable]
 	public class FlowerUpgradeModel
 	{
 		[SerializeField] private GameObject m_flowerAnimationHolder;

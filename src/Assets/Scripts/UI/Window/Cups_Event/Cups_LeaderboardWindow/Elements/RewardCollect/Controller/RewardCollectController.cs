@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts.Core.GameEvents.CupsEvent;
-using Assets.Scripts.MetaServices;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.UI.Window.Cups_Event.Cups_LeaderboardWindow.Elements.RewardCollect.ViewModel;
 using DG.Tweening;

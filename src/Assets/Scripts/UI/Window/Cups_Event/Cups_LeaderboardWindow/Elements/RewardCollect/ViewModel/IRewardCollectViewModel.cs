@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Assets.Scripts.System.Tools.TapToContinueAnimator;
 using DG.Tweening;
 using TMPro;
+using UI.Window.Cups_Event.Cups_LeaderboardWindow;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using TMPro;
+using UI.Window.Cups_Event.Cups_LeaderboardWindow;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

@@ -1,4 +1,4 @@
-namespace Assets.Scripts.System.Application
+namespace Assets.Scripts.Core.Level.TutorialCore
 {
     /// <summary>
     /// What a tutorial trigger asks of the tutorial controller: start a tutorial, move to its next
