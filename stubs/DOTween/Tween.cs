@@ -27,6 +27,7 @@ namespace DG.Tweening
         internal LoopType m_LoopType;
         internal float m_Delay, m_DelayElapsed;
         internal Ease m_Ease = Ease.OutQuad;
+        internal UnityEngine.AnimationCurve m_EaseCurve;   // a custom ease, over the normalized time
         internal float m_Amplitude = float.NaN, m_Period;
         internal bool m_AutoKill = true, m_IgnoreTimeScale;
         internal bool m_Active = true, m_Playing = true, m_Backwards, m_Started, m_Complete;
@@ -62,7 +63,7 @@ namespace DG.Tweening
             float d = m_Duration;
             if (d <= 0f) { Apply(0f, callbacks); return; }
             float local = m_LoopType == LoopType.Yoyo && (k & 1) == 1 ? d - p : p;
-            float eased = EaseManager.Evaluate(m_Ease, local / d, m_Amplitude, m_Period) * d;
+            float eased = (m_EaseCurve != null ? m_EaseCurve.Evaluate(local / d) : EaseManager.Evaluate(m_Ease, local / d, m_Amplitude, m_Period)) * d;
             Apply(eased, callbacks);
         }
 

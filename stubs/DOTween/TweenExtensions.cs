@@ -30,8 +30,16 @@ namespace DG.Tweening
         {
             if (t == null) return null;
             t.m_Ease = ease;
+            t.m_EaseCurve = null;
             t.m_Amplitude = amplitude;
             t.m_Period = period;
+            return t;
+        }
+
+        /// <summary>A custom ease: the curve maps the normalized time to the normalized progress.</summary>
+        public static T SetEase<T>(this T t, UnityEngine.AnimationCurve curve) where T : Tween
+        {
+            if (t != null) t.m_EaseCurve = curve;
             return t;
         }
 

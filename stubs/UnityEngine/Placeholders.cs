@@ -8,7 +8,8 @@ namespace UnityEngine
 {
     /// <summary>
     /// Adds a component whose serialized references to a GameObject or a component are blank children named after the
-    /// fields, carrying that component (filled the same way); arrays and lists are empty, values keep their defaults.
+    /// fields, carrying that component (filled the same way); references to assets are blank placeholder assets;
+    /// arrays and lists are empty, values keep their defaults.
     /// The fields are set before any Awake runs in the tree, as Unity deserializes first.
     /// </summary>
     public static class Placeholders
@@ -66,6 +67,13 @@ namespace UnityEngine
                 Fill(c, chain, depth + 1);
                 chain.RemoveAt(chain.Count - 1);
                 return c;
+            }
+            if (typeof(ScriptableObject).IsAssignableFrom(type))   // an asset (such as an animation reference): a blank placeholder
+            {
+                if (value != null || type.IsAbstract) return value;
+                ScriptableObject asset = ScriptableObject.CreateInstance(type);
+                asset.name = name;
+                return asset;
             }
             if (type.IsClass && type.IsSerializable && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
                 && type.Namespace?.StartsWith("System") != true && depth < MaxDepth)

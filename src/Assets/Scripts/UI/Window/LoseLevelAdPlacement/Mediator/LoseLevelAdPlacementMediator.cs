@@ -398,7 +398,7 @@ namespace Assets.Scripts.UI.Window.LoseLevelAdPlacement.Mediator
             {
                 m_viewModel.ADImage.gameObject.SetActive(false);
                 m_viewModel.RoyalElement.Construct();
-                m_viewModel.RoyalElement.Initialize((int)AdPlacementType.DurationBoosterOnLose);
+                m_viewModel.RoyalElement.Initialize((int)AdPlacementType.LevelLoseExtraBooster);
                 return;
             }
             

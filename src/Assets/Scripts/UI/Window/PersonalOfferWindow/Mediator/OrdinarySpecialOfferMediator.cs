@@ -188,7 +188,7 @@ namespace Assets.Scripts.UI.Window.PersonalOfferWindow.Mediator
 
             foreach (var rewardData in m_runtimeData.OfferModel.RewardsList)
             {
-                if (rewardData.Type == RewardType.MagicCrystals)
+                if (rewardData.Type == PersonalOfferElementType.Crystal)
                 {
                     m_currentCrystalCount = rewardData.Count;
                     

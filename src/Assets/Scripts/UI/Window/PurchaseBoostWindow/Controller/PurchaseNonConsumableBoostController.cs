@@ -230,7 +230,7 @@ namespace Assets.Scripts.UI.Window.PurchaseBoostWindow.Controller
             var levelDifficulty = Singleton<ApplicationContainer>.Instance.DataBaseHolder.LevelDataController
                 .GetLevelModel(m_runtimeData.LevelNumber)
                 .CurrentLevelDifficulty;
-            m_isCommercialLevel = levelDifficulty != LevelDifficulty.Normal;
+            m_isCommercialLevel = levelDifficulty != LevelDifficulty.Easy;
         }
 
         /// <summary>

@@ -280,14 +280,14 @@ namespace Assets.Scripts.UI.Window.RewardPopupWindow.Mediator
       // button.
       ApplicationContainer.Instance.MotivationADSHolder.ShowRewardedAD(MotivationTriggerType.RewardEnergy, crystalPrice,
         AdPlacementType.PopupEnergy,
-        onRewarded: AddEnergyReward,
-        onDisplayed: () =>
+        onComplete: AddEnergyReward,
+        onStart: () =>
         {
           ApplicationContainer.Instance.AnaliticsEventHolder.Advertisement("offer energy adv", "reward x2 energy",
             "started");
         }, 
-        onClosed: OnAdClosed,
-        onFailed: OnAdClosed);
+        onClose: OnAdClosed,
+        onFail: OnAdClosed);
     }
 
     private void AddEnergyReward()

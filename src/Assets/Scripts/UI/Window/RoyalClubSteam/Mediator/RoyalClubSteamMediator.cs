@@ -2,6 +2,7 @@ using System;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.Tools;
 using Assets.Scripts.System.Tools.SubscriptionOffer.Internal.Configuration;
+using Assets.Scripts.UI.Window.RoyalClubSteam.Data;
 using Assets.Scripts.UI.Window.RoyalClubSteam.RuntimeData;
 using Assets.Scripts.UI.Window.RoyalClubSteam.ViewModel;
 using Cysharp.Threading.Tasks;
@@ -121,7 +122,7 @@ namespace Assets.Scripts.UI.Window.RoyalClubSteam.Mediator
             m_viewModel.HeaderFirstEntryText.SetActive(false);
             m_viewModel.HeaderReSubText.SetActive(false);
 
-            if (m_runtimeData.EntryType == RoyalSteamWindowEntryType.FirstEntry)
+            if (m_runtimeData.EntryType == RoyalSteamWindowEntryType.FirstPurchase)
             {
                 m_viewModel.HeaderFirstEntryText.SetActive(true);
                 m_viewModel.BodyText.gameObject.SetActive(true);

@@ -940,12 +940,12 @@ namespace Assets.Scripts.UI.Window.ShopWindow.Mediator
 
             if (!isForwardCrystals && m_runtimeData.TabType == ShopWindowTab.CrystalTab)
             {
-                m_eventHolder.ShowShopWindow(ShopWindowTab.CrystalTab, openFullsize: false, reinit: false);
+                m_eventHolder.ShowShopWindow(ShopWindowTab.CrystalTab, false, null, false);
             }
 
             if (!isForwardBoosters && m_runtimeData.TabType == ShopWindowTab.BoostTab)
             {
-                m_eventHolder.ShowShopWindow(ShopWindowTab.BoostTab, openFullsize: false, reinit: false);
+                m_eventHolder.ShowShopWindow(ShopWindowTab.BoostTab, false, null, false);
             }
         }
 

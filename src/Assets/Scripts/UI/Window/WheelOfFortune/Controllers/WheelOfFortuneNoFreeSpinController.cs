@@ -1,5 +1,6 @@
 using System;
 using Assets.Scripts.Core.Level;
+using Assets.Scripts.Core.Level.TutorialCore;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.UI.Elements;
 using Assets.Scripts.UI.Window.ShopWindow;
@@ -246,7 +247,7 @@ namespace Assets.Scripts.UI.Window.WheelOfFortune.Controllers
 
             if (!m_viewModel.IsWheelOfFortuneTutorFinished)
             {
-                ApplicationContainer.Instance.EventHolder.TutorialTriggered(TutorialCore.TutorialTriggerType.Complete,
+                ApplicationContainer.Instance.EventHolder.TutorialTriggered(TutorialTriggerType.Complete,
                     ApplicationContainer.Instance.GlobalConst.TUTORIAL_KEY_WOF);
             }
         }
@@ -306,7 +307,7 @@ namespace Assets.Scripts.UI.Window.WheelOfFortune.Controllers
             {
                 return;
             }
-            ApplicationContainer.Instance.EventHolder.TutorialTriggered(TutorialCore.TutorialTriggerType.NextStep,
+            ApplicationContainer.Instance.EventHolder.TutorialTriggered(TutorialTriggerType.NextStep,
                 ApplicationContainer.Instance.GlobalConst.TUTORIAL_KEY_WOF);
         }
 
@@ -403,7 +404,7 @@ namespace Assets.Scripts.UI.Window.WheelOfFortune.Controllers
 
         private void SkippedWOFTutorial()
         {
-            ApplicationContainer.Instance.EventHolder.TutorialTriggered(TutorialCore.TutorialTriggerType.Complete,
+            ApplicationContainer.Instance.EventHolder.TutorialTriggered(TutorialTriggerType.Complete,
                 ApplicationContainer.Instance.GlobalConst.TUTORIAL_KEY_WOF);
             // Saves tutorial state 1 so the tutorial does not run again, then refreshes the
             // buttons through the event.

@@ -6,6 +6,7 @@ using UnityEngine.UI;
 namespace Assets.Scripts.UI.Window.LevelPreviewWindow.Elements.OneShot.ViewModel
 {
     /// <summary>
+    /// Extra bindings used only by the one-shot level preview.
     /// The one-shot mediator uses the preview view only through these members.
     /// </summary>
     public interface IOneShotLevelPreviewViewModel
@@ -14,13 +15,12 @@ namespace Assets.Scripts.UI.Window.LevelPreviewWindow.Elements.OneShot.ViewModel
         Image WindowDifficultyLabelImage { get; }
         Image WindowDifficultySubLabelImage { get; }
         GameObject FlaskDecor { get; }
-        
-        TextMeshProUGUI CrystalCountRewardText { get; } 
-        
+        TextMeshProUGUI CrystalCountRewardText { get; }
         /// <summary>
+        /// Sprite put into every image in BoosterUnlimBackImages.
         /// Sprites swapped in for a single-try level; the mediator never restores the earlier ones.
         /// </summary>
-        Sprite WindowUnlimBackSprite { get;  }
+        Sprite WindowUnlimBackSprite { get; }
         Sprite WindowDifficultySprite { get; }
         Sprite SubLabelDifficultySprite { get; }
     }
