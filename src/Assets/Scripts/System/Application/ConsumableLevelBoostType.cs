@@ -7,6 +7,7 @@ namespace Assets.Scripts.System.Application
     {
         FreezeTime = 0,
         LineHint = 1,
-        Hint = 2
+        Hint = 2,
+        Shuffle = 3
     }
 }

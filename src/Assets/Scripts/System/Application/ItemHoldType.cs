@@ -13,5 +13,6 @@ namespace Assets.Scripts.System.Application
         Item_Hold_Not_Visible = 5,
         Item_Can_Move_Down = 6,
         Item_Can_Move_Diagonal = 7,
+        Item_Can_Move_Free = 8,
     }
 }

@@ -107,6 +107,8 @@ namespace Assets.Scripts.System.Application
         M3_Balloon_Yellow = 206,
         M3_Balloon_Target = 210,
 
-        M3_Balloon_Generator = 602
+        M3_Balloon_Generator = 602,
+
+        M3_Chip_Orange = 107
     }
 }

@@ -15,5 +15,11 @@ namespace Assets.Scripts.System.Application
         Cell_Virtual_Hold = 5,
         Cell_Virtual_Hold_Matching = 6,
         Cell_Ore = 7,
+        Cell_In_Wind = 8,
+        Cell_With_Fog = 9,
+        Cell_With_Fog_In_Zone = 10,
+        Cell_Block_Item = 11,
+        Cell_Virtual = 12,
+        Cell_Virtual_Color = 13,
     }
 }

@@ -562,7 +562,7 @@ namespace Assets.Scripts.Core.Level.HO
                 if (item != this && item as HO_Element)
                 {
                     if ((((HO_Element)item).KeyPair < 0 || (((HO_Element)item).KeyPair != KeyPair)  || IsBlocked
-                                                             || ((((HO_Element)item).KeyPair == KeyPair && m_currentType != ElementType.Default) && ((HO_Element)item).CurrentType == m_currentType)))
+                                                             || ((((HO_Element)item).KeyPair == KeyPair && m_currentType != ElementType.HoElement) && ((HO_Element)item).CurrentType == m_currentType)))
                     {
                         if (IsActive && !item.IsActiveByBot && !item.IsActiveByBotCard
                                 && !IsActiveByBot && !IsActiveByBotCard && m_oscillation != null)
@@ -622,7 +622,7 @@ namespace Assets.Scripts.Core.Level.HO
                             ApplicationContainer.Instance.EventHolder.GetLevelAreaSafePosition(this);
                         // Unpaired normal pieces land at z 0; all others keep their current depth.
                         var depth = KeyPair == -1 &&
-                                    (m_currentType == ElementType.Default
+                                    (m_currentType == ElementType.HoElement
                                      || m_currentType == ElementType.HoElementBig ||
                                      m_currentType == ElementType.HoElementSmol)
                             ? 0

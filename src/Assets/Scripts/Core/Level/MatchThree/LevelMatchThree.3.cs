@@ -149,7 +149,7 @@ namespace Assets.Scripts.Core.Level.MatchThree
             MatchThreeElementType currentType,
             LevelModel levelModel,bool fromMarkup, bool forceMakeSquare,out bool needAngle)
         {
-            if (currentType == MatchThreeElementType.M3_Empty ||
+            if (currentType == MatchThreeElementType.M3_None ||
                 currentType == MatchThreeElementType.M3_Factory)
             {
                 needAngle = false;

@@ -73,9 +73,9 @@ namespace Assets.Scripts.Core.Level.MatchThree
                 case MatchThreeElementType.M3_Carton_Box_3:
                     return m_tileCartonBox;
 
-                case MatchThreeElementType.M3_Portal_Entry:
+                case MatchThreeElementType.M3_Portal_IN:
                     return m_portalPrefab;
-                case MatchThreeElementType.M3_Portal_Exit:
+                case MatchThreeElementType.M3_Portal_OUT:
                     return m_portalPrefab;
 
                 default: return null;

@@ -589,9 +589,9 @@ namespace Assets.Scripts.Core.Level.MatchThree
                 if (needBreak == false && item.CellModel.ItemOnCell != null)
                 {
                     MatchThreeElementType i = item.CellModel.ItemOnCell.CurrentMatchThreeType;
-                    // The range test relies on the bomb types lying between M3_VerticalBomb and
-                    // M3_PackageBomb in the enum order.
-                    if ((i >= MatchThreeElementType.M3_VerticalBomb && i <= MatchThreeElementType.M3_PackageBomb) || i == MatchThreeElementType.M3_Rainbow)
+                    // The range test relies on the bomb types lying between M3_Bomb_1 and
+                    // M3_Bomb_4 in the enum order.
+                    if ((i >= MatchThreeElementType.M3_Bomb_1 && i <= MatchThreeElementType.M3_Bomb_4) || i == MatchThreeElementType.M3_Rainbow)
                     {
                         tempBombsRainbowsList.Add(item);
                     }
@@ -611,7 +611,7 @@ namespace Assets.Scripts.Core.Level.MatchThree
                 foreach (MatchThreeCell cell in tempBombsRainbowsList)
                 {
                     MatchThreeElementType i = cell.CellModel.ItemOnCell.CurrentMatchThreeType;
-                    if (i >= MatchThreeElementType.M3_VerticalBomb && i <= MatchThreeElementType.M3_PackageBomb)
+                    if (i >= MatchThreeElementType.M3_Bomb_1 && i <= MatchThreeElementType.M3_Bomb_4)
                     {
                         // Bombs that are part of a swap are not set off here.
                         if (cell.IsSwap == false)
@@ -663,7 +663,7 @@ namespace Assets.Scripts.Core.Level.MatchThree
         private IEnumerator MoveToBomb()
         {
             StopCheckForPotentialMatches();
-            if (m_movesCount > 0 && Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.CurrentProfile.Mode == level_mode.normal)
+            if (m_movesCount > 0 && Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.CurrentProfile.Mode == 1)
             {
                 List<MatchThreeCell> tempCellList = new List<MatchThreeCell>();
                 foreach (MatchThreeCell item in m_fieldCellsArray)
@@ -741,7 +741,7 @@ namespace Assets.Scripts.Core.Level.MatchThree
                 Singleton<ApplicationContainer>.Instance.EventHolder.OnToggleMatchControls(false);
                 StartCoroutine(ShowLevelCompletePanel());
             }
-            else if (m_movesCount == 0 && Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.CurrentProfile.Mode == level_mode.normal)
+            else if (m_movesCount == 0 && Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.CurrentProfile.Mode == 1)
             {
                 StopCheckForPotentialMatches();
                 LoseLevel(I2.Loc.LocalizationManager.GetTranslation("common/M3_Lose_level"));

@@ -730,7 +730,7 @@ namespace Assets.Scripts.Core.Level.MatchThree
                     if (rowList > 0 && CheckForLastCellOnRow(balloon))
                     {
                         balloon.IsExist = false;
-                        BalloonFlyAway(balloon, false);
+                        BalloonFlyAway(balloon);
                     }
                     else if (rowList > 1 && BalloonCanMoveUp(balloon) && !m_eraseMove)
                     {

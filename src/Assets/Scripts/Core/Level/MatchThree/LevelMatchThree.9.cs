@@ -96,10 +96,10 @@ namespace Assets.Scripts.Core.Level.MatchThree
                         switch (cell.CellModel.CellType)
                         {
                             case TypeOfCell.Cell_Emty:
-                            case TypeOfCell.Cell_Android:
-                            case TypeOfCell.Cell_IOS:
-                            case TypeOfCell.Cell_Amazon:
-                            case TypeOfCell.Cell_Huawei:
+                            case TypeOfCell.Cell_Full:
+                            case TypeOfCell.Cell_Virtual_Hold:
+                            case TypeOfCell.Cell_Virtual_Hold_Matching:
+                            case TypeOfCell.Cell_Ore:
                                 result.Add(cell);
                                 if (cell.CellModel.ItemOnCell != null)
                                 {

@@ -300,7 +300,7 @@ namespace Assets.Scripts.Core.Level.MatchThree
 			// The factory gets the filled cell array, so it must be created after the build calls.
 			m_factory = new MatchThreeFactory(m_levelModel, m_fieldCellsArray, GetSprite, MoveItem, SetOffset);
 			// Only classic mode has a move limit; other modes start at 0 moves.
-			if (Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.CurrentProfile.Mode == GameMode.MODE_CLASSIC)
+			if (Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.CurrentProfile.Mode == 1)
 			{
 				m_movesCount = m_levelModel.ModelForMatchTree.MovesCount;
 			}
@@ -382,7 +382,7 @@ public override void OnRestart()
     m_builder.BuildMatchThreeObjects();
 
     m_factory = new MatchThreeFactory(m_levelModel, m_fieldCellsArray, GetSprite, MoveItem, SetOffset);
-    if (Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.CurrentProfile.Mode == GameMode.MODE_CLASSIC)
+    if (Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.CurrentProfile.Mode == 1)
     {
         m_movesCount = m_levelModel.ModelForMatchTree.MovesCount;
     }

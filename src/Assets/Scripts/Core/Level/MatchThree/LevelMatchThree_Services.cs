@@ -668,13 +668,13 @@ namespace Assets.Scripts.Core.Level.MatchThree
             switch (currentType)
             {
                 case MatchThreeElementType.M3_Emty_Item:
-                case MatchThreeElementType.M3_Red:
-                case MatchThreeElementType.M3_Yellow:
-                case MatchThreeElementType.M3_Green:
-                case MatchThreeElementType.M3_Blue:
-                case MatchThreeElementType.M3_Orange:
-                case MatchThreeElementType.M3_Purple:
-                case MatchThreeElementType.M3_White:
+                case MatchThreeElementType.M3_Chip_Red:
+                case MatchThreeElementType.M3_Chip_Yellow:
+                case MatchThreeElementType.M3_Chip_Green:
+                case MatchThreeElementType.M3_Chip_Blue:
+                case MatchThreeElementType.M3_Chip_Orange:
+                case MatchThreeElementType.M3_Chip_Purple:
+                case MatchThreeElementType.M3_Chip_White:
                     return m_itemChip;
                 case MatchThreeElementType.M3_Freak:
                     return m_itemFreak;

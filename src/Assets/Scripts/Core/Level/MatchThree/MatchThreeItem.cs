@@ -117,10 +117,10 @@ namespace Assets.Scripts.Core.Level.MatchThree
                 {
                     // With the hammer, bombs detonate in place with no partner cell. Rainbow and
                     // anchor items ignore the hammer.
-                    case MatchThreeElementType.M3_Bomb_Horizontal:
-                    case MatchThreeElementType.M3_Bomb_Verticle:
-                    case MatchThreeElementType.M3_MultyBomb:
-                    case MatchThreeElementType.M3_TimeBomb:
+                    case MatchThreeElementType.M3_Bomb_1:
+                    case MatchThreeElementType.M3_Bomb_2:
+                    case MatchThreeElementType.M3_Bomb_3:
+                    case MatchThreeElementType.M3_Bomb_4:
                         Singleton<ApplicationContainer>.Instance.EventHolder.OnSetMoveStart(true);
                         Singleton<ApplicationContainer>.Instance.EventHolder.OnBombCollaps(CurrentCell, null);
                         break;
@@ -160,10 +160,10 @@ namespace Assets.Scripts.Core.Level.MatchThree
                     // swap-collapse path with no partner.
                     switch (CurrentMatchThreeType)
                     {
-                        case MatchThreeElementType.M3_Bomb_Horizontal:
-                        case MatchThreeElementType.M3_Bomb_Verticle:
-                        case MatchThreeElementType.M3_MultyBomb:
-                        case MatchThreeElementType.M3_TimeBomb:
+                        case MatchThreeElementType.M3_Bomb_1:
+                        case MatchThreeElementType.M3_Bomb_2:
+                        case MatchThreeElementType.M3_Bomb_3:
+                        case MatchThreeElementType.M3_Bomb_4:
                             Singleton<ApplicationContainer>.Instance.EventHolder.OnSetMoveStart(true);
                             Singleton<ApplicationContainer>.Instance.EventHolder.OnSwapCollapse(CurrentCell,null,true,false);
                             break;

@@ -390,7 +390,7 @@ namespace Assets.Scripts.Core.Level.Memory
 		{
 			switch (type)
 			{
-				case ConsumableLevelBoostType.Freezing:
+				case ConsumableLevelBoostType.FreezeTime:
 					FreezeTime();
 					break;
 				case ConsumableLevelBoostType.Hint:

@@ -479,7 +479,7 @@ namespace Assets.Scripts.Core.Level.Pepline
         {
             switch (type)
             {
-                case ConsumableLevelBoostType.FREEZE_TIME:
+                case ConsumableLevelBoostType.FreezeTime:
                     FreezeTime();
                     break;
             }

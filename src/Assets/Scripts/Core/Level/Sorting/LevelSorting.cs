@@ -637,7 +637,7 @@ namespace Assets.Scripts.Core.Level.Sorting
         private void StartBot()
         {
             float playerChoice = 1f, difficultyCoef = 1f, botWaitCoef = 1f;
-            if (Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.CurrentProfile.Mode == GameMode.Offline)
+            if (Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.CurrentProfile.Mode == 0)
             {
                 playerChoice = Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.CurrentProfile.VSDifficulty;
                 difficultyCoef = m_currentLevelModel.BotSpeedCoef;

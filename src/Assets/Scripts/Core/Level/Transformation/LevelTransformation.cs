@@ -695,7 +695,7 @@ namespace Assets.Scripts.Core.Level.Transformation
             float localViewMultyplyer = 1f;
             float vsSpeedMultyplyer = 1f;
             float vsWaitMultyplyer = 1f;
-            if (Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.CurrentProfile.Mode == VSChoiceMode.Advanced)
+            if (Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.CurrentProfile.Mode == 0)
             {
                 localViewMultyplyer = Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.CurrentProfile.VSDifficulty;
                 vsSpeedMultyplyer = m_currentLevelModel.BotSpeedCoef;

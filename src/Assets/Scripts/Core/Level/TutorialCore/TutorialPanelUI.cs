@@ -42,7 +42,7 @@ namespace Assets.Scripts.Core.Level.TutorialCore
 
             Sprite image = null;
             m_blackPanel.SetActive(!isHidPanel);
-            if (type != TutorialWindowType.Default) {
+            if (type != TutorialWindowType.None) {
                 // Find returns null when no element has this type, so every non-default window
                 // type needs a matching element in the list.
                 var element = m_panelElements.Find(x => x.Type == type);

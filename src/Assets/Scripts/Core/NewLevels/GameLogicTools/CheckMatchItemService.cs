@@ -107,8 +107,8 @@ namespace Assets.Scripts.Core.NewLevels.GameLogicTools
                         m_wordSiluetService.FillSprite = 0.5f;
                     }
 
-                    LevelItem smallItem = tempItems.Find(it => it.Type == (int)BigSmallElem.Small);
-                    LevelItem bigItem = tempItems.Find(it => it.Type == (int)BigSmallElem.Big);
+                    LevelItem smallItem = tempItems.Find(it => it.Type == (int)ElementType.HoElementSmol);
+                    LevelItem bigItem = tempItems.Find(it => it.Type == (int)ElementType.HoElementBig);
                     
                     tempItems.Remove(smallItem);
                     tempItems.Remove(bigItem);

@@ -84,7 +84,7 @@ namespace Assets.Scripts.Core.NewLevels.GameLogicTools
                             BoosterType = NonConsumableLevelBoostType.TrippleWildcard
                         }
                     };
-                Singleton<ApplicationContainer>.Instance.EventHolder.OnShowLevelBoosterAcquireWindow(animatedBoosters, isHideWhenTimeFreeze: false);
+                Singleton<ApplicationContainer>.Instance.EventHolder.OnShowLevelBoosterAcquireWindow(animatedBoosters, needShowFadePanel: false);
 
                 int wildCardCount = 0;
                 if (Singleton<ApplicationContainer>.Instance.FeatureConfigManager.Config

@@ -21,6 +21,7 @@ using Assets.Scripts.System.DataBase.Models.Level;
 using Assets.Scripts.System.SequenceHandlers;
 using Assets.Scripts.System.SequenceHandlers.PreLevelSequence;
 using UI.Panel;
+using UI.Panel.InGamePanel;
 using UnityEngine;
 
 namespace Assets.Scripts.Core.NewLevels.Builders.BaseBuilder
@@ -137,7 +138,7 @@ namespace Assets.Scripts.Core.NewLevels.Builders.BaseBuilder
             // The in-game panel switch and the level-start event fire before TypeLevel,
             // Difficulty, score, lose count and crystals are copied, so listeners of these two
             // events see only the fields set above this line.
-            ApplicationContainer.Instance.EventHolder.OnSwitchInGamePanelState(InGamePanel.InGamePanelStateType.LevelPanelState);
+            ApplicationContainer.Instance.EventHolder.OnSwitchInGamePanelState(InGamePanelStateType.LevelPanelState);
             ApplicationContainer.Instance.EventHolder.OnLevelStart(levelModel);
 
             m_levelDataModel.TypeLevel         = levelModel.Type;
