@@ -6,10 +6,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Zenject;
+using Object = UnityEngine.Object;
 
 namespace Host
 {
@@ -19,6 +21,18 @@ namespace Host
         const string FirstScene = "Starter";
 
         static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
+
+        /// <summary>The onClick listeners that the prefabs set in the inspector (the prefabs are not in the repository):
+        /// the component, its field that holds the button's object, and the component's method that the button calls (with its argument).</summary>
+        static readonly (string component, string field, string method, object[] arguments)[] s_prefabButtons =
+        {
+            ("Assets.Scripts.UI.Panel.MainMenu.MainMenu", "m_playButton", "OnPlayButtonClick", null),
+            ("Assets.Scripts.UI.Panel.ScreenHistory.ScreenHistory", "m_right", "OnArrowClick", new object[] { 1 }),
+            ("Assets.Scripts.UI.Panel.ScreenHistory.ScreenHistory", "m_left", "OnArrowClick", new object[] { -1 }),
+            ("Assets.Scripts.UI.Panel.ScreenHistory.ScreenHistory", "m_buttonOk", "OnOkButtonClick", null),
+        };
+
+        static readonly HashSet<(Object, string)> s_wired = new HashSet<(Object, string)>();
 
         public static int Main(string[] args)
         {
@@ -30,6 +44,7 @@ namespace Host
             for (int frame = 0; frame < frames; frame++)
             {
                 EngineLoop.RunFrame();
+                WirePrefabButtons();
                 if (taps.Count > 0 && Tap(taps.Peek()))
                     Debug.Log("Host: tapped " + taps.Dequeue());
             }
@@ -44,7 +59,9 @@ namespace Host
             EngineLoop.RegisterScene(FirstScene, () => Root("Starter", "Starter"));
             EngineLoop.RegisterScene("main", () => Context(
                 new[] { "ApplicationContainerInstaller", "ApplicationSceneInstaller" },
-                new[] { "Assets.Scripts.ModelsData.DataModelsResource.DataModelsResource" },
+                new[] { "Assets.Scripts.ModelsData.DataModelsResource.DataModelsResource",
+                    "Scripts.System.Tools.MapEventsPriority.Installers.MapEventsConfigInstaller",
+                    "Scripts.System.Tools.SnakeOfferFeature.Installers.SnakeOfferFeatureConfigsInstaller" },
                 () =>
                 {
                     var camera = new GameObject("Main Camera") { tag = "MainCamera" };
@@ -73,7 +90,7 @@ namespace Host
             var go = new GameObject("SceneContext");
             var context = go.AddComponent<SceneContext>();
             foreach (Type type in assetInstallers.Select(Find).Where(t => t != null))
-                context.ScriptableObjectInstallers.Add((ScriptableObjectInstaller)ScriptableObject.CreateInstance(type));
+                context.ScriptableObjectInstallers.Add((ScriptableObjectInstaller)Placeholders.CreateAsset(type));
             foreach (Type type in monoInstallers.Select(Find).Where(t => t != null))
                 context.Installers.Add((MonoInstaller)Placeholders.AddFilledComponent(go, type));
             roots();
@@ -101,13 +118,41 @@ namespace Host
             return type;
         }
 
+        /// <summary>Gives each prefab button that has shown up its inspector listener.</summary>
+        public static void WirePrefabButtons()
+        {
+            foreach (var (component, field, method, arguments) in s_prefabButtons)
+            {
+                Type type = Find(component);
+                if (type == null)
+                    continue;
+                foreach (Object owner in Object.FindObjectsOfType(type))
+                {
+                    if (!s_wired.Add((owner, field)))
+                        continue;
+                    var target = (Component)type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
+                    Button button = target.GetComponent<Button>() ?? target.gameObject.AddComponent<Button>();
+                    MethodInfo call = type.GetMethod(method);
+                    button.onClick.AddListener(() => call.Invoke(owner, arguments));
+                }
+            }
+        }
+
         /// <summary>Invokes the onClick of the active, interactable button whose object has that name.</summary>
         public static bool Tap(string name)
         {
-            Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name && b.isActiveAndEnabled && b.interactable);
+            Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name && b.isActiveAndEnabled && b.interactable);
             if (button == null)
                 return false;
-            button.onClick.Invoke();
+            try
+            {
+                button.onClick.Invoke();
+            }
+            catch (Exception e)
+            {
+                // as Unity's event system does: the exception of a click is logged, and the game goes on
+                Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e);
+            }
             return true;
         }
     }

@@ -69,6 +69,7 @@ namespace UnityEngine
             var copy = new GameObject(source.name, scene, source.m_Transform is RectTransform)
             {
                 m_ActiveSelf = source.m_ActiveSelf,
+                m_Placeholder = source.m_Placeholder,
                 tag = source.tag,
                 layer = source.layer,
             };

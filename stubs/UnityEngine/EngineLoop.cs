@@ -14,6 +14,9 @@ namespace UnityEngine
 
         internal static bool InFrame { get; private set; }
 
+        // the thread that drives the frames is the main thread: what an await posts comes back to it
+        static EngineLoop() => System.Threading.SynchronizationContext.SetSynchronizationContext(FrameSynchronizationContext.Instance);
+
         static readonly List<Object> s_DestroyQueue = new List<Object>();
         static readonly List<(Object obj, float time)> s_TimedDestroys = new List<(Object, float)>();
         internal static readonly List<Action> s_EndOfFrame = new List<Action>();
@@ -22,6 +25,7 @@ namespace UnityEngine
         /// coroutines and Invoke, Update, LateUpdate, AfterLateUpdate, end-of-frame coroutines, the destroy queue.</summary>
         public static void RunFrame()
         {
+            System.Threading.SynchronizationContext.SetSynchronizationContext(FrameSynchronizationContext.Instance);
             Time.Advance();
             InFrame = true;
             try
@@ -31,6 +35,7 @@ namespace UnityEngine
                 Hook(BeforeUpdate);
                 Lifecycle.RunInvokes();
                 Coroutine.StepAll(false);
+                FrameSynchronizationContext.Instance.Drain();
                 Lifecycle.RunUpdates("Update");
                 Lifecycle.RunUpdates("LateUpdate");
                 Hook(AfterLateUpdate);

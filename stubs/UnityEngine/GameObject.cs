@@ -16,6 +16,7 @@ namespace UnityEngine
         internal Transform m_Transform;
         internal bool m_ActiveSelf = true;
         internal int m_SceneHandle;   // 0: an asset (a prefab), in no scene
+        internal bool m_Placeholder;  // a blank placeholder prefab's object (or its copy): it carries whatever component is asked of it
 
         public GameObject() : this("New Game Object") { }
 
@@ -112,8 +113,13 @@ namespace UnityEngine
         {
             foreach (Component c in m_Components)
                 if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
-            return null;
+            return PlaceholderComponent(type);
         }
+
+        // the prefab is not in the repository: a placeholder gives the component asked of it, filled as Placeholders fills it
+        Component PlaceholderComponent(Type type) =>
+            m_Placeholder && !m_Destroyed && !type.IsAbstract && !type.IsInterface && typeof(Component).IsAssignableFrom(type) && !typeof(Transform).IsAssignableFrom(type)
+                ? Placeholders.AddFilledComponent(this, type) : null;
 
         public Component GetComponent(string type)
         {
@@ -139,7 +145,7 @@ namespace UnityEngine
         public Component[] GetComponents(Type type) => m_Components.Where(c => !c.m_Destroyed && type.IsInstanceOfType(c)).ToArray();
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault() ?? (T)(object)PlaceholderComponent(typeof(T));
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Descendants(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
 

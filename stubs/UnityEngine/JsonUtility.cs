@@ -81,7 +81,10 @@ namespace UnityEngine
             }
         }
 
-        // a reference to an engine object is written as its instance id, and reading one leaves the field as it is
+        // a reference to an engine object is written as its instance id, and reading one leaves the field as it is;
+        // a data file that the repository ships names a prefab as {"prefab": "Full.Component.TypeName"}: a blank placeholder prefab
+        // carrying that component; art as {"asset": "name"}: a blank placeholder asset; and, inside prefab data (ApplyPrefabData),
+        // {"child": "Full.Component.TypeName", "name": "...", "fields": {...}}: a child of the prefab carrying that component
         sealed class ObjectReferenceConverter : JsonConverter
         {
             public override bool CanConvert(Type objectType) => typeof(Object).IsAssignableFrom(objectType);
@@ -96,9 +99,45 @@ namespace UnityEngine
 
             public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
             {
-                reader.Skip();
-                return existingValue;
+                var data = reader.TokenType == JsonToken.StartObject ? Newtonsoft.Json.Linq.JObject.Load(reader) : null;
+                if (data == null) reader.Skip();
+                string prefab = (string)data?["prefab"], asset = (string)data?["asset"];
+                if (asset != null) return Resources.Load(asset, objectType);
+                string child = (string)data?["child"];
+                if (child != null && s_PrefabOwner != null)
+                {
+                    var go = new GameObject((string)data["name"] ?? child.Substring(child.LastIndexOf('.') + 1), 0, s_PrefabOwner.transform is RectTransform) { m_Placeholder = true };
+                    go.transform.SetParentRaw(s_PrefabOwner.transform);
+                    return ApplyComponent(go, FindType(child), data["fields"]?.ToString());
+                }
+                if (prefab == null) return existingValue;
+                Type type = FindType(prefab);
+                return type == null ? existingValue : Resources.Load(prefab, type);
             }
+        }
+
+        static Type FindType(string name) => AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
+
+        [ThreadStatic] static GameObject s_PrefabOwner;
+
+        /// <summary>A prefab's data that a job needs, shipped as src/Assets/Resources/(path).json, as
+        /// {"Full.Component.TypeName": {serialized fields...}, ...}: the placeholder prefab carries those components, their
+        /// fields set as the data says and the rest filled as Placeholders fills them.</summary>
+        internal static void ApplyPrefabData(GameObject prefab, string json)
+        {
+            foreach (var pair in Newtonsoft.Json.Linq.JObject.Parse(json))
+                ApplyComponent(prefab, FindType(pair.Key), pair.Value.ToString());
+        }
+
+        static Component ApplyComponent(GameObject go, Type type, string fields)
+        {
+            Component c = type == null ? null : go.GetComponent(type) ?? Placeholders.AddFilledComponent(go, type);
+            if (c == null || fields == null) return c;
+            GameObject outer = s_PrefabOwner;
+            s_PrefabOwner = go;
+            try { FromJsonOverwrite(fields, c); }
+            finally { s_PrefabOwner = outer; }
+            return c;
         }
 
         static readonly JsonSerializerSettings s_Settings = new JsonSerializerSettings

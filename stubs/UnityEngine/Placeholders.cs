@@ -33,6 +33,18 @@ namespace UnityEngine
             return c;
         }
 
+        /// <summary>A scene's asset of that type, which is not in the repository: the data that a job needs of it ships as
+        /// src/Assets/Resources/Assets/(type name).json; else a blank placeholder. Its serialized plain objects, strings,
+        /// arrays and lists are there, empty where the data holds none, as Unity deserializes them.</summary>
+        public static ScriptableObject CreateAsset(Type type)
+        {
+            ScriptableObject asset = ScriptableObject.CreateInstance(type);
+            string data = Resources.FindFile("Assets/" + type.Name);
+            if (data != null) JsonUtility.FromJsonOverwrite(System.IO.File.ReadAllText(data), asset);
+            FillPlain(asset, null, new List<Type> { type }, 0);
+            return asset;
+        }
+
         static bool IsSerialized(FieldInfo f) =>
             !f.IsNotSerialized && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
 
@@ -54,6 +66,7 @@ namespace UnityEngine
             if (type == typeof(string)) return value ?? "";
             if (type.IsArray) return value ?? Array.CreateInstance(type.GetElementType(), 0);
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return value ?? Activator.CreateInstance(type);
+            if (owner == null && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))) return value;   // an asset holds no scene objects
             if (type == typeof(GameObject)) return value ?? Child(owner, name).gameObject;
             if (typeof(Component).IsAssignableFrom(type))
             {
@@ -71,9 +84,16 @@ namespace UnityEngine
             if (typeof(ScriptableObject).IsAssignableFrom(type))   // an asset (such as an animation reference): a blank placeholder
             {
                 if (value != null || type.IsAbstract) return value;
-                ScriptableObject asset = ScriptableObject.CreateInstance(type);
+                ScriptableObject asset = depth < MaxDepth ? CreateAsset(type) : ScriptableObject.CreateInstance(type);
                 asset.name = name;
                 return asset;
+            }
+            if (typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
+            {   // art (a sprite, a material, an atlas, a clip...): a blank placeholder
+                if (value != null || type.IsAbstract || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return value;
+                var art = (Object)Activator.CreateInstance(type, true);
+                art.name = name;
+                return art;
             }
             if (type.IsClass && type.IsSerializable && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
                 && type.Namespace?.StartsWith("System") != true && depth < MaxDepth)
@@ -89,7 +109,7 @@ namespace UnityEngine
         // a [Serializable] plain object inside a component: its references fill under the same owner
         static void FillPlain(object target, GameObject owner, List<Type> chain, int depth)
         {
-            for (Type t = target.GetType(); t != null && t != typeof(object); t = t.BaseType)
+            for (Type t = target.GetType(); t != null && t != typeof(object) && t != typeof(ScriptableObject); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
                     if (!IsSerialized(f)) continue;
@@ -101,7 +121,7 @@ namespace UnityEngine
 
         static Transform Child(GameObject owner, string name)
         {
-            var child = new GameObject(name, owner.m_SceneHandle, owner.m_Transform is RectTransform);
+            var child = new GameObject(name, owner.m_SceneHandle, owner.m_Transform is RectTransform) { m_Placeholder = true };
             child.m_Transform.SetParentRaw(owner.m_Transform);
             return child.m_Transform;
         }

@@ -32,7 +32,7 @@ namespace UnityEngine
             return Path.Combine(Directory.GetCurrentDirectory(), "src", "Assets", name);
         }
 
-        static string FindFile(string path)
+        internal static string FindFile(string path)
         {
             foreach (string ext in s_TextExtensions)
             {
@@ -76,7 +76,7 @@ namespace UnityEngine
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
                 if (type.IsAbstract) return null;
-                ScriptableObject so = ScriptableObject.CreateInstance(type);
+                ScriptableObject so = Placeholders.CreateAsset(type);
                 so.name = LastSegment(path);
                 if (file != null && file.EndsWith(".json")) JsonUtility.FromJsonOverwrite(File.ReadAllText(file), so);
                 return so;
@@ -93,8 +93,10 @@ namespace UnityEngine
         static GameObject Prefab(string path)
         {
             if (s_Prefabs.TryGetValue(path, out GameObject go) && go != null) return go;
-            go = new GameObject(LastSegment(path), 0, false);
+            go = new GameObject(LastSegment(path), 0, false) { m_Placeholder = true };
             s_Prefabs[path] = go;
+            string file = FindFile(path);
+            if (file != null && file.EndsWith(".json")) JsonUtility.ApplyPrefabData(go, File.ReadAllText(file));
             return go;
         }
 
