@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Newtonsoft.Json.Linq;
+
+namespace Tests
+{
+    /// <summary>
+    /// One run of the game as a player starts it: the host program in a process of its own, with a player-data folder
+    /// of its own that a later run can take over, so that every run starts from a fresh engine.
+    /// </summary>
+    public sealed class HostRun
+    {
+        public string Log { get; private set; }
+        public string PlayerData { get; }
+
+        public HostRun(string playerData = null)
+        {
+            PlayerData = playerData ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        }
+
+        /// <summary>Runs the given number of frames, tapping the named buttons in order, and keeps the log.</summary>
+        public HostRun Run(int frames, params string[] taps)
+        {
+            string host = Path.Combine(AppContext.BaseDirectory, "Host.dll");
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false, WorkingDirectory = RepositoryRoot() };
+            start.ArgumentList.Add(host);
+            start.ArgumentList.Add(frames.ToString());
+            foreach (string tap in taps)
+                start.ArgumentList.Add(tap);
+            start.Environment["PLAYER_DATA"] = PlayerData;
+            using (Process process = Process.Start(start))
+            {
+                var error = process.StandardError.ReadToEndAsync();
+                Log = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                Log += error.Result;
+            }
+            return this;
+        }
+
+        // the game reads its data files from src/Assets under the working folder, as the README's start command runs it
+        static string RepositoryRoot([CallerFilePath] string source = null) => Path.GetDirectoryName(Path.GetDirectoryName(source));
+
+        public IEnumerable<string> Exceptions => Log.Split('\n').Where(l => l.StartsWith("Exception:") || l.StartsWith("Unhandled exception"));
+
+        /// <summary>What the game saved in PlayerPrefs, by key without the profile's prefix.</summary>
+        public Dictionary<string, string> Saved
+        {
+            get
+            {
+                string file = Path.Combine(PlayerData, "PlayerPrefs.json");
+                var saved = new Dictionary<string, string>();
+                if (!File.Exists(file))
+                    return saved;
+                foreach (var pair in JObject.Parse(File.ReadAllText(file)))
+                    saved[pair.Key.IndexOf('_') == 32 ? pair.Key.Substring(33) : pair.Key] = pair.Value.ToString();
+                return saved;
+            }
+        }
+    }
+}
