@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Zenject;
@@ -23,13 +24,25 @@ namespace Host
         static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
 
         /// <summary>The onClick listeners that the prefabs set in the inspector (the prefabs are not in the repository):
-        /// the component, its field that holds the button's object, and the component's method that the button calls (with its argument).</summary>
+        /// the component, its field that holds the button's object (null: the component's own object), and the component's method that the button calls (with its argument).</summary>
         static readonly (string component, string field, string method, object[] arguments)[] s_prefabButtons =
         {
             ("Assets.Scripts.UI.Panel.MainMenu.MainMenu", "m_playButton", "OnPlayButtonClick", null),
+            ("Assets.Scripts.UI.Panel.MainMenu.MainMenu", "m_optionsButton", "OnSettingButtonClick", null),
             ("Assets.Scripts.UI.Panel.ScreenHistory.ScreenHistory", "m_right", "OnArrowClick", new object[] { 1 }),
             ("Assets.Scripts.UI.Panel.ScreenHistory.ScreenHistory", "m_left", "OnArrowClick", new object[] { -1 }),
             ("Assets.Scripts.UI.Panel.ScreenHistory.ScreenHistory", "m_buttonOk", "OnOkButtonClick", null),
+            ("UI.Window.MainTasksWindow.TasksController.TaskElement", "m_claimButton", "OnClaimButtonClick", null),
+            ("Assets.Scripts.UI.Window.ShopWindow.SmallCrystalShopWindowElement", null, "OnButtonClick", null),
+        };
+
+        /// <summary>The pointer listeners that the prefabs set on a scene object's EventTrigger: the component on that object,
+        /// the pointer event and the component's method that it calls.</summary>
+        static readonly (string component, EventTriggerType pointer, string method)[] s_prefabPointers =
+        {
+            ("Assets.Scripts.Core.Map.MapElement", EventTriggerType.PointerClick, "OnClick"),
+            ("Assets.Scripts.Core.NewLevels.Items.LevelItem", EventTriggerType.PointerDown, "OnItemMouseDown"),
+            ("Assets.Scripts.Core.NewLevels.Items.LevelItem", EventTriggerType.PointerUp, "OnItemMouseUp"),
         };
 
         static readonly HashSet<(Object, string)> s_wired = new HashSet<(Object, string)>();
@@ -41,11 +54,16 @@ namespace Host
 
             RegisterScenes();
             SceneManager.LoadScene(FirstScene);
+            int wait = 0; // a number among the taps: the frames to wait before the next tap
             for (int frame = 0; frame < frames; frame++)
             {
                 EngineLoop.RunFrame();
                 WirePrefabButtons();
-                if (taps.Count > 0 && Tap(taps.Peek()))
+                if (wait > 0)
+                    wait--;
+                else if (taps.Count > 0 && int.TryParse(taps.Peek(), out wait))
+                    taps.Dequeue();
+                else if (taps.Count > 0 && Tap(taps.Peek()))
                     Debug.Log("Host: tapped " + taps.Dequeue());
             }
             foreach (string tap in taps)
@@ -74,13 +92,13 @@ namespace Host
                 () => Root("MapController", "Assets.Scripts.Core.Map.MapController")));
             EngineLoop.RegisterScene("CoreGame", () => Context(
                 new[] { "GameCoreInstaller" }, new[] { "DataModelsCoreGameInstaller" },
-                () => { }));
+                () => Root("Level", "Assets.Scripts.Core.NewLevels.LevelTypeService")));
             EngineLoop.RegisterScene("Pazzles", () => Context(
                 new[] { "PazzleScenInstaller" }, new string[0],
                 () => Root("PuzzleController", "Assets.Scripts.Core.Puzzle.PuzzleController")));
             EngineLoop.RegisterScene("StarBuilding", () => Context(
                 new[] { "StarBuildingInstaller" }, new string[0],
-                () => { }));
+                () => Root("StarBuildingController", "Assets.Scripts.Core.Level.Starbuilding.StarBuildingController")));
         }
 
         /// <summary>A scene context with its installers; the scene's other roots are built before it runs,
@@ -130,23 +148,50 @@ namespace Host
                 {
                     if (!s_wired.Add((owner, field)))
                         continue;
-                    var target = (Component)type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
+                    var target = field == null ? (Component)owner   // no field: the button is on the component's own object
+                        : (Component)type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
                     Button button = target.GetComponent<Button>() ?? target.gameObject.AddComponent<Button>();
                     MethodInfo call = type.GetMethod(method);
                     button.onClick.AddListener(() => call.Invoke(owner, arguments));
                 }
             }
+            foreach (var (component, pointer, method) in s_prefabPointers)
+            {
+                Type type = Find(component);
+                if (type == null)
+                    continue;
+                foreach (Component owner in Object.FindObjectsOfType(type))
+                {
+                    if (!s_wired.Add((owner, method)))
+                        continue;
+                    var entry = new EventTrigger.Entry { eventID = pointer };
+                    MethodInfo call = type.GetMethod(method);
+                    entry.callback.AddListener(_ => call.Invoke(owner, null));
+                    (owner.GetComponent<EventTrigger>() ?? owner.gameObject.AddComponent<EventTrigger>()).triggers.Add(entry);
+                }
+            }
         }
 
-        /// <summary>Invokes the onClick of the active, interactable button whose object has that name.</summary>
+        /// <summary>Invokes the onClick of the active, interactable button whose object has that name; with no such button,
+        /// gives the active scene object of that name the pointer click that the engine delivers to it (the pointer handlers'
+        /// down, up and click, and the mouse messages).</summary>
         public static bool Tap(string name)
         {
+            if (name.Contains('>'))
+                return Drag(name.Substring(0, name.IndexOf('>')), name.Substring(name.IndexOf('>') + 1));
             Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name && b.isActiveAndEnabled && b.interactable);
-            if (button == null)
+            // "name#k": the k-th active object of that name, in the order they were made (level items share one name)
+            string[] named = name.Split('#');
+            GameObject target = button != null ? null : Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
+                .Where(g => g.name == named[0] && g.activeInHierarchy).ElementAtOrDefault(named.Length > 1 ? int.Parse(named[1]) : 0);
+            if (button == null && target == null)
                 return false;
             try
             {
-                button.onClick.Invoke();
+                if (button != null)
+                    button.onClick.Invoke();
+                else
+                    Click(target);
             }
             catch (Exception e)
             {
@@ -154,6 +199,44 @@ namespace Host
                 Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e);
             }
             return true;
+        }
+
+        /// <summary>"name>x,y": presses the pointer on the active object of that name whose collider is enabled (the engine sends
+        /// the mouse messages to a collider's object), moves it over a frame to the world point (x, y) and releases it there.</summary>
+        static bool Drag(string name, string to)
+        {
+            GameObject target = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled && c.name == name && c.gameObject.activeInHierarchy)
+                .Select(c => c.gameObject).FirstOrDefault();
+            if (target == null)
+                return false;
+            float[] point = to.Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            try
+            {
+                Input.mousePosition = Camera.main.WorldToScreenPoint(target.transform.position);
+                target.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
+                Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(point[0], point[1], 0));
+                EngineLoop.RunFrame();
+                target.SendMessage("OnMouseUp", null, SendMessageOptions.DontRequireReceiver);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e);
+            }
+            return true;
+        }
+
+        static void Click(GameObject target)
+        {
+            var pointer = new PointerEventData();
+            foreach (IPointerDownHandler handler in target.GetComponents<IPointerDownHandler>())
+                handler.OnPointerDown(pointer);
+            target.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
+            foreach (IPointerUpHandler handler in target.GetComponents<IPointerUpHandler>())
+                handler.OnPointerUp(pointer);
+            target.SendMessage("OnMouseUp", null, SendMessageOptions.DontRequireReceiver);
+            target.SendMessage("OnMouseUpAsButton", null, SendMessageOptions.DontRequireReceiver);
+            foreach (IPointerClickHandler handler in target.GetComponents<IPointerClickHandler>())
+                handler.OnPointerClick(pointer);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Input): a device nobody touches: no touches, no keys, no mouse buttons.
+// Stand-in for the Unity engine (UnityEngine.Input): a device nobody touches: no touches, no keys, no mouse buttons; the host moves the pointer.
 namespace UnityEngine
 {
     public enum KeyCode { None = 0, Tab = 9, Return = 13, Escape = 27, Keypad0 = 256, KeypadEnter = 271, UpArrow = 273, DownArrow = 274 }
@@ -17,7 +17,7 @@ namespace UnityEngine
         public static bool multiTouchEnabled { get; set; } = true;
         public static bool eatKeyPressOnTextFieldFocus { get; set; } = true;
         public static int touchCount => 0;
-        public static Vector3 mousePosition => Vector3.zero;
+        public static Vector3 mousePosition { get; set; }   // in screen pixels; the host moves it for a drag
         public static Vector2 mouseScrollDelta => Vector2.zero;
         public static string inputString => "";
 

@@ -85,6 +85,7 @@ namespace UnityEngine
         // a data file that the repository ships names a prefab as {"prefab": "Full.Component.TypeName"}: a blank placeholder prefab
         // carrying that component; art as {"asset": "name"}: a blank placeholder asset; and, inside prefab data (ApplyPrefabData),
         // {"child": "Full.Component.TypeName", "name": "...", "fields": {...}}: a child of the prefab carrying that component
+        // (for a GameObject field, the child's object); {"self": "Full.Component.TypeName"}: that component on the object whose data it is
         sealed class ObjectReferenceConverter : JsonConverter
         {
             public override bool CanConvert(Type objectType) => typeof(Object).IsAssignableFrom(objectType);
@@ -103,16 +104,35 @@ namespace UnityEngine
                 if (data == null) reader.Skip();
                 string prefab = (string)data?["prefab"], asset = (string)data?["asset"];
                 if (asset != null) return Resources.Load(asset, objectType);
+                string self = (string)data?["self"];
+                if (self != null && s_PrefabOwner != null)
+                {
+                    Component c = ApplyComponent(s_PrefabOwner, FindType(self), data["fields"]?.ToString());
+                    return objectType == typeof(GameObject) ? s_PrefabOwner : (object)c;
+                }
                 string child = (string)data?["child"];
                 if (child != null && s_PrefabOwner != null)
                 {
-                    var go = new GameObject((string)data["name"] ?? child.Substring(child.LastIndexOf('.') + 1), 0, s_PrefabOwner.transform is RectTransform) { m_Placeholder = true };
-                    go.transform.SetParentRaw(s_PrefabOwner.transform);
-                    return ApplyComponent(go, FindType(child), data["fields"]?.ToString());
+                    string name = (string)data["name"] ?? child.Substring(child.LastIndexOf('.') + 1);
+                    GameObject go = (existingValue as Component)?.gameObject ?? existingValue as GameObject;
+                    if (go != null && go.m_Placeholder && go.transform.parent == s_PrefabOwner.transform)
+                        go.name = name;   // the placeholder child that the field holds
+                    else
+                    {
+                        go = new GameObject(name, 0, s_PrefabOwner.transform is RectTransform) { m_Placeholder = true };
+                        go.transform.SetParentRaw(s_PrefabOwner.transform);
+                    }
+                    Component c = ApplyComponent(go, FindType(child), data["fields"]?.ToString());
+                    return objectType == typeof(GameObject) ? go : (object)c;   // a GameObject field holds the child's object
                 }
                 if (prefab == null) return existingValue;
                 Type type = FindType(prefab);
-                return type == null ? existingValue : Resources.Load(prefab, type);
+                if (type == null) return existingValue;
+                // a prefab where the placeholder had put a blank child: that child is not the prefab's
+                GameObject stale = (existingValue as Component)?.gameObject ?? existingValue as GameObject;
+                if (stale != null && stale.m_Placeholder && s_PrefabOwner != null && stale.transform.parent == s_PrefabOwner.transform)
+                    Object.DestroyImmediate(stale);
+                return Resources.Load(prefab, type);
             }
         }
 
@@ -135,7 +155,8 @@ namespace UnityEngine
             if (c == null || fields == null) return c;
             GameObject outer = s_PrefabOwner;
             s_PrefabOwner = go;
-            try { FromJsonOverwrite(fields, c); }
+            // the data goes over the filled placeholder: its plain objects and the children it names take the data, the rest stays filled
+            try { JsonConvert.PopulateObject(fields, c, s_PrefabSettings); }
             finally { s_PrefabOwner = outer; }
             return c;
         }
@@ -145,6 +166,15 @@ namespace UnityEngine
             Converters = { new ObjectReferenceConverter() },
             ContractResolver = new UnityContractResolver(),
             ObjectCreationHandling = ObjectCreationHandling.Replace,
+            ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
+            ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
+        };
+
+        static readonly JsonSerializerSettings s_PrefabSettings = new JsonSerializerSettings
+        {
+            Converters = { new ObjectReferenceConverter() },
+            ContractResolver = new UnityContractResolver(),
+            ObjectCreationHandling = ObjectCreationHandling.Auto,
             ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
             ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
         };

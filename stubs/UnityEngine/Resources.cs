@@ -54,7 +54,7 @@ namespace UnityEngine
                 // the asset at the path is the one an earlier typed Load gave, whatever its type
                 foreach (var pair in s_Cache)
                     if (pair.Key.Item1 == path && pair.Value != null && !(pair.Value is TextAsset)) return pair.Value;
-                type = FindFile(path) != null ? typeof(TextAsset) : typeof(GameObject);
+                type = FindFile(path) is string file && !IsPrefabData(file) ? typeof(TextAsset) : typeof(GameObject);
             }
             if (type == typeof(GameObject)) return Prefab(path);
             if (typeof(Component).IsAssignableFrom(type))
@@ -84,7 +84,17 @@ namespace UnityEngine
             if (type.IsAbstract) return null;
             var placeholder = (Object)Activator.CreateInstance(type, true);
             placeholder.name = LastSegment(path);
+            if (file != null && file.EndsWith(".json")) JsonUtility.FromJsonOverwrite(File.ReadAllText(file), placeholder);
             return placeholder;
+        }
+
+        // a prefab's data (README "Data files") names the prefab's components at its top: the asset at that path is the prefab
+        static bool IsPrefabData(string file)
+        {
+            if (!file.EndsWith(".json")) return false;
+            var top = Newtonsoft.Json.Linq.JToken.Parse(File.ReadAllText(file)) as Newtonsoft.Json.Linq.JObject;
+            return top != null && top.Count > 0 && top.Properties().All(p => AppDomain.CurrentDomain.GetAssemblies()
+                .Select(a => a.GetType(p.Name)).Any(t => t != null && typeof(Component).IsAssignableFrom(t)));
         }
 
         static string LastSegment(string path) => path.Substring(path.LastIndexOf('/') + 1);

@@ -1,11 +1,11 @@
-// Stand-in for the Unity engine (UnityEngine.U2D.SpriteAtlas): atlases are art; a sprite asked for by name is a blank placeholder that the atlas then holds.
+// Stand-in for the Unity engine (UnityEngine.U2D.SpriteAtlas): atlases are art; a sprite asked for by name is a blank placeholder that the atlas then holds; an atlas's data file (Resources, .json) lists the sprites it holds.
 using System.Collections.Generic;
 
 namespace UnityEngine.U2D
 {
     public class SpriteAtlas : Object
     {
-        readonly List<Sprite> m_Sprites = new List<Sprite>();
+        [SerializeField] List<Sprite> m_Sprites = new List<Sprite>();
 
         public int spriteCount => m_Sprites.Count;
 

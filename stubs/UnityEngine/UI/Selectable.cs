@@ -23,7 +23,7 @@ namespace UnityEngine.UI
         public virtual void Select() { }
     }
 
-    public class Button : Selectable
+    public class Button : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
@@ -31,6 +31,12 @@ namespace UnityEngine.UI
         [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
         public ButtonClickedEvent onClick => m_OnClick;
+
+        /// <summary>A click on an active, interactable button invokes its onClick, as in Unity.</summary>
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (isActiveAndEnabled && interactable) m_OnClick.Invoke();
+        }
     }
 
     public class Toggle : Selectable

@@ -137,7 +137,7 @@ namespace Assets.Scripts.Core.Map
                 if (!ApplicationContainer.Instance.DataBaseHolder.GameState.HasKey(ApplicationContainer.Instance.GlobalConst.TUTORIAL_STEP_NUMBER + 2.ToString()))
                 {
                     ApplicationContainer.Instance.DataBaseHolder.GameState.SetState(ApplicationContainer.Instance.GlobalConst.TUTORIAL_STEP_NUMBER + 2.ToString(), 1);
-                    ApplicationContainer.Instance.EventHolder.OnCloseStepTutorialEvent.Invoke();
+                    ApplicationContainer.Instance.EventHolder.OnCloseStepTutorial();
                     ApplicationContainer.Instance.EventHolder.OnReloadIngamePanel();
                 }
                 else if (ApplicationContainer.Instance.DataBaseHolder.GameState.HasKey(ApplicationContainer.Instance.GlobalConst.TUTORIAL_STEP_NUMBER + 5.ToString())

@@ -116,7 +116,7 @@ namespace Assets.Scripts.System.Application
         private ApplicationController.ApplicationControllerFactory m_applicationControllerFactory;
         
         private LevelController m_LevelController;
-        private StarBuildingLocationManager m_starBuildingController;
+        private StarBuildingController m_starBuildingController;
         
         private EnergyController m_energyController;
         private PermissionController m_permissionController;

@@ -1,3 +1,4 @@
+using Assets.Scripts.Core.GameEvents;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase.Models.Level;
 using Assets.Scripts.UI.UIAnimations.WildCardAnimation;
@@ -122,7 +123,9 @@ namespace UI.Panel.InGamePanel.Controllers.CommonPanels
             else if (levelModel.Siluet > 0)
                 m_inGamePanelStateMachine.EnterMultiple<SiluetsLevelPanelController>(levelModel);
 
-            m_inGamePanelStateMachine.EnterMultiple<BagsEventPanelController>(levelModel);
+            // the bags panel shows the progress of the bags event, so it is entered while that event runs
+            if (ApplicationContainer.Instance.GameEventsHub.FindActiveTimedEvent(GameEventType.Bags) != null)
+                m_inGamePanelStateMachine.EnterMultiple<BagsEventPanelController>(levelModel);
             m_inGamePanelStateMachine.EnterMultiple<FlowerEventPanelController>();
             m_inGamePanelStateMachine.EnterMultiple<WildCardAnimationController>();
 

@@ -239,7 +239,7 @@ namespace Assets.Scripts.System.Tools.Purchases.PurchaseService
             string sku = GetSku(productID);
             StoreItem storeItem = GetStoreProduct(sku);
 
-            return storeItem.price.currency;
+            return storeItem?.price.currency;
         }
 
         public float GetPrice(ProductID productID)

@@ -548,7 +548,7 @@ namespace UI.Panel.InGamePanel.Controllers.CommonPanels.MapPanels
         /// </summary>
         private void CallStarbuildingLoading(bool openSBWindow)
         {
-            m_eventHolder.OnCloseStepTutorialEvent();
+            m_eventHolder.OnCloseStepTutorial();
             m_eventHolder.OnUnloadMap();
             m_eventHolder.OnUnloadPuzzle();
             m_eventHolder.OnStarBuildingOpen(true);

@@ -1,0 +1,170 @@
+using System.Collections.Generic;
+using Assets.Scripts.ModelsData.DataModelsResource;
+using Assets.Scripts.System.Application;
+using Assets.Scripts.System.DataBase.Models.StarBuilding;
+using UnityEngine;
+using Zenject;
+
+namespace Assets.Scripts.Core.Level.Starbuilding
+{
+    /// <summary>
+    /// The star building scene: shows the current location and answers the panel and the tasks
+    /// window with its items, and builds an item when the player spends stars on it.
+    /// </summary>
+    public class StarBuildingController : MonoBehaviour
+    {
+        #region Fields
+
+        private StarBuildingProgress m_starBuildingProgress;
+        private StarBuildingLocationManager m_locationManager;
+        private IResourceService m_resourceService;
+        private DataModelsResource.SBBandle m_dataModelResource;
+
+        #endregion
+
+        #region Construct
+
+        [Inject]
+        private void Construct(StarBuildingProgress starBuildingProgress, StarBuildingLocationManager locationManager,
+            IResourceService resourceService, DataModelsResource.SBBandle dataModelsResource)
+        {
+            m_starBuildingProgress = starBuildingProgress;
+            m_locationManager = locationManager;
+            m_resourceService = resourceService;
+            m_dataModelResource = dataModelsResource;
+        }
+
+        #endregion
+
+        #region MonoBehaviour callbacks
+
+        private void Awake()
+        {
+            m_locationManager.SetRoot(transform, m_resourceService, m_dataModelResource);
+            InitEvents();
+        }
+
+        private void OnDestroy()
+        {
+            UnInitEvents();
+        }
+
+        #endregion
+
+        private void InitEvents()
+        {
+            ApplicationContainer.Instance.EventHolder.OnOpenCurrentStarBuildingLocationEvent += OpenCurrentLocation;
+            ApplicationContainer.Instance.EventHolder.OnChangeStarBuildingLocationEvent += ChangeLocation;
+            ApplicationContainer.Instance.EventHolder.GetStarBuildingLocationIndexEvent += GetLocationIndex;
+            ApplicationContainer.Instance.EventHolder.GetStarBuildingMenuDataEvent += GetMenuData;
+            ApplicationContainer.Instance.EventHolder.UpgradeStarBuildingItemEvent += UpgradeItem;
+        }
+
+        private void UnInitEvents()
+        {
+            // The container can be gone already during teardown.
+            if (ApplicationContainer.Instance == null)
+            {
+                return;
+            }
+            ApplicationContainer.Instance.EventHolder.OnOpenCurrentStarBuildingLocationEvent -= OpenCurrentLocation;
+            ApplicationContainer.Instance.EventHolder.OnChangeStarBuildingLocationEvent -= ChangeLocation;
+            ApplicationContainer.Instance.EventHolder.GetStarBuildingLocationIndexEvent -= GetLocationIndex;
+            ApplicationContainer.Instance.EventHolder.GetStarBuildingMenuDataEvent -= GetMenuData;
+            ApplicationContainer.Instance.EventHolder.UpgradeStarBuildingItemEvent -= UpgradeItem;
+        }
+
+        private void OpenCurrentLocation()
+        {
+            OpenLocation(ApplicationContainer.Instance.DataBaseHolder.GameState.GetStateIntValue(ApplicationContainer.Instance.GlobalConst.CURRENT_SB_LOCATION, 0));
+        }
+
+        private void ChangeLocation(int step)
+        {
+            OpenLocation(GetLocationIndex() + step);
+        }
+
+        /// <summary>
+        /// The opened location is saved, so the next visit opens it again.
+        /// </summary>
+        private async void OpenLocation(int index)
+        {
+            StarbuildingLocation location = await m_locationManager.LoadLocation(index);
+            if (location == null)
+            {
+                return;
+            }
+            ApplicationContainer.Instance.DataBaseHolder.GameState.SetState(ApplicationContainer.Instance.GlobalConst.CURRENT_SB_LOCATION, index);
+            ApplicationContainer.Instance.EventHolder.OnSBLocationOpen(index, location.Name);
+        }
+
+        /// <summary>
+        /// -1 while no location is shown.
+        /// </summary>
+        private int GetLocationIndex()
+        {
+            return m_locationManager.CurrentLocation == null ? -1 : m_locationManager.CurrentLocation.ID;
+        }
+
+        /// <summary>
+        /// The items of the current location that are open by the current chapter and not fully
+        /// built, each with the price of its next level.
+        /// </summary>
+        private List<StarBuildingItemMenuData> GetMenuData()
+        {
+            var menuData = new List<StarBuildingItemMenuData>();
+            foreach (StarBuildingModel model in GetLocationModels())
+            {
+                int level = m_starBuildingProgress.GetItemProgress(model.LocationName, model.ItemName);
+                if (model.ActivationChapter > ApplicationContainer.Instance.DataBaseHolder.LevelDataController.GetCurrentPuzzleIndex() ||
+                    level >= model.StarsForLevelUp.Count)
+                {
+                    continue;
+                }
+                menuData.Add(new StarBuildingItemMenuData
+                {
+                    LocationName = model.LocationName,
+                    ItemName = model.ItemName,
+                    PictureName = model.IconType,
+                    CurrentUpgradeLevel = level,
+                    MaximalUpgradeLevel = model.StarsForLevelUp.Count,
+                    UpgradePrice = model.StarsForLevelUp[level]
+                });
+            }
+            return menuData;
+        }
+
+        /// <summary>
+        /// Spends the price of the item's next level and saves the level; with too few stars
+        /// nothing is built.
+        /// </summary>
+        private void UpgradeItem(string itemName)
+        {
+            StarBuildingModel model = GetLocationModels().Find(m => m.ItemName == itemName);
+            if (model == null)
+            {
+                return;
+            }
+            int level = m_starBuildingProgress.GetItemProgress(model.LocationName, model.ItemName);
+            int stars = ApplicationContainer.Instance.DataBaseHolder.LevelDataController.GetStarCount();
+            if (level >= model.StarsForLevelUp.Count || stars < model.StarsForLevelUp[level])
+            {
+                return;
+            }
+            ApplicationContainer.Instance.DataBaseHolder.LevelDataController.SetStarCount(stars - model.StarsForLevelUp[level]);
+            m_starBuildingProgress.SaveItemProgress(model.LocationName, model.ItemName, level + 1);
+            Debug.Log($"[StarBuilding] {model.LocationName} {model.ItemName} built to level {level + 1}");
+            ApplicationContainer.Instance.EventHolder.UpdateStarCount();
+        }
+
+        private List<StarBuildingModel> GetLocationModels()
+        {
+            if (m_locationManager.CurrentLocation == null ||
+                !m_starBuildingProgress.StarBuildingModels.TryGetValue(m_locationManager.CurrentLocation.Name, out List<StarBuildingModel> models))
+            {
+                return new List<StarBuildingModel>();
+            }
+            return models;
+        }
+    }
+}
