@@ -586,7 +586,6 @@ namespace Assets.Scripts.Core.GameEvents
         /// </summary>
         private void CheckPermanentEventStatus(IPermanentGameEvent evt)
         {
-            Debug.Log("TEMPDBG scene=" + ApplicationContainer.Instance.ApplicationController.CurrentScene + " can=" + evt.CanBeStarted() + " levels=" + ApplicationContainer.Instance.DataBaseHolder.LevelDataController.GetLevelCountComplete());
             if (ApplicationContainer.Instance.ApplicationController.CurrentScene != SceneLoaded.Map)
             {
                 return;

@@ -181,7 +181,7 @@ namespace Assets.Scripts.System.DataBase.Tools
                 return new Profile(profileID,
                     UnityEngine.PlayerPrefs.GetString(profileID + m_separator + Singleton<ApplicationContainer>.Instance.GlobalConst.PROFILE_NAME, string.Empty),
                     UnityEngine.PlayerPrefs.GetInt(profileID + m_separator + Singleton<ApplicationContainer>.Instance.GlobalConst.PROFILE_AVATAR, Singleton<ApplicationContainer>.Instance.GlobalConst.DEFAULT_PLAYER_AVATAR_INDEX),
-                    UnityEngine.PlayerPrefs.GetInt(profileID + m_separator + Singleton<ApplicationContainer>.Instance.GlobalConst.PROFILE_SCORE, 0),
+                    (int)UnityEngine.PlayerPrefs.GetFloat(profileID + m_separator + Singleton<ApplicationContainer>.Instance.GlobalConst.PROFILE_SCORE, 0),
                     (byte)UnityEngine.PlayerPrefs.GetInt(profileID + m_separator + Singleton<ApplicationContainer>.Instance.GlobalConst.PROFILE_MODE, 1),                    
                     UnityEngine.PlayerPrefs.GetInt(profileID + m_separator + Singleton<ApplicationContainer>.Instance.GlobalConst.PLAYER_ERASE_COUNT, 5),
                     UnityEngine.PlayerPrefs.GetFloat(profileID + m_separator + Singleton<ApplicationContainer>.Instance.GlobalConst.PROFILE_MUSIC_VOLUME, 0.7f),
@@ -207,8 +207,6 @@ namespace Assets.Scripts.System.DataBase.Tools
         {
             UnityEngine.PlayerPrefs.SetInt(profile.ProfileID + m_separator + Singleton<ApplicationContainer>.Instance.GlobalConst.PROFILE_AVATAR, profile.AvatarIndex);
             UnityEngine.PlayerPrefs.SetString(profile.ProfileID + m_separator + Singleton<ApplicationContainer>.Instance.GlobalConst.PROFILE_NAME, profile.Name);
-            // Score is written with SetFloat while GetProfile reads it with GetInt. PlayerPrefs
-            // keeps the type per key, so a mismatched read returns the default 0.
             UnityEngine.PlayerPrefs.SetFloat(profile.ProfileID + m_separator + Singleton<ApplicationContainer>.Instance.GlobalConst.PROFILE_SCORE, profile.Score);
             UnityEngine.PlayerPrefs.SetInt(profile.ProfileID + m_separator + Singleton<ApplicationContainer>.Instance.GlobalConst.PROFILE_MODE, profile.Mode);
             UnityEngine.PlayerPrefs.SetInt(profile.ProfileID + m_separator + Singleton<ApplicationContainer>.Instance.GlobalConst.PLAYER_STRONGBOX_CRYSTAL_COUNT, profile.StrongBoxCrystalCount);
