@@ -31,6 +31,7 @@ namespace Assets.Scripts.Core.SpecialEvent
 
         public void Initialize()
         {
+            InitEvents();
             if (m_isHalloween)
             {
                 m_currentEvents.Add(m_builder.CreateEvent(SpecialEventType.Halloween));
