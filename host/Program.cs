@@ -195,11 +195,14 @@ namespace Host
             }
             catch (Exception e)
             {
-                // as Unity's event system does: the exception of a click is logged, and the game goes on
-                Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e);
+                LogTapException(e);
             }
             return true;
         }
+
+        // as Unity's event system does: the exception of a tap is logged, and the game goes on
+        static void LogTapException(Exception e) =>
+            Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e);
 
         /// <summary>"name>x,y": presses the pointer on the active object of that name whose collider is enabled (the engine sends
         /// the mouse messages to a collider's object), moves it over a frame to the world point (x, y) and releases it there.</summary>
@@ -220,7 +223,7 @@ namespace Host
             }
             catch (Exception e)
             {
-                Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e);
+                LogTapException(e);
             }
             return true;
         }

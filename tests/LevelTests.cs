@@ -34,6 +34,9 @@ namespace Tests
         [InlineData(2)]  // tripples
         [InlineData(4)]  // halves
         [InlineData(5)]  // bigsmall
+        [InlineData(6)]  // tripplespairs (the preview's double-score booster tutorial)
+        [InlineData(7)]  // transformation
+        [InlineData(10)] // associations (the preview's magnet booster tutorial)
         public void ALevelOfEachTypeStartsFromTheMap(int level)
         {
             var boot = new HostRun().Run(1500, "m_playButton", "m_right");

@@ -85,6 +85,7 @@ namespace UnityEngine
         // a data file that the repository ships names a prefab as {"prefab": "Full.Component.TypeName"}: a blank placeholder prefab
         // carrying that component; art as {"asset": "name"}: a blank placeholder asset; and, inside prefab data (ApplyPrefabData),
         // {"child": "Full.Component.TypeName", "name": "...", "fields": {...}}: a child of the prefab carrying that component
+        // (a name "Holder/Name": a child of the prefab's child Holder)
         // (for a GameObject field, the child's object); {"self": "Full.Component.TypeName"}: that component on the object whose data it is
         sealed class ObjectReferenceConverter : JsonConverter
         {
@@ -114,13 +115,20 @@ namespace UnityEngine
                 if (child != null && s_PrefabOwner != null)
                 {
                     string name = (string)data["name"] ?? child.Substring(child.LastIndexOf('.') + 1);
+                    // a name "Holder/Name": the child goes under the owner's child Holder (one that the data made before it)
+                    Transform parent = s_PrefabOwner.transform;
+                    if (name.Contains('/'))
+                    {
+                        parent = parent.Find(name.Substring(0, name.LastIndexOf('/')));
+                        name = name.Substring(name.LastIndexOf('/') + 1);
+                    }
                     GameObject go = (existingValue as Component)?.gameObject ?? existingValue as GameObject;
-                    if (go != null && go.m_Placeholder && go.transform.parent == s_PrefabOwner.transform)
+                    if (go != null && go.m_Placeholder && go.transform.parent == parent)
                         go.name = name;   // the placeholder child that the field holds
                     else
                     {
-                        go = new GameObject(name, 0, s_PrefabOwner.transform is RectTransform) { m_Placeholder = true };
-                        go.transform.SetParentRaw(s_PrefabOwner.transform);
+                        go = new GameObject(name, 0, parent is RectTransform) { m_Placeholder = true };
+                        go.transform.SetParentRaw(parent);
                     }
                     Component c = ApplyComponent(go, FindType(child), data["fields"]?.ToString());
                     return objectType == typeof(GameObject) ? go : (object)c;   // a GameObject field holds the child's object
