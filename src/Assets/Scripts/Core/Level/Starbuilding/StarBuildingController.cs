@@ -155,6 +155,13 @@ namespace Assets.Scripts.Core.Level.Starbuilding
             m_starBuildingProgress.SaveItemProgress(model.LocationName, model.ItemName, level + 1);
             Debug.Log($"[StarBuilding] {model.LocationName} {model.ItemName} built to level {level + 1}");
             ApplicationContainer.Instance.EventHolder.UpdateStarCount();
+            // the item's level-up reward (the scenario's itemReward): pieces of the current chapter's puzzle
+            if (model.PuzzlesForLevelUp > 0)
+            {
+                ApplicationContainer.Instance.DataBaseHolder.GameState.SetState(ApplicationContainer.Instance.GlobalConst.PUZZLES + "_" + ApplicationContainer.Instance.DataBaseHolder.LevelDataController.GetCurrentPuzzleIndex(),
+                    ApplicationContainer.Instance.DataBaseHolder.Profiles.GetPuzzlesCollectedCount() + model.PuzzlesForLevelUp);
+                ApplicationContainer.Instance.EventHolder.OnShowPuzzleWindow(model.PuzzlesForLevelUp);
+            }
         }
 
         private List<StarBuildingModel> GetLocationModels()

@@ -1,0 +1,70 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// What happens around a level: the level-complete window back to the map with the progress and rewards saved, the
+    /// lose window when the level's time runs out and the retry from it, and the puzzle pieces that star building gives.
+    /// </summary>
+    public class LevelFlowTests
+    {
+        // the first level from the map, its five pairs tapped (see LevelTests)
+        static readonly string[] s_firstLevel = new[] { "m_playButton", "m_right", "300", "level_1", "m_playButtonCentral", "600" }
+            .Concat(Enumerable.Repeat(new[] { "LevelItem#0", "LevelItem#1", "120" }, 5).SelectMany(pair => pair)).ToArray();
+
+        [Fact]
+        public void TheLevelCompleteWindowContinuesToTheMapWithTheLevelDoneAndTheNextOpen()
+        {
+            var run = new HostRun().Run(6000, s_firstLevel.Concat(new[] { "600", "m_buttonOk", "600" }).ToArray());
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_buttonOk", run.Log);
+            Assert.Contains("[Addressable] Get Resource: map_1", run.Log.Substring(run.Log.IndexOf("[Adjust] LevelUp: 1")));
+            Assert.Equal("1", run.Saved["level_count_complite"]);
+            Assert.Equal(run.Saved["lcomplete_stars_0"], run.Saved["player_stars_count"]);   // the level's stars, added to the player's
+            Assert.True(int.Parse(run.Saved["CrystalsCount"]) >= 50);                          // at least the level's base crystals
+            Assert.Equal("1", run.Saved["anim_anlock_played__1"]);                             // the map opened the second level
+        }
+
+        [Fact]
+        public void TheLevelsTimeRunsOutTheLoseWindowShowsAndRetryStartsTheLevelAgain()
+        {
+            // the first level's time is 180 s (10800 frames); the player taps nothing, then declines the lose window's offer
+            var run = new HostRun().Run(13500, "m_playButton", "m_right", "300", "level_1", "m_playButtonCentral", "11200",
+                "m_closeButton", "300", "m_buttonRestart", "300", "m_playButtonCentral", "600");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_buttonRestart", run.Log);
+            Assert.Equal(2, Regex.Matches(run.Log, "^Log: LevelLoad", RegexOptions.Multiline).Count);
+            Assert.Equal("1", run.Saved["level_lose_count_0"]);
+            Assert.Equal("3", run.Saved["level_try_count_0"]);   // two tries after the first count
+            Assert.Equal("48", run.Saved["energyCount"]);        // the retry's energy
+            Assert.False(run.Saved.ContainsKey("level_count_complite"));
+        }
+
+        [Fact]
+        public void AStarBuildingItemBuiltGivesItsPuzzlePiecesAndShowsThem()
+        {
+            var boot = new HostRun().Run(1500, "m_playButton", "m_right");
+            string file = Path.Combine(boot.PlayerData, "PlayerPrefs.json");
+            JObject prefs = JObject.Parse(File.ReadAllText(file));
+            string profile = prefs.Properties().First(p => p.Name.EndsWith("_count_enter_game")).Name.Substring(0, 33);
+            prefs[profile + "level_count_complite"] = 1;
+            prefs[profile + "player_stars_count"] = 3;
+            File.WriteAllText(file, prefs.ToString());
+
+            var run = new HostRun(boot.PlayerData).Run(1600, "m_playButton", "m_mapStarBuildingButton", "120", "m_starBuyButton", "60", "m_claimButton", "600");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Equal("1", run.Saved["Area1_item_1"]);
+            Assert.Equal("1", run.Saved["puzzles_0"]);                  // starbuilding.xml: item_1's itemReward
+            Assert.Equal("1", run.Saved["tutorial_stap_number_17"]);    // the puzzle window showed the pieces won
+        }
+    }
+}

@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The map's other offers: the Wheel of Fortune, live on the map from 5 completed levels (its tutorial leads to the
+    /// map button, the window and a free spin whose reward is saved), and the daily rewards offered by the popup queue
+    /// on a new day. The device has no network, so the daily rewards window shows its offline view and grants nothing.
+    /// </summary>
+    public class MapOffersTests
+    {
+        /// <summary>What the wheel's sectors grant: crystals and the boosts (saved by the profile's inventory).</summary>
+        static readonly string[] s_rewardKeys = { "CrystalsCount", "hint", "lineHint", "freezTime", "wildcart_count", "addtime_count", "magnete_count" };
+
+        static readonly Lazy<string> s_firstLaunch = new Lazy<string>(() => new HostRun().Run(1500, "m_playButton", "m_right").PlayerData);
+
+        static int Count(Dictionary<string, string> saved, string key) =>
+            saved.TryGetValue(key, out string value) ? (int)float.Parse(value, System.Globalization.CultureInfo.InvariantCulture) : 0;
+
+        [Fact]
+        public void AFreeSpinOfTheWheelFromTheMapSavesItsReward()
+        {
+            HostRun first = PlayerWithLevels(5);
+            var before = first.Saved;
+            var run = first.Run(2500, "m_playButton", "m_wofTutorButton", "30", "m_freeSpinButtonOne", "400", "m_tapToCloseButton", "60");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_freeSpinButtonOne", run.Log);
+            Assert.Contains("Host: tapped m_tapToCloseButton", run.Log);   // the reward window after the spin
+            var saved = run.Saved;
+            Assert.True(saved.ContainsKey("WOFLastFreeTry"));                // the free spin is spent until its cooldown ends
+            Assert.Equal("1", saved["WheelOfFortune_Tutorial"]);
+            Assert.Equal(-1, Count(saved, "WOF_SPIN_ANIM_FINISHED"));          // the spin ended and its reward was taken
+            Assert.Contains(s_rewardKeys, key => Count(saved, key) > Count(before, key));
+        }
+
+        [Fact]
+        public void TheDailyRewardsOfferedOnANewDayGrantNothingOffline()
+        {
+            HostRun first = PlayerWithLevels(3);
+            string crystals = first.Saved.GetValueOrDefault("CrystalsCount", "0");
+            var run = first.Run(1800, "m_playButton", "200", "m_noInternetRefreshButton", "60", "m_noInternetCloseButton", "60");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("[QueueController] Adding item DailyRewardsOffer to queue", run.Log);
+            Assert.Contains("Host: tapped m_noInternetCloseButton", run.Log);
+            var saved = run.Saved;
+            Assert.Equal("1", saved["popup_shown_DailyRewardsOffer"]);
+            Assert.False(saved.ContainsKey("daily_calendar_reward_day_progress"));   // no day is counted offline
+            Assert.Equal(crystals, saved.GetValueOrDefault("CrystalsCount", "0"));
+        }
+
+        /// <summary>A first launch's player data with the levels completed that a later session saved.</summary>
+        static HostRun PlayerWithLevels(int levelsCompleted)
+        {
+            var run = new HostRun();
+            Directory.CreateDirectory(run.PlayerData);
+            var prefs = JObject.Parse(File.ReadAllText(Path.Combine(s_firstLaunch.Value, "PlayerPrefs.json")));
+            string profile = prefs.Properties().Select(p => p.Name).First(n => n.IndexOf('_') == 32).Substring(0, 33);
+            prefs[profile + "level_count_complite"] = levelsCompleted;
+            File.WriteAllText(Path.Combine(run.PlayerData, "PlayerPrefs.json"), prefs.ToString());
+            foreach (string other in Directory.GetFiles(s_firstLaunch.Value).Where(f => Path.GetFileName(f) != "PlayerPrefs.json"))
+                File.Copy(other, Path.Combine(run.PlayerData, Path.GetFileName(other)));
+            return run;
+        }
+    }
+}
