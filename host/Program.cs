@@ -45,6 +45,12 @@ namespace Host
             ("Assets.Scripts.Core.NewLevels.Items.LevelItem", EventTriggerType.PointerUp, "OnItemMouseUp"),
         };
 
+        /// <summary>The values that the scenes set in the inspector on their objects' components (the scenes are not in the repository).</summary>
+        static readonly (string component, string field, object value)[] s_sceneValues =
+        {
+            ("Assets.Scripts.Core.PartTimeEvents.PartTimeEventController", "m_currentEvent", "Strongbox"),   // the one part-time event there is
+        };
+
         static readonly HashSet<(Object, string)> s_wired = new HashSet<(Object, string)>();
 
         public static int Main(string[] args)
@@ -121,6 +127,14 @@ namespace Host
             var go = new GameObject(name);
             foreach (Type type in components.Select(Find).Where(t => t != null))
                 Placeholders.AddFilledComponent(go, type);
+            // the inspector's values, on each of the root's components that they name (a filled reference holds one in a child)
+            foreach (var (component, field, value) in s_sceneValues)
+                if (Find(component) is Type type)
+                    foreach (Component c in go.GetComponentsInChildren<Component>(true).Where(type.IsInstanceOfType))
+                    {
+                        FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                        info.SetValue(c, info.FieldType.IsEnum ? Enum.Parse(info.FieldType, (string)value) : value);
+                    }
             return go;
         }
 

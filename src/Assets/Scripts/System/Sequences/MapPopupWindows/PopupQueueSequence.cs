@@ -8,7 +8,7 @@ using Zenject;
 namespace Assets.Scripts.System.Sequences.MapPopupWindows
 {
     /// <summary>
-    /// Runs the offer pop-up queue only on the Bootstrap scene and only when no tutorial, window or
+    /// Runs the offer pop-up queue only on the map scene and only when no tutorial, window or
     /// pop-up is showing; every other path releases at once so the chain keeps moving.
     /// </summary>
     public class PopupQueueSequence : ISequence

@@ -50,7 +50,7 @@ namespace Assets.Scripts.UI.Window.PurchaseBoostWindow.Controller
         /// </summary>
         private MotivationTriggerType m_currentMotivationTiggerType;
         /// <summary>
-        /// True for any level whose difficulty is not Normal. It is read by the ad eligibility
+        /// True for any level whose difficulty is not Easy. It is read by the ad eligibility
         /// checks, so it must be set before the models are built.
         /// </summary>
         private bool m_isCommercialLevel;
@@ -222,7 +222,7 @@ namespace Assets.Scripts.UI.Window.PurchaseBoostWindow.Controller
         }
 
         /// <summary>
-        /// A level counts as commercial for any difficulty other than Normal. This flag decides ad
+        /// A level counts as commercial for any difficulty other than Easy. This flag decides ad
         /// eligibility on commercial levels.
         /// </summary>
         private void CheckForCommercialLevel()

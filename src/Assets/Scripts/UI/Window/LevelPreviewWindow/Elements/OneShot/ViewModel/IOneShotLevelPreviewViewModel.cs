@@ -15,12 +15,14 @@ namespace Assets.Scripts.UI.Window.LevelPreviewWindow.Elements.OneShot.ViewModel
         Image WindowDifficultyLabelImage { get; }
         Image WindowDifficultySubLabelImage { get; }
         GameObject FlaskDecor { get; }
-        TextMeshProUGUI CrystalCountRewardText { get; }
+        
+        TextMeshProUGUI CrystalCountRewardText { get; } 
+        
         /// <summary>
         /// Sprite put into every image in BoosterUnlimBackImages.
         /// Sprites swapped in for a single-try level; the mediator never restores the earlier ones.
         /// </summary>
-        Sprite WindowUnlimBackSprite { get; }
+        Sprite WindowUnlimBackSprite { get;  }
         Sprite WindowDifficultySprite { get; }
         Sprite SubLabelDifficultySprite { get; }
     }
