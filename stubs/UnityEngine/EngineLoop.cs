@@ -26,6 +26,8 @@ namespace UnityEngine
         public static void RunFrame()
         {
             System.Threading.SynchronizationContext.SetSynchronizationContext(FrameSynchronizationContext.Instance);
+            // what was asked between frames (by the host's tap) completes first, as at the end of the frame that took the tap
+            RunEndOfFrame();
             Time.Advance();
             InFrame = true;
             try
@@ -46,6 +48,11 @@ namespace UnityEngine
             {
                 InFrame = false;
             }
+            RunEndOfFrame();
+        }
+
+        static void RunEndOfFrame()
+        {
             foreach (Action a in s_EndOfFrame.ToArray())
             {
                 s_EndOfFrame.Remove(a);

@@ -133,10 +133,11 @@ namespace UnityEngine.SceneManagement
             if (CheckRegistered(sceneBuildIndex, sceneBuildIndex.ToString())) LoadLater(sceneBuildIndex, mode);
         }
 
-        // inside a frame the load completes at the frame's end, as in Unity; outside one (the host) at once
+        // the load completes at the frame's end, as in Unity (one asked between frames, by a tap, before the next frame);
+        // the host's first scene at once
         static void LoadLater(int index, LoadSceneMode mode)
         {
-            if (EngineLoop.InFrame) EngineLoop.s_EndOfFrame.Add(() => Load(index, mode));
+            if (EngineLoop.InFrame || s_Loaded.Count > 0) EngineLoop.s_EndOfFrame.Add(() => Load(index, mode));
             else Load(index, mode);
         }
 

@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The extras around the levels: the part-time event (the strongbox) that a completed level's window runs before the
+    /// map, and the mystery balloon on the star-building and puzzle scenes.
+    /// </summary>
+    public class ExtrasTests
+    {
+        /// <summary>A first launch's player data, with the game-state keys that a later session wrote added.</summary>
+        static HostRun PlayerWith(params (string key, int value)[] saved)
+        {
+            var boot = new HostRun().Run(1500, "m_playButton", "m_right");
+            string file = Path.Combine(boot.PlayerData, "PlayerPrefs.json");
+            JObject prefs = JObject.Parse(File.ReadAllText(file));
+            string profile = prefs.Properties().First(p => p.Name.EndsWith("_count_enter_game")).Name.Substring(0, 33);
+            foreach (var (key, value) in saved)
+                prefs[profile + key] = value;
+            File.WriteAllText(file, prefs.ToString());
+            return new HostRun(boot.PlayerData);
+        }
+
+        [Fact]
+        public void ACompletedLevelFillsTheStrongboxAndShowsItsWindowBeforeTheMap()
+        {
+            // the strongbox was offered once on the map (SafePopupItem saves that it showed)
+            var run = PlayerWith(("Strongbox_first_shown", 1)).Run(7000, new[] { "m_playButton", "300", "level_1", "m_playButtonCentral", "600" }
+                .Concat(Enumerable.Repeat(new[] { "LevelItem#0", "LevelItem#1", "120" }, 5).SelectMany(pair => pair))
+                .Concat(new[] { "600", "m_buttonOk", "600", "m_tapToContinueButton", "600" }).ToArray());
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_tapToContinueButton", run.Log);   // the strongbox's fill window, closed by the player
+            Assert.Contains("[Addressable] Get Resource: map_1", run.Log.Substring(run.Log.IndexOf("Host: tapped m_tapToContinueButton")));
+            var saved = run.Saved;
+            Assert.Equal("1", saved["Strongbox_first_opened"]);
+            Assert.Equal(int.Parse(saved["CrystalsCount"]) * 6, int.Parse(saved["player_strongbox_crystal_count"]));   // the level's crystals, times STRONGBOX_MULTIPLIER
+        }
+
+        [Fact]
+        public void TheMysteryBalloonFliesOnTheStarBuildingSceneAndItsTapGrantsNothing()
+        {
+            // after level 12 (mystery_balloon_offer.xml), with the stars to enter star building
+            HostRun player = PlayerWith(("level_count_complite", 13), ("player_stars_count", 3));
+            string crystals = player.Saved.GetValueOrDefault("CrystalsCount", "0");
+            var run = player.Run(2200, "m_playButton", "m_mapStarBuildingButton", "300", "AdButton", "300");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped AdButton", run.Log);   // the balloon's own button
+            var saved = run.Saved;
+            JObject progress = JObject.Parse(saved["mystery_balloon_progress"]);
+            Assert.NotEqual((int)progress["PreviousBalloonColor"], (int)progress["CurrentBalloonColor"]);   // the balloon shown took a new colour
+            Assert.Equal(0, (int)progress["CompletedOffersCount"]);
+            Assert.Equal(crystals, saved.GetValueOrDefault("CrystalsCount", "0"));
+        }
+    }
+}
