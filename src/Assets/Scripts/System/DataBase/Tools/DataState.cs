@@ -10,18 +10,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.System.DataBase.Tools
 {
-    /// <summary>
-    /// One persisted field of a data state, written to JSON under Key.
-    /// </summary>
-    public interface IDataAccessor
-    {
-        string Key       { get; }
-        bool   HasValue  { get; }
-        JToken Serialize();
-        void   Deserialize(JToken jToken);
-        void   Clear();
-    }
-
     public abstract class CloudDataState : AbstractDataState
     {
         protected override bool UseCloud => true;
