@@ -1,9 +1,6 @@
 using System;
-using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests
@@ -27,6 +24,7 @@ namespace Tests
             Assert.Contains("Host: tapped m_buttonOk", run.Log);
             Assert.Contains("[Addressable] Get Resource: map_1", run.Log.Substring(run.Log.IndexOf("[Adjust] LevelUp: 1")));
             Assert.Equal("1", run.Saved["level_count_complite"]);
+            Assert.Equal("0", run.Saved["last_completed_level_index"]);
             Assert.Equal(run.Saved["lcomplete_stars_0"], run.Saved["player_stars_count"]);   // the level's stars, added to the player's
             Assert.True(int.Parse(run.Saved["CrystalsCount"]) >= 50);                          // at least the level's base crystals
             Assert.Equal("1", run.Saved["anim_anlock_played__1"]);                             // the map opened the second level
@@ -46,25 +44,6 @@ namespace Tests
             Assert.Equal("3", run.Saved["level_try_count_0"]);   // two tries after the first count
             Assert.Equal("48", run.Saved["energyCount"]);        // the retry's energy
             Assert.False(run.Saved.ContainsKey("level_count_complite"));
-        }
-
-        [Fact]
-        public void AStarBuildingItemBuiltGivesItsPuzzlePiecesAndShowsThem()
-        {
-            var boot = new HostRun().Run(1500, "m_playButton", "m_right");
-            string file = Path.Combine(boot.PlayerData, "PlayerPrefs.json");
-            JObject prefs = JObject.Parse(File.ReadAllText(file));
-            string profile = prefs.Properties().First(p => p.Name.EndsWith("_count_enter_game")).Name.Substring(0, 33);
-            prefs[profile + "level_count_complite"] = 1;
-            prefs[profile + "player_stars_count"] = 3;
-            File.WriteAllText(file, prefs.ToString());
-
-            var run = new HostRun(boot.PlayerData).Run(1600, "m_playButton", "m_mapStarBuildingButton", "120", "m_starBuyButton", "60", "m_claimButton", "600");
-
-            Assert.Empty(run.Exceptions);
-            Assert.Equal("1", run.Saved["Area1_item_1"]);
-            Assert.Equal("1", run.Saved["puzzles_0"]);                  // starbuilding.xml: item_1's itemReward
-            Assert.Equal("1", run.Saved["tutorial_stap_number_17"]);    // the puzzle window showed the pieces won
         }
     }
 }

@@ -5,29 +5,11 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>A level from the map: the first level's element, its preview, Play, the "CoreGame" scene built by the level's
-    /// builder, the player's taps on matching items, the level completed and its progress saved.</summary>
+    /// <summary>A level from the map: the level's element, its preview, Play, the "CoreGame" scene built by the level's
+    /// builder, the player's taps on matching items, the level completed and its progress saved (the first level, of pairs,
+    /// is played in LevelFlowTests, on to the level-complete window and back to the map).</summary>
     public class LevelTests
     {
-        [Fact]
-        public void TheFirstLevelStartsFromTheMapAndIsCompletedByTappingItsPairs()
-        {
-            // the first level holds five pairs; the builder makes the two items of a pair one after the other,
-            // and a matched pair leaves the level, so the first two items left are always a pair
-            var taps = new[] { "m_playButton", "m_right", "300", "level_1", "m_playButtonCentral", "600" }
-                .Concat(Enumerable.Repeat(new[] { "LevelItem#0", "LevelItem#1", "120" }, 5).SelectMany(pair => pair)).ToArray();
-
-            var run = new HostRun().Run(4000, taps);
-
-            Assert.Empty(run.Exceptions);
-            Assert.Contains("Host: tapped m_playButtonCentral", run.Log);
-            Assert.Contains("Use sprits atlass Cammon", run.Log);
-            Assert.Contains("[Adjust] LevelUp: 1", run.Log);
-            Assert.Equal("1", run.Saved["level_count_complite"]);
-            Assert.Equal("0", run.Saved["last_completed_level_index"]);
-            Assert.True(float.Parse(run.Saved["level_score_0"], System.Globalization.CultureInfo.InvariantCulture) > 0);
-        }
-
         /// <summary>Each other live type is completed from the map by tapping the items that its rules match (all the items
         /// of one ID, created one after the other), and its completion is saved.</summary>
         [Theory]

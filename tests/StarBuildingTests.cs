@@ -41,6 +41,8 @@ namespace Tests
             Assert.Contains("Host: tapped m_claimButton", run.Log);
             Assert.Equal("1", run.Saved["Area1_item_1"]);
             Assert.Equal("2", run.Saved["player_stars_count"]);
+            Assert.Equal("1", run.Saved["puzzles_0"]);                  // starbuilding.xml: item_1's itemReward
+            Assert.Equal("1", run.Saved["tutorial_stap_number_17"]);    // the puzzle window showed the pieces won
             Assert.Contains("[Addressable] Get Resource: map_1", run.Log.Substring(run.Log.IndexOf("Host: tapped m_SBMapButton")));
         }
 
