@@ -45,11 +45,16 @@ namespace Host
             ("Assets.Scripts.Core.NewLevels.Items.LevelItem", EventTriggerType.PointerUp, "OnItemMouseUp"),
         };
 
-        /// <summary>The values that the scenes set in the inspector on their objects' components (the scenes are not in the repository).</summary>
+        /// <summary>The values that the scenes set in the inspector on their objects' components (the scenes are not in the repository);
+        /// a value read from the environment is a run's setting, and with none set the component keeps its own value.</summary>
         static readonly (string component, string field, object value)[] s_sceneValues =
         {
             ("Assets.Scripts.Core.PartTimeEvents.PartTimeEventController", "m_currentEvent", "Strongbox"),   // the one part-time event there is
+            ("Assets.Scripts.System.Application.ApplicationContainer", "m_pingAddress", Setting("PING_ADDRESS")),   // the address that tells the game it is online
         };
+
+        // a run's setting: the environment's value, or null where it sets none
+        static string Setting(string name) => Environment.GetEnvironmentVariable(name) is string value && value != "" ? value : null;
 
         static readonly HashSet<(Object, string)> s_wired = new HashSet<(Object, string)>();
 
@@ -74,6 +79,7 @@ namespace Host
             }
             foreach (string tap in taps)
                 Debug.LogWarning("Host: no active button named " + tap + " showed");
+            EngineLoop.Quit();
             return 0;
         }
 
@@ -129,7 +135,7 @@ namespace Host
                 Placeholders.AddFilledComponent(go, type);
             // the inspector's values, on each of the root's components that they name (a filled reference holds one in a child)
             foreach (var (component, field, value) in s_sceneValues)
-                if (Find(component) is Type type)
+                if (value != null && Find(component) is Type type)
                     foreach (Component c in go.GetComponentsInChildren<Component>(true).Where(type.IsInstanceOfType))
                     {
                         FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);

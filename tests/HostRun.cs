@@ -32,6 +32,7 @@ namespace Tests
             foreach (string tap in taps)
                 start.ArgumentList.Add(tap);
             start.Environment["PLAYER_DATA"] = PlayerData;
+            start.Environment["PING_ADDRESS"] = "127.0.0.1";   // this machine answers the game's ping
             using (Process process = Process.Start(start))
             {
                 var error = process.StandardError.ReadToEndAsync();

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Application): a player on a device, its data in the player-data folder the host names.
+// Stand-in for the Unity engine (UnityEngine.Application): a player on a device on a local network, its data in the player-data folder the host names.
 namespace UnityEngine
 {
     public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11 }
@@ -12,7 +12,7 @@ namespace UnityEngine
         public static bool isPlaying => true;
         public static string version => "1.0";
         public static int targetFrameRate { get; set; } = -1;
-        public static NetworkReachability internetReachability => NetworkReachability.NotReachable;
+        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
         /// <summary>src/Assets, found like the Resources folder.</summary>
         public static string dataPath => System.IO.Path.GetDirectoryName(Resources.Root);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (SystemInfo, QualitySettings, Caching, Ping): a device with no network.
+// Stand-in for the Unity engine (SystemInfo, QualitySettings, Caching, Ping): a device on a local network.
 using System;
 using System.IO;
 
@@ -50,11 +50,24 @@ namespace UnityEngine
         public static Cache currentCacheForWriting => new Cache();
     }
 
-    // with no network, a ping never answers
+    // an ICMP echo to the address; done when its reply comes (a ping that gets no reply is never done)
     public sealed class Ping
     {
-        public Ping(string address) { }
-        public bool isDone => false;
-        public void DestroyPing() { }
+        volatile bool m_Done;
+        System.Net.NetworkInformation.Ping m_Ping = new System.Net.NetworkInformation.Ping();
+
+        public Ping(string address)
+        {
+            m_Ping.SendPingAsync(address, 5000).ContinueWith(t =>
+                m_Done = t.Status == System.Threading.Tasks.TaskStatus.RanToCompletion && t.Result.Status == System.Net.NetworkInformation.IPStatus.Success);
+        }
+
+        public bool isDone => m_Done;
+
+        public void DestroyPing()
+        {
+            m_Ping?.Dispose();
+            m_Ping = null;
+        }
     }
 }

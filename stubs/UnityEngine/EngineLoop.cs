@@ -70,6 +70,19 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The player quits, as the engine does on quit: each active behaviour gets OnApplicationPause(true) and
+        /// OnApplicationQuit, then the objects of every scene are destroyed, the last built first (OnDisable, OnDestroy).</summary>
+        public static void Quit()
+        {
+            System.Threading.SynchronizationContext.SetSynchronizationContext(FrameSynchronizationContext.Instance);
+            RunEndOfFrame();
+            Lifecycle.Broadcast("OnApplicationPause", true);
+            Lifecycle.Broadcast("OnApplicationQuit");
+            GameObject[] roots = GameObject.s_All.FindAll(g => g.m_Transform.m_Parent == null).ToArray();
+            for (int i = roots.Length - 1; i >= 0; i--)
+                Object.DestroyNow(roots[i]);
+        }
+
         /// <summary>The host: build() creates the scene's root objects; SceneManager.LoadScene calls it with that scene current.</summary>
         public static void RegisterScene(string name, Action build) => SceneManagement.SceneManager.Register(name, build);
 

@@ -457,6 +457,11 @@ namespace Assets.Scripts.Core
             // Only the flowers and bags events have their progress reset when the level was not
             // won.
             ITimedGameEvent ev = hub.FindFirstActiveTimedEvent();
+            if (ev == null)
+            {
+                return;
+            }
+
             var type = ev.Info.Type;
             switch (type)
             {
@@ -520,7 +525,7 @@ namespace Assets.Scripts.Core
 
         public void PingNetwork(Action onComplete)
         {
-            m_ping = StartCoroutine(PingSequence("8.8.8.8", onComplete));
+            m_ping = StartCoroutine(PingSequence(ApplicationContainer.Instance.PingAddress, onComplete));
         }
 
         IEnumerator PingSequence(string address, Action onComplete)

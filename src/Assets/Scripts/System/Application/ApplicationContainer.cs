@@ -83,6 +83,7 @@ namespace Assets.Scripts.System.Application
         [SerializeField] private bool m_isSurvey = false;
         [SerializeField] private bool m_isUseLocalScenario = false;
         [SerializeField] private bool m_isUseLocalDifficultySettings = false;
+        [SerializeField] private string m_pingAddress = "8.8.8.8";
 
         [SerializeField] private GameTimeManager m_gameTimeManager;
 
@@ -187,6 +188,7 @@ namespace Assets.Scripts.System.Application
         public bool IsTutorialEnabled => m_isTutorialEnabled;
         public bool IsLocalScenario => m_isUseLocalScenario;
         public bool IsLocalDifficultySettings => m_isUseLocalDifficultySettings;
+        public string PingAddress => m_pingAddress;
         public Texture2D CursorTexture => m_cursoreTexture;
         public Texture2D HammerCursorTexture => m_hammerCursorTexture;
 
