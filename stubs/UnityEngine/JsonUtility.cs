@@ -85,7 +85,7 @@ namespace UnityEngine
         // a data file that the repository ships names a prefab as {"prefab": "Full.Component.TypeName"}: a blank placeholder prefab
         // carrying that component; art as {"asset": "name"}: a blank placeholder asset; and, inside prefab data (ApplyPrefabData),
         // {"child": "Full.Component.TypeName", "name": "...", "fields": {...}}: a child of the prefab carrying that component
-        // (a name "Holder/Name": a child of the prefab's child Holder)
+        // (a name "Holder/Name": a child of the prefab's child Holder; "with": ["Full.Component.TypeName", ...]: more components on it)
         // (for a GameObject field, the child's object); {"self": "Full.Component.TypeName"}: that component on the object whose data it is
         sealed class ObjectReferenceConverter : JsonConverter
         {
@@ -131,6 +131,8 @@ namespace UnityEngine
                         go.transform.SetParentRaw(parent);
                     }
                     Component c = ApplyComponent(go, FindType(child), data["fields"]?.ToString());
+                    foreach (JToken with in data["with"] ?? new JArray())   // the other components on the child's object
+                        ApplyComponent(go, FindType((string)with), null);
                     return objectType == typeof(GameObject) ? go : (object)c;   // a GameObject field holds the child's object
                 }
                 if (prefab == null) return existingValue;
