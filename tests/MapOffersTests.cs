@@ -10,7 +10,7 @@ namespace Tests
     /// <summary>
     /// The map's other offers: the Wheel of Fortune, live on the map from 5 completed levels (its tutorial leads to the
     /// map button, the window and a free spin whose reward is saved), and the daily rewards offered by the popup queue
-    /// on a new day. The device has no network, so the daily rewards window shows its offline view and grants nothing.
+    /// on a new day, whose window shows its online view and counts the day.
     /// </summary>
     public class MapOffersTests
     {
@@ -40,19 +40,17 @@ namespace Tests
         }
 
         [Fact]
-        public void TheDailyRewardsOfferedOnANewDayGrantNothingOffline()
+        public void TheDailyRewardsOfferedOnANewDayCountTheDayOnline()
         {
             HostRun first = PlayerWithLevels(3);
-            string crystals = first.Saved.GetValueOrDefault("CrystalsCount", "0");
-            var run = first.Run(1800, "m_playButton", "200", "m_noInternetRefreshButton", "60", "m_noInternetCloseButton", "60");
+            var run = first.Run(1800, "m_playButton", "200");
 
             Assert.Empty(run.Exceptions);
             Assert.Contains("[QueueController] Adding item DailyRewardsOffer to queue", run.Log);
-            Assert.Contains("Host: tapped m_noInternetCloseButton", run.Log);
             var saved = run.Saved;
             Assert.Equal("1", saved["popup_shown_DailyRewardsOffer"]);
-            Assert.False(saved.ContainsKey("daily_calendar_reward_day_progress"));   // no day is counted offline
-            Assert.Equal(crystals, saved.GetValueOrDefault("CrystalsCount", "0"));
+            Assert.True(saved.ContainsKey("daily_calendar_reward_last_visit_datetime"));   // the day is counted online
+            Assert.Equal("1", saved["daily_tarot_reward_day_progress"]);
         }
 
         /// <summary>A first launch's player data with the levels completed that a later session saved.</summary>
