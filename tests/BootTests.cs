@@ -19,6 +19,7 @@ namespace Tests
             Assert.Contains("[Addressable] Get Resource: map_1", first.Log);
             Assert.Equal("1", first.Saved["history_begin_0"]);
             Assert.Equal("1", first.Saved["count_enter_game"]);
+            Assert.True(first.Saved.ContainsKey("game_permanent_events_hub"));   // the events hub saves its events when the player quits
 
             var second = new HostRun(first.PlayerData).Run(Frames, "m_playButton", "m_right");
 

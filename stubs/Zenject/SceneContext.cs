@@ -14,7 +14,7 @@ namespace Zenject
     /// the installers ran, inactive ones included, creates every local binding that has
     /// IInitializable, ITickable, IDisposable or ILateDisposable among its contracts, and calls
     /// Initialize in BindExecutionOrder order. Tick runs each frame before Update; when the context
-    /// is destroyed (its scene unloads) it calls Dispose, then LateDispose.
+    /// is destroyed (its scene unloads, or the player quits) it calls Dispose, then LateDispose.
     /// </summary>
     public class SceneContext : MonoBehaviour
     {
@@ -72,6 +72,13 @@ namespace Zenject
         void Tick()
         {
             foreach (ITickable tickable in m_tickables) tickable.Tick();
+        }
+
+        // on quit the contexts are destroyed first, the last run first, while the scenes' other objects still stand
+        void OnApplicationQuit()
+        {
+            for (int i = s_running.Count - 1; i >= 0; i--)
+                DestroyImmediate(s_running[i].gameObject);
         }
 
         void OnDestroy()
