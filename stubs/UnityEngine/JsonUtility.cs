@@ -142,7 +142,7 @@ namespace UnityEngine
                 GameObject stale = (existingValue as Component)?.gameObject ?? existingValue as GameObject;
                 if (stale != null && stale.m_Placeholder && s_PrefabOwner != null && stale.transform.parent == s_PrefabOwner.transform)
                     Object.DestroyImmediate(stale);
-                return Resources.Load(prefab, type);
+                return Resources.Load(prefab, type, s_PrefabOwner != null && s_PrefabOwner.transform is RectTransform);
             }
         }
 

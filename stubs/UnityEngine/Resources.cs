@@ -46,7 +46,10 @@ namespace UnityEngine
 
         public static Object Load(string path) => Load(path, typeof(Object));
 
-        public static Object Load(string path, Type type)
+        public static Object Load(string path, Type type) => Load(path, type, false);
+
+        // ui: a prefab that a UI prefab's data names, itself a UI prefab
+        internal static Object Load(string path, Type type, bool ui)
         {
             if (path == null) return null;
             if (type == typeof(Object))
@@ -56,10 +59,10 @@ namespace UnityEngine
                     if (pair.Key.Item1 == path && pair.Value != null && !(pair.Value is TextAsset)) return pair.Value;
                 type = FindFile(path) is string file && !IsPrefabData(file) ? typeof(TextAsset) : typeof(GameObject);
             }
-            if (type == typeof(GameObject)) return Prefab(path);
+            if (type == typeof(GameObject)) return Prefab(path, ui);
             if (typeof(Component).IsAssignableFrom(type))
             {
-                GameObject prefab = Prefab(path);
+                GameObject prefab = Prefab(path, ui);
                 return prefab.GetComponent(type) ?? (type.IsAbstract || type.IsInterface ? null : Placeholders.AddFilledComponent(prefab, type));
             }
             if (s_Cache.TryGetValue((path, type), out Object cached) && cached != null) return cached;
@@ -99,11 +102,12 @@ namespace UnityEngine
 
         static string LastSegment(string path) => path.Substring(path.LastIndexOf('/') + 1);
 
-        // a blank placeholder prefab: a GameObject in no scene, the template that Instantiate copies
-        static GameObject Prefab(string path)
+        // a blank placeholder prefab: a GameObject in no scene, the template that Instantiate copies; the root of a UI prefab
+        // (the game keeps them under Prefabs/UI/) is a RectTransform, as the engine gives it
+        static GameObject Prefab(string path, bool ui)
         {
             if (s_Prefabs.TryGetValue(path, out GameObject go) && go != null) return go;
-            go = new GameObject(LastSegment(path), 0, false) { m_Placeholder = true };
+            go = new GameObject(LastSegment(path), 0, ui || path.StartsWith("Prefabs/UI/")) { m_Placeholder = true };
             s_Prefabs[path] = go;
             string file = FindFile(path);
             if (file != null && file.EndsWith(".json")) JsonUtility.ApplyPrefabData(go, File.ReadAllText(file));
