@@ -34,6 +34,8 @@ namespace Host
             ("Assets.Scripts.UI.Panel.ScreenHistory.ScreenHistory", "m_buttonOk", "OnOkButtonClick", null),
             ("UI.Window.MainTasksWindow.TasksController.TaskElement", "m_claimButton", "OnClaimButtonClick", null),
             ("Assets.Scripts.UI.Window.ShopWindow.SmallCrystalShopWindowElement", null, "OnButtonClick", null),
+            ("Assets.Scripts.UI.Window.SisonWindow.SeasonElement_1", "m_enter", "OnEnterCklick", null),
+            ("Assets.Scripts.UI.Window.SisonWindow.SeasonElement_2", "m_enter", "OnEnterCklick", null),
         };
 
         /// <summary>The pointer listeners that the prefabs set on a scene object's EventTrigger: the component on that object,

@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The meta game's windows around the map: the language of the options, the seasons window of the menu, the tasks
+    /// window with its tabs, the location complete window of star building, and the music of the options.
+    /// </summary>
+    public class MetaWindowTests
+    {
+        static readonly Lazy<string> s_firstLaunch = new Lazy<string>(() => new HostRun().Run(1500, "m_playButton", "m_right").PlayerData);
+
+        /// <summary>A first launch's player data, with the game-state keys that a later session wrote added.</summary>
+        static HostRun PlayerWith(params (string key, object value)[] saved)
+        {
+            var run = new HostRun();
+            Directory.CreateDirectory(run.PlayerData);
+            foreach (string file in Directory.GetFiles(s_firstLaunch.Value))
+                File.Copy(file, Path.Combine(run.PlayerData, Path.GetFileName(file)));
+            string prefsFile = Path.Combine(run.PlayerData, "PlayerPrefs.json");
+            JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
+            string profile = prefs.Properties().First(p => p.Name.EndsWith("_count_enter_game")).Name.Substring(0, 33);
+            foreach (var (key, value) in saved)
+                prefs[profile + key] = JToken.FromObject(value);
+            File.WriteAllText(prefsFile, prefs.ToString());
+            return run;
+        }
+
+        [Fact]
+        public void ALanguageConfirmedIsSavedAndACancelInTheNextRunKeepsIt()
+        {
+            var chosen = PlayerWith().Run(900, "m_optionsButton", "m_changeLanguageButton", "French", "m_confirmButton");
+
+            Assert.Empty(chosen.Exceptions);
+            Assert.Contains("Host: tapped m_confirmButton", chosen.Log);
+            Assert.Equal("French", chosen.Saved["I2 Language"]);
+
+            // the next run opens the window on the saved language, so a cancel goes back to it
+            var cancelled = new HostRun(chosen.PlayerData).Run(900, "m_optionsButton", "m_changeLanguageButton", "German", "m_cancleButton");
+
+            Assert.Empty(cancelled.Exceptions);
+            Assert.Contains("Host: tapped m_cancleButton", cancelled.Log);
+            Assert.Equal("French", cancelled.Saved["I2 Language"]);
+        }
+
+        [Fact]
+        public void OnceTheFinalStoryIsDonePlayShowsTheSeasonsAndTheFirstSeasonEntersItsMap()
+        {
+            var run = PlayerWith(("FinalStory_Tutorial", 1), ("level_count_complite", 1)).Run(700, "m_playButton", "60", "m_enter", "200");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_enter", run.Log);
+            Assert.Contains("[Addressable] Get Resource: map_1", run.Log.Substring(run.Log.IndexOf("Host: tapped m_enter")));
+            Assert.Equal("1", run.Saved["active_season"]);
+            Assert.Equal("2", run.Saved["count_enter_game"]);
+        }
+    }
+}
