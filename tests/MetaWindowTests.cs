@@ -58,5 +58,24 @@ namespace Tests
             Assert.Equal("1", run.Saved["active_season"]);
             Assert.Equal("2", run.Saved["count_enter_game"]);
         }
+
+        [Fact]
+        public void TheTasksWindowSwitchesTabsFromTheMapAndFromStarBuildingWhereATaskIsClaimed()
+        {
+            // past the first level and its map tutorials (each saved as done), with the stars for star building's first item
+            var run = PlayerWith(("level_count_complite", 1), ("Gamestart_Tutorial", 1), ("FirstLevel_Tutorial", 1), ("EnterName_Tutorial", 1),
+                ("Enter_To_SB_First", 1), ("player_stars_count", 5)).Run(2000, "m_playButton", "200",
+                // from the map: the leaderboard tab fills, the tabs switch, a reopen clears the leaderboard, the map tab leads to star building
+                "m_mapTasksButton", "60", "m_tasksButtonThreeTabs", "60", "m_leaderboardButtonThreeTabs", "60", "m_closeButton", "60",
+                "m_mapTasksButton", "60", "m_tasksButtonThreeTabs", "60", "m_sbButton", "300",
+                // from star building: the tabs switch back to the tasks, and the first task is claimed
+                "m_starBuyButton", "60", "m_leaderboardButtonThreeTabs", "60", "m_tasksButtonThreeTabs", "60", "m_claimButton", "300");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("[Addressable] Get Resource: starbuilding_1", run.Log.Substring(run.Log.IndexOf("Host: tapped m_sbButton")));
+            Assert.Contains("Host: tapped m_claimButton", run.Log);
+            Assert.Equal("1", run.Saved["Area1_item_1"]);
+            Assert.Equal("2", run.Saved["player_stars_count"]);
+        }
     }
 }
