@@ -9,7 +9,7 @@ namespace Assets.Scripts.Core.Level.Starbuilding
 {
     /// <summary>
     /// The star building scene: shows the current location and answers the panel and the tasks
-    /// window with its items, and builds an item when the player spends stars on it.
+    /// window with its items, and builds an item when the player spends stars on it (the location's last one completes the location).
     /// </summary>
     public class StarBuildingController : MonoBehaviour
     {
@@ -161,6 +161,12 @@ namespace Assets.Scripts.Core.Level.Starbuilding
                 ApplicationContainer.Instance.DataBaseHolder.GameState.SetState(ApplicationContainer.Instance.GlobalConst.PUZZLES + "_" + ApplicationContainer.Instance.DataBaseHolder.LevelDataController.GetCurrentPuzzleIndex(),
                     ApplicationContainer.Instance.DataBaseHolder.Profiles.GetPuzzlesCollectedCount() + model.PuzzlesForLevelUp);
                 ApplicationContainer.Instance.EventHolder.OnShowPuzzleWindow(model.PuzzlesForLevelUp);
+            }
+            // the location's last item built: the location complete window, with the location's picture (two a location: rebuilt, improved)
+            if (GetLocationModels().TrueForAll(m => m_starBuildingProgress.GetItemProgress(m.LocationName, m.ItemName) >= m.StarsForLevelUp.Count))
+            {
+                ApplicationContainer.Instance.EventHolder.ShowLocationCompleteWindow(
+                    ApplicationContainer.Instance.GlobalConst.FIRST_SB_FIX_SPRITE_INDEX + m_locationManager.CurrentLocation.ID * 2, null);
             }
         }
 
