@@ -455,6 +455,8 @@ public class AudioController : MonoBehaviour
 
     public void SetMusicVolume(float value)
     {
+        // a fade that runs would take the volume back to the one it started toward
+        EndCurrentFadeRoutine();
         m_musikSource.volume = value;
     }
 
