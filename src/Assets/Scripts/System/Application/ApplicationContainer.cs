@@ -584,6 +584,7 @@ namespace Assets.Scripts.System.Application
             // Unlike the guarded objects above, these are created fresh every time this method
             // runs.
             m_personalOfferController = new PersonalOfferController();
+            m_personalOfferController.Initialize();
             
             m_energyController = new EnergyController();
             m_energyService = new EnergyService();
