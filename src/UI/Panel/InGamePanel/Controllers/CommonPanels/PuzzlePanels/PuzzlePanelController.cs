@@ -217,7 +217,7 @@ namespace UI.Panel.InGamePanel.Controllers.CommonPanels.PuzzlePanels
                     Instance.DataBaseHolder.LevelDataController.GetCurrentMapIndex() - 1;
             m_panelTutorialController.SbButtonTutorialClick();
             Singleton<Assets.Scripts.System.Application.ApplicationContainer>.Instance.EventHolder.
-                OnCloseStepTutorialEvent();
+                OnCloseStepTutorial();
             // Map and puzzle are unloaded before star building opens, and the state machine switch
             // comes last so Exit of this panel runs after the events have fired.
             Singleton<Assets.Scripts.System.Application.ApplicationContainer>.Instance.EventHolder
