@@ -89,5 +89,39 @@ namespace Tests
             Assert.Equal("1", run.Saved["Area1_item_1"]);
             Assert.Contains("Host: tapped m_closeWindowButton", run.Log);   // the location complete window's only button
         }
+
+        [Fact]
+        public void TheInfoLoopWindowsShowFromThePuzzleCounterTheStarsButtonAndAClaimWithTooFewStars()
+        {
+            // pieces of the first puzzle collected, two stars, the puzzle's and the map's tutorials done
+            var run = PlayerWith(("level_count_complite", 1), ("player_stars_count", 2), ("puzzles_0", 3), ("tutorial_stap_number_17", 1),
+                ("tutorial_stap_number_24", 1), ("tutorial_stap_number_25", 1), ("tutorial_stap_number_26", 1), ("CompletePuzzle_Tutorial", 1),
+                ("WaitForCompletePuzzle_Tutorial", 1), ("Gamestart_Tutorial", 1), ("FirstLevel_Tutorial", 1), ("EnterName_Tutorial", 1), ("Enter_To_SB_First", 1))
+                .Run(1600, "m_playButton", "m_mapPuzzleButton", "120", "m_puzzleCounterButton", "60", "m_buutonClose", "60",
+                    "m_puzzleStarBuildingButton", "300", "m_starBuyButton", "60", "m_starsButton", "60", "m_buutonClose", "60",
+                    "m_claimButton", "60", "m_buutonClose", "60");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("[Addressable] Get Resource: starbuilding_1", run.Log.Substring(run.Log.IndexOf("Host: tapped m_puzzleStarBuildingButton")));
+            Assert.Equal(3, run.Log.Split('\n').Count(l => l == "Log: Host: tapped m_buutonClose"));   // the info loop windows' close button
+            Assert.Equal("2", run.Saved["player_stars_count"]);
+        }
+
+        [Fact]
+        public void ANewerBuildInTheDownloadedConfigShowsTheUpdatePrompt()
+        {
+            // the feature config as the game keeps a downloaded one, naming a build newer than this one (1.0)
+            HostRun player = PlayerWith();
+            string configs = Path.Combine(player.PlayerData, "Scenario", "Configs", "Features", "Experiment", "NotPaying");
+            Directory.CreateDirectory(configs);
+            File.WriteAllText(Path.Combine(configs, "feature_config.xml"),
+                "<feature_config>\n  <setting configName=\"Experiment\"/>\n  <setting Buildversion=\"1.1.0\"/>\n</feature_config>\n");
+
+            var run = player.Run(500, "m_installButton", "60");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_installButton", run.Log);
+            Assert.Contains("OpenURL: ", run.Log);
+        }
     }
 }
