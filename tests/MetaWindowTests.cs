@@ -8,7 +8,7 @@ namespace Tests
 {
     /// <summary>
     /// The meta game's windows around the map: the language of the options, the seasons window of the menu, the tasks
-    /// window with its tabs, the location complete window of star building, and the music of the options.
+    /// window with its tabs, the location complete window of star building, the info loop windows and the update prompt.
     /// </summary>
     public class MetaWindowTests
     {
