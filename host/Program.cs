@@ -24,7 +24,9 @@ namespace Host
         static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
 
         /// <summary>The onClick listeners that the prefabs set in the inspector (the prefabs are not in the repository):
-        /// the component, its field that holds the button's object (null: the component's own object), and the component's method that the button calls (with its argument).</summary>
+        /// the component, its field that holds the button's object (null: the component's own object; a name that no field has: the
+        /// component's child of that name, a button that the code never names), and the component's method that the button calls
+        /// (with its argument); on a toggle, the method is its value-changed listener.</summary>
         static readonly (string component, string field, string method, object[] arguments)[] s_prefabButtons =
         {
             ("Assets.Scripts.UI.Panel.MainMenu.MainMenu", "m_playButton", "OnPlayButtonClick", null),
@@ -36,6 +38,11 @@ namespace Host
             ("Assets.Scripts.UI.Window.ShopWindow.SmallCrystalShopWindowElement", null, "OnButtonClick", null),
             ("Assets.Scripts.UI.Window.SisonWindow.SeasonElement_1", "m_enter", "OnEnterCklick", null),
             ("Assets.Scripts.UI.Window.SisonWindow.SeasonElement_2", "m_enter", "OnEnterCklick", null),
+            ("Assets.Scripts.UI.Panel.MainMenu.MainMenu", "m_profileButton", "OnProfileButtonClick", null),
+            ("Assets.Scripts.UI.Window.ListPlayers.ListPlayers", "m_buttonNewProfile", "OnNewProfileClick", null),
+            ("Assets.Scripts.UI.Window.ListPlayers.ListPlayers", "m_buttonOk", "OnOkButtonClick", null),
+            ("Assets.Scripts.UI.Window.ListPlayers.ListPlayers", "m_buttonDeleteProfile", "OnDeleteButtonClick", null),
+            ("Assets.Scripts.UI.Tools.ToggleTool", "m_toggle", "OnChangeToggle", null),
         };
 
         /// <summary>The pointer listeners that the prefabs set on a scene object's EventTrigger: the component on that object,
@@ -53,6 +60,7 @@ namespace Host
         {
             ("Assets.Scripts.Core.PartTimeEvents.PartTimeEventController", "m_currentEvent", "Strongbox"),   // the one part-time event there is
             ("Assets.Scripts.System.Application.ApplicationContainer", "m_pingAddress", Setting("PING_ADDRESS")),   // the address that tells the game it is online
+            ("Assets.Scripts.System.Application.ApplicationContainer", "m_isDebugMode", Setting("DEBUG_BUILD")),   // "true": a development build (the console)
         };
 
         // a run's setting: the environment's value, or null where it sets none
@@ -100,6 +108,7 @@ namespace Host
                     camera.AddComponent<Camera>();
                     Root("ApplicationContainer", "Assets.Scripts.System.Application.ApplicationContainer",
                         "Assets.Scripts.Core.SpecialEvent.SpecialEventsHolder", "Assets.Scripts.Core.PartTimeEvents.PartTimeEventController");
+                    Root("Console", "Assets.Scripts.System.Application.Console");
                 }));
             EngineLoop.RegisterScene("Map", () => Context(
                 new[] { "MapSceneInstaller" }, new string[0],
@@ -141,7 +150,7 @@ namespace Host
                     foreach (Component c in go.GetComponentsInChildren<Component>(true).Where(type.IsInstanceOfType))
                     {
                         FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                        info.SetValue(c, info.FieldType.IsEnum ? Enum.Parse(info.FieldType, (string)value) : value);
+                        info.SetValue(c, info.FieldType.IsEnum ? Enum.Parse(info.FieldType, (string)value) : Convert.ChangeType(value, info.FieldType));
                     }
             return go;
         }
@@ -170,11 +179,14 @@ namespace Host
                 {
                     if (!s_wired.Add((owner, field)))
                         continue;
+                    FieldInfo info = field == null ? null : type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     var target = field == null ? (Component)owner   // no field: the button is on the component's own object
-                        : (Component)type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
-                    Button button = target.GetComponent<Button>() ?? target.gameObject.AddComponent<Button>();
+                        : info == null ? Child((Component)owner, field) : (Component)info.GetValue(owner);
                     MethodInfo call = type.GetMethod(method);
-                    button.onClick.AddListener(() => call.Invoke(owner, arguments));
+                    if (target is Toggle toggle)   // a toggle (the field holds it) calls its listener on a change of value
+                        toggle.onValueChanged.AddListener(_ => call.Invoke(owner, arguments));
+                    else
+                        (target.GetComponent<Button>() ?? target.gameObject.AddComponent<Button>()).onClick.AddListener(() => call.Invoke(owner, arguments));
                 }
             }
             foreach (var (component, pointer, method) in s_prefabPointers)
@@ -194,11 +206,33 @@ namespace Host
             }
         }
 
+        // the button of that name that the component's prefab holds
+        static Component Child(Component owner, string name)
+        {
+            Transform child = owner.transform.Find(name);
+            if (child == null)
+            {
+                child = new GameObject(name).transform;
+                child.SetParent(owner.transform, false);
+            }
+            return child;
+        }
+
         /// <summary>Invokes the onClick of the active, interactable button whose object has that name; with no such button,
         /// gives the active scene object of that name the pointer click that the engine delivers to it (the pointer handlers'
         /// down, up and click, and the mouse messages).</summary>
         public static bool Tap(string name)
         {
+            if (name.StartsWith("key:"))   // "key:Escape": the key goes down in the next frame
+            {
+                Input.PressKey(Enum.Parse<KeyCode>(name.Substring(4)));
+                return true;
+            }
+            if (name.StartsWith("text:"))   // "text:abc": the text is typed in the next frame
+            {
+                Input.TypeText(name.Substring(5));
+                return true;
+            }
             if (name.Contains('>'))
                 return Drag(name.Substring(0, name.IndexOf('>')), name.Substring(name.IndexOf('>') + 1));
             Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name && b.isActiveAndEnabled && b.interactable);

@@ -1,4 +1,5 @@
-// Stand-in for TextMesh Pro (TMPro): text components that keep their text and settings, draw nothing.
+// Stand-in for TextMesh Pro (TMPro): text components that keep their text and settings, draw nothing; the input field that is
+// activated takes the text that the host types.
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -63,6 +64,16 @@ namespace TMPro
             }
         }
 
-        public void ActivateInputField() { }
+        static TMP_InputField s_focused;
+
+        /// <summary>The field takes the keyboard: what the host types goes into it, one character at a time.</summary>
+        public void ActivateInputField() => s_focused = this;
+
+        protected virtual void LateUpdate()
+        {
+            if (s_focused != this) return;
+            foreach (char c in Input.inputString)
+                text = m_Text + c;
+        }
     }
 }

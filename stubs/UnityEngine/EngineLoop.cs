@@ -22,7 +22,8 @@ namespace UnityEngine
         internal static readonly List<Action> s_EndOfFrame = new List<Action>();
 
         /// <summary>One frame: time advances 1/60 s (times timeScale), then Start of new behaviours, BeforeUpdate,
-        /// coroutines and Invoke, Update, LateUpdate, AfterLateUpdate, end-of-frame coroutines, the destroy queue.</summary>
+        /// coroutines and Invoke, Update, LateUpdate, AfterLateUpdate, OnGUI, end-of-frame coroutines, the destroy queue;
+        /// the keys that the host pressed for the frame are up again at its end.</summary>
         public static void RunFrame()
         {
             System.Threading.SynchronizationContext.SetSynchronizationContext(FrameSynchronizationContext.Instance);
@@ -41,6 +42,8 @@ namespace UnityEngine
                 Lifecycle.RunUpdates("Update");
                 Lifecycle.RunUpdates("LateUpdate");
                 Hook(AfterLateUpdate);
+                Lifecycle.RunUpdates("OnGUI");
+                GUI.EndFrame();
                 Coroutine.StepAll(true);
                 RunDestroys();
             }
@@ -49,6 +52,7 @@ namespace UnityEngine
                 InFrame = false;
             }
             RunEndOfFrame();
+            Input.EndFrame();
         }
 
         static void RunEndOfFrame()

@@ -39,7 +39,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable
+    public class Toggle : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class ToggleEvent : UnityEvent<bool> { }
@@ -61,6 +61,12 @@ namespace UnityEngine.UI
         }
 
         public bool isOn { get => m_IsOn; set => Set(value, true); }
+
+        /// <summary>A click on an active, interactable toggle turns it over, as in Unity.</summary>
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (isActiveAndEnabled && interactable) isOn = !isOn;
+        }
 
         internal void Set(bool value, bool notify)
         {
