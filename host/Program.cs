@@ -61,6 +61,7 @@ namespace Host
             ("Assets.Scripts.Core.PartTimeEvents.PartTimeEventController", "m_currentEvent", "Strongbox"),   // the one part-time event there is
             ("Assets.Scripts.System.Application.ApplicationContainer", "m_pingAddress", Setting("PING_ADDRESS")),   // the address that tells the game it is online
             ("Assets.Scripts.System.Application.ApplicationContainer", "m_isDebugMode", Setting("DEBUG_BUILD")),   // "true": a development build (the console)
+            ("Assets.Scripts.Core.SpecialEvent.SpecialEventsHolder", "m_isHalloween", Setting("HALLOWEEN_BUILD")),   // "true": a build that carries Halloween
         };
 
         // a run's setting: the environment's value, or null where it sets none

@@ -85,7 +85,8 @@ namespace UnityEngine
         // a data file that the repository ships names a prefab as {"prefab": "Full.Component.TypeName"}: a blank placeholder prefab
         // carrying that component; art as {"asset": "name"}: a blank placeholder asset; and, inside prefab data (ApplyPrefabData),
         // {"child": "Full.Component.TypeName", "name": "...", "fields": {...}}: a child of the prefab carrying that component
-        // (a name "Holder/Name": a child of the prefab's child Holder; "with": ["Full.Component.TypeName", ...]: more components on it)
+        // (a name "Holder/Name": a child of the prefab's child Holder; "with": ["Full.Component.TypeName", ...]: more components on it;
+        // "active": false: the child starts inactive)
         // (for a GameObject field, the child's object); {"self": "Full.Component.TypeName"}: that component on the object whose data it is
         sealed class ObjectReferenceConverter : JsonConverter
         {
@@ -133,6 +134,8 @@ namespace UnityEngine
                     Component c = ApplyComponent(go, FindType(child), data["fields"]?.ToString());
                     foreach (JToken with in data["with"] ?? new JArray())   // the other components on the child's object
                         ApplyComponent(go, FindType((string)with), null);
+                    if ((bool?)data["active"] == false)
+                        go.SetActive(false);   // "active": false: a child that the prefab holds inactive
                     return objectType == typeof(GameObject) ? go : (object)c;   // a GameObject field holds the child's object
                 }
                 if (prefab == null) return existingValue;
