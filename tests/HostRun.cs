@@ -17,6 +17,9 @@ namespace Tests
         public string Log { get; private set; }
         public string PlayerData { get; }
 
+        /// <summary>The run's settings (the environment's values that the host reads), such as DEBUG_BUILD.</summary>
+        public Dictionary<string, string> Settings { get; } = new Dictionary<string, string>();
+
         public HostRun(string playerData = null)
         {
             PlayerData = playerData ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
@@ -33,6 +36,8 @@ namespace Tests
                 start.ArgumentList.Add(tap);
             start.Environment["PLAYER_DATA"] = PlayerData;
             start.Environment["PING_ADDRESS"] = "127.0.0.1";   // this machine answers the game's ping
+            foreach (var setting in Settings)
+                start.Environment[setting.Key] = setting.Value;
             using (Process process = Process.Start(start))
             {
                 var error = process.StandardError.ReadToEndAsync();

@@ -6,7 +6,8 @@ namespace Tests
 {
     /// <summary>
     /// What happens around a level: the level-complete window back to the map with the progress and rewards saved, the
-    /// lose window when the level's time runs out and the retry from it, and the puzzle pieces that star building gives.
+    /// lose window when the level's time runs out and the retry from it, the back key's level menu, and the puzzle pieces that
+    /// star building gives.
     /// </summary>
     public class LevelFlowTests
     {
@@ -27,6 +28,15 @@ namespace Tests
             Assert.Equal(run.Saved["lcomplete_stars_0"], run.Saved["player_stars_count"]);   // the level's stars, added to the player's
             Assert.True(int.Parse(run.Saved["CrystalsCount"]) >= 50);                          // at least the level's base crystals
             Assert.Equal("1", run.Saved["anim_anlock_played__1"]);                             // the map opened the second level
+        }
+
+        [Fact]
+        public void TheBackKeyInALevelOpensItsMenu()
+        {
+            var run = new HostRun().Run(1800, "m_playButton", "m_right", "300", "level_1", "m_playButtonCentral", "600", "key:Escape", "m_continueButtonOne");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_continueButtonOne", run.Log);   // the level menu's continue button showed
         }
 
         [Fact]

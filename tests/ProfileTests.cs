@@ -6,7 +6,8 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The profile: the options window, the profile window's avatars, and what the profile saves for the next run.</summary>
+    /// <summary>The profile: the options window, the profile window's avatars and the name typed in the enter-name window, the
+    /// players list (profiles created, chosen and deleted), and what the profile saves for the next run.</summary>
     public class ProfileTests
     {
         const int Frames = 900;
@@ -48,6 +49,42 @@ namespace Tests
             Assert.Empty(second.Exceptions);
             Assert.Contains("Host: tapped m_closeWindowButton", second.Log);
             Assert.Equal(1f, float.Parse(second.Saved["profile_music_volume"], CultureInfo.InvariantCulture));
+        }
+
+        [Fact]
+        public void ANameTypedInTheEnterNameWindowIsCleanedAndSavedAndTheNextRunReadsItBackAnEmptyNameIsRefused()
+        {
+            // OK on the empty field does nothing (it stays off), so the window stays open for the name typed after it
+            var naming = new HostRun().Run(Frames, "m_optionsButton", "m_changeProfileButton", "m_inputtext", "m_buttonOk", "text:Jo hn!", "m_buttonOk");
+
+            Assert.Empty(naming.Exceptions);
+            Assert.Contains("Host: tapped text:Jo hn!", naming.Log);
+            Assert.Equal("John", naming.Saved["profile_name"]);   // the space and the "!" cleaned
+
+            // confirming in the profile window saves the profile as the run read it
+            var next = new HostRun(naming.PlayerData).Run(Frames, "m_optionsButton", "m_changeProfileButton", "m_confirmButton");
+
+            Assert.Contains("Host: tapped m_confirmButton", next.Log);
+            Assert.Equal("John", next.Saved["profile_name"]);
+        }
+
+        [Fact]
+        public void TwoProfilesCreatedTheChosenOneStartsTheNextRunWhichDeletesTheOther()
+        {
+            // the players list: "m_toggle#0" is the list's own template entry, #1 and #2 the profiles Test_0 and Test_1
+            var creating = new HostRun().Run(600, "m_profileButton", "m_buttonNewProfile", "m_buttonNewProfile", "m_toggle#1", "m_buttonOk");
+
+            Assert.Empty(creating.Exceptions);
+            Assert.Equal("Test_0|Test_1", creating.Saved["name_profiles"]);
+            Assert.Equal("Test_0", creating.Saved["last_profile_name"]);
+
+            var deleting = new HostRun(creating.PlayerData).Run(600, "m_profileButton", "m_toggle#2", "m_buttonDeleteProfile", "m_yesButton");
+
+            Assert.Empty(deleting.Exceptions);
+            Assert.True(deleting.Saved.ContainsKey("Test_0_first_enter_datetime"));   // the run started on Test_0
+            Assert.False(deleting.Saved.ContainsKey("Test_1_first_enter_datetime"));
+            Assert.Equal("Test_0", deleting.Saved["name_profiles"]);
+            Assert.Equal("Test_0", deleting.Saved["last_profile_name"]);
         }
 
         // a state of the current profile, under the key the game's GameState writes ("<profile id>_<key>"); the profile id
