@@ -145,7 +145,8 @@ namespace UnityEngine
                 GameObject stale = (existingValue as Component)?.gameObject ?? existingValue as GameObject;
                 if (stale != null && stale.m_Placeholder && s_PrefabOwner != null && stale.transform.parent == s_PrefabOwner.transform)
                     Object.DestroyImmediate(stale);
-                return Resources.Load(prefab, type, s_PrefabOwner != null && s_PrefabOwner.transform is RectTransform);
+                Object loaded = Resources.Load(prefab, type, s_PrefabOwner != null && s_PrefabOwner.transform is RectTransform);
+                return objectType == typeof(GameObject) ? (loaded as Component)?.gameObject : loaded;   // a GameObject field holds the prefab's object
             }
         }
 
