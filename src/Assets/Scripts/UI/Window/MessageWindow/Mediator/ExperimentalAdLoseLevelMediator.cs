@@ -415,6 +415,9 @@ namespace Assets.Scripts.UI.Window.MessageWindow.Mediator
             m_viewModel.LoseLevelSecondAdButton.image.raycastTarget = false;
             await m_viewModel.AnimatedExperimentalElement.OnButtonClicked();
             AnimateWindowHide();
+            // No ad is shown after the crown element, so the flow ends as an ad closed without a
+            // reward would end it: the window shows again with its close button unlocked.
+            onAdClose?.Invoke();
         }
         
         private void ShowExperimentalRewards()
