@@ -9,7 +9,8 @@ namespace Tests
     /// <summary>
     /// The timed game events: a cups tournament that an earlier session scheduled (its dates come from the server, which
     /// is not here) starts on the map once the player has completed the levels that the feature config asks for (6), and
-    /// the map shows its invite, which opens the tournament's window.
+    /// the map shows its invite, which opens the tournament's window. Joining asks whether PlayFab is logged in, which logs
+    /// in: the cloud save is then validated and uploaded, and a level's result is sent after the level.
     /// </summary>
     public class EventTests
     {
@@ -40,6 +41,23 @@ namespace Tests
             Assert.Contains("Host: tapped m_SBMapButton", run.Log);
             Assert.DoesNotContain("scenario_cups.xml", run.Log);
             Assert.Contains("Host: no active button named m_cupEventEntryButton showed", run.Log);
+        }
+
+        [Fact]
+        public void JoiningTheCupsLogsInToPlayFabWhichTakesTheCloudSaveAndALevelsResult()
+        {
+            // the join finds no login yet (the no-connection window, retried) and starts one; the next level is played meanwhile
+            var taps = s_taps.Take(6).Concat(new[] { "30", "m_confirmButton", "30", "m_retryButton", "30", "m_closeButton", "level_7", "m_playButtonCentral", "600" })
+                .Concat(Enumerable.Repeat(new[] { "LevelItem#0", "LevelItem#1", "LevelItem#2", "120", "LevelItem#0", "LevelItem#1", "120" }, 3).SelectMany(t => t));
+            var run = PlayerWithScheduledCups(levelsCompleted: 6).Run(3300, taps.ToArray());
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("[Playfab] Login success with id: ", run.Log);
+            Assert.Contains("ValidateCloudSave DONE ver=0", run.Log);                 // the stand-in holds no save yet
+            Assert.Contains("[BULK_UPLOAD] ALL portions done: success=True", run.Log);   // so the whole save is uploaded
+            int levelUp = run.Log.IndexOf("[Adjust] LevelUp: 7");
+            Assert.True(levelUp > 0);
+            Assert.Contains("SendDataNow: DONE, DataVersion=2", run.Log.Substring(levelUp));   // the level's result, after the level
         }
 
         /// <summary>
