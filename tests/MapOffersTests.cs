@@ -10,7 +10,8 @@ namespace Tests
     /// <summary>
     /// The map's other offers: the Wheel of Fortune, live on the map from 5 completed levels (its tutorial leads to the
     /// map button, the window and a free spin whose reward is saved), and the daily rewards offered by the popup queue
-    /// on a new day, whose window shows its online view and counts the day.
+    /// on a new day: the window's online view claims the day, its tarot variant opens from it, and what they give is saved
+    /// once the cards are taken; a second claim on the same day is refused.
     /// </summary>
     public class MapOffersTests
     {
@@ -40,17 +41,26 @@ namespace Tests
         }
 
         [Fact]
-        public void TheDailyRewardsOfferedOnANewDayCountTheDayOnline()
+        public void TheDailyRewardOfANewDayIsClaimedOnceAndItsTarotCardsAreTaken()
         {
             HostRun first = PlayerWithLevels(3);
-            var run = first.Run(1800, "m_playButton", "200");
+            // the claim, then the tarot variant: a card, the tutorial's free pick, a second card, take them all
+            var run = first.Run(2000, "m_playButton", "m_tapToButton", "120", "m_cardButton", "200", "m_tutorialWatchButton", "200", "m_cardButton", "200",
+                "m_getRewardButton", "m_tapToCloseButton", "m_gotchaButton", "60");
 
             Assert.Empty(run.Exceptions);
-            Assert.Contains("[QueueController] Adding item DailyRewardsOffer to queue", run.Log);
+            Assert.Contains("Host: tapped m_gotchaButton", run.Log);   // the end window after the rewards
             var saved = run.Saved;
-            Assert.Equal("1", saved["popup_shown_DailyRewardsOffer"]);
-            Assert.True(saved.ContainsKey("daily_calendar_reward_last_visit_datetime"));   // the day is counted online
-            Assert.Equal("1", saved["daily_tarot_reward_day_progress"]);
+            Assert.Equal("1", saved["daily_calendar_reward_day_progress"]);
+            Assert.Equal("1", saved["daily_calendar_reward_collected_1"]);
+            int crystals = Count(saved, "CrystalsCount"), boosts = s_rewardKeys.Skip(1).Sum(key => Count(saved, key));
+            Assert.True(crystals >= 10);                  // the first day's crystals
+            Assert.True(crystals - 10 + boosts > 0);      // and what the two cards drew (crystals or boosts)
+
+            var again = new HostRun(run.PlayerData).Run(600, "m_playButton");
+
+            Assert.Contains("[PopupShowController] Is available: DailyRewardsOffer = False", again.Log);
+            Assert.Equal("1", again.Saved["daily_calendar_reward_day_progress"]);
         }
 
         /// <summary>A first launch's player data with the levels completed that a later session saved.</summary>
