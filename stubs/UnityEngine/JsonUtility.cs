@@ -124,13 +124,12 @@ namespace UnityEngine
                         name = name.Substring(name.LastIndexOf('/') + 1);
                     }
                     GameObject go = (existingValue as Component)?.gameObject ?? existingValue as GameObject;
-                    if (go != null && go.m_Placeholder && (go.transform.parent == parent || go.transform.parent == s_PrefabOwner.transform))
-                    {
-                        go.name = name;   // the placeholder child that the field holds, moved under its holder
-                        if (go.transform.parent != parent) go.transform.SetParentRaw(parent);
-                    }
+                    if (go != null && go.m_Placeholder && go.transform.parent == parent)
+                        go.name = name;   // the placeholder child that the field holds
                     else
                     {
+                        if (go != null && go.m_Placeholder && go.transform.parent == s_PrefabOwner.transform)
+                            Object.DestroyImmediate(go);   // the field's blank child: the data's child under its holder stands for it
                         go = new GameObject(name, 0, parent is RectTransform) { m_Placeholder = true };
                         go.transform.SetParentRaw(parent);
                     }
