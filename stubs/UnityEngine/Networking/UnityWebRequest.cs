@@ -1,4 +1,4 @@
-// Stand-in for Unity's web requests (UnityEngine.Networking): answers as a device with no network; nothing ever opens a socket.
+// Stand-in for Unity's web requests (UnityEngine.Networking): the game's servers are not here, so a request finds no host; nothing ever opens a socket.
 using System;
 using System.Text;
 
@@ -29,11 +29,11 @@ namespace UnityEngine.Networking
         public static UnityWebRequest Get(string uri) =>
             new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerBuffer() };
 
-        /// <summary>The form's fields would be the body; with no network it is never sent.</summary>
+        /// <summary>The form's fields would be the body; with no server here it is never sent.</summary>
         public static UnityWebRequest Post(string uri, WWWForm formData) =>
             new UnityWebRequest(uri, "POST") { downloadHandler = new DownloadHandlerBuffer() };
 
-        /// <summary>Starts the request; with no network it fails on the next frame as a host that can't be reached.</summary>
+        /// <summary>Starts the request; with no server here it fails on the next frame as a host that can't be reached.</summary>
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (m_Operation != null) throw new InvalidOperationException("UnityWebRequest has already been sent");

@@ -1,4 +1,4 @@
-// Stand-in for Unity's web form (UnityEngine.WWWForm): keeps its fields; with no network it is never sent anywhere.
+// Stand-in for Unity's web form (UnityEngine.WWWForm): keeps its fields; with no server here it is never sent anywhere.
 using System.Collections.Generic;
 
 namespace UnityEngine
