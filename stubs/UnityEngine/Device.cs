@@ -50,24 +50,24 @@ namespace UnityEngine
         public static Cache currentCacheForWriting => new Cache();
     }
 
-    // an ICMP echo to the address; done when its reply comes (a ping that gets no reply is never done)
+    // an ICMP echo to the address; done when its reply comes (a ping that gets no reply is never done). The frames' clock
+    // is not the wall's, so the echo is waited for here, up to the second of real time that a caller gives a ping.
     public sealed class Ping
     {
-        volatile bool m_Done;
-        System.Net.NetworkInformation.Ping m_Ping = new System.Net.NetworkInformation.Ping();
+        readonly bool m_Done;
 
         public Ping(string address)
         {
-            m_Ping.SendPingAsync(address, 5000).ContinueWith(t =>
-                m_Done = t.Status == System.Threading.Tasks.TaskStatus.RanToCompletion && t.Result.Status == System.Net.NetworkInformation.IPStatus.Success);
+            try
+            {
+                using (var ping = new System.Net.NetworkInformation.Ping())
+                    m_Done = ping.Send(address, 1000).Status == System.Net.NetworkInformation.IPStatus.Success;
+            }
+            catch (System.Net.NetworkInformation.PingException) { }
         }
 
         public bool isDone => m_Done;
 
-        public void DestroyPing()
-        {
-            m_Ping?.Dispose();
-            m_Ping = null;
-        }
+        public void DestroyPing() { }
     }
 }
