@@ -30,8 +30,9 @@ namespace UnityEngine
     public sealed class SpriteRenderer : Renderer
     {
         Vector2? m_Size;
+        [SerializeField] private Sprite m_Sprite;
 
-        public Sprite sprite { get; set; }
+        public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
         public Color color { get; set; } = Color.white;
 
         // the drawn size in world units: set by the caller, else the sprite's own (100 pixels a unit)
