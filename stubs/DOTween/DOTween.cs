@@ -35,6 +35,13 @@ namespace DG.Tweening
             }
         }
 
+        // as DOTween's safe mode, on by default: an error inside a tween's callback is logged as a warning, and the tween goes on
+        internal static void SafeCall(TweenCallback callback)
+        {
+            try { callback?.Invoke(); }
+            catch (Exception e) { Debug.LogWarning("DOTween: an error inside a tween callback was taken care of: " + e); }
+        }
+
         public static Sequence Sequence() => new Sequence();
 
         /// <summary>Kills the tweens whose target or id is <paramref name="targetOrId"/>; returns how many.</summary>

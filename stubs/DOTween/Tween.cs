@@ -78,7 +78,7 @@ namespace DG.Tweening
             {
                 m_Started = true;
                 Startup();
-                if (callbacks) m_OnStart?.Invoke();
+                if (callbacks) DOTween.SafeCall(m_OnStart);
                 if (!m_Active) return;
             }
             float from = m_Position, d = m_Duration;
@@ -102,12 +102,12 @@ namespace DG.Tweening
                     ApplyLoop(k, k == kTo ? pTo : 0f, callbacks);
             }
             if (!m_Active) return;
-            if (callbacks) m_OnUpdate?.Invoke();
+            if (callbacks) DOTween.SafeCall(m_OnUpdate);
             bool done = to >= full;
             if (done && !m_Complete)
             {
                 m_Complete = true;
-                if (callbacks) onComplete?.Invoke();
+                if (callbacks) DOTween.SafeCall(onComplete);
                 m_Finished?.Invoke();
             }
             else if (!done) m_Complete = false;
@@ -253,7 +253,7 @@ namespace DG.Tweening
                 if (it.Tween == null)
                 {
                     bool passed = forward ? it.At > from + Eps && it.At <= to + Eps : it.At >= to - Eps && it.At < from - Eps;
-                    if (passed && callbacks) it.Callback?.Invoke();
+                    if (passed && callbacks) DOTween.SafeCall(it.Callback);
                     continue;
                 }
                 Tween t = it.Tween;
