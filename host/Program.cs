@@ -52,6 +52,7 @@ namespace Host
             ("Assets.Scripts.Core.Map.MapElement", EventTriggerType.PointerClick, "OnClick"),
             ("Assets.Scripts.Core.NewLevels.Items.LevelItem", EventTriggerType.PointerDown, "OnItemMouseDown"),
             ("Assets.Scripts.Core.NewLevels.Items.LevelItem", EventTriggerType.PointerUp, "OnItemMouseUp"),
+            ("Assets.Scripts.Core.NewLevels.Items.MemoriesCard", EventTriggerType.PointerUp, "OnItemMouseUp"),
         };
 
         /// <summary>The values that the scenes set in the inspector on their objects' components (the scenes are not in the repository);
