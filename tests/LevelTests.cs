@@ -48,14 +48,15 @@ namespace Tests
         [InlineData(18, "LevelItem#0 LevelItem#1 120", 6)]
         // as the series above, each picture twice on the field
         [InlineData(20, "LevelItem#24 LevelItem#25 LevelItem#26 120 LevelItem#16 LevelItem#17 LevelItem#18 120 LevelItem#8 LevelItem#9 LevelItem#10 120 LevelItem#0 LevelItem#1 LevelItem#2 120", 1)]
-        // ten pairs against the bot, which takes the highest IDs: the player's five lowest first win
-        [InlineData(21, "300 LevelItem#0 LevelItem#1 120 LevelItem#0 LevelItem#1 120 LevelItem#0 LevelItem#1 120 LevelItem#0 LevelItem#1 120 LevelItem#0 LevelItem#1 120", 1, "LevelBot_Tutorial")]
+        // twenty pairs against the bot, which takes the highest IDs: the player's ten lowest first win (after the bot's intro)
+        [InlineData(21, "300 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60", 1, "LevelBot_Tutorial")]
         public void ALevelOfEachTypeIsCompletedByTappingTheItemsItsRulesMatch(int level, string match, int times, string done = null)
         {
             var taps = new[] { "m_playButton", "300", "level_" + (level + 1), "m_playButtonCentral", "600" }
                 .Concat(Enumerable.Repeat(match.Split(' '), times).SelectMany(t => t)).ToArray();
 
-            var run = PlayerPastLevelsBefore(level, done).Run(2400, taps);
+            // the taps' waits, a frame a tap, and 300 frames for the last match and the level's completion
+            var run = PlayerPastLevelsBefore(level, done).Run(taps.Sum(t => int.TryParse(t, out int wait) ? wait : 1) + 300, taps);
 
             Assert.Empty(run.Exceptions);
             Assert.Contains("[Adjust] LevelUp: " + (level + 1), run.Log);
@@ -69,7 +70,7 @@ namespace Tests
         [Fact]
         public void ALevelAgainstTheBotIsLostWhenTheBotFinishesFirst()
         {
-            var run = PlayerPastLevelsBefore(21, "LevelBot_Tutorial").Run(4000, "m_playButton", "300", "level_22", "m_playButtonCentral", "3300", "m_closeButton", "300");
+            var run = PlayerPastLevelsBefore(21, "LevelBot_Tutorial").Run(5700, "m_playButton", "300", "level_22", "m_playButtonCentral", "5000", "m_closeButton", "300");
 
             Assert.Empty(run.Exceptions);
             Assert.Contains("[Bot]Bot Speed base = 3", run.Log);
