@@ -9,8 +9,10 @@ namespace Tests
     /// <summary>
     /// The timed game events: a cups tournament that an earlier session scheduled (its dates come from the server, which
     /// is not here) starts on the map once the player has completed the levels that the feature config asks for (6), and
-    /// the map shows its invite, which opens the tournament's window. Joining asks whether PlayFab is logged in, which logs
-    /// in: the cloud save is then validated and uploaded, and a level's result is sent after the level.
+    /// the map shows its invite, which opens the tournament's window, whose join leads to the tournament's cycled levels.
+    /// Joining asks whether PlayFab is logged in, which logs in: the cloud save is then validated and uploaded, and a
+    /// level's result is sent after the level. A tournament that ends during a run; and the seasonal events of a seasonal
+    /// build (New Year).
     /// </summary>
     public class EventTests
     {
@@ -30,6 +32,7 @@ namespace Tests
             Assert.Contains("scenario_cups.xml. text = ", run.Log);   // the event's Start loads the tournament's levels
             Assert.Contains("Host: tapped m_cupEventEntryButton", run.Log);
             Assert.Contains("Host: tapped m_closeButton", run.Log);
+            Assert.Contains("Is available: NewYearOffer = False", run.Log);   // no seasonal event in a build without the setting
         }
 
         [Fact]
@@ -61,25 +64,104 @@ namespace Tests
         }
 
         /// <summary>
-        /// A first launch's player data, then what a later session with the server wrote: the completed levels and a cups
-        /// event scheduled from an hour ago for three days (the hub saves its type and status as numbers: Cups, Scheduled).
+        /// The window's join asks for the server's sign-in first (the no-connection window, retried once the game has
+        /// logged in); then the join goes to the server, which answers with an error, and the leaderboard's play button
+        /// opens the cycled level's preview; its six pairs won, the level's stars are the cups saved in the event's progress.
         /// </summary>
-        static HostRun PlayerWithScheduledCups(int levelsCompleted)
+        [Fact]
+        public void TheCycledLevelIsPlayedFromTheTournamentsWindowAndItsCupsSaved()
+        {
+            var taps = s_taps.Take(6).Concat(new[] { "30", "m_confirmButton", "30", "m_retryButton", "660", "m_confirmButton", "60", "m_playButton", "300", "m_playButtonCentral", "600" })
+                .Concat(Enumerable.Repeat(new[] { "LevelItem#0", "LevelItem#1", "120" }, 6).SelectMany(pair => pair))
+                .Concat(new[] { "600", "m_buttonOk", "300" }).ToArray();
+
+            var run = PlayerWithScheduledCups(levelsCompleted: 6).Run(5500, taps);
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_buttonOk", run.Log);
+            Assert.DoesNotContain("[CUPS] Join Name", run.Log);   // the join's answer is the server's error
+            JObject progress = JObject.Parse(run.Saved["permanent_game_event_0_progress"]);
+            Assert.True((bool)progress["IsEntryWindowWatched"]);
+            Assert.Equal(1, (int)progress["CurrentLevelIndexValue"]);
+            Assert.InRange((int)progress["TotalCupsCollectedValue"], 1, 3);
+            Assert.Contains(progress["TotalCupsCollectedValue"].ToString(), run.Saved["CloudUnsavedCupScores"]);   // the score waits for the server
+            Assert.Contains("MapLoad", run.Log.Substring(run.Log.LastIndexOf("LevelLoad")));   // the win window continues to the map
+        }
+
+        /// <summary>
+        /// A tournament saved as running, whose end falls in the run's first seconds: on the map the hub finishes it (its
+        /// round's statistics kept), and the map's popups after the next level show its score count, which the player closes;
+        /// the hub's finished status is saved when the player quits.
+        /// </summary>
+        [Fact]
+        public void ATournamentThatEndsDuringARunShowsItsScoreCountAfterTheNextLevel()
+        {
+            var taps = new[] { "m_playButton", "300", "level_7", "m_playButtonCentral", "600" }
+                .Concat(Enumerable.Repeat(new[] { "LevelItem#0", "LevelItem#1", "LevelItem#2", "120", "LevelItem#0", "LevelItem#1", "120" }, 3).SelectMany(t => t))
+                .Concat(new[] { "600", "m_buttonOk", "60", "m_buttonOk", "600", "m_closeButton" }).ToArray();
+            var player = PlayerWithCups(6, Cups(status: 4, TimeSpan.FromSeconds(2)), new JObject { ["IsEntryWindowWatched"] = true, ["TotalCupsCollectedValue"] = 3 });
+
+            var run = player.Run(5000, taps);
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Is available: CupsFinalizeCountDown = False", run.Log);   // the first map's popups, before the end
+            Assert.Contains("[QueueController] Adding item CupsFinalizeCountDown to queue", run.Log);
+            Assert.Contains("Host: tapped m_closeButton", run.Log);
+            Assert.Equal("1", run.Saved["popup_shown_CupsFinalizeCountDown"]);
+            Assert.Equal(6, (int)JArray.Parse(run.Saved["game_permanent_events_hub"])[0]["Status"]);   // Finished
+            var round = JObject.Parse(run.Saved["permanent_game_event_0_progress"])["PersonalEventRankingProgress"].Single();
+            Assert.Equal(3, (int)round["TotalCupsCollected"]);
+        }
+
+        /// <summary>A New Year build (SEASONAL_BUILD=newyear) on a later launch: the New Year main menu, the map's New Year
+        /// popup, whose button opens the shop's New Year crystal packs (the Santa pack first).</summary>
+        [Fact]
+        public void ANewYearBuildShowsItsMainMenuItsPopupAndItsShop()
+        {
+            var player = PlayerWithCups(0);
+            player.Settings["SEASONAL_BUILD"] = "newyear";
+
+            var run = player.Run(1000, "MainMenuNewYear(Clone)", "m_playButton", "200", "m_startButton", "60", "m_newYearOfferPrefab(Clone)");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped MainMenuNewYear(Clone)", run.Log);
+            Assert.Contains("[QueueController] Adding item NewYearOffer to queue", run.Log);
+            Assert.Contains("Host: tapped m_startButton", run.Log);
+            Assert.Contains("Host: tapped m_newYearOfferPrefab(Clone)", run.Log);
+            Assert.Equal("1", run.Saved["popup_shown_NewYearOffer"]);
+        }
+
+        static HostRun PlayerWithScheduledCups(int levelsCompleted) => PlayerWithCups(levelsCompleted, Cups(status: 3, TimeSpan.FromDays(3)));
+
+        /// <summary>A cups event from an hour ago to the given time from now, in the form the hub saves (its type and status as
+        /// numbers: Cups, and Scheduled or Active).</summary>
+        static JObject Cups(int status, TimeSpan finish)
+        {
+            long now = DateTime.UtcNow.Ticks;
+            return new JObject
+            {
+                ["ID"] = 0, ["Name"] = "Cups", ["CurrentEventID"] = null, ["Type"] = 2,
+                ["StartTimestamp"] = now - TimeSpan.TicksPerHour, ["FinishTimestamp"] = now + finish.Ticks,
+                ["TreasureCloudTimestamp"] = 0, ["Status"] = status, ["IsEntryPopupReady"] = false,
+            };
+        }
+
+        /// <summary>
+        /// A first launch's player data, then what a later session with the server wrote: the completed levels, a cups event
+        /// and its progress.
+        /// </summary>
+        static HostRun PlayerWithCups(int levelsCompleted, JObject cups = null, JObject progress = null)
         {
             var run = new HostRun();
             Directory.CreateDirectory(run.PlayerData);
             string file = Path.Combine(run.PlayerData, "PlayerPrefs.json");
             var prefs = JObject.Parse(File.ReadAllText(Path.Combine(s_firstLaunch.Value, "PlayerPrefs.json")));
             string profile = prefs.Properties().Select(p => p.Name).First(n => n.IndexOf('_') == 32).Substring(0, 33);
-            long now = DateTime.UtcNow.Ticks;
-            var cups = new JObject
-            {
-                ["ID"] = 0, ["Name"] = "Cups", ["CurrentEventID"] = null, ["Type"] = 2,
-                ["StartTimestamp"] = now - TimeSpan.TicksPerHour, ["FinishTimestamp"] = now + 3 * TimeSpan.TicksPerDay,
-                ["TreasureCloudTimestamp"] = 0, ["Status"] = 3, ["IsEntryPopupReady"] = false,
-            };
             prefs[profile + "level_count_complite"] = levelsCompleted;
-            prefs[profile + "game_permanent_events_hub"] = new JArray(cups).ToString(Newtonsoft.Json.Formatting.None);
+            if (cups != null)
+                prefs[profile + "game_permanent_events_hub"] = new JArray(cups).ToString(Newtonsoft.Json.Formatting.None);
+            if (progress != null)
+                prefs[profile + "permanent_game_event_0_progress"] = progress.ToString(Newtonsoft.Json.Formatting.None);
             File.WriteAllText(file, prefs.ToString());
             foreach (string other in Directory.GetFiles(s_firstLaunch.Value).Where(f => Path.GetFileName(f) != "PlayerPrefs.json"))
                 File.Copy(other, Path.Combine(run.PlayerData, Path.GetFileName(other)));
