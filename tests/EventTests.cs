@@ -131,6 +131,21 @@ namespace Tests
             Assert.Equal("1", run.Saved["popup_shown_NewYearOffer"]);
         }
 
+        /// <summary>A Halloween build (SEASONAL_BUILD=halloween) past its dates (GlobalConst's): its event stays off, so the
+        /// shop's crystal tab has the regular packs, and the map has no Halloween element (the code creates none).</summary>
+        [Fact]
+        public void AHalloweenBuildPastItsDatesKeepsItsEventOff()
+        {
+            var player = PlayerWithCups(0);
+            player.Settings["SEASONAL_BUILD"] = "halloween";
+
+            var run = player.Run(1000, "m_playButton", "200", "m_crystalShopButton", "60", "m_smallSrystalOfferPrefab(Clone)", "m_halloweenButton");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_smallSrystalOfferPrefab(Clone)", run.Log);
+            Assert.Contains("Host: no active button named m_halloweenButton showed", run.Log);
+        }
+
         static HostRun PlayerWithScheduledCups(int levelsCompleted) => PlayerWithCups(levelsCompleted, Cups(status: 3, TimeSpan.FromDays(3)));
 
         /// <summary>A cups event from an hour ago to the given time from now, in the form the hub saves (its type and status as

@@ -559,8 +559,9 @@ namespace Assets.Scripts.UI.Window.ShopWindow.Mediator
         }
 
         /// <summary>
-        /// IsAnyEventActive is checked first so the list is indexed only when it has an entry. Only
-        /// the first event can switch the tab to the New Year layout.
+        /// The list is indexed only when it has an entry (IsAnyEventActive reads the build's flags, and
+        /// the list stays empty while no event is on). Only the first event can switch the tab to the
+        /// New Year layout.
         /// </summary>
         private void InitCrystalTab(bool fullsize)
         {
@@ -570,6 +571,7 @@ namespace Assets.Scripts.UI.Window.ShopWindow.Mediator
             }
 
             if (ApplicationContainer.Instance.SpecialEventsHolder.IsAnyEventActive &&
+                ApplicationContainer.Instance.SpecialEventsHolder.GetCurrentEventsList().Count > 0 &&
                 ApplicationContainer.Instance.SpecialEventsHolder.GetCurrentEventsList()[0].eventType ==
                 SpecialEventType.NewYear)
             {
