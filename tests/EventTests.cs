@@ -75,7 +75,7 @@ namespace Tests
                 .Concat(Enumerable.Repeat(new[] { "LevelItem#0", "LevelItem#1", "120" }, 6).SelectMany(pair => pair))
                 .Concat(new[] { "600", "m_buttonOk", "300" }).ToArray();
 
-            var run = PlayerWithScheduledCups(levelsCompleted: 6).Run(5500, taps);
+            var run = PlayerWithScheduledCups(levelsCompleted: 6).Run(4800, taps);
 
             Assert.Empty(run.Exceptions);
             Assert.Contains("Host: tapped m_buttonOk", run.Log);
@@ -101,7 +101,7 @@ namespace Tests
                 .Concat(new[] { "600", "m_buttonOk", "60", "m_buttonOk", "600", "m_closeButton" }).ToArray();
             var player = PlayerWithCups(6, Cups(status: 4, TimeSpan.FromSeconds(2)), new JObject { ["IsEntryWindowWatched"] = true, ["TotalCupsCollectedValue"] = 3 });
 
-            var run = player.Run(5000, taps);
+            var run = player.Run(4000, taps);
 
             Assert.Empty(run.Exceptions);
             Assert.Contains("Is available: CupsFinalizeCountDown = False", run.Log);   // the first map's popups, before the end
