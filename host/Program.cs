@@ -62,7 +62,6 @@ namespace Host
             ("Assets.Scripts.Core.PartTimeEvents.PartTimeEventController", "m_currentEvent", "Strongbox"),   // the one part-time event there is
             ("Assets.Scripts.System.Application.ApplicationContainer", "m_pingAddress", Setting("PING_ADDRESS")),   // the address that tells the game it is online
             ("Assets.Scripts.System.Application.ApplicationContainer", "m_isDebugMode", Setting("DEBUG_BUILD")),   // "true": a development build (the console)
-            ("Assets.Scripts.Core.SpecialEvent.SpecialEventsHolder", "m_isHalloween", Setting("HALLOWEEN_BUILD")),   // "true": a build that carries Halloween
             ("Assets.Scripts.Core.SpecialEvent.SpecialEventsHolder", "m_newYear", Setting("SEASONAL_BUILD") == "newyear" ? "true" : null),   // a seasonal build: New Year
             ("Assets.Scripts.Core.SpecialEvent.SpecialEventsHolder", "m_isHalloween", Setting("SEASONAL_BUILD") == "halloween" ? "true" : null),   // a seasonal build: Halloween
         };

@@ -22,7 +22,7 @@ namespace Tests
         [Fact]
         public void TheBacktickOpensTheConsoleWhoseCommandsAddCrystalsSetTheEnergyAndTurnHalloweenOn()
         {
-            var run = DebugRun(("HALLOWEEN_BUILD", "true")).Run(1800, "m_playButton", "m_right", "text:`", "text:`",
+            var run = DebugRun(("SEASONAL_BUILD", "halloween")).Run(1800, "m_playButton", "m_right", "text:`", "text:`",
                 "text:addcrystal 100", "key:Return", "text:setenergy 7", "key:Return", "text:nosuch", "key:Return",
                 "text:halloween on", "key:Return", "m_crystalShopButton", "HalloweenDecor1");
 
