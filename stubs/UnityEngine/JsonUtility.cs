@@ -116,11 +116,12 @@ namespace UnityEngine
                 if (child != null && s_PrefabOwner != null)
                 {
                     string name = (string)data["name"] ?? child.Substring(child.LastIndexOf('.') + 1);
-                    // a name "Holder/Name": the child goes under the owner's child Holder (one that the data made before it)
+                    // a name "Holder/Name": the child goes under the owner's child Holder (one that the data made before it, else a blank one)
                     Transform parent = s_PrefabOwner.transform;
                     if (name.Contains('/'))
                     {
-                        parent = parent.Find(name.Substring(0, name.LastIndexOf('/')));
+                        string holder = name.Substring(0, name.LastIndexOf('/'));
+                        parent = parent.Find(holder) ?? Placeholder(holder, parent);
                         name = name.Substring(name.LastIndexOf('/') + 1);
                     }
                     GameObject go = (existingValue as Component)?.gameObject ?? existingValue as GameObject;
@@ -150,6 +151,14 @@ namespace UnityEngine
                 Object loaded = Resources.Load(prefab, type, s_PrefabOwner != null && s_PrefabOwner.transform is RectTransform);
                 return objectType == typeof(GameObject) ? (loaded as Component)?.gameObject : loaded;   // a GameObject field holds the prefab's object
             }
+        }
+
+        // a holder that the data names without making it: a blank child
+        static Transform Placeholder(string name, Transform parent)
+        {
+            var go = new GameObject(name, 0, parent is RectTransform) { m_Placeholder = true };
+            go.transform.SetParentRaw(parent);
+            return go.transform;
         }
 
         static Type FindType(string name) => AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
