@@ -1,4 +1,4 @@
-// Stand-in for the Spine runtime (namespace Spine): skeletons without data that draw nothing; track entries run their durations on the frame loop.
+// Stand-in for the Spine runtime (namespace Spine): skeletons without data that draw nothing; track entries run their durations on the frame loop and raise the user events that were looked up.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -51,13 +51,18 @@ namespace Spine
     }
 
     /// <summary>
-    /// The setup data of a skeleton. None ships (it is art), so every animation or skin that is
-    /// asked for by name exists, with no keys, and no user event exists.
+    /// The setup data of a skeleton. None ships (it is art), so every animation, skin or user event
+    /// that is asked for by name exists; the animations hold no keys but a key for each of those
+    /// events, spread evenly over their length in the order the events were looked up.
     /// </summary>
     public class SkeletonData
     {
         private readonly Dictionary<string, Animation> m_animations = new Dictionary<string, Animation>();
         private readonly Dictionary<string, Skin> m_skins = new Dictionary<string, Skin>();
+        private readonly List<EventData> m_events = new List<EventData>();
+
+        /// <summary>The user events, in the order they were looked up.</summary>
+        public IReadOnlyList<EventData> Events => m_events;
 
         public Animation FindAnimation(string animationName)
         {
@@ -75,11 +80,12 @@ namespace Spine
             return skin;
         }
 
-        /// <returns>null: the data holds no user events, so no animation raises one.</returns>
         public EventData FindEvent(string eventDataName)
         {
             if (eventDataName == null) throw new ArgumentNullException(nameof(eventDataName));
-            return null;
+            EventData data = m_events.Find(e => e.Name == eventDataName);
+            if (data == null) m_events.Add(data = new EventData(eventDataName));
+            return data;
         }
     }
 
@@ -127,14 +133,16 @@ namespace Spine
         internal void OnStart() => Start?.Invoke(this);
         internal void OnEnd() => End?.Invoke(this);
         internal void OnComplete() => Complete?.Invoke(this);
+        internal void OnEvent(Spine.Event e) => Event?.Invoke(this, e);
 
         public override string ToString() => Animation.Name;
     }
 
     /// <summary>
     /// Plays animations on numbered tracks. It steps on the frame loop while a track has something
-    /// left to report: an entry reports Start on its first step and Complete each time its
-    /// duration has passed (once, or each loop); replacing or clearing an entry reports End.
+    /// left to report: an entry reports Start on its first step, each user event whose key time
+    /// it passes, and Complete each time its duration has passed (once, or each loop); replacing
+    /// or clearing an entry reports End.
     /// </summary>
     public class AnimationState
     {
@@ -215,6 +223,7 @@ namespace Spine
                 double previous = entry.m_time;
                 entry.m_time += (double)delta * entry.TimeScale;
                 double duration = entry.Animation.Duration;
+                RaiseEvents(entry, previous, duration);
                 int completions;
                 if (entry.Loop)
                     completions = duration > 0 ? (int)(Math.Floor(entry.m_time / duration) - Math.Floor(previous / duration)) : 1;
@@ -228,6 +237,23 @@ namespace Spine
                 }
             }
             if (!HasPendingWork()) Unhook();
+        }
+
+        // the keys of the user events: event i of n at (i + 1) / (n + 1) of the animation's length, in each loop
+        private void RaiseEvents(TrackEntry entry, double previous, double duration)
+        {
+            var events = m_data.Events;
+            if (events.Count == 0 || duration <= 0) return;
+            int lastLoop = entry.Loop ? (int)Math.Floor(entry.m_time / duration) : 0;
+            for (int loop = (int)Math.Floor(previous / duration); loop <= lastLoop; loop++)
+                for (int i = 0; i < events.Count && GetCurrent(entry.TrackIndex) == entry; i++)
+                {
+                    double time = duration * (i + 1) / (events.Count + 1);
+                    if (loop * duration + time <= previous || loop * duration + time > entry.m_time) continue;
+                    var e = new Spine.Event((float)time, events[i]);
+                    entry.OnEvent(e);
+                    Event?.Invoke(entry, e);
+                }
         }
 
         private void FireEnd(TrackEntry entry)
