@@ -43,6 +43,7 @@ namespace Host
             ("Assets.Scripts.UI.Window.ListPlayers.ListPlayers", "m_buttonOk", "OnOkButtonClick", null),
             ("Assets.Scripts.UI.Window.ListPlayers.ListPlayers", "m_buttonDeleteProfile", "OnDeleteButtonClick", null),
             ("Assets.Scripts.UI.Tools.ToggleTool", "m_toggle", "OnChangeToggle", null),
+            ("Assets.Scripts.UI.Window.ShopWindow.FreeShopWindowElement", "m_button", "OnButtonClick", null),
         };
 
         /// <summary>The pointer listeners that the prefabs set on a scene object's EventTrigger: the component on that object,
