@@ -101,6 +101,9 @@ namespace Assets.Scripts.UI.Window.LCExtraCrystalWindow.Mediator {
             // Set after the royal element's click handling completes, so no interstitial follows
             // the rewarded flow this session.
             ApplicationContainer.Instance.DataBaseHolder.SessionData.IsInterstitialProhibited = true;
+            // No ad is shown after the crown element, so the offer ends as an ad closed without a
+            // reward would end it: the popup closes and the level's result goes on.
+            ApplyCrystalReward();
         }
 
         public virtual void OnSkipOfferButtonClick() {

@@ -123,6 +123,9 @@ namespace Assets.Scripts.UI.Window.LCExtraStarWindow.Mediator
 
             await m_viewModel.AnimatedRoyalElement.OnButtonClicked();
             Application.ApplicationContainer.Instance.DataBaseHolder.SessionData.IsInterstitialProhibited = true;
+            // No ad is shown after the crown element, so the offer ends as an ad closed without a
+            // reward would end it: the popup closes and the level's result goes on.
+            ApplyStarReward();
         }
 
         public void OnSkipOfferButtonClick()
