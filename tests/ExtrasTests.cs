@@ -28,8 +28,9 @@ namespace Tests
         [Fact]
         public void ACompletedLevelFillsTheStrongboxAndShowsItsWindowBeforeTheMap()
         {
-            // the strongbox was offered once on the map (SafePopupItem saves that it showed)
-            var run = PlayerWith(("Strongbox_first_shown", 1)).Run(7000, new[] { "m_playButton", "300", "level_1", "m_playButtonCentral", "600" }
+            // the strongbox was offered once on the map (SafePopupItem saves that it showed), and so was the starter pack,
+            // which the map's popup queue offers from a player's second session
+            var run = PlayerWith(("Strongbox_first_shown", 1), ("popup_shown_StarterPackOffer", 1)).Run(7000, new[] { "m_playButton", "300", "level_1", "m_playButtonCentral", "600" }
                 .Concat(Enumerable.Repeat(new[] { "LevelItem#0", "LevelItem#1", "120" }, 5).SelectMany(pair => pair))
                 .Concat(new[] { "600", "m_buttonOk", "600", "m_tapToContinueButton", "600" }).ToArray());
 

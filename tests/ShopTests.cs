@@ -74,7 +74,7 @@ namespace Tests
 
             var second = new HostRun(first.PlayerData).Run(Frames, "m_playButton");
 
-            Assert.Contains("[QueueController] No items to show", second.Log);
+            Assert.DoesNotContain("Adding item BeginnerOffer", second.Log);   // the starter pack, offered from a second session, shows instead
         }
     }
 }

@@ -1,0 +1,235 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The offers of the map's popup queue and buttons: each shows under the conditions its code checks (the saves
+    /// below prepare them), its free part gives what it gives, its crown part (the crown element, for a player with
+    /// crowns) and its ad part give nothing, as the code shows no ad, and a buy reaches the store, which refuses the
+    /// sign-in, so nothing is granted.
+    /// </summary>
+    public class OfferTests
+    {
+        /// <summary>The queue's popups in the order of their priorities (popup_settings.xml).</summary>
+        static readonly string[] s_queue = { "DailyRewardsOffer", "StarterPackOffer", "SnakeOffer", "PersonalOffer", "FirstPurchaseOffer",
+            "RoyalClub", "SubscriptionOffer", "WaterfallOffer", "Strongbox", "Crystal" };
+
+        const string StoreRefused = "[Xsolla] sign-in widget closed: not signed in";
+
+        static readonly Lazy<string> s_firstLaunch = new Lazy<string>(() => new HostRun().Run(1500, "m_playButton", "m_right").PlayerData);
+
+        static int Count(Dictionary<string, string> saved, string key) =>
+            saved.TryGetValue(key, out string value) ? (int)float.Parse(value, System.Globalization.CultureInfo.InvariantCulture) : 0;
+
+        [Fact]
+        public void TheStarterPackShowsFromTheQueueAndItsCrownPartGrantsNothing()
+        {
+            var run = Player(3, "StarterPackOffer", ("royal_club_crowns_count_time", 3))
+                .Run(1100, "m_playButton", "100", "m_adButton", "150", "m_closeButton", "30", "m_discardOfferButton", "30");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_discardOfferButton", run.Log);   // closing asks first, and the offer is left
+            var saved = run.Saved;
+            Assert.Equal("1", saved["popup_shown_StarterPackOffer"]);
+            Assert.Equal("0", saved["starter_pack_index"]);
+            Assert.Equal(3, Count(saved, "royal_club_crowns_count_time"));
+            Assert.Equal(0, Count(saved, "CrystalsCount"));
+        }
+
+        [Fact]
+        public void TheSnakeOfferGivesItsFreeRewardAndNothingForItsAdPlate()
+        {
+            var run = Player(6, "SnakeOffer")
+                .Run(1400, "m_playButton", "100", "m_claimButton", "150", "m_adButton", "60", "m_closeButton", "60", "m_tapToCloseButton", "30");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_tapToCloseButton", run.Log);   // the rewards taken, shown on leaving
+            var saved = run.Saved;
+            Assert.Equal("1", saved["snake_shown"]);
+            Assert.Equal(10, Count(saved, "CrystalsCount"));   // the first bundle's free crystals (snake_offer.xml)
+            Assert.Equal(0, Count(saved, "hint"));
+        }
+
+        [Fact]
+        public void ThePersonalOfferShowsOnceItsCooldownIsOverAndItsBuyIsNotPaid()
+        {
+            var run = Player(6, "PersonalOffer", ("personal_offer_sum_pre_cooldown_over", 1)).Run(1100, "m_playButton", "100", "m_buyButton", "30");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains(StoreRefused, run.Log);
+            var saved = run.Saved;
+            Assert.Equal("1", saved["personal_offer_was_shown"]);
+            Assert.Equal(0, Count(saved, "CrystalsCount"));
+        }
+
+        [Fact]
+        public void TheFirstPurchaseOfferLeadsToTheShopsTripledPacksWhoseBuyIsNotPaid()
+        {
+            var run = Player(6, "FirstPurchaseOffer").Run(1100, "m_playButton", "100", "m_btnUse", "60", "m_x3SmallSrystalOfferPrefab(Clone)", "30");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_x3SmallSrystalOfferPrefab(Clone)", run.Log);   // the shop shows the offer's packs
+            Assert.Contains(StoreRefused, run.Log);
+            var saved = run.Saved;
+            Assert.Equal("1", saved["popup_shown_FirstPurchaseOffer"]);
+            Assert.False(saved.ContainsKey("first_purchase_offer_overCrystals"));
+            Assert.Equal(0, Count(saved, "CrystalsCount"));
+        }
+
+        [Fact]
+        public void TheRoyalClubWindowShowsItsTipsAndItsBuyIsNotPaid()
+        {
+            var run = Player(6, "RoyalClub").Run(1100, "m_playButton", "100", "m_freeSafeTipButton", "10", "m_moreLootTipButton", "10",
+                "m_freeCrystalsTipButton", "10", "m_closeTipButton", "10", "m_buyButton", "30");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_closeTipButton", run.Log);
+            Assert.Contains(StoreRefused, run.Log);
+            var saved = run.Saved;
+            Assert.Equal("1", saved["royal_club_popup_Shown"]);
+            Assert.Equal(0, Count(saved, "royal_club_crowns_count_time"));
+        }
+
+        [Fact]
+        public void TheSubscriptionOfferShowsFromTheMapsRoyalClubButtonAndItsBuyIsNotPaid()
+        {
+            var run = Player(6, null).Run(1100, "m_playButton", "100", "m_royalClubButton", "60", "m_purchaseButton", "30");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_purchaseButton", run.Log);
+            Assert.Contains(StoreRefused, run.Log);
+            Assert.Equal(0, Count(run.Saved, "CrystalsCount"));
+        }
+
+        [Fact]
+        public void TheWaterfallGivesItsFirstRewardFreeAndNothingForTheNext()
+        {
+            var run = Player(6, "WaterfallOffer").Run(1300, "m_playButton", "100", "m_firstClaimButton", "100", "m_adButton", "60", "m_closeButton", "30");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_closeButton", run.Log);   // the close button shows once the free reward is taken
+            var saved = run.Saved;
+            Assert.Equal("1", saved["waterfall_reward_index"]);
+            Assert.Equal(10, Count(saved, "CrystalsCount"));   // the bundle's first reward (waterfall_offer.xml)
+            Assert.Equal(0, Count(saved, "hint"));
+        }
+
+        [Fact]
+        public void TheFreeCrystalsPopupGivesItsCrystalsOnceAndItsAdButtonNothing()
+        {
+            var run = Player(6, "Crystal").Run(1300, "m_playButton", "100", "m_getFreeCrystalsButton", "60", "m_tapToCloseButton", "60", "m_buyButton", "30");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_buyButton", run.Log);   // the popup shown again, its ad button live
+            var saved = run.Saved;
+            Assert.Equal("1", saved["get_free_crystals_done"]);
+            Assert.Equal(100, Count(saved, "CrystalsCount"));   // CRYSTALPACK_FREEFORADS
+        }
+
+        [Fact]
+        public void TheRateUsWindowShowsAfterARatedLevelAndSavesTheRating()
+        {
+            var run = Player(6, "RateUs", ("last_complete_level", 50)).Run(900, "m_playButton", "100", "m_rateButton", "10");
+
+            Assert.Empty(run.Exceptions);
+            var saved = run.Saved;
+            Assert.Equal("1", saved["rateUs_shown_50"]);
+            Assert.Equal("1", saved["rate_setted"]);
+        }
+
+        [Fact]
+        public void TheStrongboxWindowOpensFromItsMapButtonAndItsBuyIsNotPaid()
+        {
+            var run = Player(6, null, ("Strongbox_first_shown", 1), ("player_strongbox_crystal_count", 3500))
+                .Run(1000, "m_playButton", "100", "m_safeWindowButton", "60", "m_buyButton", "30");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains(StoreRefused, run.Log);
+            var saved = run.Saved;
+            Assert.Equal(3500, Count(saved, "player_strongbox_crystal_count"));
+            Assert.Equal(0, Count(saved, "CrystalsCount"));
+        }
+
+        [Fact]
+        public void TheShopsFreeEnergyTileSpendsACharge()
+        {
+            // the tile's button is the second of that name: the shop's booster pack holds the first
+            var run = Player(6, null, ("CrystalsCount", 1000)).Run(1000, "m_playButton", "100", "m_buyEnergyButton", "100", "m_button#1", "10");
+
+            Assert.Empty(run.Exceptions);
+            var saved = run.Saved;
+            Assert.Equal(700, Count(saved, "CrystalsCount"));   // the tile's price (CRYSTAL_PLACEMENT_PRICES, FreeEnergy)
+            Assert.Equal(84, Count(saved, "energyCount"));      // a level's energy on top of the full 72
+            Assert.True(saved.ContainsKey("ADSTrigger_RewardEnergy_shell_0_timeKey"));   // the first charge, recharging
+        }
+
+        /// <summary>A player with the levels completed that a later session saved, who has seen each popup that the queue
+        /// shows before the given one (all of them for null), with the other game-state keys given.</summary>
+        internal static HostRun Player(int levelsCompleted, string first, params (string key, object value)[] saved)
+        {
+            var run = new HostRun();
+            Directory.CreateDirectory(run.PlayerData);
+            var prefs = JObject.Parse(File.ReadAllText(Path.Combine(s_firstLaunch.Value, "PlayerPrefs.json")));
+            string profile = prefs.Properties().Select(p => p.Name).First(n => n.IndexOf('_') == 32).Substring(0, 33);
+            prefs[profile + "level_count_complite"] = levelsCompleted;
+            foreach (string popup in s_queue.TakeWhile(p => p != first).Concat(first == null ? new[] { "RateUs" } : new string[0]))
+                prefs[profile + "popup_shown_" + popup] = 1;
+            foreach (var (key, value) in saved)
+                prefs[profile + key] = JToken.FromObject(value);
+            File.WriteAllText(Path.Combine(run.PlayerData, "PlayerPrefs.json"), prefs.ToString());
+            foreach (string other in Directory.GetFiles(s_firstLaunch.Value).Where(f => Path.GetFileName(f) != "PlayerPrefs.json"))
+                File.Copy(other, Path.Combine(run.PlayerData, Path.GetFileName(other)));
+            return run;
+        }
+    }
+
+    /// <summary>
+    /// The offers after a won level: a level won with fewer than three stars (the third level, whose total score is set)
+    /// offers the extra star, then the interactive cloud offers more crystals; each can be taken (the crown element, then
+    /// no ad, so nothing is granted) or skipped, and the level-complete window goes on to the map.
+    /// </summary>
+    public class AfterLevelOfferTests
+    {
+        // the third level from the map, its five triples tapped (see LevelTests), and the wait for the extra star
+        static readonly string[] s_thirdLevel = new[] { "m_playButton", "300", "level_3", "m_playButtonCentral", "600" }
+            .Concat(Enumerable.Repeat(new[] { "LevelItem#0", "LevelItem#1", "LevelItem#2", "120" }, 5).SelectMany(t => t)).Concat(new[] { "900" }).ToArray();
+
+        // the two levels before it completed, and the strongbox's popup seen (so that no part-time event runs before the map)
+        static HostRun PlayerBeforeTheThirdLevel(params (string key, object value)[] saved) => OfferTests.Player(2, "Crystal", saved.Concat(new (string, object)[]
+            { ("level_score_0", 1000f), ("lcomplete_score_0", 1000f), ("level_score_1", 1000f), ("lcomplete_score_1", 1000f),
+              ("anim_anlock_played__0", 1), ("anim_anlock_played__1", 1), ("anim_anlock_played__2", 1), ("last_completed_level_index", 1) }).ToArray());
+
+        [Fact]
+        public void TheExtraStarTakenGrantsNoStarAndTheSkippedCloudLeadsToTheMap()
+        {
+            var run = PlayerBeforeTheThirdLevel().Run(4700, s_thirdLevel.Concat(new[] { "m_adButton", "400", "m_skipOfferButton", "300", "m_buttonOk", "30" }).ToArray());
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("[Addressable] Get Resource: map_1", run.Log.Substring(run.Log.IndexOf("Host: tapped m_buttonOk")));
+            var saved = run.Saved;
+            Assert.Equal("2", saved["lcomplete_stars_2"]);
+            Assert.Equal("2", saved["player_stars_count"]);
+            Assert.Equal("3", saved["level_count_complite"]);
+        }
+
+        [Fact]
+        public void TheExtraStarSkippedAndTheCloudTakenWithCrownsLeadToTheMap()
+        {
+            // the first tap on the level-complete window after the cloud's take ends its tally, the second goes on
+            var run = PlayerBeforeTheThirdLevel(("royal_club_crowns_count_time", 3))
+                .Run(4800, s_thirdLevel.Concat(new[] { "m_skipOfferButton", "400", "m_adButton", "300", "m_buttonOk", "120", "m_buttonOk", "30" }).ToArray());
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("[Addressable] Get Resource: map_1", run.Log.Substring(run.Log.LastIndexOf("Host: tapped m_buttonOk")));
+            var saved = run.Saved;
+            Assert.Equal("2", saved["player_stars_count"]);
+            Assert.Equal("3", saved["royal_club_crowns_count_time"]);   // the crown element spends none
+            Assert.Equal("1", saved["extra_stars_watched"]);
+        }
+    }
+}
