@@ -64,8 +64,9 @@ namespace Tests
         [Fact]
         public void ThePauseMenusWayToTheMapLeavesTheLevelForTheMap()
         {
-            var run = Player().Run(1800, "m_playButton", "300", "level_1", "m_playButtonCentral", "300", "m_buttonMenu", "90", "m_mapButton", "60",
-                "m_closeButton", "300");
+            // the starter pack, which the map's popup queue offers from a second session, seen (its window has a close button too)
+            var run = Player(("popup_shown_StarterPackOffer", 1)).Run(1800, "m_playButton", "300", "level_1", "m_playButtonCentral", "300", "m_buttonMenu", "90",
+                "m_mapButton", "60", "m_closeButton", "300");
 
             Assert.Empty(run.Exceptions);
             // the exit warning's close button confirms the exit: the level is left and the map loads
