@@ -96,6 +96,22 @@ namespace Tests
         }
 
         [Fact]
+        public void TheRoyalClubsBigShopGivesItsFreeCrowns()
+        {
+            // the feature config that the game's server sends shows the big shop in the Royal Club's place
+            HostRun player = Player(6, "RoyalClub");
+            string configs = Directory.CreateDirectory(Path.Combine(player.PlayerData, "Scenario", "Configs", "Features", "Experiment", "NotPaying")).FullName;
+            File.WriteAllText(Path.Combine(configs, "feature_config.xml"), "<feature_config>\n  <setting configName=\"Experiment\"/>\n  <setting maxPopupCount=\"3\"/>\n"
+                + "  <setting RoyalClubBigOfferAvailable=\"true\"/>\n</feature_config>\n");
+            var run = player.Run(1100, "m_playButton", "100", "m_freeOfferButton", "30");
+
+            Assert.Empty(run.Exceptions);
+            var saved = run.Saved;
+            Assert.Equal("1", saved["is_royal_free_offer_purchased"]);
+            Assert.Equal(2, Count(saved, "royal_club_crowns_count_time"));   // FREE_ROYAL_OFFER_COUNT
+        }
+
+        [Fact]
         public void TheSubscriptionOfferShowsFromTheMapsRoyalClubButtonAndItsBuyIsNotPaid()
         {
             var run = Player(6, null).Run(1100, "m_playButton", "100", "m_royalClubButton", "60", "m_purchaseButton", "30");
