@@ -1,5 +1,9 @@
+using System;
+using System.Collections.Generic;
+using Assets.Scripts.DataTools;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.Tools;
+using I2.Loc;
 using UnityEngine;
 
 namespace Assets.Scripts.Core.Level.TutorialCore
@@ -8,11 +12,17 @@ namespace Assets.Scripts.Core.Level.TutorialCore
     /// Runs one tutorial at a time from the tutorial triggers of the event holder. A tutorial is
     /// known by its GlobalConst key; once it is completed, skipped or resolved the key is set to 1
     /// in the game state and the tutorial never starts again. Each step change switches the objects
-    /// of the old step off and those of the new step on, through SwitchObjectsForTutorial.
+    /// of the old step off and those of the new step on, through SwitchObjectsForTutorial, and shows
+    /// the step's panel. A tutorial's steps are the ones its callers reach: a step that no caller
+    /// moves on is moved on by the panel's tap (HaveOkButton) or at once (IsAutoCompleteStep), and
+    /// a step past the last completes the tutorial. The numbered steps of the old tutorials
+    /// (OnShowTutorial) run as DEPRECATED_TUTORIAL at their number until their step is closed.
     /// </summary>
     public class TutorialController : MonoBehaviour
     {
         private EventHolder m_eventHolder;
+        private GlobalConst m_globalConst;
+        private readonly Dictionary<string, List<TutorialStepData>> m_tutorials = new Dictionary<string, List<TutorialStepData>>();
 
         private string m_currentTutorialName = string.Empty;
         private int m_currentTutorialStepIndex;
@@ -31,8 +41,12 @@ namespace Assets.Scripts.Core.Level.TutorialCore
             UnsubscribeEvents();
 
             m_eventHolder = Singleton<ApplicationContainer>.Instance.EventHolder;
+            m_globalConst = Singleton<ApplicationContainer>.Instance.GlobalConst;
+            CreateTutorials();
             m_eventHolder.OnTutorialTriggeredEvent += OnTutorialTriggered;
             m_eventHolder.OnGetTutorialStepEvent += GetCurrentStep;
+            m_eventHolder.OnShowTutorialEvent += ShowDeprecatedStep;
+            m_eventHolder.OnCloseStepTutorialEvent += CloseDeprecatedStep;
         }
 
         private void OnDestroy()
@@ -62,6 +76,168 @@ namespace Assets.Scripts.Core.Level.TutorialCore
             container.DataBaseHolder.GameState.SetState(container.GlobalConst.TUTORIAL_STEP_NUMBER + stepNumber.ToString(), 1);
         }
 
+        /// <summary>
+        /// The steps of each tutorial, in the order its callers reach them (the comments name who
+        /// moves a step on). A step's text is the term Tutorial/(tutorial key)_(step index).
+        /// </summary>
+        private void CreateTutorials()
+        {
+            m_tutorials.Clear();
+
+            // The map points at the first level; its preview completes the tutorial.
+            AddStep(m_globalConst.TUTORIAL_KEY_GAMESTART, TutorialWindowType.Top);
+
+            // 0: the map (a later launch), the preview moves on; 1: the preview's Play; 2: the level
+            // loads, its tutorial handler moves on; 3: a pair to match; 4: the hint button, using it
+            // moves on; 5: the hinted pair, matching it completes the tutorial.
+            string firstLevel = m_globalConst.TUTORIAL_KEY_FIRSTLEVEL;
+            AddStep(firstLevel, TutorialWindowType.Top);
+            AddStep(firstLevel, TutorialWindowType.Bottom);
+            AddStep(firstLevel, TutorialWindowType.None);
+            AddStep(firstLevel, TutorialWindowType.Top);
+            AddBoostStep(firstLevel, ConsumableLevelBoostType.Hint);
+            AddStep(firstLevel, TutorialWindowType.Top);
+
+            // The player's place on the win window's board; the window's board takes taps once it
+            // is done.
+            AddStep(m_globalConst.TUTORIAL_KEY_LEVEL_COMPLETE, TutorialWindowType.Top, true)
+                .OnCompleteStep = m_eventHolder.OnLevelCompleteTutorialComplete;
+
+            // 0: the enter-name window opens, its OK with a name moves on; 1: the avatar window
+            // opens; 2: an avatar picked moves on; 3: the avatar window's OK completes it.
+            string enterName = m_globalConst.TUTORIAL_KEY_ENTERNAME;
+            AddStep(enterName, TutorialWindowType.Top).OnExecute = m_eventHolder.ShowEnterNameWindow;
+            AddStep(enterName, TutorialWindowType.None, false, true).OnExecute = m_eventHolder.OnShowChooseAvatarWindow;
+            AddStep(enterName, TutorialWindowType.Top);
+            AddStep(enterName, TutorialWindowType.Top);
+
+            // 0: the map's star building button; 1: star building, every control locked; 2: the buy
+            // button opens the tasks; 3: the tasks window's stars; 4: the first task's claim
+            // completes it.
+            string firstStarBuilding = m_globalConst.TUTORIAL_KEY_ENTER_TO_SB_FIRST;
+            AddStep(firstStarBuilding, TutorialWindowType.Top);
+            AddStep(firstStarBuilding, TutorialWindowType.Top, true);
+            AddStep(firstStarBuilding, TutorialWindowType.Bottom);
+            AddStep(firstStarBuilding, TutorialWindowType.Top, true);
+            AddStep(firstStarBuilding, TutorialWindowType.Top);
+
+            // The same without the locked steps: the map's button, the buy button, the claim.
+            string secondStarBuilding = m_globalConst.TUTORIAL_KEY_ENTER_TO_SB_SECOND;
+            AddStep(secondStarBuilding, TutorialWindowType.Top);
+            AddStep(secondStarBuilding, TutorialWindowType.Bottom);
+            AddStep(secondStarBuilding, TutorialWindowType.Top);
+
+            // The wheel's button on the map; its free spin (or the ad spin, which completes it);
+            // the spin, the reward window's close completes it.
+            string wheelOfFortune = m_globalConst.TUTORIAL_KEY_WOF;
+            AddStep(wheelOfFortune, TutorialWindowType.Top);
+            AddStep(wheelOfFortune, TutorialWindowType.Bottom);
+            AddStep(wheelOfFortune, TutorialWindowType.None);
+
+            // Started and moved on at once as the level loads: its boost button, then what the
+            // boost does (the frozen timer, the pairs the line hint shows, each matched moves on).
+            string timeFreeze = m_globalConst.TUTORIAL_KEY_TIMEFREEZE;
+            AddStep(timeFreeze, TutorialWindowType.None);
+            AddBoostStep(timeFreeze, ConsumableLevelBoostType.FreezeTime);
+            AddStep(timeFreeze, TutorialWindowType.Top, true);
+            string lineHint = m_globalConst.TUTORIAL_KEY_LINEHINT;
+            AddStep(lineHint, TutorialWindowType.None);
+            AddBoostStep(lineHint, ConsumableLevelBoostType.LineHint);
+            AddStep(lineHint, TutorialWindowType.Top);
+            AddStep(lineHint, TutorialWindowType.Top);
+            AddStep(lineHint, TutorialWindowType.Top);
+
+            // The boosters of the preview: the booster chosen, Play (which completes the double
+            // score one); the level loads; what the booster shows in the level; the triple
+            // wildcard's steps follow the wildcard: it lands, it is tapped, an item tapped with it.
+            string doubleScore = m_globalConst.TUTORIAL_KEY_DOUBLESCORE;
+            AddStep(doubleScore, TutorialWindowType.Top);
+            AddStep(doubleScore, TutorialWindowType.Bottom);
+            foreach (string booster in new[] { m_globalConst.TUTORIAL_KEY_ADDTIME, m_globalConst.TUTORIAL_KEY_MAGNET, m_globalConst.TUTORIAL_KEY_MAXCOMBO })
+            {
+                AddStep(booster, TutorialWindowType.Top);
+                AddStep(booster, TutorialWindowType.Bottom);
+                AddStep(booster, TutorialWindowType.None);
+                AddStep(booster, TutorialWindowType.Top, true);
+            }
+            string trippleWild = m_globalConst.TUTORIAL_KEY_TRIPPLEWILD;
+            AddStep(trippleWild, TutorialWindowType.Top);
+            AddStep(trippleWild, TutorialWindowType.Bottom);
+            AddStep(trippleWild, TutorialWindowType.None);
+            AddStep(trippleWild, TutorialWindowType.Top);
+            AddStep(trippleWild, TutorialWindowType.Top);
+
+            // The level types: what is new, then the pair to match (the transforming pair; the
+            // association's first item, then its second).
+            string transformation = m_globalConst.TUTORIAL_KEY_TRANSFORMATION_LEVEL;
+            AddStep(transformation, TutorialWindowType.Top, true);
+            AddStep(transformation, TutorialWindowType.Top);
+            string association = m_globalConst.TUTORIAL_KEY_ASSOCIATION;
+            AddStep(association, TutorialWindowType.Top, true);
+            AddStep(association, TutorialWindowType.Top);
+            AddStep(association, TutorialWindowType.Top);
+
+            // Around the chapter's puzzle: the button that leads on completes them (the puzzle's
+            // completion or leaving it the waiting one; the count of pieces is only shown).
+            foreach (string toScene in new[] { m_globalConst.TUTORIAL_KEY_GOTOSTBSCENE, m_globalConst.TUTORIAL_KEY_GOTOPUZZLESCENE,
+                m_globalConst.TUTORIAL_KEY_GOTOPUZZLESCENEFIRST, m_globalConst.TUTORIAL_KEY_GOTO_NEXT_CHAPTER, m_globalConst.TUTORIAL_KEY_WAITFORCOMPLETEPUZZLE })
+            {
+                AddStep(toScene, TutorialWindowType.Top);
+            }
+            AddStep(m_globalConst.TUTORIAL_KEY_COMPLETEPUZZLE, TutorialWindowType.Top, true);
+
+            // The map's arrow to the puzzle; the puzzle shows; its count of pieces; its button to
+            // star building completes it.
+            foreach (string puzzle in new[] { m_globalConst.TUTORIAL_KEY_NOTCOMPLETEPUZZLE, m_globalConst.TUTORIAL_KEY_HALFCOMPLETEPUZZLE })
+            {
+                AddStep(puzzle, TutorialWindowType.Top);
+                AddStep(puzzle, TutorialWindowType.None);
+                AddStep(puzzle, TutorialWindowType.Top, true);
+                AddStep(puzzle, TutorialWindowType.Bottom);
+            }
+        }
+
+        private TutorialStepData AddStep(string tutorialName, TutorialWindowType type, bool haveOkButton = false, bool isAutoCompleteStep = false)
+        {
+            if (!m_tutorials.TryGetValue(tutorialName, out List<TutorialStepData> steps))
+            {
+                steps = new List<TutorialStepData>();
+                m_tutorials.Add(tutorialName, steps);
+            }
+
+            string text = LocalizationManager.GetTranslation(m_globalConst.TUTORIAL_LOCALIZATION_PATH + tutorialName + "_" + steps.Count);
+            var step = new TutorialStepData(tutorialName, steps.Count, type, text, isAutoCompleteStep)
+            {
+                HaveOkButton = haveOkButton
+            };
+            if (haveOkButton)
+            {
+                step.OnOkButtonClick = () => m_eventHolder.TutorialTriggered(TutorialTriggerType.NextStep, tutorialName);
+            }
+
+            steps.Add(step);
+            return step;
+        }
+
+        /// <summary>
+        /// A step whose boost button is the one left usable: the boost used moves it on.
+        /// </summary>
+        private TutorialStepData AddBoostStep(string tutorialName, ConsumableLevelBoostType boost)
+        {
+            Action<ConsumableLevelBoostType, bool, List<Transform>> onBoostUsed = (type, isActive, objects) =>
+            {
+                if (type == boost)
+                {
+                    m_eventHolder.TutorialTriggered(TutorialTriggerType.NextStep, tutorialName);
+                }
+            };
+
+            TutorialStepData step = AddStep(tutorialName, TutorialWindowType.Top);
+            step.OnExecute = () => m_eventHolder.OnRunBoostAnimationEvent += onBoostUsed;
+            step.OnCompleteStep = () => m_eventHolder.OnRunBoostAnimationEvent -= onBoostUsed;
+            return step;
+        }
+
         private void OnTutorialTriggered(TutorialTriggerType type, string tutorialName, int index)
         {
             switch (type)
@@ -79,6 +255,13 @@ namespace Assets.Scripts.Core.Level.TutorialCore
                     break;
                 case TutorialTriggerType.Complete:
                 case TutorialTriggerType.Skip:
+                    // Callers complete the tutorials they know of whether or not one runs (the
+                    // preview's Play completes the double score one): only the running one is done.
+                    if (m_isActive && m_currentTutorialName == tutorialName)
+                    {
+                        SetAsComplete(tutorialName);
+                    }
+                    break;
                 case TutorialTriggerType.Resolv:
                     SetAsComplete(tutorialName);
                     break;
@@ -89,6 +272,10 @@ namespace Assets.Scripts.Core.Level.TutorialCore
                     {
                         m_isPaused = !m_isPaused;
                         m_eventHolder.SwitchObjectsForTutorial(m_currentTutorialName, m_currentTutorialStepIndex, !m_isPaused);
+                        if (!m_isPaused)
+                        {
+                            ShowStepPanel();
+                        }
                     }
                     break;
             }
@@ -106,7 +293,7 @@ namespace Assets.Scripts.Core.Level.TutorialCore
             // A tutorial started on top of another one takes its place.
             if (m_isActive)
             {
-                m_eventHolder.SwitchObjectsForTutorial(m_currentTutorialName, m_currentTutorialStepIndex, false);
+                LeaveStep();
             }
 
             m_currentTutorialName = tutorialName;
@@ -115,20 +302,107 @@ namespace Assets.Scripts.Core.Level.TutorialCore
             m_isPaused = false;
 
             m_eventHolder.OnStartedTutorial(tutorialName);
-            m_eventHolder.SwitchObjectsForTutorial(m_currentTutorialName, m_currentTutorialStepIndex, true);
+            EnterStep();
         }
 
         private void SwitchStep(int index)
         {
-            m_eventHolder.SwitchObjectsForTutorial(m_currentTutorialName, m_currentTutorialStepIndex, false);
+            if (m_tutorials.TryGetValue(m_currentTutorialName, out List<TutorialStepData> steps) && index >= steps.Count)
+            {
+                SetAsComplete(m_currentTutorialName);
+                return;
+            }
+
+            LeaveStep();
             m_currentTutorialStepIndex = index;
             m_isPaused = false;
+            EnterStep();
+        }
+
+        /// <summary>
+        /// The step's objects on, its panel shown, its action run; an auto-complete step moves on
+        /// at once.
+        /// </summary>
+        private void EnterStep()
+        {
+            string tutorialName = m_currentTutorialName;
+            int index = m_currentTutorialStepIndex;
+            m_eventHolder.SwitchObjectsForTutorial(tutorialName, index, true);
+
+            TutorialStepData step = GetCurrentStepData();
+            if (step == null)
+            {
+                return;
+            }
+
+            ShowStepPanel();
+            step.OnExecute?.Invoke();
+
+            if (step.IsAutoCompleteStep && m_isActive && m_currentTutorialName == tutorialName && m_currentTutorialStepIndex == index)
+            {
+                SwitchStep(index + 1);
+            }
+        }
+
+        private void ShowStepPanel()
+        {
+            TutorialStepData step = GetCurrentStepData();
+            if (step != null)
+            {
+                m_eventHolder.ShowTutorialPanel(step);
+            }
+        }
+
+        private void LeaveStep()
+        {
+            GetCurrentStepData()?.OnCompleteStep?.Invoke();
+            m_eventHolder.SwitchObjectsForTutorial(m_currentTutorialName, m_currentTutorialStepIndex, false);
+        }
+
+        private TutorialStepData GetCurrentStepData()
+        {
+            if (m_tutorials.TryGetValue(m_currentTutorialName, out List<TutorialStepData> steps) && m_currentTutorialStepIndex < steps.Count)
+            {
+                return steps[m_currentTutorialStepIndex];
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// A numbered step of the old tutorials: it runs as DEPRECATED_TUTORIAL at its number, and
+        /// the in-game panel shows its text and locks what the step locks.
+        /// </summary>
+        private void ShowDeprecatedStep(TutorialData data)
+        {
+            if (m_isActive)
+            {
+                LeaveStep();
+            }
+
+            m_currentTutorialName = m_globalConst.DEPRECATED_TUTORIAL;
+            m_currentTutorialStepIndex = data.Step;
+            m_isActive = true;
+            m_isPaused = false;
+
             m_eventHolder.SwitchObjectsForTutorial(m_currentTutorialName, m_currentTutorialStepIndex, true);
+            m_eventHolder.OnShowTutorialText(data.Text, data.Step, data.NeedOkBtn);
+        }
+
+        /// <summary>
+        /// Closing a step ends a numbered step of the old tutorials; the steps of a named tutorial
+        /// end by its triggers.
+        /// </summary>
+        private void CloseDeprecatedStep()
+        {
+            if (m_isActive && m_currentTutorialName == m_globalConst.DEPRECATED_TUTORIAL)
+            {
+                FinishCurrentTutorial();
+            }
         }
 
         private void FinishCurrentTutorial()
         {
-            m_eventHolder.SwitchObjectsForTutorial(m_currentTutorialName, m_currentTutorialStepIndex, false);
+            LeaveStep();
 
             m_isActive = false;
             m_isPaused = false;
@@ -152,6 +426,8 @@ namespace Assets.Scripts.Core.Level.TutorialCore
 
             m_eventHolder.OnTutorialTriggeredEvent -= OnTutorialTriggered;
             m_eventHolder.OnGetTutorialStepEvent -= GetCurrentStep;
+            m_eventHolder.OnShowTutorialEvent -= ShowDeprecatedStep;
+            m_eventHolder.OnCloseStepTutorialEvent -= CloseDeprecatedStep;
         }
     }
 }
