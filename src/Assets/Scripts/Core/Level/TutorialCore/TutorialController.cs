@@ -112,20 +112,24 @@ namespace Assets.Scripts.Core.Level.TutorialCore
             AddStep(enterName, TutorialWindowType.Top);
 
             // 0: the map's star building button; 1: star building, every control locked; 2: the buy
-            // button opens the tasks; 3: the tasks window's stars; 4: the first task's claim
-            // completes it.
+            // button opens the tasks; 3: the tasks window's stars; 4: the first task's claim; 5: the
+            // item builds, its end completes it (the task moves a tutorial on at its claim and once
+            // the item is built).
             string firstStarBuilding = m_globalConst.TUTORIAL_KEY_ENTER_TO_SB_FIRST;
             AddStep(firstStarBuilding, TutorialWindowType.Top);
             AddStep(firstStarBuilding, TutorialWindowType.Top, true);
             AddStep(firstStarBuilding, TutorialWindowType.Bottom);
             AddStep(firstStarBuilding, TutorialWindowType.Top, true);
             AddStep(firstStarBuilding, TutorialWindowType.Top);
+            AddStep(firstStarBuilding, TutorialWindowType.None);
 
-            // The same without the locked steps: the map's button, the buy button, the claim.
+            // The same without the locked steps: the map's button, the buy button, the claim, the
+            // item built.
             string secondStarBuilding = m_globalConst.TUTORIAL_KEY_ENTER_TO_SB_SECOND;
             AddStep(secondStarBuilding, TutorialWindowType.Top);
             AddStep(secondStarBuilding, TutorialWindowType.Bottom);
             AddStep(secondStarBuilding, TutorialWindowType.Top);
+            AddStep(secondStarBuilding, TutorialWindowType.None);
 
             // The wheel's button on the map; its free spin (or the ad spin, which completes it);
             // the spin, the reward window's close completes it.
@@ -370,10 +374,16 @@ namespace Assets.Scripts.Core.Level.TutorialCore
 
         /// <summary>
         /// A numbered step of the old tutorials: it runs as DEPRECATED_TUTORIAL at its number, and
-        /// the in-game panel shows its text and locks what the step locks.
+        /// the in-game panel shows its text and locks what the step locks. It does not take the
+        /// place of a named tutorial that runs (the puzzle window's step shows while the first star
+        /// building tutorial waits for the built item).
         /// </summary>
         private void ShowDeprecatedStep(TutorialData data)
         {
+            if (m_isActive && m_currentTutorialName != m_globalConst.DEPRECATED_TUTORIAL)
+            {
+                return;
+            }
             if (m_isActive)
             {
                 LeaveStep();
