@@ -1,0 +1,117 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The tutorials as a new player meets them: the first launch's game-start and first-level tutorials and the win
+    /// window's, star building's first and second entries, and those that later levels and the map start. Each runs its
+    /// steps as the player taps (the tutorial panel's tap, m_tapButton, moves on the steps that wait for it; its label
+    /// takes 0.8 s to show) and is saved as done.
+    /// </summary>
+    public class TutorialTests
+    {
+        // the first launch to the map, the beginner offer closed (the game-start tutorial shows the first level), the
+        // first level: Play, the highlighted pair, the hint button (the one left usable), the hinted pair, the other
+        // three; the win window's tutorial on the player's place on its board, back to the map
+        static readonly string[] s_firstLevel = new[] { "m_playButton", "m_right", "300", "m_closeWindowButton", "300", "level_1", "m_playButtonCentral", "600",
+            "LevelItem#0", "LevelItem#1", "120", "m_buttonHint", "120" }
+            .Concat(Enumerable.Repeat(new[] { "LevelItem#0", "LevelItem#1", "120" }, 4).SelectMany(pair => pair))
+            .Concat(new[] { "1200", "m_tapButton", "120", "m_buttonOk", "600" }).ToArray();
+
+        static readonly Lazy<HostRun> s_firstLaunch = new Lazy<HostRun>(() =>
+            new HostRun().Run(5500, s_firstLevel.Concat(new[] { "m_mapTasksButton", "60", "m_starsButton", "60" }).ToArray()));
+
+        /// <summary>A later launch of the player of the first launch, who has completed that many levels and saved a 1 under
+        /// each key (a tutorial done, a booster owned), the enter-name tutorial's among them (its name is typed text, which
+        /// the host does not type).</summary>
+        static HostRun Later(string playerData, int levels, params string[] keys)
+        {
+            var run = new HostRun();
+            Directory.CreateDirectory(run.PlayerData);
+            foreach (string file in Directory.GetFiles(playerData))
+                File.Copy(file, Path.Combine(run.PlayerData, Path.GetFileName(file)));
+            if (levels > 1)
+                LevelTests.CompleteLevelsBefore(run, levels);
+            string prefsFile = Path.Combine(run.PlayerData, "PlayerPrefs.json");
+            JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
+            string profile = prefs.Properties().First(p => p.Name.EndsWith("_count_enter_game")).Name.Substring(0, 33);
+            foreach (string key in keys.Prepend("EnterName_Tutorial"))
+                prefs[profile + key] = 1;
+            File.WriteAllText(prefsFile, prefs.ToString());
+            return run;
+        }
+
+        [Fact]
+        public void TheFirstLevelIsPlayedThroughItsTutorialAndTheMapsControlsWorkAfterIt()
+        {
+            var run = s_firstLaunch.Value;
+
+            Assert.Empty(run.Exceptions);
+            Assert.Equal("1", run.Saved["level_count_complite"]);
+            Assert.Equal("1", run.Saved["Gamestart_Tutorial"]);
+            Assert.Equal("1", run.Saved["FirstLevel_Tutorial"]);
+            Assert.Equal("1", run.Saved["level_complete_tutorial"]);
+            // the map's tasks button, which the first level's tutorial kept off, opens the tasks window
+            Assert.Contains("Host: tapped m_starsButton", run.Log);
+        }
+
+        [Fact]
+        public void StarBuildingsFirstAndSecondEntriesArePlayedThroughTheirTutorialsAndLeadBackToTheMap()
+        {
+            // the map's star building button; a panel; the buy button opens the tasks; a panel; the first task's claim
+            var first = Later(s_firstLaunch.Value.PlayerData, 1).Run(2600, "m_playButton", "300", "m_mapStarBuildingButton", "300", "m_tapButton", "120",
+                "m_starBuyButton", "120", "m_tapButton", "120", "m_claimButton", "600", "m_SBMapButton", "600", "m_mapPuzzleButton", "60");
+
+            Assert.Empty(first.Exceptions);
+            Assert.Equal("1", first.Saved["Enter_To_SB_First"]);
+            Assert.Equal("1", first.Saved["Area1_item_1"]);
+            string map = first.Log.Substring(first.Log.IndexOf("Host: tapped m_SBMapButton"));
+            Assert.Contains("[Addressable] Get Resource: map_1", map);
+            // on the map the puzzle's step shows (the puzzle window showed its pieces) and its button leads on
+            Assert.Contains("Log: Pazle Load", map);
+
+            // the second level played (its win window taken through its three taps), then the second entry: the map's
+            // star building button, the buy button, the claim
+            var second = new HostRun(first.PlayerData).Run(6000, new[] { "m_playButton", "300", "level_2", "m_playButtonCentral", "600" }
+                .Concat(Enumerable.Repeat(new[] { "LevelItem#0", "LevelItem#1", "120" }, 6).SelectMany(pair => pair))
+                .Concat(new[] { "500", "m_buttonOk", "120", "m_buttonOk", "120", "m_buttonOk", "600", "m_mapStarBuildingButton", "300",
+                    "m_starBuyButton", "120", "m_claimButton", "600", "m_SBMapButton", "300" }).ToArray());
+
+            Assert.Empty(second.Exceptions);
+            Assert.Equal("1", second.Saved["Enter_To_SB_Second"]);
+            Assert.Equal("1", second.Saved["Area1_item_2"]);
+            Assert.Contains("[Addressable] Get Resource: map_1", second.Log.Substring(second.Log.IndexOf("Host: tapped m_SBMapButton")));
+        }
+
+        /// <summary>The tutorials that later levels and the map start, each played through; a booster that a tutorial has
+        /// the player use is one the player owns (won on the wheel or bought).</summary>
+        [Theory]
+        // the third level: the freeze button, then the frozen timer's panel
+        [InlineData(2, "level_3 m_playButtonCentral 600 m_timeFreezeHintButton 120 m_tapButton 60", "TimeFreeze_Tutorial", "freezTime")]
+        // the fifth level: the line hint, then the three pairs it shows
+        [InlineData(4, "level_5 m_playButtonCentral 600 m_lineHintButton 120 LevelItem#0 LevelItem#1 120 LevelItem#0 LevelItem#1 120 LevelItem#0 LevelItem#1 60", "Linehint_Tutorial", "lineHint")]
+        // the seventh level's preview: its Play completes the double score one
+        [InlineData(6, "level_7 120 m_playButtonCentral 60", "Doublescore_Tutorial", null)]
+        // the eighth level: a panel, then the transforming pair
+        [InlineData(7, "level_8 m_playButtonCentral 600 m_tapButton 60 LeveItemTransform#0 LeveItemTransform#1 60", "TransformationLevel_Tutorial", null)]
+        // the eleventh level: a panel, an item of the association, its pair
+        [InlineData(10, "level_11 m_playButtonCentral 600 m_tapButton 60 LevelItem#10 LevelItem#11 60", "association_tutorial", null)]
+        // the map once five levels are done (the day's rewards, offline, closed first): the wheel's button, its free spin,
+        // the reward's window closed
+        [InlineData(5, "200 m_noInternetCloseButton 300 m_wofTutorButton 120 m_freeSpinButtonOne 400 m_tapToCloseButton 60", "WheelOfFortune_Tutorial", null)]
+        public void ATutorialThatALaterLevelOrTheMapStartsIsPlayedThrough(int levels, string taps, string tutorial, string ownedBooster)
+        {
+            var keys = new[] { levels > 5 ? "WheelOfFortune_Tutorial" : null, ownedBooster }.Where(key => key != null).ToArray();
+
+            var run = Later(s_firstLaunch.Value.PlayerData, levels, keys).Run(1800, new[] { "m_playButton", "300" }.Concat(taps.Split(' ')).ToArray());
+
+            Assert.Empty(run.Exceptions);
+            Assert.DoesNotContain("Host: no active button named", run.Log);
+            Assert.Equal("1", run.Saved[tutorial]);
+        }
+    }
+}
