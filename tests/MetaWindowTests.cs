@@ -81,12 +81,13 @@ namespace Tests
         [Fact]
         public void TheLastItemOfALocationBuiltShowsTheLocationCompleteWindow()
         {
-            // the first location holds one item (starbuilding.xml)
-            var run = PlayerWith(("level_count_complite", 1), ("player_stars_count", 5))
-                .Run(1100, "m_playButton", "m_mapStarBuildingButton", "120", "m_starBuyButton", "60", "m_claimButton", "120", "m_closeWindowButton", "60");
+            // the first location holds two items (starbuilding.xml)
+            var run = PlayerWith(("level_count_complite", 1), ("player_stars_count", 6))
+                .Run(1600, "m_playButton", "m_mapStarBuildingButton", "120", "m_starBuyButton", "60", "m_claimButton", "300",
+                    "m_starBuyButton", "60", "m_claimButton", "300", "m_closeWindowButton", "60");
 
             Assert.Empty(run.Exceptions);
-            Assert.Equal("1", run.Saved["Area1_item_1"]);
+            Assert.Equal("1", run.Saved["Area1_item_2"]);
             Assert.Contains("Host: tapped m_closeWindowButton", run.Log);   // the location complete window's only button
         }
 
