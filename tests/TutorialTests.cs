@@ -7,10 +7,10 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The tutorials as a new player meets them: the first launch's game-start and first-level tutorials and the win
-    /// window's, star building's first and second entries, and those that later levels and the map start. Each runs its
-    /// steps as the player taps (the tutorial panel's tap, m_tapButton, moves on the steps that wait for it; its label
-    /// takes 0.8 s to show) and is saved as done.
+    /// The tutorials as a new player meets them: the first launch's game-start and first-level tutorials, the win
+    /// window's and the enter-name one, star building's first and second entries, and those that later levels and the
+    /// map start. Each runs its steps as the player taps (the tutorial panel's tap, m_tapButton, moves on the steps that
+    /// wait for it; its label takes 0.8 s to show) and is saved as done.
     /// </summary>
     public class TutorialTests
     {
@@ -22,12 +22,14 @@ namespace Tests
             .Concat(Enumerable.Repeat(new[] { "LevelItem#0", "LevelItem#1", "120" }, 4).SelectMany(pair => pair))
             .Concat(new[] { "1200", "m_tapButton", "120", "m_buttonOk", "600" }).ToArray();
 
-        static readonly Lazy<HostRun> s_firstLaunch = new Lazy<HostRun>(() =>
-            new HostRun().Run(5500, s_firstLevel.Concat(new[] { "m_mapTasksButton", "60", "m_starsButton", "60" }).ToArray()));
+        // back on the map the enter-name tutorial: the name window (the name typed), the avatar window (an avatar, OK);
+        // then the map's tasks window and its stars button, which opens the stars' info window once no tutorial runs
+        static readonly Lazy<HostRun> s_firstLaunch = new Lazy<HostRun>(() => new HostRun().Run(6000, s_firstLevel
+            .Concat(new[] { "text:Anna", "30", "m_buttonOk", "120", "m_avatarButton#1", "60", "m_okButton", "120",
+                "m_mapTasksButton", "60", "m_starsButton", "60", "m_buutonClose", "60" }).ToArray()));
 
         /// <summary>A later launch of the player of the first launch, who has completed that many levels and saved a 1 under
-        /// each key (a tutorial done, a booster owned), the enter-name tutorial's among them (its name is typed text, which
-        /// the host does not type).</summary>
+        /// each key (a tutorial done, a booster owned).</summary>
         static HostRun Later(string playerData, int levels, params string[] keys)
         {
             var run = new HostRun();
@@ -39,7 +41,7 @@ namespace Tests
             string prefsFile = Path.Combine(run.PlayerData, "PlayerPrefs.json");
             JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
             string profile = prefs.Properties().First(p => p.Name.EndsWith("_count_enter_game")).Name.Substring(0, 33);
-            foreach (string key in keys.Prepend("EnterName_Tutorial"))
+            foreach (string key in keys)
                 prefs[profile + key] = 1;
             File.WriteAllText(prefsFile, prefs.ToString());
             return run;
@@ -57,6 +59,19 @@ namespace Tests
             Assert.Equal("1", run.Saved["level_complete_tutorial"]);
             // the map's tasks button, which the first level's tutorial kept off, opens the tasks window
             Assert.Contains("Host: tapped m_starsButton", run.Log);
+        }
+
+        [Fact]
+        public void TheEnterNameTutorialEndsWithANameGiven()
+        {
+            var run = s_firstLaunch.Value;
+
+            Assert.Empty(run.Exceptions);
+            Assert.Equal("1", run.Saved["EnterName_Tutorial"]);
+            Assert.Equal("Anna", run.Saved["profile_name"]);
+            Assert.Equal("1", run.Saved["profile_avatar"]);
+            // the tasks window's stars button, which a running tutorial blocks, shows the stars' info window
+            Assert.Contains("Host: tapped m_buutonClose", run.Log);
         }
 
         [Fact]
