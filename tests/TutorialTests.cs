@@ -109,8 +109,8 @@ namespace Tests
         [InlineData(2, "level_3 m_playButtonCentral 600 m_timeFreezeHintButton 120 m_tapButton 60", "TimeFreeze_Tutorial", "freezTime")]
         // the fifth level: the line hint, then the three pairs it shows
         [InlineData(4, "level_5 m_playButtonCentral 600 m_lineHintButton 120 LevelItem#0 LevelItem#1 120 LevelItem#0 LevelItem#1 120 LevelItem#0 LevelItem#1 60", "Linehint_Tutorial", "lineHint")]
-        // the seventh level's preview: its Play completes the double score one
-        [InlineData(6, "level_7 120 m_playButtonCentral 60", "Doublescore_Tutorial", null)]
+        // the ninth level's preview: the add-time booster chosen, Play; in the level, the timer's panel
+        [InlineData(8, "level_9 120 BoostButton0 60 m_playButtonCentral 600 m_tapButton 60", "AddTime_Tutorial", "addtime_count")]
         // the eighth level: a panel, then the transforming pair
         [InlineData(7, "level_8 m_playButtonCentral 600 m_tapButton 60 LeveItemTransform#0 LeveItemTransform#1 60", "TransformationLevel_Tutorial", null)]
         // the eleventh level: a panel, an item of the association, its pair
