@@ -181,6 +181,26 @@ namespace Assets.Scripts.Core.Level.TutorialCore
             AddStep(association, TutorialWindowType.Top);
             AddStep(association, TutorialWindowType.Top);
 
+            // Leaves: the leaf to tap (started and moved on at once). The train: it arrives, then its
+            // pair's first item, tapped, then its second. The associative series: what is new, the
+            // series' pair, the plates turning after the match. The bot: its pointer, the player's
+            // score, the bot's score.
+            string leaves = m_globalConst.TUTORIAL_KEY_LEAVES;
+            AddStep(leaves, TutorialWindowType.None);
+            AddStep(leaves, TutorialWindowType.Top);
+            string train = m_globalConst.TUTORIAL_KEY_TRAIN;
+            AddStep(train, TutorialWindowType.Top);
+            AddStep(train, TutorialWindowType.Top);
+            AddStep(train, TutorialWindowType.Top);
+            string associativeSeries = m_globalConst.TUTORIAL_KEY_ASSOCIATIVE_SERIAS;
+            AddStep(associativeSeries, TutorialWindowType.Top, true);
+            AddStep(associativeSeries, TutorialWindowType.Top);
+            AddStep(associativeSeries, TutorialWindowType.None);
+            string levelBot = m_globalConst.TUTORIAL_KEY_LEVELBOT;
+            AddStep(levelBot, TutorialWindowType.Top, true);
+            AddStep(levelBot, TutorialWindowType.Top, true);
+            AddStep(levelBot, TutorialWindowType.Top, true);
+
             // Around the chapter's puzzle: the button that leads on completes them (the puzzle's
             // completion or leaving it the waiting one; the count of pieces is only shown).
             foreach (string toScene in new[] { m_globalConst.TUTORIAL_KEY_GOTOSTBSCENE, m_globalConst.TUTORIAL_KEY_GOTOPUZZLESCENE,
