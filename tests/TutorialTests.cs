@@ -36,11 +36,25 @@ namespace Tests
             Directory.CreateDirectory(run.PlayerData);
             foreach (string file in Directory.GetFiles(playerData))
                 File.Copy(file, Path.Combine(run.PlayerData, Path.GetFileName(file)));
-            if (levels > 1)
-                LevelTests.CompleteLevelsBefore(run, levels);
             string prefsFile = Path.Combine(run.PlayerData, "PlayerPrefs.json");
             JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
             string profile = prefs.Properties().First(p => p.Name.EndsWith("_count_enter_game")).Name.Substring(0, 33);
+            // the progress as the game saves it when the player completes those levels and sees the next one unlocked
+            for (int i = 1; i < levels; i++)
+            {
+                prefs[profile + "level_score_" + i] = 1000f;
+                prefs[profile + "lcomplete_score_" + i] = 1000f;
+                prefs[profile + "anim_anlock_played__" + i] = 1;
+            }
+            prefs[profile + "anim_anlock_played__" + levels] = 1;
+            prefs[profile + "level_count_complite"] = levels;
+            prefs[profile + "last_completed_level_index"] = levels - 1;
+            if (levels >= 12)   // past the first chapter: its story's end, its puzzle's pieces placed, the second one begun
+            {
+                prefs[profile + "puzzles_0"] = 11;
+                keys = keys.Concat(Enumerable.Range(0, 11).Select(i => "puzzle_placed_0_" + i))
+                    .Concat(new[] { "history_end_0", "current_puzzle_complete_chapter0", "current_chapter_1", "current_map_1", "history_begin_1" }).ToArray();
+            }
             foreach (string key in keys)
                 prefs[profile + key] = 1;
             File.WriteAllText(prefsFile, prefs.ToString());
@@ -109,20 +123,30 @@ namespace Tests
         [InlineData(2, "level_3 m_playButtonCentral 600 m_timeFreezeHintButton 120 m_tapButton 60", "TimeFreeze_Tutorial", "freezTime")]
         // the fifth level: the line hint, then the three pairs it shows
         [InlineData(4, "level_5 m_playButtonCentral 600 m_lineHintButton 120 LevelItem#0 LevelItem#1 120 LevelItem#0 LevelItem#1 120 LevelItem#0 LevelItem#1 60", "Linehint_Tutorial", "lineHint")]
-        // the ninth level's preview: the add-time booster chosen, Play; in the level, the timer's panel
-        [InlineData(8, "level_9 120 BoostButton0 60 m_playButtonCentral 600 m_tapButton 60", "AddTime_Tutorial", "addtime_count")]
         // the eighth level: a panel, then the transforming pair
         [InlineData(7, "level_8 m_playButtonCentral 600 m_tapButton 60 LeveItemTransform#0 LeveItemTransform#1 60", "TransformationLevel_Tutorial", null)]
+        // the ninth level's preview: the add-time booster chosen, Play; in the level, the timer's panel
+        [InlineData(8, "level_9 120 BoostButton0 60 m_playButtonCentral 600 m_tapButton 60", "AddTime_Tutorial", "addtime_count")]
         // the eleventh level: a panel, an item of the association, its pair
         [InlineData(10, "level_11 m_playButtonCentral 600 m_tapButton 60 LevelItem#10 LevelItem#11 60", "association_tutorial", null)]
-        // the map once five levels are done (the day's rewards, offline, closed first): the wheel's button, its free spin,
-        // the reward's window closed
-        [InlineData(5, "200 m_noInternetCloseButton 300 m_wofTutorButton 120 m_freeSpinButtonOne 400 m_tapToCloseButton 60", "WheelOfFortune_Tutorial", null)]
+        // the sixteenth level: the leaf to tap
+        [InlineData(15, "level_16 m_playButtonCentral 600 LevelItemLeaf 60", "Leaves_Tutorial", null)]
+        // the seventeenth level: a panel, then the series' true picture with its copy on the panel
+        [InlineData(16, "level_17 m_playButtonCentral 600 m_tapButton 60 LevelItem#12 LevelItem#13 300", "associativeSerial_Tutorial", null)]
+        // the nineteenth level: the train arrives, then its pair
+        [InlineData(18, "level_19 m_playButtonCentral 600 LevelItem#0 LevelItem#1 60", "train_tgutorial", null)]
+        // the twenty-second level, against the bot: its pointer, the player's score, the bot's, each a panel
+        [InlineData(21, "level_22 m_playButtonCentral 900 m_tapButton 60 m_tapButton 60 m_tapButton 60", "LevelBot_Tutorial", null)]
+        // the map once five levels are done, after the day's reward (its claim and its tarot cards, the tarot's tutorial
+        // ended by its free pick): the wheel's button, its free spin, the reward's window closed
+        [InlineData(5, "m_tapToButton 120 m_cardButton 200 m_tutorialWatchButton 200 m_cardButton 200 m_getRewardButton m_tapToCloseButton m_gotchaButton 300 m_wofTutorButton 120 m_freeSpinButtonOne 400 m_tapToCloseButton 60", "WheelOfFortune_Tutorial", null)]
         public void ATutorialThatALaterLevelOrTheMapStartsIsPlayedThrough(int levels, string taps, string tutorial, string ownedBooster)
         {
             var keys = new[] { levels > 5 ? "WheelOfFortune_Tutorial" : null, ownedBooster }.Where(key => key != null).ToArray();
+            string[] allTaps = new[] { "m_playButton", "300" }.Concat(taps.Split(' ')).ToArray();
 
-            var run = Later(s_firstLaunch.Value.PlayerData, levels, keys).Run(1800, new[] { "m_playButton", "300" }.Concat(taps.Split(' ')).ToArray());
+            // the taps' waits, a frame a tap, and 600 frames for the map and the level to load
+            var run = Later(s_firstLaunch.Value.PlayerData, levels, keys).Run(allTaps.Sum(t => int.TryParse(t, out int wait) ? wait : 1) + 600, allTaps);
 
             Assert.Empty(run.Exceptions);
             Assert.DoesNotContain("Host: no active button named", run.Log);
