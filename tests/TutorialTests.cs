@@ -28,9 +28,9 @@ namespace Tests
             .Concat(new[] { "text:Anna", "30", "m_buttonOk", "120", "m_avatarButton#1", "60", "m_okButton", "120",
                 "m_mapTasksButton", "60", "m_starsButton", "60", "m_buutonClose", "60" }).ToArray()));
 
-        /// <summary>A later launch of the player of the first launch, who has completed that many levels and saved a 1 under
-        /// each key (a tutorial done, a booster owned).</summary>
-        static HostRun Later(string playerData, int levels, params string[] keys)
+        /// <summary>A later launch of the player whose data it copies, who has completed that many levels and saved the
+        /// given values (a tutorial done, a booster owned).</summary>
+        static HostRun Later(string playerData, int levels, params (string key, object value)[] saved)
         {
             var run = new HostRun();
             Directory.CreateDirectory(run.PlayerData);
@@ -52,11 +52,12 @@ namespace Tests
             if (levels >= 12)   // past the first chapter: its story's end, its puzzle's pieces placed, the second one begun
             {
                 prefs[profile + "puzzles_0"] = 11;
-                keys = keys.Concat(Enumerable.Range(0, 11).Select(i => "puzzle_placed_0_" + i))
-                    .Concat(new[] { "history_end_0", "current_puzzle_complete_chapter0", "current_chapter_1", "current_map_1", "history_begin_1" }).ToArray();
+                foreach (string key in Enumerable.Range(0, 11).Select(i => "puzzle_placed_0_" + i)
+                    .Concat(new[] { "history_end_0", "current_puzzle_complete_chapter0", "current_chapter_1", "current_map_1", "history_begin_1" }))
+                    prefs[profile + key] = 1;
             }
-            foreach (string key in keys)
-                prefs[profile + key] = 1;
+            foreach (var (key, value) in saved)
+                prefs[profile + key] = JToken.FromObject(value);
             File.WriteAllText(prefsFile, prefs.ToString());
             return run;
         }
@@ -91,8 +92,10 @@ namespace Tests
         [Fact]
         public void StarBuildingsFirstAndSecondEntriesArePlayedThroughTheirTutorialsAndLeadBackToTheMap()
         {
-            // the map's star building button; a panel; the buy button opens the tasks; a panel; the first task's claim
-            var first = Later(s_firstLaunch.Value.PlayerData, 1).Run(2600, "m_playButton", "300", "m_mapStarBuildingButton", "300", "m_tapButton", "120",
+            // the starter pack, which the second session offers, declined; the map's star building button; a panel; the buy
+            // button opens the tasks; a panel; the first task's claim
+            var first = Later(s_firstLaunch.Value.PlayerData, 1).Run(3000, "m_playButton", "300", "m_closeButton", "30", "m_discardOfferButton", "300",
+                "m_mapStarBuildingButton", "300", "m_tapButton", "120",
                 "m_starBuyButton", "120", "m_tapButton", "120", "m_claimButton", "600", "m_SBMapButton", "600", "m_mapPuzzleButton", "60");
 
             Assert.Empty(first.Exceptions);
@@ -103,12 +106,10 @@ namespace Tests
             // on the map the puzzle's step shows (the puzzle window showed its pieces) and its button leads on
             Assert.Contains("Log: Pazle Load", map);
 
-            // the second level played (its win window taken through its three taps), then the second entry: the map's
-            // star building button, the buy button, the claim
-            var second = new HostRun(first.PlayerData).Run(6000, new[] { "m_playButton", "300", "level_2", "m_playButtonCentral", "600" }
-                .Concat(Enumerable.Repeat(new[] { "LevelItem#0", "LevelItem#1", "120" }, 6).SelectMany(pair => pair))
-                .Concat(new[] { "500", "m_buttonOk", "120", "m_buttonOk", "120", "m_buttonOk", "600", "m_mapStarBuildingButton", "300",
-                    "m_starBuyButton", "120", "m_claimButton", "600", "m_SBMapButton", "300" }).ToArray());
+            // a later launch once the second level is done (its three stars saved) and the strongbox, which the map offers
+            // from two levels, shown once: the map's star building button, the buy button, the claim
+            var second = Later(first.PlayerData, 2, ("player_stars_count", 3), ("Strongbox_first_shown", 1)).Run(2200, "m_playButton", "300",
+                "m_mapStarBuildingButton", "300", "m_starBuyButton", "120", "m_claimButton", "600", "m_SBMapButton", "300");
 
             Assert.Empty(second.Exceptions);
             Assert.Equal("1", second.Saved["Enter_To_SB_Second"]);
@@ -116,8 +117,12 @@ namespace Tests
             Assert.Contains("[Addressable] Get Resource: map_1", second.Log.Substring(second.Log.IndexOf("Host: tapped m_SBMapButton")));
         }
 
-        /// <summary>The tutorials that later levels and the map start, each played through; a booster that a tutorial has
-        /// the player use is one the player owns (won on the wheel or bought).</summary>
+        // the offers that the map's queue shows before its tutorials (popup_settings.xml), seen in an earlier session
+        static readonly string[] s_mapOffers = { "DailyRewardsOffer", "StarterPackOffer", "SnakeOffer", "PersonalOffer", "FirstPurchaseOffer",
+            "RoyalClub", "SubscriptionOffer", "WaterfallOffer", "Strongbox", "Crystal", "RateUs" };
+
+        /// <summary>The tutorials that later levels and the map start, each played through by a player who has seen the map's
+        /// offers; a booster that a tutorial has the player use is one the player owns (won on the wheel or bought).</summary>
         [Theory]
         // the third level: the freeze button, then the frozen timer's panel
         [InlineData(2, "level_3 m_playButtonCentral 600 m_timeFreezeHintButton 120 m_tapButton 60", "TimeFreeze_Tutorial", "freezTime")]
@@ -137,16 +142,16 @@ namespace Tests
         [InlineData(18, "level_19 m_playButtonCentral 600 LevelItem#0 LevelItem#1 60", "train_tgutorial", null)]
         // the twenty-second level, against the bot: its pointer, the player's score, the bot's, each a panel
         [InlineData(21, "level_22 m_playButtonCentral 900 m_tapButton 60 m_tapButton 60 m_tapButton 60", "LevelBot_Tutorial", null)]
-        // the map once five levels are done, after the day's reward (its claim and its tarot cards, the tarot's tutorial
-        // ended by its free pick): the wheel's button, its free spin, the reward's window closed
-        [InlineData(5, "m_tapToButton 120 m_cardButton 200 m_tutorialWatchButton 200 m_cardButton 200 m_getRewardButton m_tapToCloseButton m_gotchaButton 300 m_wofTutorButton 120 m_freeSpinButtonOne 400 m_tapToCloseButton 60", "WheelOfFortune_Tutorial", null)]
+        // the map once five levels are done: the wheel's button, its free spin, the reward's window closed
+        [InlineData(5, "m_wofTutorButton 120 m_freeSpinButtonOne 400 m_tapToCloseButton 60", "WheelOfFortune_Tutorial", null)]
         public void ATutorialThatALaterLevelOrTheMapStartsIsPlayedThrough(int levels, string taps, string tutorial, string ownedBooster)
         {
-            var keys = new[] { levels > 5 ? "WheelOfFortune_Tutorial" : null, ownedBooster }.Where(key => key != null).ToArray();
+            var saved = s_mapOffers.Select(offer => "popup_shown_" + offer).Append(levels > 5 ? "WheelOfFortune_Tutorial" : null).Append(ownedBooster)
+                .Where(key => key != null).Select(key => (key, (object)1)).ToArray();
             string[] allTaps = new[] { "m_playButton", "300" }.Concat(taps.Split(' ')).ToArray();
 
             // the taps' waits, a frame a tap, and 600 frames for the map and the level to load
-            var run = Later(s_firstLaunch.Value.PlayerData, levels, keys).Run(allTaps.Sum(t => int.TryParse(t, out int wait) ? wait : 1) + 600, allTaps);
+            var run = Later(s_firstLaunch.Value.PlayerData, levels, saved).Run(allTaps.Sum(t => int.TryParse(t, out int wait) ? wait : 1) + 600, allTaps);
 
             Assert.Empty(run.Exceptions);
             Assert.DoesNotContain("Host: no active button named", run.Log);
