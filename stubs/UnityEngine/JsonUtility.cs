@@ -76,8 +76,11 @@ namespace UnityEngine
                 if (value != null || typeof(Object).IsAssignableFrom(m_Type)) return value;
                 if (m_Type == typeof(string)) return "";
                 if (m_Type.IsArray) return Array.CreateInstance(m_Type.GetElementType(), 0);
-                if (m_Type.GetConstructor(Type.EmptyTypes) != null) return Activator.CreateInstance(m_Type);
-                return null;
+                if (m_Type.GetConstructor(Type.EmptyTypes) == null) return null;
+                value = Activator.CreateInstance(m_Type);
+                // prefab data goes into the object that a field holds: the field keeps the one made for it
+                if (s_PrefabOwner != null) m_Inner.SetValue(target, value);
+                return value;
             }
         }
 

@@ -78,10 +78,20 @@ namespace UnityEngine
                 return file == null ? null : new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
+                string data = file != null && file.EndsWith(".json") ? File.ReadAllText(file) : null;
+                // data that names the asset's type at its top ({"Full.Type.Name": {fields}}), as the engine's asset names its
+                // script: the asset is of that type, whatever type (such as an abstract one) the load asks for
+                var top = data == null ? null : Newtonsoft.Json.Linq.JToken.Parse(data) as Newtonsoft.Json.Linq.JObject;
+                Type named = top != null && top.Count == 1 ? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(top.Properties().First().Name)).FirstOrDefault(t => t != null) : null;
+                if (named != null && type.IsAssignableFrom(named))
+                {
+                    type = named;
+                    data = top.Properties().First().Value.ToString();
+                }
                 if (type.IsAbstract) return null;
                 ScriptableObject so = Placeholders.CreateAsset(type);
                 so.name = LastSegment(path);
-                if (file != null && file.EndsWith(".json")) JsonUtility.FromJsonOverwrite(File.ReadAllText(file), so);
+                if (data != null) JsonUtility.FromJsonOverwrite(data, so);
                 return so;
             }
             if (type.IsAbstract) return null;
