@@ -57,7 +57,8 @@ namespace Host
         };
 
         /// <summary>The values that the scenes set in the inspector on their objects' components (the scenes are not in the repository);
-        /// a value read from the environment is a run's setting, and with none set the component keeps its own value.</summary>
+        /// a value read from the environment is a run's setting, and with none set the component keeps its own value; a reference to a
+        /// prefab is its path, loaded as the engine loads the prefab that the inspector names.</summary>
         static readonly (string component, string field, object value)[] s_sceneValues =
         {
             ("Assets.Scripts.Core.PartTimeEvents.PartTimeEventController", "m_currentEvent", "Strongbox"),   // the one part-time event there is
@@ -65,6 +66,7 @@ namespace Host
             ("Assets.Scripts.System.Application.ApplicationContainer", "m_isDebugMode", Setting("DEBUG_BUILD")),   // "true": a development build (the console)
             ("Assets.Scripts.Core.SpecialEvent.SpecialEventsHolder", "m_newYear", Setting("SEASONAL_BUILD") == "newyear" ? "true" : null),   // a seasonal build: New Year
             ("Assets.Scripts.Core.SpecialEvent.SpecialEventsHolder", "m_isHalloween", Setting("SEASONAL_BUILD") == "halloween" ? "true" : null),   // a seasonal build: Halloween
+            ("Assets.Scripts.System.Application.ApplicationContainer", "m_achievementsManagerPrefab", "Prefabs/AchievementsManager"),   // the achievements' and chapter gifts' lists
         };
 
         // a run's setting: the environment's value, or null where it sets none
@@ -154,7 +156,8 @@ namespace Host
                     foreach (Component c in go.GetComponentsInChildren<Component>(true).Where(type.IsInstanceOfType))
                     {
                         FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                        info.SetValue(c, info.FieldType.IsEnum ? Enum.Parse(info.FieldType, (string)value) : Convert.ChangeType(value, info.FieldType));
+                        info.SetValue(c, info.FieldType.IsEnum ? Enum.Parse(info.FieldType, (string)value)
+                            : typeof(Object).IsAssignableFrom(info.FieldType) ? Resources.Load((string)value, info.FieldType) : Convert.ChangeType(value, info.FieldType));
                     }
             return go;
         }
