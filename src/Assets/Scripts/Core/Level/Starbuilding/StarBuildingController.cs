@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
 using Assets.Scripts.ModelsData.DataModelsResource;
 using Assets.Scripts.System.Application;
 using Assets.Scripts.System.DataBase.Models.StarBuilding;
+using UI.Window.MainTasksWindow.TasksController;
 using UnityEngine;
 using Zenject;
 
@@ -9,7 +11,8 @@ namespace Assets.Scripts.Core.Level.Starbuilding
 {
     /// <summary>
     /// The star building scene: shows the current location and answers the panel and the tasks
-    /// window with its items, and builds an item when the player spends stars on it (the location's last one completes the location).
+    /// window with its items and the chapter's progress, and builds an item when the player spends stars on it (the chapter's
+    /// tasks done give the chapter's gift; the location's last item completes the location).
     /// </summary>
     public class StarBuildingController : MonoBehaviour
     {
@@ -57,6 +60,7 @@ namespace Assets.Scripts.Core.Level.Starbuilding
             ApplicationContainer.Instance.EventHolder.OnChangeStarBuildingLocationEvent += ChangeLocation;
             ApplicationContainer.Instance.EventHolder.GetStarBuildingLocationIndexEvent += GetLocationIndex;
             ApplicationContainer.Instance.EventHolder.GetStarBuildingMenuDataEvent += GetMenuData;
+            ApplicationContainer.Instance.EventHolder.GetCurrentChapterProgressEvent += GetChapterProgress;
             ApplicationContainer.Instance.EventHolder.UpgradeStarBuildingItemEvent += UpgradeItem;
         }
 
@@ -71,6 +75,7 @@ namespace Assets.Scripts.Core.Level.Starbuilding
             ApplicationContainer.Instance.EventHolder.OnChangeStarBuildingLocationEvent -= ChangeLocation;
             ApplicationContainer.Instance.EventHolder.GetStarBuildingLocationIndexEvent -= GetLocationIndex;
             ApplicationContainer.Instance.EventHolder.GetStarBuildingMenuDataEvent -= GetMenuData;
+            ApplicationContainer.Instance.EventHolder.GetCurrentChapterProgressEvent -= GetChapterProgress;
             ApplicationContainer.Instance.EventHolder.UpgradeStarBuildingItemEvent -= UpgradeItem;
         }
 
@@ -135,6 +140,19 @@ namespace Assets.Scripts.Core.Level.Starbuilding
         }
 
         /// <summary>
+        /// The current chapter's tasks in the current location: the levels built of the items open by the chapter, of all
+        /// their levels (the same figures for either stage).
+        /// </summary>
+        private ChapterTasksProgress GetChapterProgress()
+        {
+            int chapter = ApplicationContainer.Instance.DataBaseHolder.LevelDataController.GetCurrentPuzzleIndex();
+            List<StarBuildingModel> models = GetLocationModels().FindAll(m => m.ActivationChapter <= chapter);
+            int built = models.Sum(m => m_starBuildingProgress.GetItemProgress(m.LocationName, m.ItemName));
+            int needed = models.Sum(m => m.StarsForLevelUp.Count);
+            return new ChapterTasksProgress(built, needed, built, needed, m_locationManager.CurrentLocation == null ? string.Empty : m_locationManager.CurrentLocation.Name, chapter);
+        }
+
+        /// <summary>
         /// Spends the price of the item's next level and saves the level; with too few stars
         /// nothing is built.
         /// </summary>
@@ -162,12 +180,18 @@ namespace Assets.Scripts.Core.Level.Starbuilding
                     ApplicationContainer.Instance.DataBaseHolder.Profiles.GetPuzzlesCollectedCount() + model.PuzzlesForLevelUp);
                 ApplicationContainer.Instance.EventHolder.OnShowPuzzleWindow(model.PuzzlesForLevelUp);
             }
-            // the location's last item built: the location complete window, with the location's picture (two a location: rebuilt, improved)
-            if (GetLocationModels().TrueForAll(m => m_starBuildingProgress.GetItemProgress(m.LocationName, m.ItemName) >= m.StarsForLevelUp.Count))
+            // the chapter's progress changed (the gifts' progress follows it): the tasks tab, there until its closing window
+            // is gone, hands out the chapter's gift once its tasks are done; after it, the location's last item built shows the
+            // location complete window, with the location's picture (two a location: rebuilt, improved)
+            ApplicationContainer.Instance.EventHolder.OnUpdateCurrentChapterProgress();
+            ApplicationContainer.Instance.EventHolder.OnCheckForSBGift(() =>
             {
-                ApplicationContainer.Instance.EventHolder.ShowLocationCompleteWindow(
-                    ApplicationContainer.Instance.GlobalConst.FIRST_SB_FIX_SPRITE_INDEX + m_locationManager.CurrentLocation.ID * 2, null);
-            }
+                if (GetLocationModels().TrueForAll(m => m_starBuildingProgress.GetItemProgress(m.LocationName, m.ItemName) >= m.StarsForLevelUp.Count))
+                {
+                    ApplicationContainer.Instance.EventHolder.ShowLocationCompleteWindow(
+                        ApplicationContainer.Instance.GlobalConst.FIRST_SB_FIX_SPRITE_INDEX + m_locationManager.CurrentLocation.ID * 2, null);
+                }
+            });
         }
 
         private List<StarBuildingModel> GetLocationModels()
