@@ -8,7 +8,8 @@ namespace Tests
 {
     /// <summary>
     /// The meta game's windows around the map: the language of the options, the seasons window of the menu, the tasks
-    /// window with its tabs, the location complete window of star building, the info loop windows and the update prompt.
+    /// window with its tabs, the location complete window of star building, the chapter gift's doubled reward cloud, the info
+    /// loop windows and the update prompt.
     /// </summary>
     public class MetaWindowTests
     {
@@ -81,14 +82,30 @@ namespace Tests
         [Fact]
         public void TheLastItemOfALocationBuiltShowsTheLocationCompleteWindow()
         {
-            // the first location holds two items (starbuilding.xml)
-            var run = PlayerWith(("level_count_complite", 1), ("player_stars_count", 6))
+            // the first location holds two items (starbuilding.xml); the first chapter's gift, which its last task gives first, claimed
+            var run = PlayerWith(("level_count_complite", 1), ("player_stars_count", 6), ("Fix100Area10_data_is_reward_claimed", 1))
                 .Run(1600, "m_playButton", "m_mapStarBuildingButton", "120", "m_starBuyButton", "60", "m_claimButton", "300",
                     "m_starBuyButton", "60", "m_claimButton", "300", "m_closeWindowButton", "60");
 
             Assert.Empty(run.Exceptions);
             Assert.Equal("1", run.Saved["Area1_item_2"]);
             Assert.Contains("Host: tapped m_closeWindowButton", run.Log);   // the location complete window's only button
+        }
+
+        [Fact]
+        public void TheChaptersLastTaskGivesItsGiftWhoseDoubledRewardCloudIsSkippedBeforeTheLocationCompletes()
+        {
+            // the first item built before; the gift flies out, the cloud offers to double it (the feature config's
+            // IsSbDoubleRewardCloudActive), its skip ends the gift
+            var run = PlayerWith(("level_count_complite", 1), ("player_stars_count", 5), ("Area1_item_1", 1))
+                .Run(1250, "m_playButton", "m_mapStarBuildingButton", "120", "m_starBuyButton", "60", "m_claimButton", "540", "m_skipOfferButton", "100",
+                    "m_closeWindowButton", "60");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_skipOfferButton", run.Log);
+            Assert.Equal("1", run.Saved["Fix100Area10_data_is_reward_claimed"]);   // the gift (Achievements/Fix_SB_Reward_Chapter_0)
+            Assert.Equal("30", run.Saved["CrystalsCount"]);
+            Assert.Contains("Host: tapped m_closeWindowButton", run.Log.Substring(run.Log.IndexOf("Host: tapped m_skipOfferButton")));
         }
 
         [Fact]
