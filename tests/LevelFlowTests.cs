@@ -51,7 +51,8 @@ namespace Tests
             Assert.Equal(2, Regex.Matches(run.Log, "^Log: LevelLoad", RegexOptions.Multiline).Count);
             Assert.Equal("1", run.Saved["level_lose_count_0"]);
             Assert.Equal("3", run.Saved["level_try_count_0"]);   // two tries after the first count
-            Assert.Equal("48", run.Saved["energyCount"]);        // the retry's energy
+            // the retry's energy: 72 less two plays of 12, and a point back for each two minutes of the clock that the run takes
+            Assert.InRange(float.Parse(run.Saved["energyCount"], System.Globalization.CultureInfo.InvariantCulture), 48f, 50f);
             Assert.False(run.Saved.ContainsKey("level_count_complite"));
         }
     }

@@ -125,6 +125,19 @@ namespace Tests
             Assert.Equal("2", run.Saved["player_stars_count"]);
         }
 
+        /// <summary>The profile renamed to the build info's code shows the build info window from the menu's options, before
+        /// any offer has run: the personal offer's settings that it reads are there (the window's close button ends it).</summary>
+        [Fact]
+        public void TheProfileRenamedToTheBuildInfosCodeShowsTheBuildInfoWindow()
+        {
+            var run = PlayerWith(("EnterName_Tutorial", 1))
+                .Run(700, "m_optionsButton", "m_changeProfileButton", "m_inputtext", "text:414121243157", "m_buttonOk", "60", "m_closeButton");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_closeButton", run.Log);
+            Assert.Equal("414121243157", run.Saved["profile_name"]);
+        }
+
         [Fact]
         public void ANewerBuildInTheDownloadedConfigShowsTheUpdatePrompt()
         {
