@@ -148,6 +148,26 @@ namespace Tests
         }
 
         [Fact]
+        public void AfterTheSecondLevelTheStrongboxTheEnergyPopupAndTheWaterfallShowAndCanEachBeLeft()
+        {
+            // a player back from the second level (its crowns flown, its energy spent): the queue shows the strongbox and the
+            // energy popup, and the map shows the waterfall beside them, whose tap to continue waits for all its rewards;
+            // the strongbox's first visit goes on through its help, the energy popup's buy spends crystals on energy
+            var run = Player(2, "Strongbox", ("FirstLevel_Tutorial", 1), ("anim_crown_bar_played", 1), ("anim_crown_played__0", 1), ("anim_crown_played__1", 1),
+                    ("energyCount", 40f), ("energyUpdateTime", DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture)), ("CrystalsCount", 1000))
+                .Run(1300, "m_playButton", "100", "m_firstTimeOpenButton", "30", "m_tapToContinueButton", "60", "m_buyButton", "60", "m_tapToCloseButton", "30",
+                    "m_firstClaimButton", "30", "m_closeButton", "60", "m_tapToCloseButton", "30");
+
+            Assert.Empty(run.Exceptions);
+            Assert.DoesNotContain("no active button", run.Log);   // each window's button showed, the waterfall's rewards last
+            var saved = run.Saved;
+            Assert.Equal("1", saved["popup_shown_Energy"]);
+            Assert.Equal(64, Count(saved, "energyCount"));        // the popup's doubled energy (24)
+            Assert.Equal(710, Count(saved, "CrystalsCount"));     // its price (300), and the waterfall's first reward (10)
+            Assert.Equal("1", saved["waterfall_reward_index"]);
+        }
+
+        [Fact]
         public void TheRateUsWindowShowsAfterARatedLevelAndSavesTheRating()
         {
             var run = Player(6, "RateUs", ("last_complete_level", 50)).Run(900, "m_playButton", "100", "m_rateButton", "10");
