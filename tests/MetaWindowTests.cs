@@ -109,6 +109,21 @@ namespace Tests
         }
 
         [Fact]
+        public void TheDoubledRewardCloudsAdButtonPlaysTheCrownElementAndTheCloudCanStillBeSkipped()
+        {
+            // a player with crowns: the crown element plays, no ad is shown, so the skip ends the gift once, undoubled
+            var run = PlayerWith(("level_count_complite", 1), ("player_stars_count", 5), ("Area1_item_1", 1), ("royal_club_crowns_count_time", 3))
+                .Run(1500, "m_playButton", "m_mapStarBuildingButton", "120", "m_starBuyButton", "60", "m_claimButton", "540", "m_adButton", "200",
+                    "m_skipOfferButton", "100", "m_closeWindowButton", "60", "m_closeWindowButton");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Equal(1, run.Log.Split('\n').Count(l => l == "Log: Host: tapped m_closeWindowButton"));   // one location complete window
+            Assert.Equal("1", run.Saved["Fix100Area10_data_is_reward_claimed"]);
+            Assert.Equal("30", run.Saved["CrystalsCount"]);
+            Assert.Equal("3", run.Saved["royal_club_crowns_count_time"]);
+        }
+
+        [Fact]
         public void TheInfoLoopWindowsShowFromThePuzzleCounterTheStarsButtonAndAClaimWithTooFewStars()
         {
             // pieces of the first puzzle collected, two stars, the puzzle's and the map's tutorials done

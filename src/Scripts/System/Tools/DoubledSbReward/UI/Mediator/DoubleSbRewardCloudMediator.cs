@@ -185,6 +185,9 @@ namespace Scripts.System.Tools.DoubledSbReward.UI.Mediator
             SwitchButtonsInteractStatus(false);
 
             await m_viewModel.AnimatedRoyalElement.OnButtonClicked();
+            // No ad is shown after the crown element, so no reward is confirmed: the buttons come
+            // back on as after an ad, and the skip or close discards the doubling once.
+            SwitchButtonsInteractStatus(true);
         }
 
         private void ConfirmWatchedAd()
