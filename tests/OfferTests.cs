@@ -123,6 +123,17 @@ namespace Tests
         }
 
         [Fact]
+        public void TheSubscriptionOfferFromTheQueueIsLeftAfterItsUnpaidBuyAndTheQueueGoesOn()
+        {
+            // the queue's next popup, the waterfall, shows once the offer's window is closed
+            var run = Player(6, "SubscriptionOffer").Run(1200, "m_playButton", "100", "m_purchaseButton", "30", "m_closeButton", "60", "m_firstClaimButton", "30");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains(StoreRefused, run.Log);
+            Assert.Equal("1", run.Saved["waterfall_reward_index"]);
+        }
+
+        [Fact]
         public void TheWaterfallGivesItsFirstRewardFreeAndNothingForTheNext()
         {
             var run = Player(6, "WaterfallOffer").Run(1300, "m_playButton", "100", "m_firstClaimButton", "100", "m_adButton", "60", "m_closeButton", "30");

@@ -64,9 +64,10 @@ namespace Assets.Scripts.UI.Window.RoyalClubSteam.Mediator
         }
 
         /// <summary>
-        /// The close button stays disabled while the purchase is pending so the window cannot be
-        /// closed mid-purchase. It is enabled again only on the offline path; on the online path it
-        /// stays disabled.
+        /// The close button stays disabled while the network is tested so the window cannot be
+        /// closed mid-purchase. Both paths enable it again: the offline path before the
+        /// no-connection window, the online path as it hands the purchase to the store, whose
+        /// pending window covers this one until the purchase ends, paid or not.
         /// </summary>
         private void TryInvokePurchase(Action purchaseValidAction)
         {
@@ -78,6 +79,7 @@ namespace Assets.Scripts.UI.Window.RoyalClubSteam.Mediator
                 {
                     // The success action is handed to the offer controller, which decides when to
                     // call it.
+                    m_viewModel.CloseButton.interactable = true;
                     _offerController.SubscribeOffer(purchaseValidAction);
                     return;
                 }
