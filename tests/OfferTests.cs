@@ -179,6 +179,19 @@ namespace Tests
         }
 
         [Fact]
+        public void TheWheelOfFortuneShowsFromTheQueueOnceItsTutorialIsDoneAndGivesAFreeSpin()
+        {
+            // the map's tutorial of the wheel done (its free spin taken on the map earlier, long enough ago)
+            var run = Player(6, "WOF", ("WheelOfFortune_Tutorial", 1)).Run(1300, "m_playButton", "100", "m_freeSpinButtonOne", "400", "m_tapToCloseButton", "60", "m_closeButton", "30");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_closeButton", run.Log);
+            var saved = run.Saved;
+            Assert.Equal("1", saved["popup_shown_WOF"]);
+            Assert.True(saved.ContainsKey("WOFLastFreeTry"));   // the free spin taken
+        }
+
+        [Fact]
         public void TheRateUsWindowShowsAfterARatedLevelAndSavesTheRating()
         {
             var run = Player(6, "RateUs", ("last_complete_level", 50)).Run(900, "m_playButton", "100", "m_rateButton", "10");
