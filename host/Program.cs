@@ -69,6 +69,19 @@ namespace Host
             ("Assets.Scripts.System.Application.ApplicationContainer", "m_achievementsManagerPrefab", "Prefabs/AchievementsManager"),   // the achievements' and chapter gifts' lists
         };
 
+        /// <summary>The animation events that the prefabs' clips raise (the clips are art and are not in the repository): the component,
+        /// its field that holds the animated object (a path through the plain objects it holds), the state of the object's animator
+        /// (which a trigger of that name starts), the method that the clip's event calls on that object, and when, in seconds into
+        /// the state (a clip's length where the code gives none, as the Spine stand-in's: 1 s).</summary>
+        static readonly (string component, string field, string state, string method, float time)[] s_clipEvents =
+        {
+            ("Assets.Scripts.UI.Panel.LoadingScreen.PuzzleLoadingPanel", "m_lockAnimation", "unlock", "OnTimeTriggerAnim", 1f),   // the puzzle's lock opens
+            ("Assets.Scripts.UI.Panel.LoadingScreen.PuzzleLoadingPanel", "m_doorAnimation", "Open", "OnTimeTriggerAnim", 1f),   // its door opens
+            ("Assets.Scripts.UI.Panel.LoadingScreen.PuzzleLoadingPanel", "m_doorAnimation", "Close", "OnTimeTriggerAnim", 1f),   // its door closes
+            ("Assets.Scripts.Core.Map.MapElement", "m_animUnlook", "unlock", "OnFinishAnim", 1f),   // a map level's lock breaks
+            ("UI.Panel.InGamePanel.InGamePanel", "m_commonLevelViewModel.m_wildCardAnimationModel.m_wildcardAnimator", "Play", "OnTimeTriggerAnim", 1f),   // the wildcards' creation
+        };
+
         // a run's setting: the environment's value, or null where it sets none
         static string Setting(string name) => Environment.GetEnvironmentVariable(name) is string value && value != "" ? value : null;
 
@@ -86,6 +99,7 @@ namespace Host
             {
                 EngineLoop.RunFrame();
                 WirePrefabButtons();
+                WireClipEvents();
                 if (wait > 0)
                     wait--;
                 else if (taps.Count > 0 && int.TryParse(taps.Peek(), out wait))
@@ -209,6 +223,26 @@ namespace Host
                     MethodInfo call = type.GetMethod(method);
                     entry.callback.AddListener(_ => call.Invoke(owner, null));
                     (owner.GetComponent<EventTrigger>() ?? owner.gameObject.AddComponent<EventTrigger>()).triggers.Add(entry);
+                }
+            }
+        }
+
+        /// <summary>Gives the animator of each animated object that has shown up the events of its clips.</summary>
+        static void WireClipEvents()
+        {
+            foreach (var (component, field, state, method, time) in s_clipEvents)
+            {
+                Type type = Find(component);
+                if (type == null)
+                    continue;
+                foreach (Object owner in Object.FindObjectsOfType(type))
+                {
+                    if (!s_wired.Add((owner, field + "." + state)))
+                        continue;
+                    object value = owner;
+                    foreach (string name in field.Split('.'))
+                        value = value?.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(value);
+                    ((value as Component)?.GetComponent<Animator>() ?? (value as GameObject)?.GetComponent<Animator>())?.AddClipEvent(state, method, time);
                 }
             }
         }

@@ -8,7 +8,8 @@ namespace UnityEngine
 {
     /// <summary>
     /// Adds a component whose serialized references to a GameObject or a component are blank children named after the
-    /// fields, carrying that component (filled the same way); references to assets are blank placeholder assets;
+    /// fields, carrying that component (filled the same way), but for a component that it requires on its own object, which
+    /// is that one; references to assets are blank placeholder assets;
     /// arrays and lists are empty, values keep their defaults.
     /// The fields are set before any Awake runs in the tree, as Unity deserializes first.
     /// </summary>
@@ -56,9 +57,18 @@ namespace UnityEngine
                 {
                     if (!IsSerialized(f)) continue;
                     object value = f.GetValue(target);
-                    object filled = FillValue(f.FieldType, f.Name, value, owner, chain, depth);
+                    // a component that the class requires on its object ([RequireComponent]) is the one there, as its prefab holds it
+                    object filled = value == null && Requires(target.GetType(), f.FieldType) ? owner.GetComponent(f.FieldType)
+                        : FillValue(f.FieldType, f.Name, value, owner, chain, depth);
                     if (!ReferenceEquals(filled, value)) f.SetValue(target, filled);
                 }
+        }
+
+        static bool Requires(Type type, Type component)
+        {
+            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (req.m_Type0 == component || req.m_Type1 == component || req.m_Type2 == component) return true;
+            return false;
         }
 
         static object FillValue(Type type, string name, object value, GameObject owner, List<Type> chain, int depth)
