@@ -202,13 +202,15 @@ namespace Assets.Scripts.Core.Level.TutorialCore
             AddStep(levelBot, TutorialWindowType.Top, true);
 
             // Around the chapter's puzzle: the button that leads on completes them (the puzzle's
-            // completion or leaving it the waiting one; the count of pieces is only shown).
+            // completion or leaving it the waiting one; the count of pieces is only shown, and the
+            // pieces, locked while it is not done, take drags once it is).
             foreach (string toScene in new[] { m_globalConst.TUTORIAL_KEY_GOTOSTBSCENE, m_globalConst.TUTORIAL_KEY_GOTOPUZZLESCENE,
                 m_globalConst.TUTORIAL_KEY_GOTOPUZZLESCENEFIRST, m_globalConst.TUTORIAL_KEY_GOTO_NEXT_CHAPTER, m_globalConst.TUTORIAL_KEY_WAITFORCOMPLETEPUZZLE })
             {
                 AddStep(toScene, TutorialWindowType.Top);
             }
-            AddStep(m_globalConst.TUTORIAL_KEY_COMPLETEPUZZLE, TutorialWindowType.Top, true);
+            AddStep(m_globalConst.TUTORIAL_KEY_COMPLETEPUZZLE, TutorialWindowType.Top, true)
+                .OnCompleteStep = () => m_eventHolder.OnChangeCurrentPuzzlesActivity(true);
 
             // The map's arrow to the puzzle; the puzzle shows; its count of pieces; its button to
             // star building completes it.
