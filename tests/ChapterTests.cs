@@ -17,7 +17,7 @@ namespace Tests
         {
             var boot = new HostRun().Run(1500, "m_playButton", "m_right");
             CompleteFirstChapter(boot);
-            var puzzle = new HostRun(boot.PlayerData).Run(2400, new[] { "m_playButton", "m_mapPuzzleButton", "60" }
+            var puzzle = new HostRun(boot.PlayerData).Run(2400, new[] { "m_playButton", "m_mapPuzzleButton", "240" }
                 .Concat(s_spots.Select((spot, i) => "piece_" + (i + 1) + ">" + spot)).ToArray());
             Assert.Empty(puzzle.Exceptions);
             Assert.Equal("1", puzzle.Saved["current_chapter_1"]);

@@ -7,8 +7,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The first chapter's puzzle: opened from the map's puzzle button with the pieces the levels gave, each piece dragged
-    /// onto its spot (puzzle_1.json), the chapter after it unlocked and saved.
+    /// The first chapter's puzzle: opened from the map's puzzle button with the pieces the levels gave (its door opens in 3 s),
+    /// each piece dragged onto its spot (puzzle_1.json), the chapter after it unlocked and saved.
     /// </summary>
     public class PuzzleTests
     {
@@ -20,7 +20,7 @@ namespace Tests
         static readonly Lazy<string> s_firstLaunch = new Lazy<string>(() => new HostRun().Run(1500, "m_playButton", "m_right").PlayerData);
 
         /// <summary>A player on the first chapter's map who has collected that many of its pieces and has been through the
-        /// puzzle's tutorials, saved as the game saves them.</summary>
+        /// puzzle's first tutorials (the complete-puzzle one on an earlier visit), saved as the game saves them.</summary>
         static HostRun PlayerWithPieces(int pieces)
         {
             var run = new HostRun();
@@ -32,7 +32,7 @@ namespace Tests
             string profile = prefs.Properties().First(p => p.Name.EndsWith("_count_enter_game")).Name.Substring(0, 32);
             prefs[profile + "_puzzles_0"] = pieces;
             foreach (string key in new[] { "tutorial_stap_number_17", "tutorial_stap_number_24", "tutorial_stap_number_25", "tutorial_stap_number_26",
-                "CompletePuzzle_Tutorial", "WaitForCompletePuzzle_Tutorial", "Gamestart_Tutorial", "FirstLevel_Tutorial" })
+                "CompletePuzzle_Tutorial", "Gamestart_Tutorial", "FirstLevel_Tutorial" })
                 prefs[profile + "_" + key] = 1;
             File.WriteAllText(file, prefs.ToString());
             return run;
@@ -43,7 +43,7 @@ namespace Tests
         [Fact]
         public void AllPiecesPlacedCompleteThePuzzleAndUnlockTheNextChapter()
         {
-            var run = PlayerWithPieces(11).Run(Frames, new[] { "m_playButton", "m_mapPuzzleButton", "60" }
+            var run = PlayerWithPieces(11).Run(Frames, new[] { "m_playButton", "m_mapPuzzleButton", "240" }
                 .Concat(s_spots.Select((spot, i) => Drag(i, spot))).ToArray());
 
             Assert.Empty(run.Exceptions);
@@ -52,13 +52,14 @@ namespace Tests
             Assert.Equal("1", run.Saved["puzzle_placed_0_10"]);
             Assert.Equal("1", run.Saved["current_puzzle_complete_chapter0"]);
             Assert.Equal("1", run.Saved["current_chapter_1"]);   // the first season's puzzle index: the second chapter is open
+            Assert.Equal("1", run.Saved["WaitForCompletePuzzle_Tutorial"]);   // the tutorial that the door's opening started, done
             Assert.Contains("[Addressable] Get Resource: map_2", run.Log.Substring(run.Log.IndexOf("tapped " + Drag(10, s_spots[10]))));
         }
 
         [Fact]
         public void OnlyCollectedPiecesShowAPieceDroppedAwayStaysLooseAndTheChapterStaysLocked()
         {
-            var run = PlayerWithPieces(10).Run(Frames, new[] { "m_playButton", "m_mapPuzzleButton", "60", Drag(0, "1.5,-2") }
+            var run = PlayerWithPieces(10).Run(Frames, new[] { "m_playButton", "m_mapPuzzleButton", "240", Drag(0, "1.5,-2") }
                 .Concat(s_spots.Select((spot, i) => Drag(i, spot))).ToArray());
 
             Assert.Empty(run.Exceptions);

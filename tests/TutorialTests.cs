@@ -28,6 +28,15 @@ namespace Tests
             .Concat(new[] { "text:Anna", "30", "m_buttonOk", "120", "m_avatarButton#1", "60", "m_okButton", "120",
                 "m_mapTasksButton", "60", "m_starsButton", "60", "m_buutonClose", "60" }).ToArray()));
 
+        // a later launch after the first level: the starter pack, which the second session offers, declined; the map's star
+        // building button; a panel; the buy button opens the tasks; a panel; the first task's claim; back on the map its step to
+        // the puzzle (23): the puzzle button, behind whose door the puzzle's steps: a panel (24), the first piece to its spot
+        // (25), the left arrow (26), behind whose door the map again, whose star building button works
+        static readonly Lazy<HostRun> s_firstStarBuilding = new Lazy<HostRun>(() => Later(s_firstLaunch.Value.PlayerData, 1).Run(3800,
+            "m_playButton", "300", "m_closeButton", "30", "m_discardOfferButton", "300", "m_mapStarBuildingButton", "300", "m_tapButton", "120",
+            "m_starBuyButton", "120", "m_tapButton", "120", "m_claimButton", "600", "m_SBMapButton", "600",
+            "m_mapPuzzleButton", "240", "m_tapButton", "60", "piece_1>-2.5,2.4", "60", "m_leftMapButton", "300", "m_mapStarBuildingButton", "60"));
+
         /// <summary>A later launch of the player whose data it copies, who has completed that many levels and saved the
         /// given values (a tutorial done, a booster owned).</summary>
         static HostRun Later(string playerData, int levels, params (string key, object value)[] saved)
@@ -49,11 +58,13 @@ namespace Tests
             prefs[profile + "anim_anlock_played__" + levels] = 1;
             prefs[profile + "level_count_complite"] = levels;
             prefs[profile + "last_completed_level_index"] = levels - 1;
-            if (levels >= 12)   // past the first chapter: its story's end, its puzzle's pieces placed, the second one begun
+            if (levels >= 12)   // the first chapter's levels done: its story's end
+                prefs[profile + "history_end_0"] = 1;
+            if (levels > 12)   // past the first chapter: its puzzle's pieces placed, the second one begun
             {
                 prefs[profile + "puzzles_0"] = 11;
                 foreach (string key in Enumerable.Range(0, 11).Select(i => "puzzle_placed_0_" + i)
-                    .Concat(new[] { "history_end_0", "current_puzzle_complete_chapter0", "current_chapter_1", "current_map_1", "history_begin_1" }))
+                    .Concat(new[] { "current_puzzle_complete_chapter0", "current_chapter_1", "current_map_1", "history_begin_1" }))
                     prefs[profile + key] = 1;
             }
             foreach (var (key, value) in saved)
@@ -92,11 +103,7 @@ namespace Tests
         [Fact]
         public void StarBuildingsFirstAndSecondEntriesArePlayedThroughTheirTutorialsAndLeadBackToTheMap()
         {
-            // the starter pack, which the second session offers, declined; the map's star building button; a panel; the buy
-            // button opens the tasks; a panel; the first task's claim
-            var first = Later(s_firstLaunch.Value.PlayerData, 1).Run(3000, "m_playButton", "300", "m_closeButton", "30", "m_discardOfferButton", "300",
-                "m_mapStarBuildingButton", "300", "m_tapButton", "120",
-                "m_starBuyButton", "120", "m_tapButton", "120", "m_claimButton", "600", "m_SBMapButton", "600", "m_mapPuzzleButton", "60");
+            var first = s_firstStarBuilding.Value;
 
             Assert.Empty(first.Exceptions);
             Assert.Equal("1", first.Saved["Enter_To_SB_First"]);
@@ -117,12 +124,29 @@ namespace Tests
             Assert.Contains("[Addressable] Get Resource: map_1", second.Log.Substring(second.Log.IndexOf("Host: tapped m_SBMapButton")));
         }
 
+        [Fact]
+        public void TheMapsStepToThePuzzleLeadsThroughThePuzzlesStepsAndBackToTheMapWithWorkingControls()
+        {
+            var run = s_firstStarBuilding.Value;
+
+            Assert.Empty(run.Exceptions);
+            Assert.DoesNotContain("Host: no active button named", run.Log);
+            foreach (int step in new[] { 23, 24, 25, 26 })
+                Assert.Equal("1", run.Saved["tutorial_stap_number_" + step]);
+            Assert.Equal("1", run.Saved["puzzle_placed_0_0"]);
+            // the door closed behind the player, which ends the chapter's switch: the map, whose star building button leads on
+            string back = run.Log.Substring(run.Log.IndexOf("Host: tapped m_leftMapButton"));
+            Assert.Contains("[Addressable] Get Resource: map_1", back);
+            Assert.Contains("Log: SB Load", back);
+        }
+
         // the offers that the map's queue shows before its tutorials (popup_settings.xml), seen in an earlier session
         static readonly string[] s_mapOffers = { "DailyRewardsOffer", "StarterPackOffer", "SnakeOffer", "PersonalOffer", "FirstPurchaseOffer",
             "RoyalClub", "SubscriptionOffer", "WaterfallOffer", "Strongbox", "Crystal", "RateUs" };
 
         /// <summary>The tutorials that later levels and the map start, each played through by a player who has seen the map's
-        /// offers; a booster that a tutorial has the player use is one the player owns (won on the wheel or bought).</summary>
+        /// offers; the keys saved (as 1) are a booster that the tutorial has the player use, which the player owns (won on the
+        /// wheel or bought), and a level's own tutorial that took the booster's tutorial's place when the level was first played.</summary>
         [Theory]
         // the third level: the freeze button, then the frozen timer's panel
         [InlineData(2, "level_3 m_playButtonCentral 600 m_timeFreezeHintButton 120 m_tapButton 60", "TimeFreeze_Tutorial", "freezTime")]
@@ -130,10 +154,16 @@ namespace Tests
         [InlineData(4, "level_5 m_playButtonCentral 600 m_lineHintButton 120 LevelItem#0 LevelItem#1 120 LevelItem#0 LevelItem#1 120 LevelItem#0 LevelItem#1 60", "Linehint_Tutorial", "lineHint")]
         // the eighth level: a panel, then the transforming pair
         [InlineData(7, "level_8 m_playButtonCentral 600 m_tapButton 60 LeveItemTransform#0 LeveItemTransform#1 60", "TransformationLevel_Tutorial", null)]
+        // the seventh level's preview: the double score booster chosen, Play
+        [InlineData(6, "level_7 120 BoostButton2 60 m_playButtonCentral 600", "Doublescore_Tutorial", "doublescore_count")]
         // the ninth level's preview: the add-time booster chosen, Play; in the level, the timer's panel
         [InlineData(8, "level_9 120 BoostButton0 60 m_playButtonCentral 600 m_tapButton 60", "AddTime_Tutorial", "addtime_count")]
         // the eleventh level: a panel, an item of the association, its pair
         [InlineData(10, "level_11 m_playButtonCentral 600 m_tapButton 60 LevelItem#10 LevelItem#11 60", "association_tutorial", null)]
+        // the eleventh level played again: the magnet chosen, Play; in the level, the magnet's panel
+        [InlineData(11, "level_11 120 BoostButton3 60 m_playButtonCentral 900 m_tapButton 60", "Magnet_Tutorial", "magnete_count association_tutorial")]
+        // the fourteenth level played again: the wildcard chosen, Play; in the level, the train arrives, the wildcard lands, tapped
+        [InlineData(14, "level_14 120 BoostButton1 60 m_playButtonCentral 900 m_wildcardButton 60", "Tripplewild_Tutorial", "wildcart_count train_tgutorial")]
         // the sixteenth level: the leaf to tap
         [InlineData(15, "level_16 m_playButtonCentral 600 LevelItemLeaf 60", "Leaves_Tutorial", null)]
         // the seventeenth level: a panel, then the series' true picture with its copy on the panel
@@ -144,14 +174,34 @@ namespace Tests
         [InlineData(21, "level_22 m_playButtonCentral 900 m_tapButton 60 m_tapButton 60 m_tapButton 60", "LevelBot_Tutorial", null)]
         // the map once five levels are done: the wheel's button, its free spin, the reward's window closed
         [InlineData(5, "m_wofTutorButton 120 m_freeSpinButtonOne 400 m_tapToCloseButton 60", "WheelOfFortune_Tutorial", null)]
-        public void ATutorialThatALaterLevelOrTheMapStartsIsPlayedThrough(int levels, string taps, string tutorial, string ownedBooster)
+        public void ATutorialThatALaterLevelOrTheMapStartsIsPlayedThrough(int levels, string taps, string tutorial, string savedKeys)
         {
-            var saved = s_mapOffers.Select(offer => "popup_shown_" + offer).Append(levels > 5 ? "WheelOfFortune_Tutorial" : null).Append(ownedBooster)
-                .Where(key => key != null).Select(key => (key, (object)1)).ToArray();
+            var saved = s_mapOffers.Select(offer => "popup_shown_" + offer).Append(levels > 5 ? "WheelOfFortune_Tutorial" : null)
+                .Concat(savedKeys?.Split(' ') ?? new string[0]).Where(key => key != null).Select(key => (key, (object)1)).ToArray();
             string[] allTaps = new[] { "m_playButton", "300" }.Concat(taps.Split(' ')).ToArray();
 
             // the taps' waits, a frame a tap, and 600 frames for the map and the level to load
             var run = Later(s_firstLaunch.Value.PlayerData, levels, saved).Run(allTaps.Sum(t => int.TryParse(t, out int wait) ? wait : 1) + 600, allTaps);
+
+            Assert.Empty(run.Exceptions);
+            Assert.DoesNotContain("Host: no active button named", run.Log);
+            Assert.Equal("1", run.Saved[tutorial]);
+        }
+
+        /// <summary>The puzzle's tutorials for the player who has been through star building's first entry and the puzzle's
+        /// first steps, once the first chapter's levels are done (the map's wheel offered before): the map's arrow to the puzzle
+        /// (the one control left), behind whose door, with some of its pieces, the count of pieces (a panel) and its button to
+        /// star building; with all eleven, the complete-puzzle panel, after which a piece takes its spot.</summary>
+        [Theory]
+        [InlineData(5, "m_rightMapButton 240 m_tapButton 60 m_puzzleStarBuildingButton 60", "HalfCompletePuzzleDemonstrate_Tutorial")]
+        [InlineData(11, "m_rightMapButton 240 m_tapButton 60 piece_2>-0.9,2.4 60", "CompletePuzzle_Tutorial")]
+        public void APuzzleTutorialIsPlayedThroughBehindThePuzzlesDoor(int pieces, string taps, string tutorial)
+        {
+            var saved = s_mapOffers.Append("WOF").Select(offer => ("popup_shown_" + offer, (object)1))
+                .Append(("WheelOfFortune_Tutorial", (object)1)).Append(("puzzles_0", (object)pieces)).ToArray();
+            string[] allTaps = new[] { "m_playButton", "300" }.Concat(taps.Split(' ')).ToArray();
+
+            var run = Later(s_firstStarBuilding.Value.PlayerData, 12, saved).Run(allTaps.Sum(t => int.TryParse(t, out int wait) ? wait : 1) + 600, allTaps);
 
             Assert.Empty(run.Exceptions);
             Assert.DoesNotContain("Host: no active button named", run.Log);
