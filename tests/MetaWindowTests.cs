@@ -80,6 +80,22 @@ namespace Tests
         }
 
         [Fact]
+        public void PastStarBuildingsTutorialsATaskIsBuiltAndTheMapsBadgesShowTheNextBuildAndTheNewPieces()
+        {
+            // both star building tutorials done: the tasks window builds its own task elements; the cheapest build open is saved
+            var run = PlayerWith(("level_count_complite", 2), ("Gamestart_Tutorial", 1), ("FirstLevel_Tutorial", 1), ("EnterName_Tutorial", 1),
+                ("Enter_To_SB_First", 1), ("Enter_To_SB_Second", 1), ("player_stars_count", 8)).Run(1400, "m_playButton", "200",
+                "m_mapStarBuildingButton", "120", "m_starBuyButton", "60", "m_claimButton", "300", "m_closeButton", "60", "m_SBMapButton", "200",
+                "StarBuildingBadge", "PuzzleBadge");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Equal("1", run.Saved["Area1_item_1"]);
+            Assert.Equal("3", run.Saved["sb_minimum_stars_needed"]);
+            Assert.Contains("Host: tapped StarBuildingBadge", run.Log);   // 5 stars left: enough for the next build
+            Assert.Contains("Host: tapped PuzzleBadge", run.Log);   // the item's puzzle piece, not placed yet
+        }
+
+        [Fact]
         public void TheLastItemOfALocationBuiltShowsTheLocationCompleteWindow()
         {
             // the first location holds two items (starbuilding.xml); the first chapter's gift, which its last task gives first, claimed

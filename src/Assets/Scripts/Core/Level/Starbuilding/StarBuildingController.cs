@@ -136,6 +136,10 @@ namespace Assets.Scripts.Core.Level.Starbuilding
                     UpgradePrice = model.StarsForLevelUp[level]
                 });
             }
+            // the cheapest build open, saved for the map's star building badge (0 while none is open: no badge)
+            int minimumStars = menuData.Count == 0 ? 0 : menuData.Min(d => d.UpgradePrice);
+            ApplicationContainer.Instance.DataBaseHolder.GameState.SetState(ApplicationContainer.Instance.GlobalConst.SB_MIN_STARST_TASK_KEY, minimumStars);
+            ApplicationContainer.Instance.DataBaseHolder.SessionData.MinimumStarsNeededToBuildSB = minimumStars;
             return menuData;
         }
 
