@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -83,6 +84,7 @@ namespace Tests
             Assert.Equal("1", run.Saved["Gamestart_Tutorial"]);
             Assert.Equal("1", run.Saved["FirstLevel_Tutorial"]);
             Assert.Equal("1", run.Saved["level_complete_tutorial"]);
+            Assert.Equal("0", run.Saved.GetValueOrDefault("hint", "0"));   // the tutorial's hint is not charged
             // the map's tasks button, which the first level's tutorial kept off, opens the tasks window
             Assert.Contains("Host: tapped m_starsButton", run.Log);
         }

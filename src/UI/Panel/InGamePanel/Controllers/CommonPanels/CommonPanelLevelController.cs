@@ -168,7 +168,11 @@ namespace UI.Panel.InGamePanel.Controllers.CommonPanels
         /// </summary>
         private void OnHintButtonClick()
         {
-            ApplicationContainer.Instance.EventHolder.ConsumableLevelBoostInvoke(ConsumableLevelBoostType.Hint);
+            // a hint that a tutorial asks for is the tutorial's own (the level's boost service forces it, uncharged)
+            if (ApplicationContainer.Instance.TutorialController.IsActive)
+                ApplicationContainer.Instance.EventHolder.OnForceHintBooster();
+            else
+                ApplicationContainer.Instance.EventHolder.ConsumableLevelBoostInvoke(ConsumableLevelBoostType.Hint);
             UpdateBoostCounts();
         }
 
