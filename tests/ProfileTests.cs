@@ -1,8 +1,11 @@
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
 using Xunit;
+using ApplicationContainer = Assets.Scripts.System.Application.ApplicationContainer;
 
 namespace Tests
 {
@@ -52,6 +55,17 @@ namespace Tests
         }
 
         [Fact]
+        public void MusicTurnedOffWhileTheMenusMusicFadesInStaysOff()
+        {
+            var run = new HostRun();
+            run.Settings["DOTNET_STARTUP_HOOKS"] = typeof(StartupHook).Assembly.Location;   // the music's volume in the log
+            run.Run(600, "m_optionsButton", "m_musicEnabledButton", "m_closeWindowButton");
+
+            Assert.Contains("Host: tapped m_closeWindowButton", run.Log);
+            Assert.EndsWith("Music volume: 0", run.Log.Split('\n').Last(l => l.Contains("Music volume: ")));
+        }
+
+        [Fact]
         public void ANameTypedInTheEnterNameWindowIsCleanedAndSavedAndTheNextRunReadsItBackAnEmptyNameIsRefused()
         {
             // OK on the empty field does nothing (it stays off), so the window stays open for the name typed after it
@@ -98,5 +112,25 @@ namespace Tests
             prefs[profile.Substring(0, profile.Length - entered.Length) + "_" + key] = value;
             File.WriteAllText(file, prefs.ToString());
         }
+    }
+}
+
+/// <summary>Loaded into the host's process by the runtime's startup hook (DOTNET_STARTUP_HOOKS): writes to the log the
+/// engine's music volume whenever a frame changes it, which a player hears and the host does not print (the runtime finds the
+/// hook by this name, outside any namespace).</summary>
+static class StartupHook
+{
+    public static void Initialize()
+    {
+        FieldInfo source = typeof(AudioController).GetField("m_musikSource", BindingFlags.NonPublic | BindingFlags.Instance);
+        float volume = -1;
+        EngineLoop.AfterLateUpdate += () =>
+        {
+            if (Singleton<ApplicationContainer>.Instance?.AudioController is AudioController audio && ((AudioSource)source.GetValue(audio)).volume != volume)
+            {
+                volume = ((AudioSource)source.GetValue(audio)).volume;
+                Debug.Log("Music volume: " + volume.ToString(CultureInfo.InvariantCulture));
+            }
+        };
     }
 }
