@@ -1,10 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json.Linq;
+using Assets.Scripts.UI.Panel.LoadingScreen;
+using AudioSource = UnityEngine.AudioSource;
+using EngineLoop = UnityEngine.EngineLoop;
+using ApplicationContainer = Assets.Scripts.System.Application.ApplicationContainer;
 
 namespace Tests
 {
@@ -67,5 +73,32 @@ namespace Tests
                 return saved;
             }
         }
+    }
+}
+
+/// <summary>Loaded into the host's process by the runtime's startup hook (DOTNET_STARTUP_HOOKS): writes to the log what a
+/// player sees or hears and the host does not print, as a frame changes it: the engine's music volume and the loading
+/// screen's tip (the runtime finds the hook by this name, outside any namespace).</summary>
+static class StartupHook
+{
+    public static void Initialize()
+    {
+        FieldInfo source = typeof(AudioController).GetField("m_musikSource", BindingFlags.NonPublic | BindingFlags.Instance);
+        FieldInfo tips = typeof(LoadingScreen).GetField("m_tips", BindingFlags.NonPublic | BindingFlags.Instance);
+        float volume = -1;
+        string tip = null;
+        EngineLoop.AfterLateUpdate += () =>
+        {
+            if (Singleton<ApplicationContainer>.Instance?.AudioController is AudioController audio && ((AudioSource)source.GetValue(audio)).volume != volume)
+            {
+                volume = ((AudioSource)source.GetValue(audio)).volume;
+                UnityEngine.Debug.Log("Music volume: " + volume.ToString(CultureInfo.InvariantCulture));
+            }
+            if (UnityEngine.Object.FindObjectOfType<LoadingScreen>() is LoadingScreen screen && screen.gameObject.activeInHierarchy && ((TMPro.TextMeshProUGUI)tips.GetValue(screen)).text != tip)
+            {
+                tip = ((TMPro.TextMeshProUGUI)tips.GetValue(screen)).text;
+                UnityEngine.Debug.Log("Loading tip: " + tip);
+            }
+        };
     }
 }

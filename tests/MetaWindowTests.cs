@@ -32,6 +32,17 @@ namespace Tests
         }
 
         [Fact]
+        public void TheLoadingScreenOnTheWayToTheMapShowsALoadingTip()
+        {
+            var run = new HostRun();
+            run.Settings["DOTNET_STARTUP_HOOKS"] = typeof(StartupHook).Assembly.Location;   // the loading screen's tip in the log
+            run.Run(600, "m_playButton");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Loading tip: Help/loadingscreen_tip_", run.Log);   // a term of the tips (no language source ships)
+        }
+
+        [Fact]
         public void ALanguageConfirmedIsSavedAndACancelInTheNextRunKeepsIt()
         {
             var chosen = PlayerWith().Run(900, "m_optionsButton", "m_changeLanguageButton", "French", "m_confirmButton");

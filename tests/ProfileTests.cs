@@ -1,11 +1,8 @@
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Newtonsoft.Json.Linq;
-using UnityEngine;
 using Xunit;
-using ApplicationContainer = Assets.Scripts.System.Application.ApplicationContainer;
 
 namespace Tests
 {
@@ -112,25 +109,5 @@ namespace Tests
             prefs[profile.Substring(0, profile.Length - entered.Length) + "_" + key] = value;
             File.WriteAllText(file, prefs.ToString());
         }
-    }
-}
-
-/// <summary>Loaded into the host's process by the runtime's startup hook (DOTNET_STARTUP_HOOKS): writes to the log the
-/// engine's music volume whenever a frame changes it, which a player hears and the host does not print (the runtime finds the
-/// hook by this name, outside any namespace).</summary>
-static class StartupHook
-{
-    public static void Initialize()
-    {
-        FieldInfo source = typeof(AudioController).GetField("m_musikSource", BindingFlags.NonPublic | BindingFlags.Instance);
-        float volume = -1;
-        EngineLoop.AfterLateUpdate += () =>
-        {
-            if (Singleton<ApplicationContainer>.Instance?.AudioController is AudioController audio && ((AudioSource)source.GetValue(audio)).volume != volume)
-            {
-                volume = ((AudioSource)source.GetValue(audio)).volume;
-                Debug.Log("Music volume: " + volume.ToString(CultureInfo.InvariantCulture));
-            }
-        };
     }
 }
