@@ -134,8 +134,7 @@ namespace UnityEngine
                     {
                         if (go != null && go.m_Placeholder && go.transform.parent == s_PrefabOwner.transform)
                             Object.DestroyImmediate(go);   // the field's blank child: the data's child under its holder stands for it
-                        go = new GameObject(name, 0, parent is RectTransform) { m_Placeholder = true };
-                        go.transform.SetParentRaw(parent);
+                        go = Placeholder(name, parent).gameObject;
                     }
                     Component c = ApplyComponent(go, FindType(child), data["fields"]?.ToString());
                     foreach (JToken with in data["with"] ?? new JArray())   // the other components on the child's object
@@ -156,7 +155,7 @@ namespace UnityEngine
             }
         }
 
-        // a holder that the data names without making it: a blank child
+        // a blank child of the parent: a holder that the data names without making it, or the data's child
         static Transform Placeholder(string name, Transform parent)
         {
             var go = new GameObject(name, 0, parent is RectTransform) { m_Placeholder = true };
@@ -164,7 +163,8 @@ namespace UnityEngine
             return go.transform;
         }
 
-        static Type FindType(string name) => AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
+        // the type of that full name, in whichever assembly holds it
+        internal static Type FindType(string name) => AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
 
         [ThreadStatic] static GameObject s_PrefabOwner;
 

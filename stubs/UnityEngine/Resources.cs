@@ -82,7 +82,7 @@ namespace UnityEngine
                 // data that names the asset's type at its top ({"Full.Type.Name": {fields}}), as the engine's asset names its
                 // script: the asset is of that type, whatever type (such as an abstract one) the load asks for
                 var top = data == null ? null : Newtonsoft.Json.Linq.JToken.Parse(data) as Newtonsoft.Json.Linq.JObject;
-                Type named = top != null && top.Count == 1 ? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(top.Properties().First().Name)).FirstOrDefault(t => t != null) : null;
+                Type named = top != null && top.Count == 1 ? JsonUtility.FindType(top.Properties().First().Name) : null;
                 if (named != null && type.IsAssignableFrom(named))
                 {
                     type = named;
@@ -106,8 +106,7 @@ namespace UnityEngine
         {
             if (!file.EndsWith(".json")) return false;
             var top = Newtonsoft.Json.Linq.JToken.Parse(File.ReadAllText(file)) as Newtonsoft.Json.Linq.JObject;
-            return top != null && top.Count > 0 && top.Properties().All(p => AppDomain.CurrentDomain.GetAssemblies()
-                .Select(a => a.GetType(p.Name)).Any(t => t != null && typeof(Component).IsAssignableFrom(t)));
+            return top != null && top.Count > 0 && top.Properties().All(p => typeof(Component).IsAssignableFrom(JsonUtility.FindType(p.Name)));
         }
 
         static string LastSegment(string path) => path.Substring(path.LastIndexOf('/') + 1);
