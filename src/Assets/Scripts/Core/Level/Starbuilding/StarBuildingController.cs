@@ -136,10 +136,14 @@ namespace Assets.Scripts.Core.Level.Starbuilding
                     UpgradePrice = model.StarsForLevelUp[level]
                 });
             }
-            // the cheapest build open, saved for the map's star building badge (0 while none is open: no badge)
+            // the cheapest build open, for the map's star building badge (0 while none is open: no badge); saved when it
+            // changes, as each save writes the file and the windows ask for the menu data on every check
             int minimumStars = menuData.Count == 0 ? 0 : menuData.Min(d => d.UpgradePrice);
-            ApplicationContainer.Instance.DataBaseHolder.GameState.SetState(ApplicationContainer.Instance.GlobalConst.SB_MIN_STARST_TASK_KEY, minimumStars);
             ApplicationContainer.Instance.DataBaseHolder.SessionData.MinimumStarsNeededToBuildSB = minimumStars;
+            if (ApplicationContainer.Instance.DataBaseHolder.GameState.GetStateIntValue(ApplicationContainer.Instance.GlobalConst.SB_MIN_STARST_TASK_KEY, 0) != minimumStars)
+            {
+                ApplicationContainer.Instance.DataBaseHolder.GameState.SetState(ApplicationContainer.Instance.GlobalConst.SB_MIN_STARST_TASK_KEY, minimumStars);
+            }
             return menuData;
         }
 
