@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests
@@ -96,19 +95,7 @@ namespace Tests
         static float Number(string value) => float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
 
         /// <summary>A first launch's player data, with the first level's tutorial done and the keys that a later session saved.</summary>
-        static HostRun Player(params (string key, int value)[] saved)
-        {
-            var run = new HostRun();
-            Directory.CreateDirectory(run.PlayerData);
-            var prefs = JObject.Parse(File.ReadAllText(Path.Combine(s_firstLaunch.Value, "PlayerPrefs.json")));
-            string profile = prefs.Properties().Select(p => p.Name).First(n => n.IndexOf('_') == 32).Substring(0, 33);
-            prefs[profile + "FirstLevel_Tutorial"] = 1;
-            foreach (var (key, value) in saved)
-                prefs[profile + key] = value;
-            File.WriteAllText(Path.Combine(run.PlayerData, "PlayerPrefs.json"), prefs.ToString());
-            foreach (string other in Directory.GetFiles(s_firstLaunch.Value).Where(f => Path.GetFileName(f) != "PlayerPrefs.json"))
-                File.Copy(other, Path.Combine(run.PlayerData, Path.GetFileName(other)));
-            return run;
-        }
+        static HostRun Player(params (string key, int value)[] saved) =>
+            HostRun.Later(s_firstLaunch.Value, saved.Select(s => (s.key, (object)s.value)).Prepend(("FirstLevel_Tutorial", 1)));
     }
 }

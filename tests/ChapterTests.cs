@@ -1,6 +1,4 @@
-using System.IO;
 using System.Linq;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests
@@ -15,9 +13,8 @@ namespace Tests
         [Fact]
         public void AfterTheFirstChapterAndItsPuzzleTheSecondChapterShowsAndItsFirstLevelIsCompleted()
         {
-            var boot = new HostRun().Run(1500, "m_playButton", "m_right");
-            CompleteFirstChapter(boot);
-            var puzzle = new HostRun(boot.PlayerData).Run(2400, new[] { "m_playButton", "m_mapPuzzleButton", "240" }
+            var player = PastTheFirstChapter();
+            var puzzle = new HostRun(player.PlayerData).Run(2400, new[] { "m_playButton", "m_mapPuzzleButton", "240" }
                 .Concat(s_spots.Select((spot, i) => "piece_" + (i + 1) + ">" + spot)).ToArray());
             Assert.Empty(puzzle.Exceptions);
             Assert.Equal("1", puzzle.Saved["current_chapter_1"]);
@@ -25,7 +22,7 @@ namespace Tests
             // the chapter's story begins on the map; its last page leads back to the map
             var taps = new[] { "m_playButton", "300", "m_right", "300", "level_13", "m_playButtonCentral", "600" }
                 .Concat(Enumerable.Repeat(new[] { "LevelItem#0", "LevelItem#1", "120" }, 5).SelectMany(pair => pair)).ToArray();
-            var run = new HostRun(boot.PlayerData).Run(4000, taps);
+            var run = new HostRun(player.PlayerData).Run(4000, taps);
 
             Assert.Empty(run.Exceptions);
             Assert.Contains("[Addressable] Get Resource: map_2", run.Log);
@@ -38,26 +35,9 @@ namespace Tests
 
         // the first chapter's twelve levels completed, its closing story seen, its eleven puzzle pieces collected and the
         // puzzle's tutorials done, as the game saves them
-        static void CompleteFirstChapter(HostRun boot)
-        {
-            string file = Path.Combine(boot.PlayerData, "PlayerPrefs.json");
-            JObject saved = JObject.Parse(File.ReadAllText(file));
-            string profile = saved.Properties().First(p => p.Name.EndsWith("_count_enter_game")).Name.Substring(0, 33);
-            for (int i = 0; i < 12; i++)
-            {
-                saved[profile + "level_score_" + i] = 1000f;
-                saved[profile + "lcomplete_score_" + i] = 1000f;
-                saved[profile + "anim_anlock_played__" + i] = 1;
-            }
-            saved[profile + "anim_anlock_played__12"] = 1;
-            saved[profile + "level_count_complite"] = 12;
-            saved[profile + "last_completed_level_index"] = 11;
-            saved[profile + "history_end_0"] = 1;
-            saved[profile + "puzzles_0"] = 11;
-            foreach (string key in new[] { "tutorial_stap_number_17", "tutorial_stap_number_24", "tutorial_stap_number_25", "tutorial_stap_number_26",
-                "CompletePuzzle_Tutorial", "WaitForCompletePuzzle_Tutorial", "Gamestart_Tutorial", "FirstLevel_Tutorial" })
-                saved[profile + key] = 1;
-            File.WriteAllText(file, saved.ToString());
-        }
+        static HostRun PastTheFirstChapter() =>
+            HostRun.Later(new HostRun().Run(1500, "m_playButton", "m_right").PlayerData, HostRun.LevelsDone(0, 12).Concat(new[] { "history_end_0", "tutorial_stap_number_17", "tutorial_stap_number_24",
+                "tutorial_stap_number_25", "tutorial_stap_number_26", "CompletePuzzle_Tutorial", "WaitForCompletePuzzle_Tutorial", "Gamestart_Tutorial",
+                "FirstLevel_Tutorial" }.Select(key => (key, (object)1))).Append(("puzzles_0", 11)));
     }
 }

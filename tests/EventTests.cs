@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -165,22 +164,12 @@ namespace Tests
         /// A first launch's player data, then what a later session with the server wrote: the completed levels, a cups event
         /// and its progress.
         /// </summary>
-        static HostRun PlayerWithCups(int levelsCompleted, JObject cups = null, JObject progress = null)
-        {
-            var run = new HostRun();
-            Directory.CreateDirectory(run.PlayerData);
-            string file = Path.Combine(run.PlayerData, "PlayerPrefs.json");
-            var prefs = JObject.Parse(File.ReadAllText(Path.Combine(s_firstLaunch.Value, "PlayerPrefs.json")));
-            string profile = prefs.Properties().Select(p => p.Name).First(n => n.IndexOf('_') == 32).Substring(0, 33);
-            prefs[profile + "level_count_complite"] = levelsCompleted;
-            if (cups != null)
-                prefs[profile + "game_permanent_events_hub"] = new JArray(cups).ToString(Newtonsoft.Json.Formatting.None);
-            if (progress != null)
-                prefs[profile + "permanent_game_event_0_progress"] = progress.ToString(Newtonsoft.Json.Formatting.None);
-            File.WriteAllText(file, prefs.ToString());
-            foreach (string other in Directory.GetFiles(s_firstLaunch.Value).Where(f => Path.GetFileName(f) != "PlayerPrefs.json"))
-                File.Copy(other, Path.Combine(run.PlayerData, Path.GetFileName(other)));
-            return run;
-        }
+        static HostRun PlayerWithCups(int levelsCompleted, JObject cups = null, JObject progress = null) =>
+            HostRun.Later(s_firstLaunch.Value, new (string, object)[]
+                {
+                    ("level_count_complite", levelsCompleted),
+                    ("game_permanent_events_hub", cups == null ? null : new JArray(cups).ToString(Newtonsoft.Json.Formatting.None)),
+                    ("permanent_game_event_0_progress", progress?.ToString(Newtonsoft.Json.Formatting.None)),
+                }.Where(saved => saved.Item2 != null));
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -13,17 +12,8 @@ namespace Tests
     public class ExtrasTests
     {
         /// <summary>A first launch's player data, with the game-state keys that a later session wrote added.</summary>
-        static HostRun PlayerWith(params (string key, int value)[] saved)
-        {
-            var boot = new HostRun().Run(1500, "m_playButton", "m_right");
-            string file = Path.Combine(boot.PlayerData, "PlayerPrefs.json");
-            JObject prefs = JObject.Parse(File.ReadAllText(file));
-            string profile = prefs.Properties().First(p => p.Name.EndsWith("_count_enter_game")).Name.Substring(0, 33);
-            foreach (var (key, value) in saved)
-                prefs[profile + key] = value;
-            File.WriteAllText(file, prefs.ToString());
-            return new HostRun(boot.PlayerData);
-        }
+        static HostRun PlayerWith(params (string key, int value)[] saved) =>
+            HostRun.Later(new HostRun().Run(1500, "m_playButton", "m_right").PlayerData, saved.Select(s => (s.key, (object)s.value)));
 
         [Fact]
         public void ACompletedLevelFillsTheStrongboxAndShowsItsWindowBeforeTheMap()

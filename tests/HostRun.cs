@@ -31,6 +31,36 @@ namespace Tests
             PlayerData = playerData ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         }
 
+        /// <summary>A later session of the player whose data it copies, with the given values saved in the profile (keys without
+        /// the profile's prefix), as the game saves them.</summary>
+        public static HostRun Later(string playerData, IEnumerable<(string key, object value)> saved)
+        {
+            var run = new HostRun();
+            Directory.CreateDirectory(run.PlayerData);
+            foreach (string file in Directory.GetFiles(playerData))
+                File.Copy(file, Path.Combine(run.PlayerData, Path.GetFileName(file)));
+            string prefsFile = Path.Combine(run.PlayerData, "PlayerPrefs.json");
+            JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
+            string profile = prefs.Properties().First(p => p.Name.EndsWith("_count_enter_game")).Name.Substring(0, 33);
+            foreach (var (key, value) in saved)
+                prefs[profile + key] = JToken.FromObject(value);
+            File.WriteAllText(prefsFile, prefs.ToString());
+            return run;
+        }
+
+        /// <summary>The progress as the game saves it when the player has completed the levels from the first given up to the
+        /// level count given, and sees the next one unlocked.</summary>
+        public static IEnumerable<(string key, object value)> LevelsDone(int first, int levels) =>
+            Enumerable.Range(first, levels - first)
+                .SelectMany(i => new (string, object)[] { ("level_score_" + i, 1000f), ("lcomplete_score_" + i, 1000f), ("anim_anlock_played__" + i, 1) })
+                .Concat(new (string, object)[] { ("anim_anlock_played__" + levels, 1), ("level_count_complite", levels), ("last_completed_level_index", levels - 1) });
+
+        /// <summary>The first chapter's puzzle, its eleven pieces placed, and the second chapter begun (its map and story), as the
+        /// game saves them.</summary>
+        public static readonly (string key, object value)[] SecondChapterBegun = Enumerable.Range(0, 11).Select(i => "puzzle_placed_0_" + i)
+            .Concat(new[] { "current_puzzle_complete_chapter0", "current_chapter_1", "current_map_1", "history_begin_1" })
+            .Select(key => (key, (object)1)).Prepend(("puzzles_0", 11)).ToArray();
+
         /// <summary>Runs the given number of frames, tapping the named buttons in order, and keeps the log.</summary>
         public HostRun Run(int frames, params string[] taps)
         {

@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests
@@ -64,6 +62,8 @@ namespace Tests
             Assert.True(float.Parse(run.Saved["lcomplete_score_" + level], System.Globalization.CultureInfo.InvariantCulture) > 0);
         }
 
+        static readonly Lazy<string> s_firstLaunch = new Lazy<string>(() => new HostRun().Run(1500, "m_playButton", "m_right").PlayerData);
+
         /// <summary>The bot plays against the player once its tutorial is over (seen at the level's start, saved as done
         /// here): a player who taps nothing loses when the bot has matched its half of the pairs, long before the level's
         /// time (180 s) runs out, and the lose window's declined offer saves the loss.</summary>
@@ -79,42 +79,17 @@ namespace Tests
             Assert.Equal("21", run.Saved["level_count_complite"]);
         }
 
-        static readonly Lazy<string> s_firstLaunch = new Lazy<string>(() => new HostRun().Run(1500, "m_playButton", "m_right").PlayerData);
-
         // a first launch's player data with the progress as the game saves it when the player completes those levels and
         // sees the next one unlocked: the first level's tutorials and the enter-name tutorial that follows the first level
         // done, and past the first chapter its closing story, its puzzle's pieces placed and the second chapter's map and
         // story begun; and the tutorial named done
         static HostRun PlayerPastLevelsBefore(int level, string done = null)
         {
-            var player = new HostRun();
-            Directory.CreateDirectory(player.PlayerData);
-            foreach (string other in Directory.GetFiles(s_firstLaunch.Value))
-                File.Copy(other, Path.Combine(player.PlayerData, Path.GetFileName(other)));
-            string file = Path.Combine(player.PlayerData, "PlayerPrefs.json");
-            JObject saved = JObject.Parse(File.ReadAllText(file));
-            string profile = saved.Properties().First(p => p.Name.EndsWith("_count_enter_game")).Name.Substring(0, 33);
-            for (int i = 0; i < level; i++)
-            {
-                saved[profile + "level_score_" + i] = 1000f;
-                saved[profile + "lcomplete_score_" + i] = 1000f;
-                saved[profile + "anim_anlock_played__" + i] = 1;
-            }
-            saved[profile + "anim_anlock_played__" + level] = 1;
-            saved[profile + "level_count_complite"] = level;
-            saved[profile + "last_completed_level_index"] = level - 1;
-            foreach (string key in new[] { "Gamestart_Tutorial", "FirstLevel_Tutorial", "EnterName_Tutorial", done }.Where(k => k != null))
-                saved[profile + key] = 1;
+            var progress = HostRun.LevelsDone(0, level)
+                .Concat(new[] { "Gamestart_Tutorial", "FirstLevel_Tutorial", "EnterName_Tutorial", done }.Where(k => k != null).Select(key => (key, (object)1))).ToList();
             if (level >= 12)
-            {
-                saved[profile + "puzzles_0"] = 11;
-                for (int i = 0; i < 11; i++)
-                    saved[profile + "puzzle_placed_0_" + i] = 1;
-                foreach (string key in new[] { "history_end_0", "current_puzzle_complete_chapter0", "current_chapter_1", "current_map_1", "history_begin_1" })
-                    saved[profile + key] = 1;
-            }
-            File.WriteAllText(file, saved.ToString());
-            return player;
+                progress.AddRange(HostRun.SecondChapterBegun.Prepend(("history_end_0", 1)));
+            return HostRun.Later(s_firstLaunch.Value, progress);
         }
     }
 }

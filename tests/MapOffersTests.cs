@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests
@@ -64,17 +62,7 @@ namespace Tests
         }
 
         /// <summary>A first launch's player data with the levels completed that a later session saved.</summary>
-        static HostRun PlayerWithLevels(int levelsCompleted)
-        {
-            var run = new HostRun();
-            Directory.CreateDirectory(run.PlayerData);
-            var prefs = JObject.Parse(File.ReadAllText(Path.Combine(s_firstLaunch.Value, "PlayerPrefs.json")));
-            string profile = prefs.Properties().Select(p => p.Name).First(n => n.IndexOf('_') == 32).Substring(0, 33);
-            prefs[profile + "level_count_complite"] = levelsCompleted;
-            File.WriteAllText(Path.Combine(run.PlayerData, "PlayerPrefs.json"), prefs.ToString());
-            foreach (string other in Directory.GetFiles(s_firstLaunch.Value).Where(f => Path.GetFileName(f) != "PlayerPrefs.json"))
-                File.Copy(other, Path.Combine(run.PlayerData, Path.GetFileName(other)));
-            return run;
-        }
+        static HostRun PlayerWithLevels(int levelsCompleted) =>
+            HostRun.Later(s_firstLaunch.Value, new (string, object)[] { ("level_count_complite", levelsCompleted) });
     }
 }

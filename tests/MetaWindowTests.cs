@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests
@@ -16,20 +15,7 @@ namespace Tests
         static readonly Lazy<string> s_firstLaunch = new Lazy<string>(() => new HostRun().Run(1500, "m_playButton", "m_right").PlayerData);
 
         /// <summary>A first launch's player data, with the game-state keys that a later session wrote added.</summary>
-        static HostRun PlayerWith(params (string key, object value)[] saved)
-        {
-            var run = new HostRun();
-            Directory.CreateDirectory(run.PlayerData);
-            foreach (string file in Directory.GetFiles(s_firstLaunch.Value))
-                File.Copy(file, Path.Combine(run.PlayerData, Path.GetFileName(file)));
-            string prefsFile = Path.Combine(run.PlayerData, "PlayerPrefs.json");
-            JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
-            string profile = prefs.Properties().First(p => p.Name.EndsWith("_count_enter_game")).Name.Substring(0, 33);
-            foreach (var (key, value) in saved)
-                prefs[profile + key] = JToken.FromObject(value);
-            File.WriteAllText(prefsFile, prefs.ToString());
-            return run;
-        }
+        static HostRun PlayerWith(params (string key, object value)[] saved) => HostRun.Later(s_firstLaunch.Value, saved);
 
         [Fact]
         public void TheLoadingScreenOnTheWayToTheMapShowsALoadingTip()

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests
@@ -230,22 +229,9 @@ namespace Tests
 
         /// <summary>A player with the levels completed that a later session saved, who has seen each popup that the queue
         /// shows before the given one (all of them for null), with the other game-state keys given.</summary>
-        internal static HostRun Player(int levelsCompleted, string first, params (string key, object value)[] saved)
-        {
-            var run = new HostRun();
-            Directory.CreateDirectory(run.PlayerData);
-            var prefs = JObject.Parse(File.ReadAllText(Path.Combine(s_firstLaunch.Value, "PlayerPrefs.json")));
-            string profile = prefs.Properties().Select(p => p.Name).First(n => n.IndexOf('_') == 32).Substring(0, 33);
-            prefs[profile + "level_count_complite"] = levelsCompleted;
-            foreach (string popup in s_queue.TakeWhile(p => p != first).Concat(first == null ? new[] { "RateUs" } : new string[0]))
-                prefs[profile + "popup_shown_" + popup] = 1;
-            foreach (var (key, value) in saved)
-                prefs[profile + key] = JToken.FromObject(value);
-            File.WriteAllText(Path.Combine(run.PlayerData, "PlayerPrefs.json"), prefs.ToString());
-            foreach (string other in Directory.GetFiles(s_firstLaunch.Value).Where(f => Path.GetFileName(f) != "PlayerPrefs.json"))
-                File.Copy(other, Path.Combine(run.PlayerData, Path.GetFileName(other)));
-            return run;
-        }
+        internal static HostRun Player(int levelsCompleted, string first, params (string key, object value)[] saved) =>
+            HostRun.Later(s_firstLaunch.Value, s_queue.TakeWhile(p => p != first).Concat(first == null ? new[] { "RateUs" } : new string[0])
+                .Select(popup => ("popup_shown_" + popup, (object)1)).Prepend(("level_count_complite", levelsCompleted)).Concat(saved));
     }
 
     /// <summary>
@@ -260,9 +246,7 @@ namespace Tests
             .Concat(Enumerable.Repeat(new[] { "LevelItem#0", "LevelItem#1", "LevelItem#2", "120" }, 5).SelectMany(t => t)).Concat(new[] { "900" }).ToArray();
 
         // the two levels before it completed, and the strongbox's popup seen (so that no part-time event runs before the map)
-        static HostRun PlayerBeforeTheThirdLevel(params (string key, object value)[] saved) => OfferTests.Player(2, "Crystal", saved.Concat(new (string, object)[]
-            { ("level_score_0", 1000f), ("lcomplete_score_0", 1000f), ("level_score_1", 1000f), ("lcomplete_score_1", 1000f),
-              ("anim_anlock_played__0", 1), ("anim_anlock_played__1", 1), ("anim_anlock_played__2", 1), ("last_completed_level_index", 1) }).ToArray());
+        static HostRun PlayerBeforeTheThirdLevel(params (string key, object value)[] saved) => OfferTests.Player(2, "Crystal", saved.Concat(HostRun.LevelsDone(0, 2)).ToArray());
 
         [Fact]
         public void TheExtraStarTakenGrantsNoStarAndTheSkippedCloudLeadsToTheMap()

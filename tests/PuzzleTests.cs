@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests
@@ -21,22 +19,9 @@ namespace Tests
 
         /// <summary>A player on the first chapter's map who has collected that many of its pieces and has been through the
         /// puzzle's first tutorials (the complete-puzzle one on an earlier visit), saved as the game saves them.</summary>
-        static HostRun PlayerWithPieces(int pieces)
-        {
-            var run = new HostRun();
-            Directory.CreateDirectory(run.PlayerData);
-            foreach (string saved in Directory.GetFiles(s_firstLaunch.Value))
-                File.Copy(saved, Path.Combine(run.PlayerData, Path.GetFileName(saved)));
-            string file = Path.Combine(run.PlayerData, "PlayerPrefs.json");
-            JObject prefs = JObject.Parse(File.ReadAllText(file));
-            string profile = prefs.Properties().First(p => p.Name.EndsWith("_count_enter_game")).Name.Substring(0, 32);
-            prefs[profile + "_puzzles_0"] = pieces;
-            foreach (string key in new[] { "tutorial_stap_number_17", "tutorial_stap_number_24", "tutorial_stap_number_25", "tutorial_stap_number_26",
-                "CompletePuzzle_Tutorial", "Gamestart_Tutorial", "FirstLevel_Tutorial" })
-                prefs[profile + "_" + key] = 1;
-            File.WriteAllText(file, prefs.ToString());
-            return run;
-        }
+        static HostRun PlayerWithPieces(int pieces) =>
+            HostRun.Later(s_firstLaunch.Value, new[] { "tutorial_stap_number_17", "tutorial_stap_number_24", "tutorial_stap_number_25", "tutorial_stap_number_26",
+                "CompletePuzzle_Tutorial", "Gamestart_Tutorial", "FirstLevel_Tutorial" }.Select(key => (key, (object)1)).Prepend(("puzzles_0", pieces)));
 
         static string Drag(int piece, string to) => "piece_" + (piece + 1) + ">" + to;
 

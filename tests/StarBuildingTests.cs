@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests
@@ -16,20 +14,8 @@ namespace Tests
         static readonly Lazy<string> s_firstLaunch = new Lazy<string>(() => new HostRun().Run(1500, "m_playButton", "m_right").PlayerData);
 
         /// <summary>A player past the first launch who has completed the first level and holds the given stars, saved as the game saves them.</summary>
-        static HostRun PlayerWithStars(int stars)
-        {
-            string playerData = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(playerData);
-            foreach (string file in Directory.GetFiles(s_firstLaunch.Value))
-                File.Copy(file, Path.Combine(playerData, Path.GetFileName(file)));
-            string prefsFile = Path.Combine(playerData, "PlayerPrefs.json");
-            JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
-            string profile = prefs.Properties().First(p => p.Name.EndsWith("_count_enter_game")).Name.Substring(0, 33);
-            prefs[profile + "level_count_complite"] = 1;
-            prefs[profile + "player_stars_count"] = stars;
-            File.WriteAllText(prefsFile, prefs.ToString());
-            return new HostRun(playerData);
-        }
+        static HostRun PlayerWithStars(int stars) =>
+            HostRun.Later(s_firstLaunch.Value, new (string, object)[] { ("level_count_complite", 1), ("player_stars_count", stars) });
 
         [Fact]
         public void StarsBuildAnItemThatIsSavedAndTheMapComesBack()

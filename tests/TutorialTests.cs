@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests
@@ -42,36 +40,12 @@ namespace Tests
         /// given values (a tutorial done, a booster owned).</summary>
         static HostRun Later(string playerData, int levels, params (string key, object value)[] saved)
         {
-            var run = new HostRun();
-            Directory.CreateDirectory(run.PlayerData);
-            foreach (string file in Directory.GetFiles(playerData))
-                File.Copy(file, Path.Combine(run.PlayerData, Path.GetFileName(file)));
-            string prefsFile = Path.Combine(run.PlayerData, "PlayerPrefs.json");
-            JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
-            string profile = prefs.Properties().First(p => p.Name.EndsWith("_count_enter_game")).Name.Substring(0, 33);
-            // the progress as the game saves it when the player completes those levels and sees the next one unlocked
-            for (int i = 1; i < levels; i++)
-            {
-                prefs[profile + "level_score_" + i] = 1000f;
-                prefs[profile + "lcomplete_score_" + i] = 1000f;
-                prefs[profile + "anim_anlock_played__" + i] = 1;
-            }
-            prefs[profile + "anim_anlock_played__" + levels] = 1;
-            prefs[profile + "level_count_complite"] = levels;
-            prefs[profile + "last_completed_level_index"] = levels - 1;
+            var progress = HostRun.LevelsDone(1, levels).ToList();
             if (levels >= 12)   // the first chapter's levels done: its story's end
-                prefs[profile + "history_end_0"] = 1;
+                progress.Add(("history_end_0", 1));
             if (levels > 12)   // past the first chapter: its puzzle's pieces placed, the second one begun
-            {
-                prefs[profile + "puzzles_0"] = 11;
-                foreach (string key in Enumerable.Range(0, 11).Select(i => "puzzle_placed_0_" + i)
-                    .Concat(new[] { "current_puzzle_complete_chapter0", "current_chapter_1", "current_map_1", "history_begin_1" }))
-                    prefs[profile + key] = 1;
-            }
-            foreach (var (key, value) in saved)
-                prefs[profile + key] = JToken.FromObject(value);
-            File.WriteAllText(prefsFile, prefs.ToString());
-            return run;
+                progress.AddRange(HostRun.SecondChapterBegun);
+            return HostRun.Later(playerData, progress.Concat(saved));
         }
 
         [Fact]
