@@ -80,7 +80,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TwoProfilesCreatedTheChosenOneStartsTheNextRunWhichDeletesTheOther()
+        public void TwoProfilesCreatedTheChosenOneStartsTheNextRunWhichDeletesTheOtherAndStaysOnTheChosenOne()
         {
             // the players list: "m_toggle#0" is the list's own template entry, #1 and #2 the profiles Test_0 and Test_1
             var creating = new HostRun().Run(600, "m_profileButton", "m_buttonNewProfile", "m_buttonNewProfile", "m_toggle#1", "m_buttonOk");
@@ -89,7 +89,7 @@ namespace Tests
             Assert.Equal("Test_0|Test_1", creating.Saved["name_profiles"]);
             Assert.Equal("Test_0", creating.Saved["last_profile_name"]);
 
-            var deleting = new HostRun(creating.PlayerData).Run(600, "m_profileButton", "m_toggle#2", "m_buttonDeleteProfile", "m_yesButton");
+            var deleting = new HostRun(creating.PlayerData).Run(600, "m_profileButton", "m_toggle#2", "m_buttonDeleteProfile", "m_yesButton", "m_buttonOk");
 
             Assert.Empty(deleting.Exceptions);
             Assert.True(deleting.Saved.ContainsKey("Test_0_first_enter_datetime"));   // the run started on Test_0

@@ -74,6 +74,7 @@ namespace Assets.Scripts.UI.Window.ListPlayers
             ApplicationContainer.Instance.UIController.ShowYesNoDialog(I2.Loc.LocalizationManager.GetTranslation("common/are_you_sure"), ()=> 
             {
                 ApplicationContainer.Instance.EventHolder.OnDeleteProfile(m_selectProfile);
+                m_selectProfile = string.Empty;
                 OnSetListProfiles();
             }, ()=> { });
         }
