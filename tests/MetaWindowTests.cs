@@ -167,20 +167,30 @@ namespace Tests
         }
 
         [Fact]
-        public void ANewerBuildInTheDownloadedConfigShowsTheUpdatePrompt()
+        public void ANewerBuildInTheDownloadedConfigShowsTheUpdatePromptAndThisBuildsVersionIsSaved()
         {
-            // the feature config as the game keeps a downloaded one, naming a build newer than this one (1.0)
-            HostRun player = PlayerWith();
-            string configs = Path.Combine(player.PlayerData, "Scenario", "Configs", "Features", "Experiment", "NotPaying");
-            Directory.CreateDirectory(configs);
-            File.WriteAllText(Path.Combine(configs, "feature_config.xml"),
-                "<feature_config>\n  <setting configName=\"Experiment\"/>\n  <setting Buildversion=\"1.1.0\"/>\n</feature_config>\n");
-
-            var run = player.Run(500, "m_installButton", "60");
+            var run = PlayerWithBuildVersion("1.0.1").Run(500, "m_installButton", "60");   // a newer patch than this build's 1.0.0
 
             Assert.Empty(run.Exceptions);
             Assert.Contains("Host: tapped m_installButton", run.Log);
             Assert.Contains("OpenURL: ", run.Log);
+
+            // this build's own version is saved for the update's reward check, with no error caught on the way
+            var same = PlayerWithBuildVersion("1.0.0").Run(500);
+
+            Assert.DoesNotContain("Exception", same.Log);
+            Assert.Equal("1.0.0", same.Saved["build_version"]);
+        }
+
+        /// <summary>A later session with a feature config as the game keeps a downloaded one, naming the given build version.</summary>
+        static HostRun PlayerWithBuildVersion(string version)
+        {
+            HostRun player = PlayerWith();
+            string configs = Path.Combine(player.PlayerData, "Scenario", "Configs", "Features", "Experiment", "NotPaying");
+            Directory.CreateDirectory(configs);
+            File.WriteAllText(Path.Combine(configs, "feature_config.xml"),
+                "<feature_config>\n  <setting configName=\"Experiment\"/>\n  <setting Buildversion=\"" + version + "\"/>\n</feature_config>\n");
+            return player;
         }
     }
 }
