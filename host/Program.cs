@@ -44,6 +44,11 @@ namespace Host
             ("Assets.Scripts.UI.Window.ListPlayers.ListPlayers", "m_buttonDeleteProfile", "OnDeleteButtonClick", null),
             ("Assets.Scripts.UI.Tools.ToggleTool", "m_toggle", "OnChangeToggle", null),
             ("Assets.Scripts.UI.Window.ShopWindow.FreeShopWindowElement", "m_button", "OnButtonClick", null),
+            ("Assets.Scripts.UI.Window.ShopWindow.SmallBoostShopWindowElement", "m_button", "OnButtonClick", null),
+            ("Assets.Scripts.UI.Window.ShopWindow.SmallEnergyShopWindowElement", "m_buyButtonTrue", "OnButtonClick", null),
+            ("Assets.Scripts.UI.Window.ShopWindow.BigCrystalExclusiveShopWindowElement", null, "OnButtonClick", null),
+            ("Assets.Scripts.UI.Window.ShopWindow.ShowMoreShopWindowElement", null, "OnButtonClick", null),
+            ("Assets.Scripts.UI.Window.ShopWindow.BigBoostExclusiveShopWindowElement", null, "OnButtonClick", null),
         };
 
         /// <summary>The pointer listeners that the prefabs set on a scene object's EventTrigger: the component on that object,
@@ -202,7 +207,7 @@ namespace Host
                         continue;
                     FieldInfo info = field == null ? null : type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     var target = field == null ? (Component)owner   // no field: the button is on the component's own object
-                        : info == null ? Child((Component)owner, field) : (Component)info.GetValue(owner);
+                        : info == null ? Child((Component)owner, field) : info.GetValue(owner) as Component ?? ((GameObject)info.GetValue(owner)).transform;
                     MethodInfo call = type.GetMethod(method);
                     if (target is Toggle toggle)   // a toggle (the field holds it) calls its listener on a change of value
                         toggle.onValueChanged.AddListener(_ => call.Invoke(owner, arguments));
