@@ -227,6 +227,17 @@ namespace Tests
             Assert.True(saved.ContainsKey("ADSTrigger_RewardEnergy_shell_0_timeKey"));   // the first charge, recharging
         }
 
+        [Fact]
+        public void TheShopsFreeEnergyTileWithTooFewCrystalsLeavesTheShopToBeClosed()
+        {
+            // unpaid, the tile shows the shop's crystals, and the shop's close button closes it: a second tap finds none
+            var run = Player(6, null).Run(900, "m_playButton", "100", "m_buyEnergyButton", "100", "m_button#1", "60", "m_closeButton", "30", "m_closeButton");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("no active button named m_closeButton showed", run.Log);
+            Assert.Equal(72, Count(run.Saved, "energyCount"));
+        }
+
         /// <summary>A player with the levels completed that a later session saved, who has seen each popup that the queue
         /// shows before the given one (all of them for null), with the other game-state keys given.</summary>
         internal static HostRun Player(int levelsCompleted, string first, params (string key, object value)[] saved) =>

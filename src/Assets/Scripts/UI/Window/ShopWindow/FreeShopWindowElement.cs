@@ -204,16 +204,17 @@ namespace Assets.Scripts.UI.Window.ShopWindow
                             Singleton<ApplicationContainer>.Instance.EventHolder.OnSetRaycastBlockerActivity(true);
                             openWindowSequence.AppendInterval(1.0f).AppendCallback(() => Singleton<ApplicationContainer>.Instance.EventHolder.OnSetRaycastBlockerActivity(false));
 
-                            // закрывать кнопку крестика пока идет просмотр рекламы
-                            Singleton<ApplicationContainer>.Instance.EventHolder.OnSwitchShopCloseButtonStatus(false);
-
-
                             var price = Singleton<ApplicationContainer>.Instance.GlobalConst.CRYSTAL_PLACEMENT_PRICES[CrystalPlacementType.FreeEnergy];
-                            // OnEnergyAdClosed is passed both as the close and the failure
-                            // callback, so the close button is restored on either path.
+                            // The close button is off from the start callback to the close one; a failed
+                            // payment runs neither and leaves it on (the shop then shows its crystals).
                             Singleton<ApplicationContainer>.Instance.MotivationADSHolder.ShowRewardedAD(MotivationTriggerType.RewardEnergy, 
                                 price, AdPlacementType.ShopEnergy, AddEnergy, OnEnergyAdClosed,
-                                () => { Singleton<ApplicationContainer>.Instance.AnaliticsEventHolder.Advertisement("energy shop", "add energy", "started"); },
+                                () =>
+                                {
+                                    // закрывать кнопку крестика пока идет просмотр рекламы
+                                    Singleton<ApplicationContainer>.Instance.EventHolder.OnSwitchShopCloseButtonStatus(false);
+                                    Singleton<ApplicationContainer>.Instance.AnaliticsEventHolder.Advertisement("energy shop", "add energy", "started");
+                                },
                                 OnEnergyAdClosed);
                         }
                     }
