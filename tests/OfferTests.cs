@@ -146,15 +146,17 @@ namespace Tests
         }
 
         [Fact]
-        public void TheFreeCrystalsPopupGivesItsCrystalsOnceAndItsAdButtonNothing()
+        public void TheFreeCrystalsPopupGivesItsCrystalsOnceAndItsAdButtonNothingAndTheQueueGoesOn()
         {
-            var run = Player(6, "Crystal").Run(1300, "m_playButton", "100", "m_getFreeCrystalsButton", "60", "m_tapToCloseButton", "60", "m_buyButton", "30");
+            // the queue's next popup, the Wheel of Fortune (its tutorial done), shows once the ad button has closed the popup
+            var run = Player(6, "Crystal", ("WheelOfFortune_Tutorial", 1)).Run(1300, "m_playButton", "100", "m_getFreeCrystalsButton", "60", "m_tapToCloseButton", "60", "m_buyButton", "100");
 
             Assert.Empty(run.Exceptions);
             Assert.Contains("Host: tapped m_buyButton", run.Log);   // the popup shown again, its ad button live
             var saved = run.Saved;
             Assert.Equal("1", saved["get_free_crystals_done"]);
             Assert.Equal(100, Count(saved, "CrystalsCount"));   // CRYSTALPACK_FREEFORADS
+            Assert.Equal("1", saved["popup_shown_WOF"]);
         }
 
         [Fact]

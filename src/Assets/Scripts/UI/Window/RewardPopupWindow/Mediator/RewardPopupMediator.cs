@@ -314,6 +314,7 @@ namespace Assets.Scripts.UI.Window.RewardPopupWindow.Mediator
     {
       m_closingFromAd = true;
       m_eventHolder.OnWindowCloseNew(m_viewModel.ThisWindow);
+      OnAdClosed();
     }
     
     private void AddCrystalReward()
