@@ -95,6 +95,15 @@ namespace Tests
         }
 
         [Fact]
+        public void TheRoyalClubWindowOpensWithItsTipsHidden()
+        {
+            var run = Player(6, "RoyalClub").Run(600, "m_playButton", "100", "m_tipContent");
+
+            Assert.Equal("1", run.Saved["royal_club_popup_Shown"]);
+            Assert.Contains("no active button named m_tipContent showed", run.Log);   // no tip shows until its button is tapped
+        }
+
+        [Fact]
         public void TheRoyalClubsBigShopGivesItsFreeCrowns()
         {
             // the feature config that the game's server sends shows the big shop in the Royal Club's place
