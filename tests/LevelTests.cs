@@ -40,12 +40,13 @@ namespace Tests
         // six pairs under four leaves
         [InlineData(15, "LevelItem#0 LevelItem#1 120", 6)]
         // four series of four pictures: the panel shows the last one's, and the series' true picture (its first) is tapped
-        // with its copy on the panel; the other series wait with their pictures shown
-        [InlineData(16, "LevelItem#12 LevelItem#13 120 LevelItem#8 LevelItem#9 120 LevelItem#4 LevelItem#5 120 LevelItem#0 LevelItem#1 120", 1)]
+        // with its copy on the panel, after a wrong pick (its second picture with its copy), which is dropped; the other
+        // series wait with their pictures shown
+        [InlineData(16, "LevelItem#14 LevelItem#15 120 LevelItem#12 LevelItem#13 120 LevelItem#8 LevelItem#9 120 LevelItem#4 LevelItem#5 120 LevelItem#0 LevelItem#1 120", 1)]
         // six pairs of halves on the train's platforms
         [InlineData(18, "LevelItem#0 LevelItem#1 120", 6)]
         // as the series above, each picture twice on the field
-        [InlineData(20, "LevelItem#24 LevelItem#25 LevelItem#26 120 LevelItem#16 LevelItem#17 LevelItem#18 120 LevelItem#8 LevelItem#9 LevelItem#10 120 LevelItem#0 LevelItem#1 LevelItem#2 120", 1)]
+        [InlineData(20, "LevelItem#27 LevelItem#28 LevelItem#29 120 LevelItem#24 LevelItem#25 LevelItem#26 120 LevelItem#16 LevelItem#17 LevelItem#18 120 LevelItem#8 LevelItem#9 LevelItem#10 120 LevelItem#0 LevelItem#1 LevelItem#2 120", 1)]
         // twenty pairs against the bot, which takes the highest IDs: the player's ten lowest first win (after the bot's intro)
         [InlineData(21, "300 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60", 1, "LevelBot_Tutorial")]
         public void ALevelOfEachTypeIsCompletedByTappingTheItemsItsRulesMatch(int level, string match, int times, string done = null)
