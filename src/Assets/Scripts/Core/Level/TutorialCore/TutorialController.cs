@@ -181,13 +181,16 @@ namespace Assets.Scripts.Core.Level.TutorialCore
             AddStep(association, TutorialWindowType.Top);
             AddStep(association, TutorialWindowType.Top);
 
-            // Leaves: the leaf to tap (started and moved on at once). The train: it arrives, then its
+            // Leaves, dynamite, colour (started and moved on at once): the leaf to tap, the dynamite
+            // to tap, the colour pair to match. The train: it arrives, then its
             // pair's first item, tapped, then its second. The associative series: what is new, the
             // series' pair, the plates turning after the match. The bot: its pointer, the player's
             // score, the bot's score.
-            string leaves = m_globalConst.TUTORIAL_KEY_LEAVES;
-            AddStep(leaves, TutorialWindowType.None);
-            AddStep(leaves, TutorialWindowType.Top);
+            foreach (string tapOrMatch in new[] { m_globalConst.TUTORIAL_KEY_LEAVES, m_globalConst.TUTORIAL_KEY_DYNAMITE, m_globalConst.TUTORIAL_KEY_COLOR })
+            {
+                AddStep(tapOrMatch, TutorialWindowType.None);
+                AddStep(tapOrMatch, TutorialWindowType.Top);
+            }
             string train = m_globalConst.TUTORIAL_KEY_TRAIN;
             AddStep(train, TutorialWindowType.Top);
             AddStep(train, TutorialWindowType.Top);
