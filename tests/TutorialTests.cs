@@ -146,6 +146,10 @@ namespace Tests
         [InlineData(16, "level_17 m_playButtonCentral 600 m_tapButton 60 LevelItem#12 LevelItem#13 300", "associativeSerial_Tutorial", null)]
         // the nineteenth level: the train arrives, then its pair
         [InlineData(18, "level_19 m_playButtonCentral 600 LevelItem#0 LevelItem#1 60", "train_tgutorial", null)]
+        // the ninth level played again (its add-time booster's tutorial done): the colour pair, then the other five; the timer ran after it
+        [InlineData(8, "level_9 m_playButtonCentral 600 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60", "Color_Tutorial", "AddTime_Tutorial")]
+        // the twentieth level: the dynamite to tap
+        [InlineData(19, "level_20 m_playButtonCentral 600 LevelItemBomb 60", "Dynamite_Tutorial", null)]
         // the twenty-second level, against the bot: its pointer, the player's score, the bot's, each a panel
         [InlineData(21, "level_22 m_playButtonCentral 900 m_tapButton 60 m_tapButton 60 m_tapButton 60", "LevelBot_Tutorial", null)]
         // the map once five levels are done: the wheel's button, its free spin, the reward's window closed
@@ -162,6 +166,8 @@ namespace Tests
             Assert.Empty(run.Exceptions);
             Assert.DoesNotContain("Host: no active button named", run.Log);
             Assert.Equal("1", run.Saved[tutorial]);
+            if (run.Saved.TryGetValue("lcomplete_timeLeft_" + levels, out string timeLeft))   // a level played through: its timer ran
+                Assert.True(float.Parse(timeLeft, System.Globalization.CultureInfo.InvariantCulture) < 179);
         }
 
         /// <summary>The puzzle's tutorials for the player who has been through star building's first entry and the puzzle's
