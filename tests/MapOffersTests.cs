@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 
@@ -9,7 +10,7 @@ namespace Tests
     /// The map's other offers: the Wheel of Fortune, live on the map from 5 completed levels (its tutorial leads to the
     /// map button, the window and a free spin whose reward is saved), and the daily rewards offered by the popup queue
     /// on a new day: the window's online view claims the day, its tarot variant opens from it, and what they give is saved
-    /// once the cards are taken; a second claim on the same day is refused.
+    /// once the cards are taken; a second claim on the same day is refused, and the next day's is offered and claimed.
     /// </summary>
     public class MapOffersTests
     {
@@ -59,6 +60,17 @@ namespace Tests
 
             Assert.Contains("[PopupShowController] Is available: DailyRewardsOffer = False", again.Log);
             Assert.Equal("1", again.Saved["daily_calendar_reward_day_progress"]);
+
+            // the next day, as the calendar and its tarot variant saved their last visits a day earlier: the second day's hint
+            var dayOne = again.Saved;
+            var next = HostRun.Later(run.PlayerData, new[] { "daily_calendar_reward_last_visit_datetime", "daily_tarot_reward_last_visit_datetime" }
+                .Select(key => (key, (object)DateTime.Parse(dayOne[key], CultureInfo.InvariantCulture).AddDays(-1).ToString(CultureInfo.InvariantCulture))))
+                .Run(2000, "m_playButton", "m_tapToButton", "120", "m_cardButton", "200", "m_getRewardButton", "m_tapToCloseButton", "60");
+
+            Assert.Empty(next.Exceptions);
+            Assert.Contains("[QueueController] Adding item DailyRewardsOffer to queue", next.Log);
+            Assert.True(Count(next.Saved, "hint") > Count(dayOne, "hint"));
+            Assert.Equal("0", next.Saved["daily_calendar_reward_day_progress"]);   // its claim completes the shipped two days, which start over
         }
 
         /// <summary>A first launch's player data with the levels completed that a later session saved.</summary>
