@@ -222,6 +222,8 @@ namespace Assets.Scripts.System.Tools.DailyRewardOffer
                     m_dayProgress);
                 
                 m_lastVisitDate = actualDate;
+                // A new day restarts the calendar's cycle: its popup, shown for this day, may show again on the next.
+                Singleton<ApplicationContainer>.Instance.PopupShowController.RemovePopupShown(PopupType.DailyRewardsOffer);
 
                 SaveData();
             }

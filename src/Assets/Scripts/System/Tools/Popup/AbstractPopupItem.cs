@@ -442,12 +442,7 @@ namespace Assets.Scripts.System.Tools.Popup
 
         public override bool IsAvailable()
         {
-            if (!this.m_dailyRewardOfferController.IsOfferAvailable() || !base.IsAvailable())
-                return false;
-
-            // A new day restarts the calendar's cycle, so the day before's show no longer holds the popup back.
-            this.RemovePopupShown();
-            return true;
+            return this.m_dailyRewardOfferController.IsOfferAvailable() && base.IsAvailable();
         }
     }
     
