@@ -373,6 +373,9 @@ namespace Assets.Scripts.UI.Window.MessageWindow.Mediator
         async UniTask TriggerAdAsync(Action onComplete, Action onAdClose, Action onStart)
         {
             await m_viewModel.AnimatedRegularRoyalElement.OnButtonClicked();
+            // No ad is shown after the crown element, so the flow ends as an ad closed without a
+            // reward would end it: the ad button is refreshed and the close button unlocked.
+            onAdClose?.Invoke();
         }
 
         /// <summary>
