@@ -92,6 +92,18 @@ namespace Tests
             Assert.Equal("1", run.Saved["level_lose_count_1"]);
         }
 
+        [Fact]
+        public void TheLoseWindowsAdButtonWithoutTheServersConfigLeavesTheLossToItsCloseButton()
+        {
+            // the first level's 180 s run out (the starter pack seen); the shipped config gives the regular window's ad button its charges
+            var run = Player(("popup_shown_StarterPackOffer", 1)).Run(12400, "m_playButton", "300", "level_1", "m_playButtonCentral", "11000", "m_adButton", "60", "m_closeButton", "60",
+                "m_buttonRestart", "60");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_buttonRestart", run.Log);
+            Assert.Equal("1", run.Saved["level_lose_count_0"]);
+        }
+
         static float Number(string value) => float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
 
         /// <summary>A first launch's player data, with the first level's tutorial done and the keys that a later session saved.</summary>
