@@ -52,7 +52,7 @@ namespace Tests
         [Fact]
         public void PlayWithTooLittleEnergyOpensTheShopsEnergyTab()
         {
-            var run = Player(("energyCount", 5)).Run(1200, "m_playButton", "300", "level_1", "m_playButtonCentral", "30", "EnergyTab");
+            var run = Player(("energyCount", 5f)).Run(1200, "m_playButton", "300", "level_1", "m_playButtonCentral", "30", "EnergyTab");
 
             Assert.Empty(run.Exceptions);
             Assert.Contains("Host: tapped EnergyTab", run.Log);
@@ -107,7 +107,7 @@ namespace Tests
         static float Number(string value) => float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
 
         /// <summary>A first launch's player data, with the first level's tutorial done and the keys that a later session saved.</summary>
-        static HostRun Player(params (string key, int value)[] saved) =>
-            HostRun.Later(s_firstLaunch.Value, saved.Select(s => (s.key, (object)s.value)).Prepend(("FirstLevel_Tutorial", 1)));
+        static HostRun Player(params (string key, object value)[] saved) =>
+            HostRun.Later(s_firstLaunch.Value, saved.Prepend(("FirstLevel_Tutorial", 1)));
     }
 }
