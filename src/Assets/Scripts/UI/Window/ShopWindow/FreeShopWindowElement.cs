@@ -206,7 +206,7 @@ namespace Assets.Scripts.UI.Window.ShopWindow
 
                             var price = Singleton<ApplicationContainer>.Instance.GlobalConst.CRYSTAL_PLACEMENT_PRICES[CrystalPlacementType.FreeEnergy];
                             // The close button is off from the start callback to the close one; a failed
-                            // payment runs neither and leaves it on (the shop then shows its crystals).
+                            // payment starts nothing and leaves it on (the shop then shows its crystals).
                             Singleton<ApplicationContainer>.Instance.MotivationADSHolder.ShowRewardedAD(MotivationTriggerType.RewardEnergy, 
                                 price, AdPlacementType.ShopEnergy, AddEnergy, OnEnergyAdClosed,
                                 () =>
