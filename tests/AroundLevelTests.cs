@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -78,12 +77,8 @@ namespace Tests
         public void TheLostLevelsOfferCanBeClosedAfterItsAdButton()
         {
             // the second level, whose 180 s run out; the feature config that the game's server sends turns the offer on, on the first loss
-            HostRun player = Player(("level_count_complite", 1), ("last_completed_level_index", 0), ("level_score_0", 1000), ("lcomplete_score_0", 1000),
-                ("anim_anlock_played__1", 1));
-            string configs = Directory.CreateDirectory(Path.Combine(player.PlayerData, "Scenario", "Configs", "Features", "Experiment", "NotPaying")).FullName;
-            File.WriteAllText(Path.Combine(configs, "feature_config.xml"),
-                "<feature_config>\n  <setting configName=\"Experiment\"/>\n  <setting IsLevelLooseAdPlacementActive=\"true\"/>\n  <setting DefaultLogicPlacementsCount=\"1\"/>\n</feature_config>\n");
-            var run = player.Run(12600, "m_playButton", "300", "level_2", "m_playButtonCentral", "11000", "m_loseLevelAdButton", "60", "m_closeButton", "60",
+            var run = Player(("level_count_complite", 1), ("last_completed_level_index", 0), ("level_score_0", 1000), ("lcomplete_score_0", 1000),
+                ("anim_anlock_played__1", 1)).WithServerFeatureConfig("IsLevelLooseAdPlacementActive=\"true\"", "DefaultLogicPlacementsCount=\"1\"").Run(12600, "m_playButton", "300", "level_2", "m_playButtonCentral", "11000", "m_loseLevelAdButton", "60", "m_closeButton", "60",
                 "m_buttonRestart", "60");
 
             Assert.Empty(run.Exceptions);

@@ -61,6 +61,16 @@ namespace Tests
             .Concat(new[] { "current_puzzle_complete_chapter0", "current_chapter_1", "current_map_1", "history_begin_1" })
             .Select(key => (key, (object)1)).Prepend(("puzzles_0", 11)).ToArray();
 
+        /// <summary>The feature config that the game's server sends, as the game keeps a downloaded one in the player's data, with
+        /// the given settings (each an attribute and its value).</summary>
+        public HostRun WithServerFeatureConfig(params string[] settings)
+        {
+            string configs = Directory.CreateDirectory(Path.Combine(PlayerData, "Scenario", "Configs", "Features", "Experiment", "NotPaying")).FullName;
+            File.WriteAllText(Path.Combine(configs, "feature_config.xml"), "<feature_config>\n  <setting configName=\"Experiment\"/>\n"
+                + string.Concat(settings.Select(setting => "  <setting " + setting + "/>\n")) + "</feature_config>\n");
+            return this;
+        }
+
         /// <summary>Runs the given number of frames, tapping the named buttons in order, and keeps the log.</summary>
         public HostRun Run(int frames, params string[] taps)
         {

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -183,14 +182,6 @@ namespace Tests
         }
 
         /// <summary>A later session with a feature config as the game keeps a downloaded one, naming the given build version.</summary>
-        static HostRun PlayerWithBuildVersion(string version)
-        {
-            HostRun player = PlayerWith();
-            string configs = Path.Combine(player.PlayerData, "Scenario", "Configs", "Features", "Experiment", "NotPaying");
-            Directory.CreateDirectory(configs);
-            File.WriteAllText(Path.Combine(configs, "feature_config.xml"),
-                "<feature_config>\n  <setting configName=\"Experiment\"/>\n  <setting Buildversion=\"" + version + "\"/>\n</feature_config>\n");
-            return player;
-        }
+        static HostRun PlayerWithBuildVersion(string version) => PlayerWith().WithServerFeatureConfig("Buildversion=\"" + version + "\"");
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -107,11 +106,7 @@ namespace Tests
         public void TheRoyalClubsBigShopGivesItsFreeCrowns()
         {
             // the feature config that the game's server sends shows the big shop in the Royal Club's place
-            HostRun player = Player(6, "RoyalClub");
-            string configs = Directory.CreateDirectory(Path.Combine(player.PlayerData, "Scenario", "Configs", "Features", "Experiment", "NotPaying")).FullName;
-            File.WriteAllText(Path.Combine(configs, "feature_config.xml"), "<feature_config>\n  <setting configName=\"Experiment\"/>\n  <setting maxPopupCount=\"3\"/>\n"
-                + "  <setting RoyalClubBigOfferAvailable=\"true\"/>\n</feature_config>\n");
-            var run = player.Run(1100, "m_playButton", "100", "m_freeOfferButton", "30");
+            var run = Player(6, "RoyalClub").WithServerFeatureConfig("maxPopupCount=\"3\"", "RoyalClubBigOfferAvailable=\"true\"").Run(1100, "m_playButton", "100", "m_freeOfferButton", "30");
 
             Assert.Empty(run.Exceptions);
             var saved = run.Saved;
