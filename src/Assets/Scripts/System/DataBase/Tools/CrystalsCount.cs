@@ -3,7 +3,7 @@ using Assets.Scripts.System.Application;
 namespace Assets.Scripts.System.DataBase.Tools
 {
     /// <summary>
-    /// Cloud-backed crystal and free-spin counts. DeleteProfile clears Count through this state.
+    /// Cloud-backed crystal and free-spin counts. DeleteProfile deletes the deleted profile's Count key.
     /// </summary>
     public class CrystalsCount : CloudDataState
     {

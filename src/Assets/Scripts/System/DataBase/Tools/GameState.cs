@@ -264,9 +264,7 @@ namespace Assets.Scripts.System.DataBase.Tools
             UnityEngine.PlayerPrefs.DeleteKey(_prifile.ProfileID + m_separator + Singleton<ApplicationContainer>.Instance.GlobalConst.PROFILE_AVATAR);
             UnityEngine.PlayerPrefs.DeleteKey(_prifile.ProfileID + m_separator + Singleton<ApplicationContainer>.Instance.GlobalConst.PROFILE_SCORE);
             UnityEngine.PlayerPrefs.DeleteKey(_prifile.ProfileID + m_separator + Singleton<ApplicationContainer>.Instance.GlobalConst.PLAYER_CRISTAL_COUNT);
-            // Clears the crystal count held in the cloud-backed state. That state is keyed to the
-            // current profile, not necessarily the one being deleted.
-            CrystalsCountState.Count.Clear();
+            UnityEngine.PlayerPrefs.DeleteKey(_prifile.ProfileID + m_separator + CrystalsCountState.Count.Key);
             UnityEngine.PlayerPrefs.DeleteKey(_prifile.ProfileID + m_separator + Singleton<ApplicationContainer>.Instance.GlobalConst.PLAYER_STRONGBOX_CRYSTAL_COUNT);
             UnityEngine.PlayerPrefs.DeleteKey(_prifile.ProfileID + m_separator + Singleton<ApplicationContainer>.Instance.GlobalConst.PROFILE_NAME);
             UnityEngine.PlayerPrefs.DeleteKey(_prifile.ProfileID + m_separator + Singleton<ApplicationContainer>.Instance.GlobalConst.PROFILE_MODE);
