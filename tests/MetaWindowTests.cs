@@ -172,7 +172,7 @@ namespace Tests
 
             Assert.Empty(run.Exceptions);
             Assert.Contains("Host: tapped m_installButton", run.Log);
-            Assert.Contains("OpenURL: ", run.Log);
+            Assert.Contains("OpenURL: market://details?id=", run.Log);   // the store's address (GOOGLESTORE_APP_URL)
 
             // this build's own version is saved for the update's reward check, with no error caught on the way
             var same = PlayerWithBuildVersion("1.0.0").Run(500);

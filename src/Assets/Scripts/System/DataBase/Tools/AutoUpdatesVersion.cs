@@ -30,8 +30,7 @@ namespace Assets.Scripts.System.DataBase.Tools
         /// </summary>
         public void CheckVersion()
         {
-            // The link opened from the update window is always empty here.
-            string URL = string.Empty;
+            string URL = ApplicationContainer.Instance.GlobalConst.GOOGLESTORE_APP_URL;
 
             List<int> oldVersion = ParseVersion(UnityEngine.Application.version);
             List<int> serVersion = ParseVersion(ApplicationContainer.Instance.FeatureConfigManager.Config.BuildVersion);
