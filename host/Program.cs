@@ -98,6 +98,7 @@ namespace Host
             var taps = new Queue<string>(args.Skip(args.Length > 0 && int.TryParse(args[0], out _) ? 1 : 0));
 
             RegisterScenes();
+            EngineLoop.ComponentsCreated += WirePrefabButtons;   // a prefab's copy has its listeners before the code that made it goes on
             SceneManager.LoadScene(FirstScene);
             int wait = 0; // a number among the taps: the frames to wait before the next tap
             for (int frame = 0; frame < frames; frame++)
@@ -194,14 +195,19 @@ namespace Host
         }
 
         /// <summary>Gives each prefab button that has shown up its inspector listener.</summary>
-        public static void WirePrefabButtons()
+        public static void WirePrefabButtons() => WirePrefabButtons(type => Object.FindObjectsOfType(type));
+
+        // the buttons of a tree whose components came to be
+        static void WirePrefabButtons(GameObject root) => WirePrefabButtons(type => root.GetComponentsInChildren<Component>(true).Where(type.IsInstanceOfType));
+
+        static void WirePrefabButtons(Func<Type, IEnumerable<Object>> owners)
         {
             foreach (var (component, field, method, arguments) in s_prefabButtons)
             {
                 Type type = Find(component);
                 if (type == null)
                     continue;
-                foreach (Object owner in Object.FindObjectsOfType(type))
+                foreach (Object owner in owners(type))
                 {
                     if (!s_wired.Add((owner, field)))
                         continue;
@@ -220,7 +226,7 @@ namespace Host
                 Type type = Find(component);
                 if (type == null)
                     continue;
-                foreach (Component owner in Object.FindObjectsOfType(type))
+                foreach (Component owner in owners(type))
                 {
                     if (!s_wired.Add((owner, method)))
                         continue;

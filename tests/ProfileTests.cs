@@ -80,7 +80,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TwoProfilesCreatedTheChosenOneStartsTheNextRunWhichDeletesTheOtherAndStaysOnTheChosenOne()
+        public void TwoProfilesCreatedTheChosenOneStartsTheNextRunWhichDeletesTheOtherAndStaysOnTheChosenOneWithItsCrystals()
         {
             // the players list: "m_toggle#0" is the list's own template entry, #1 and #2 the profiles Test_0 and Test_1
             var creating = new HostRun().Run(600, "m_profileButton", "m_buttonNewProfile", "m_buttonNewProfile", "m_toggle#1", "m_buttonOk");
@@ -89,6 +89,22 @@ namespace Tests
             Assert.Equal("Test_0|Test_1", creating.Saved["name_profiles"]);
             Assert.Equal("Test_0", creating.Saved["last_profile_name"]);
 
+            // each profile's crystals, under its own key
+            string prefs = Path.Combine(creating.PlayerData, "PlayerPrefs.json");
+            JObject saved = JObject.Parse(File.ReadAllText(prefs));
+            saved["Test_0_CrystalsCount"] = 50;
+            saved["Test_1_CrystalsCount"] = 40;
+            File.WriteAllText(prefs, saved.ToString());
+
+            // the list opens with the current profile's entry on: Delete with no other pick deletes Test_0
+            var unpicked = new HostRun();
+            Directory.CreateDirectory(unpicked.PlayerData);
+            File.Copy(prefs, Path.Combine(unpicked.PlayerData, "PlayerPrefs.json"));
+            unpicked.Run(600, "m_profileButton", "m_buttonDeleteProfile", "m_yesButton", "m_buttonOk");
+
+            Assert.Contains("Host: tapped m_buttonOk", unpicked.Log);
+            Assert.Equal("Test_1", unpicked.Saved["name_profiles"]);
+
             var deleting = new HostRun(creating.PlayerData).Run(600, "m_profileButton", "m_toggle#2", "m_buttonDeleteProfile", "m_yesButton", "m_buttonOk");
 
             Assert.Empty(deleting.Exceptions);
@@ -96,6 +112,8 @@ namespace Tests
             Assert.False(deleting.Saved.ContainsKey("Test_1_first_enter_datetime"));
             Assert.Equal("Test_0", deleting.Saved["name_profiles"]);
             Assert.Equal("Test_0", deleting.Saved["last_profile_name"]);
+            Assert.Equal("50", deleting.Saved["Test_0_CrystalsCount"]);   // the kept profile's crystals stay, the deleted one's go
+            Assert.False(deleting.Saved.ContainsKey("Test_1_CrystalsCount"));
         }
 
         // a state of the current profile, under the key the game's GameState writes ("<profile id>_<key>"); the profile id

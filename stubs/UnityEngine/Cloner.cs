@@ -51,6 +51,7 @@ namespace UnityEngine
             {
                 Lifecycle.Resume(copy);
             }
+            EngineLoop.OnComponentsCreated(copy);
             return original is Component ? (Object)map[original] : copy;
         }
 

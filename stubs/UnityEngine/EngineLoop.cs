@@ -12,6 +12,12 @@ namespace UnityEngine
         /// <summary>Each frame, after LateUpdate.</summary>
         public static event Action AfterLateUpdate;
 
+        /// <summary>Components came to be on a tree, before the code that made them goes on (their Awake and OnEnable done):
+        /// Object.Instantiate copied the tree, or a placeholder prefab's object took on the component asked of it.</summary>
+        public static event Action<GameObject> ComponentsCreated;
+
+        internal static void OnComponentsCreated(GameObject root) => ComponentsCreated?.Invoke(root);
+
         internal static bool InFrame { get; private set; }
 
         // the thread that drives the frames is the main thread: what an await posts comes back to it

@@ -31,6 +31,7 @@ namespace UnityEngine
             {
                 Lifecycle.Resume(go);
             }
+            EngineLoop.OnComponentsCreated(go);
             return c;
         }
 

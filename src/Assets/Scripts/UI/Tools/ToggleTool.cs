@@ -37,7 +37,7 @@ namespace Assets.Scripts.UI.Tools
         
             m_text.text = profileName;
             m_toggle.interactable = true;
-            if (profileName== Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.CurrentProfileName)
+            if (profileName== Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.CurrentProfileID)
             {
                 m_toggle.isOn = true ;
                 // Color channels clamp to 0..1, so 255 gives full alpha.
