@@ -198,7 +198,11 @@ namespace Host
         public static void WirePrefabButtons() => WirePrefabButtons(type => Object.FindObjectsOfType(type));
 
         // the buttons of a tree whose components came to be
-        static void WirePrefabButtons(GameObject root) => WirePrefabButtons(type => root.GetComponentsInChildren<Component>(true).Where(type.IsInstanceOfType));
+        static void WirePrefabButtons(GameObject root)
+        {
+            Component[] components = root.GetComponentsInChildren<Component>(true);
+            WirePrefabButtons(type => components.Where(type.IsInstanceOfType));
+        }
 
         static void WirePrefabButtons(Func<Type, IEnumerable<Object>> owners)
         {
@@ -213,7 +217,7 @@ namespace Host
                         continue;
                     FieldInfo info = field == null ? null : type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     var target = field == null ? (Component)owner   // no field: the button is on the component's own object
-                        : info == null ? Child((Component)owner, field) : info.GetValue(owner) as Component ?? ((GameObject)info.GetValue(owner)).transform;
+                        : info == null ? Child((Component)owner, field) : info.GetValue(owner) switch { GameObject button => button.transform, var value => (Component)value };
                     MethodInfo call = type.GetMethod(method);
                     if (target is Toggle toggle)   // a toggle (the field holds it) calls its listener on a change of value
                         toggle.onValueChanged.AddListener(_ => call.Invoke(owner, arguments));
