@@ -31,14 +31,21 @@ namespace Tests
             PlayerData = playerData ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         }
 
-        /// <summary>A later session of the player whose data it copies, with the given values saved in the profile (keys without
-        /// the profile's prefix), as the game saves them.</summary>
-        public static HostRun Later(string playerData, IEnumerable<(string key, object value)> saved)
+        /// <summary>A later session of the player whose data it copies.</summary>
+        public static HostRun Later(string playerData)
         {
             var run = new HostRun();
             Directory.CreateDirectory(run.PlayerData);
             foreach (string file in Directory.GetFiles(playerData))
                 File.Copy(file, Path.Combine(run.PlayerData, Path.GetFileName(file)));
+            return run;
+        }
+
+        /// <summary>A later session of the player whose data it copies, with the given values saved in the profile (keys without
+        /// the profile's prefix), as the game saves them.</summary>
+        public static HostRun Later(string playerData, IEnumerable<(string key, object value)> saved)
+        {
+            var run = Later(playerData);
             string prefsFile = Path.Combine(run.PlayerData, "PlayerPrefs.json");
             JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
             string profile = prefs.Properties().First(p => p.Name.EndsWith("_count_enter_game")).Name.Substring(0, 33);

@@ -97,10 +97,7 @@ namespace Tests
             File.WriteAllText(prefs, saved.ToString());
 
             // the list opens with the current profile's entry on: Delete with no other pick deletes Test_0
-            var unpicked = new HostRun();
-            Directory.CreateDirectory(unpicked.PlayerData);
-            File.Copy(prefs, Path.Combine(unpicked.PlayerData, "PlayerPrefs.json"));
-            unpicked.Run(600, "m_profileButton", "m_buttonDeleteProfile", "m_yesButton", "m_buttonOk");
+            var unpicked = HostRun.Later(creating.PlayerData).Run(600, "m_profileButton", "m_buttonDeleteProfile", "m_yesButton", "m_buttonOk");
 
             Assert.Contains("Host: tapped m_buttonOk", unpicked.Log);
             Assert.Equal("Test_1", unpicked.Saved["name_profiles"]);
