@@ -408,6 +408,11 @@ namespace Assets.Scripts.Core
             ApplicationContainer.Instance.EventHolder.UpdateApplicationFocus(hasFocus);
             // Capture on both focus loss and gain, so time up to the switch is saved before the
             // app may be killed in the background.
+            if (hasFocus)
+            {
+                m_capturedTime = DateTime.UtcNow;
+                m_capturedTimeToNext = DateTime.UtcNow;
+            }
             CaptureTime();
             CaptureTimeToNext();
             ApplicationContainer.Instance.TimersHolder.RefreshCounters();
