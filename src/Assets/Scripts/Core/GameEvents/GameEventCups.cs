@@ -327,8 +327,8 @@ namespace Assets.Scripts.Core.GameEvents
                 return averageWinRateInPercentageResult;
             }
 
-            // Example: 3 wins out of 4 played gives 75. TotalLevelsPlayedToday only grows on wins,
-            // so losses don't enlarge the divisor.
+            // Example: 3 wins out of 4 played gives 75. TotalLevelsPlayedToday grows on wins and
+            // losses.
             averageWinRateInPercentageResult = (double)eventData.TodayWinCount / eventData.TotalLevelsPlayedToday * 100;
             return averageWinRateInPercentageResult;
         }
@@ -451,6 +451,7 @@ namespace Assets.Scripts.Core.GameEvents
             else
             {
                 ++eventData.TodayLooseCount;
+                ++eventData.TotalLevelsPlayedToday;
             }
 
             if (needToAdd)
@@ -461,9 +462,11 @@ namespace Assets.Scripts.Core.GameEvents
 
         public bool HasRewardAfterEventEnd()
         {
-            // A place counts as rewarded when it is at most the number of tiers in the config, not
-            // the number of reward entries.
-            return m_progress.CurrentLeaderboardPlace <= m_config.LeaderboardTierRewards.Values.Count;
+            // A place counts as rewarded when the current tier has a reward entry for it.
+            List<CupsEventRewardModel> rewards = m_config.LeaderboardTierRewards.Keys
+                .Where(it => it.TierType == Progress.CurrentRewardTierType)
+                .Select(it => m_config.LeaderboardTierRewards[it]).FirstOrDefault();
+            return rewards != null && rewards.Exists(it => it.LeaderboardPosition == m_progress.CurrentLeaderboardPlace);
         }
 
         public void ApplyReward(int leaderboardPosition)
