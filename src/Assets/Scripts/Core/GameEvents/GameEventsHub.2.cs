@@ -177,9 +177,9 @@ namespace Assets.Scripts.Core.GameEvents
                 var eventProgress = m_dataBaseHolder.GameState.TimedGameEventProgress(evt.Info.ID);
                 if (eventProgress == null || !eventProgress.DataJson.HasValue)
                 {
-                    // This returns rather than skips, so the first event with no saved progress
-                    // stops loading for all events after it in the list.
-                    return;
+                    // An event with no saved progress is skipped and keeps its default progress;
+                    // loading goes on for the events after it in the list.
+                    continue;
                 }
 
                 var progress = JsonConvert.DeserializeObject<TimedGameEventProgress>(eventProgress.DataJson);
@@ -274,14 +274,14 @@ namespace Assets.Scripts.Core.GameEvents
         {
             foreach (var evt in m_allPermanentEvents)
             {
+                evt.Save();
                 var json = JsonConvert.SerializeObject(evt.Progress);
                 if (!string.IsNullOrEmpty(json))
                 {
                     var stateData = m_dataBaseHolder.GameState
                                                     .PermanentGameEventProgress(evt.Info.ID);
-                    // Save is called before the JSON is stored, but that JSON was taken earlier,
-                    // so changes Save makes to Progress are written only on the next save.
-                    evt.Save();
+                    // Save is called before the JSON is taken, so changes Save makes to Progress
+                    // are written in this save.
                     stateData.DataJson.Set(json);
                 }
             }
