@@ -36,9 +36,7 @@ namespace Assets.Scripts.Core.Inventory
 
         private void SyncWithPlayerPrefsIfNecessary()
         {
-            // The status key is deleted just before it is read, so the check below is always false
-            // and the migration runs on every initialize.
-            PlayerPrefs.DeleteKey(SYNC_STATUS_KEY);
+            // The status key is set once the migration has run, so later initializes skip it.
             if (PlayerPrefs.GetInt(SYNC_STATUS_KEY, 0) > 0)
             {
                 return;
@@ -107,11 +105,11 @@ namespace Assets.Scripts.Core.Inventory
 
             InventoryItem item = request.asset as InventoryItem;
 
-            // Two overlapping async loads of the same uncached ID can both reach this Add, and the
-            // second Add throws.
+            // Two overlapping async loads of the same uncached ID can both reach this point, so the
+            // entry is assigned rather than added.
             if (item != null && useCache)
             {
-                m_itemsCache.Add(id, item);
+                m_itemsCache[id] = item;
             }
 
             return item;
