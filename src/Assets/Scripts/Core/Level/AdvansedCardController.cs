@@ -215,7 +215,7 @@ namespace Assets.Scripts.Core.Level
             Vector3 endPosition = m_stackAnchores[sourseStack].localPosition + new Vector3(0f, -5f, 0f);
             StartCoroutine(ApplicationContainer.Instance.Utility.TransformAnimation.SinusMove(item.transform, item.transform.localPosition,
                 endPosition,
-                ApplicationContainer.Instance.GlobalConst.CARD_SHIFT_DURATION, () => { Destroy(item); }));
+                ApplicationContainer.Instance.GlobalConst.CARD_SHIFT_DURATION, () => { Destroy(item.gameObject); }));
         }
         public void SetStackFaceUp(int index, bool value)
         {
