@@ -218,8 +218,8 @@ namespace Assets.Scripts.Core.Level.Associations
                 {
                      clear = true;
                      findedComponents = new List<List<Associations_Element>>();
-                     // If backIndex goes below zero this indexer throws; the loop relies on
-                     // finding a free target before stepping past index 0.
+                     // The loop stops before backIndex goes below zero, so no target before
+                     // index 0 is read.
                      modelObject = m_selectedModels.Find(x => x.Key == m_currentObjectives[backIndex]);
                      pairNumber = 0;
                      if (modelObject == null)
@@ -247,7 +247,12 @@ namespace Assets.Scripts.Core.Level.Associations
                 // Steps back to the previous target when any needed item is unavailable, targeted
                 // or held by the bot.
                 backIndex--;
-                } while (!clear);
+                } while (!clear && backIndex >= 0);
+
+                    if (!clear)
+                    {
+                        break;
+                    }
 
                     for (int j = 0; j < findedComponents.Count; j++) 
                     {
@@ -449,8 +454,12 @@ namespace Assets.Scripts.Core.Level.Associations
                     {
                         // With more than two components only the last found partner is kept in
                         // tempItem and removed later.
-                        tempItem = m_instants.Find(element => element.Key == model.Components[i]);
-                        tempItem.IsActive = true;
+                        Associations_Element partner = m_instants.Find(element => element.Key == model.Components[i]);
+                        if (partner != null)
+                        {
+                            tempItem = partner;
+                            tempItem.IsActive = true;
+                        }
                     }
                 }
 
@@ -479,10 +488,10 @@ namespace Assets.Scripts.Core.Level.Associations
                                                          ApplicationContainer.Instance.UIController.MatchCounterPosition.y,
                                                          100);
 
-                    // index is -1 when the matched model is not a visible target; blocked items
-                    // then fly to the match counter instead of a silhouette.
+                    // index is -1 when the matched model is not a visible target; such items and
+                    // blocked items fly to the match counter instead of a silhouette.
                     int index = m_currentObjectives.IndexOf(model.Key);
-                    if (!item.IsBlocked)
+                    if (!item.IsBlocked && index != -1)
                     {
                         targetPosition = ApplicationContainer.Instance.EventHolder.GetSiluetItemPositions(index).position;
                     }
@@ -509,7 +518,7 @@ namespace Assets.Scripts.Core.Level.Associations
                                                m_objectives.Remove(model.Key);
                                            }
 
-                                           if (!item.IsBlocked)
+                                           if (!item.IsBlocked && index != -1)
                                            {
                                                AssociationsElementModel tempModel = m_selectedModels.Find(x => x.Key == m_currentObjectives[index]);
 
@@ -517,7 +526,7 @@ namespace Assets.Scripts.Core.Level.Associations
                                                ApplicationContainer.Instance.EventHolder.ChangeSiluetPanel(tempModel.Sprite, index);
                                            }
                                        }
-                                       else
+                                       else if (index != -1)
                                        {
                                            // With the queue empty the slot becomes null, which
                                            // OnHint skips and the panel shows as cleared.
@@ -533,7 +542,10 @@ namespace Assets.Scripts.Core.Level.Associations
                                    });
                 }, true);
                 // Passed null so only the first item's callback spawns the child and scores.
-                tempItem.Combine(null, true);
+                if (tempItem != null)
+                {
+                    tempItem.Combine(null, true);
+                }
 
                 OnWildcardMatch();
                 CountClick(item);
