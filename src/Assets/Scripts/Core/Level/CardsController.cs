@@ -452,6 +452,7 @@ namespace Assets.Scripts.Core.Level
                 // Random.Range then returns its minimum, 0.
                 m_currentCard = Random.Range(0, m_remainCards - 2);
                 m_isFalseCard = true;
+                m_hasAutohintForFalseCard = false;
             }
             else if (m_hasAutohintForTrueCard)
             {
