@@ -67,6 +67,7 @@ namespace Assets.Scripts.Core.Level.HO
         /// </summary>
         private float m_bombDeativationTime;
         private float m_bombDeativationDuration = 1f;
+        private bool m_isCristalFlying;
         public int KeyPair
         {
             get { return m_keyInPair; }
@@ -120,6 +121,11 @@ namespace Assets.Scripts.Core.Level.HO
         {
             if (m_currentType == ElementType.Cristal)
             {
+                if (m_isCristalFlying)
+                {
+                    return;
+                }
+                m_isCristalFlying = true;
                 ApplicationContainer.Instance.AudioController.PlaySound("ho/crystal_find_1");
                 ApplicationContainer.Instance.EventHolder.OnCristalFaund();
 
