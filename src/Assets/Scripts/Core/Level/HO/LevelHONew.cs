@@ -414,9 +414,9 @@ namespace Assets.Scripts.Core.Level.HO
                     }
                     else
                     {
-                        // These stored entries are hidden, but in this branch they are not removed
-                        // from m_currentObjectives.
+                        // These stored entries are hidden and removed from m_currentObjectives.
                         m_storage.AddRange(m_instants.GetRange(m_instants.Count - 17, 16));
+                        m_currentObjectives.RemoveRange(m_currentObjectives.Count - 17, 16);
 
                         foreach (HO_Element[] storedPair in m_storage)
                         {
@@ -1219,10 +1219,19 @@ namespace Assets.Scripts.Core.Level.HO
                 if (m_currentLevelModel.Siluet > 0 || m_currentLevelModel.Word > 0)
                 {
                     int index;
+                    int panelIndex;
                     if (m_currentLevelModel.Type == "bigsmall")
-                        index = m_objectivesOnPanel.IndexOf(m_currentObjectives[i][0].SpriteRenderer.sprite);
+                    {
+                        if (m_currentObjectives[i] == null)
+                            continue;
+                        index = i;
+                        panelIndex = m_objectivesOnPanel.IndexOf(m_currentObjectives[i][0].SpriteRenderer.sprite);
+                    }
                     else
+                    {
                         index = (i + m_siluetShift) % m_currentObjectives.Count;
+                        panelIndex = index;
+                    }
 
                     if (m_currentObjectives[index] != null && AllIsAvailableForHint(m_currentObjectives[index]))
                     {
@@ -1233,7 +1242,7 @@ namespace Assets.Scripts.Core.Level.HO
 
                         HandlePairForHint(m_currentObjectives[index]);
                         if (m_currentLevelModel.Siluet > 0)
-                            ApplicationContainer.Instance.EventHolder.HighliteSiluelByHint(true, index);
+                            ApplicationContainer.Instance.EventHolder.HighliteSiluelByHint(true, panelIndex);
 
                         break;
                     }
