@@ -40,7 +40,7 @@ namespace Assets.Scripts.Core.Level.HO
                 moveSped *= force;
                 // MoveTowards never overshoots, so the position eventually equals endPos exactly
                 // and the equality check below can end the leg.
-                transform.localPosition = Vector2.MoveTowards(transform.localPosition, endPos, Time.deltaTime * moveSped);
+                transform.localPosition = Vector3.MoveTowards(transform.localPosition, endPos, Time.deltaTime * moveSped);
 
                 if (transform.localPosition == endPos) 
                 {
