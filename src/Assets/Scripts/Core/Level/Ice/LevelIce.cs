@@ -191,8 +191,8 @@ namespace Assets.Scripts.Core.Level.Ice
         private void BuildIce()
         {
             // BuildIce fills m_instants with pairs, moves them all into m_currentObjectives, then
-            // clears m_instants. After this, m_instants only stays empty for the completion check
-            // and for random moves.
+            // clears m_instants. After this, m_instants stays empty for the completion check;
+            // random moves pick from m_currentObjectives.
             m_currentObjectives = new List<HO_Element[]>();
             if (m_currentLevelModel.IsColor)
             {
@@ -637,16 +637,16 @@ namespace Assets.Scripts.Core.Level.Ice
         /// </summary>
         private void RandomMoveItem()
         {
-            if (m_instants.Count == 0) return;
+            if (m_currentObjectives.Count == 0) return;
 
             m_timeRundomMove.Initialize(1, () =>
             {
-                if (m_instants.Count == 0) return;
+                if (m_currentObjectives.Count == 0) return;
 
                 LevelItem item = null;
 
-                int index = UnityEngine.Random.Range(0, m_instants.Count);
-                item = m_instants[index][0];
+                int index = UnityEngine.Random.Range(0, m_currentObjectives.Count);
+                item = m_currentObjectives[index][0];
 
                 Vector3 position = m_builder.GetRandomPosition(item.transform.localPosition.z);
 
