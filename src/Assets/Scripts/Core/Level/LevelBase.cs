@@ -133,9 +133,8 @@ namespace Assets.Scripts.Core.Level
                 if (m_currentLevelModel.IndexBonuseLevel > 0)
                 {
                     var subLevels = Instance.DataBaseHolder.LevelDataController.GetLevelModel(m_currentLevelModel.LevelNumber).GetSubLevels();
-                    // RoundToInt rounds to the nearest whole number, so a tenths digit of 5 or
-                    // more gives a negative remainder here.
-                    var tempIndex = Score - Mathf.RoundToInt(Score);
+                    // FloorToInt drops the fraction, so the remainder keeps the tenths digit.
+                    var tempIndex = Score - Mathf.FloorToInt(Score);
                     tempIndex *= 10;
                     // Find returns null if no sub-level has that index, and reading TotalScore
                     // would then throw.
