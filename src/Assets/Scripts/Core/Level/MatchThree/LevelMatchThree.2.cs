@@ -685,7 +685,7 @@ namespace Assets.Scripts.Core.Level.MatchThree
                             objects = elements.ToArray(),
                             Indexes = indexes,
                             Text = LocalizationManager.GetTranslation(string.Format("Tutorial/Tutorial_step_{0}", 116)),
-                            Step = 115,
+                            Step = 116,
                             Z = ApplicationContainer.Instance.GlobalConst.MATCHTHREE_TUTORIAL_OBJECT_Z
                         };
 
