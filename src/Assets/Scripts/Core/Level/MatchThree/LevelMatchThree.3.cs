@@ -430,8 +430,8 @@ namespace Assets.Scripts.Core.Level.MatchThree
                 }
 
                 // An anchor is collected only when the item swapped with it made a match of three
-                // or more, or when a bomb went off. This line reads aCell without a null check.
-                if (aCell.CellModel.ItemOnCell.CurrentMatchThreeType == MatchThreeElementType.M3_Anchor)
+                // or more, or when a bomb went off.
+                if (aCell != null && aCell.CellModel.ItemOnCell.CurrentMatchThreeType == MatchThreeElementType.M3_Anchor)
                 {
                     if (bList.Count >= 3 || explosionCell != null)
                     {
