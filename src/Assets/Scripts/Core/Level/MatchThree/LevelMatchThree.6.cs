@@ -329,7 +329,7 @@ namespace Assets.Scripts.Core.Level.MatchThree
                         {
                             if (t.CellModel.CellType == TypeOfCell.Cell_Full)
                             {
-                                if (t.CellModel.ItemOnCell.CurrentMatchThreeType.ToString().Contains("Chip") && t.CellModel.IceOnCell == null)
+                                if (allItemList.Contains(t.CellModel.ItemOnCell))
                                 {
                                     t.CellModel.ItemOnCell = null;
                                 }
@@ -709,7 +709,7 @@ namespace Assets.Scripts.Core.Level.MatchThree
                     if (m_movesCount > 0 && tempCellList.Count() == 0)
                     {
                         StartCoroutine(LastBombing());
-                        yield return null;
+                        yield break;
                     }
                 }
 
