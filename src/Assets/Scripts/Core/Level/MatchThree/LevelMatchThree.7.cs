@@ -661,10 +661,10 @@ namespace Assets.Scripts.Core.Level.MatchThree
 
                     if (haveChip && chipIsWrite && tileOnChip)
                     {
-                        foreach (var tile in factory.CellModel.TilesOnCell)
+                        foreach (var tile in m_fieldCellsArray[factory.Row + 1, factory.Column].CellModel.TilesOnCell)
                         {
-                            // Tiles with priority 200 or more on the factory cell block the
-                            // anchor, but only when the cell below already carries a tile.
+                            // Tiles with priority 200 or more on the chip's cell block the
+                            // anchor.
                             if (tile.Priority >= 200)
                             {
                                 hasTileOnChip = true;
