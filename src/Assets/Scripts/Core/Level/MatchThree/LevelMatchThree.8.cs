@@ -437,7 +437,7 @@ namespace Assets.Scripts.Core.Level.MatchThree
         bool CheckNeighborsForAllBlocks(MatchThreeCell matchThreeCell)
         {
             //light below
-            if (matchThreeCell.Row >= 1 &&
+            if (matchThreeCell.Row >= 0 &&
                 matchThreeCell.Row < m_levelModel.ModelForMatchTree.RowsCount - 1 &&
                 CheckNeighborsForLeftSideBlocks(m_fieldCellsArray[matchThreeCell.Row + 1, matchThreeCell.Column]))
             {
@@ -445,7 +445,7 @@ namespace Assets.Scripts.Core.Level.MatchThree
             }
 
             //light above
-            if (matchThreeCell.Row > 1 &&
+            if (matchThreeCell.Row > 0 &&
                 matchThreeCell.Row <= m_levelModel.ModelForMatchTree.RowsCount - 1 &&
                 CheckNeighborsForLeftSideBlocks(m_fieldCellsArray[matchThreeCell.Row - 1, matchThreeCell.Column]))
             {
