@@ -108,7 +108,7 @@ namespace Assets.Scripts.Core.Level.MatchThree
                                     cell.CellModel.ItemOnCell.SetCollider(false);
                                 }
                                 if (cell.CellModel.CellType != TypeOfCell.Cell_Virtual_Hold_Matching && cell.CellModel.CellType != TypeOfCell.Cell_Virtual_Hold && 
-                                    cell.CellModel.ItemOnCell.IsDestroyByBomb)
+                                    cell.CellModel.ItemOnCell != null && cell.CellModel.ItemOnCell.IsDestroyByBomb)
                                 {
                                     switch (cell.CellModel.ItemOnCell.CurrentMatchThreeType)
                                     {
