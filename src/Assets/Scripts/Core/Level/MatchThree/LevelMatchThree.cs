@@ -431,7 +431,8 @@ public override void OnRestart()
         Singleton<ApplicationContainer>.Instance.UIController.Loadingscreen.FinalizeLoading(OnLoadingEnd);
     }
     SetFactoryConnectOnStart();
-    // The analysis restarts from the coroutine created in Initialize.
+    // The analysis restarts from a new coroutine over the rebuilt board.
+    m_AnalysisCoroutine = AnalyzAll();
     StartCoroutine(m_AnalysisCoroutine);
 }
 
