@@ -511,13 +511,12 @@ namespace Assets.Scripts.Core.Level.MatchThree
                         {
                             MatchThreeCell cell = cells[cellsI, cellsJ];
 
-                            // Only cells of these types go into the collapse list. This filter
-                            // leaves out Cell_Full, so the bomb branch inside can never be
-                            // reached.
+                            // Only cells of these types go into the collapse list.
                             if (cell.CellModel.CellType == TypeOfCell.Cell_Emty 
                                 || cell.CellModel.CellType == TypeOfCell.Cell_Block_Item 
                                 
                                 || cell.CellModel.CellType == TypeOfCell.Cell_Virtual 
+                                || cell.CellModel.CellType == TypeOfCell.Cell_Full
                                 || cell.CellModel.CellType == TypeOfCell.Cell_Virtual_Color
                                 || cell.CellModel.CellType == TypeOfCell.Cell_Virtual_Hold
                                 )
