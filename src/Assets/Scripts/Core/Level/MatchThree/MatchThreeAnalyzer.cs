@@ -438,8 +438,8 @@ namespace Assets.Scripts.Core.Level.MatchThree
         {
             MatchThreeCell result = null ;
         
-            // An item on the bottom row has nowhere to fall.
-            if (currentCell.Row != m_currentLevelModel.rowsCount - 1)
+            // An item on the bottom row has nowhere to fall, unless the cell itself is examined.
+            if (currentCell.Row + coef <= m_currentLevelModel.rowsCount - 1)
             {
                 if (m_cellArray[currentCell.Row + (coef), currentCell.Column].CellModel.CellType ==
                     TypeOfCell.Cell_Emty)
