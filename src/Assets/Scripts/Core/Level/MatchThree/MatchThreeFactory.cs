@@ -78,9 +78,9 @@ namespace Assets.Scripts.Core.Level.MatchThree
             MatchThreeCell tempColToMove = null;
 
             // Walks down from the cell below the factory and stops at the first missing or
-            // non-empty cell. The target is the lowest empty cell in that unbroken run. The last
-            // row is never checked.
-            for (int row = currentFactory.Row + 1; row < m_currentLevelModel.rowsCount - 1; row++)
+            // non-empty cell. The target is the lowest empty cell in that unbroken run, down to
+            // the last row.
+            for (int row = currentFactory.Row + 1; row < m_currentLevelModel.rowsCount; row++)
             {
                 if (m_tilesArray[row, currentFactory.Column] != null && m_tilesArray[row, currentFactory.Column].CellModel.CellType == TypeOfCell.Cell_Emty)
                 {
