@@ -233,12 +233,9 @@ namespace Assets.Scripts.Core.Level.MatchThree
 
             if (AObject != BObject)
             {
-                // Pieces that are not orthogonal neighbours are not swapped when both have the
-                // diagonal hold type. Only the active one is returned to normal scale. Note that
-                // the check uses AND.
-                if (!AreVerticalOrHorizontalNeighbors(item, BObject.CurrentCell) &&
-                    AObject.ItemHoldType == ItemHoldType.Item_Can_Move_Diagonal &&
-                    BObject.ItemHoldType == ItemHoldType.Item_Can_Move_Diagonal)
+                // Pieces that are not orthogonal neighbours are not swapped, whatever their hold
+                // type. Only the active one is returned to normal scale.
+                if (!AreVerticalOrHorizontalNeighbors(item, BObject.CurrentCell))
                 {
                     if (IsActive)
                     {
