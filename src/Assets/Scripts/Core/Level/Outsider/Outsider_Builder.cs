@@ -322,6 +322,12 @@ namespace Assets.Scripts.Core.Level.Outsider
                     item.SpriteRenderer.color = color;
             }
 
+            foreach (var item in m_outsiderItems)
+            {
+                if (item != itemOrigin && item.SpriteRenderer.color == itemOrigin.SpriteRenderer.color)
+                    item.SpriteRenderer.color = color;
+            }
+
             itemOrigin.SpriteRenderer.sprite = sprite;
             itemOrigin.SpriteRenderer.color = color;
         }
