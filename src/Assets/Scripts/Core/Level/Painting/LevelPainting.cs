@@ -313,11 +313,13 @@ namespace Assets.Scripts.Core.Level.Painting
                         || x.Hash == m_currentObjectives[i][1].Key.GetHashCode());
 
                         // For pairs, this assumes at least two objects carry one of the two
-                        // sprites, and the first two found are highlighted.
-                        itemsHash[0].HighliteByColor(m_currentObjectives[i][0].Value, 3f);
-                        itemsHash[1].HighliteByColor(m_currentObjectives[i][1].Value, 3f);
-                        hintTransforms.Add(itemsHash[0].transform);
-                        hintTransforms.Add(itemsHash[1].transform);
+                        // sprites, and the first object found for each sprite is highlighted.
+                        var firstItem = itemsHash.Find(x => x.Hash == m_currentObjectives[i][0].Key.GetHashCode());
+                        var secondItem = itemsHash.Find(x => x != firstItem && x.Hash == m_currentObjectives[i][1].Key.GetHashCode());
+                        firstItem.HighliteByColor(m_currentObjectives[i][0].Value, 3f);
+                        secondItem.HighliteByColor(m_currentObjectives[i][1].Value, 3f);
+                        hintTransforms.Add(firstItem.transform);
+                        hintTransforms.Add(secondItem.transform);
                         break;
                     }
 
