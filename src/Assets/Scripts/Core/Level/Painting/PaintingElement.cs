@@ -85,6 +85,10 @@ namespace Assets.Scripts.Core.Level.Painting
 			Destroy(gameObject);
 		}
 
+		private void OnDestroy() {
+			UnInitEvent();
+		}
+
 		
 
 		public void HighliteByColor(Color32 color, float duration)
