@@ -82,8 +82,7 @@ namespace Assets.Scripts.Core.Level.Pepline
             BuildLevelComplit();
 
             // Mix items are traced again after the start items, because they can take more than
-            // one colour. m_CheckItems is only appended to here and in OnRestart, so entries from
-            // an earlier build stay in the list.
+            // one colour. OnRestart clears m_CheckItems before it is refilled from the new build.
             foreach (PeplineItem item in m_fildLogic)
                 if (item.IsMix)
                     m_CheckItems.Add(item);
@@ -135,6 +134,8 @@ namespace Assets.Scripts.Core.Level.Pepline
 
             BuildLevelComplit();
 
+            m_isWin = false;
+            m_CheckItems.Clear();
             foreach (PeplineItem item in m_fildLogic)
                 if (item.IsMix)
                     m_CheckItems.Add(item);
@@ -364,8 +365,7 @@ namespace Assets.Scripts.Core.Level.Pepline
         }
 
         /// <summary>
-        /// Skipped during app teardown, when the container is already gone. The tutorial-step and
-        /// resume-timer handlers are not removed here.
+        /// Skipped during app teardown, when the container is already gone.
         /// </summary>
         private void UnInitEvent()
         {
@@ -377,6 +377,8 @@ namespace Assets.Scripts.Core.Level.Pepline
             ApplicationContainer.Instance.EventHolder.OnReloadButtonClickEvent -= OnRestart;
             ApplicationContainer.Instance.EventHolder.OnCheckFinishEvent -= CheckFinish;
             ApplicationContainer.Instance.EventHolder.OnConsumableLevelBoostInvokeEvent -= InvokeConsumableBoost;
+            ApplicationContainer.Instance.EventHolder.OnSetTutorialStepEvent -= ShowTurorial;
+            ApplicationContainer.Instance.EventHolder.OnResumePipelineTimerEvent -= ResumeTimer;
         }
 
         public override void UnloadData()
