@@ -196,9 +196,9 @@ namespace Assets.Scripts.Core.Level.Pepline
 
         private void MixColor(Color32 otherColor)
         {
-            Color32 newColor = new Color32();
-            // A colour equal to the current one leaves newColor at default, all zero, so it blanks
-            // the colour rather than keeping it.
+            Color32 newColor = m_currentColor;
+            // A colour equal to the current one leaves newColor at the current colour, so it keeps
+            // the colour.
             if (otherColor.ToString() != m_currentColor.ToString())
             {
                 // Channels are summed and capped at 255. For example, (255,0,0,255) plus
