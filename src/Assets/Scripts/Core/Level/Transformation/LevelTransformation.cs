@@ -341,9 +341,8 @@ namespace Assets.Scripts.Core.Level.Transformation
 
                 pair[0].MatchItem(position, scale, returnAction, true);
 
-                // This loop starts at 0, so element 0 gets MatchItem a second time, without the
-                // callback, and may also be added to m_fakeItems.
-                for (int i = 0; i < pair.Length; i++)
+                // Element 0 already got the callback above, so this loop starts at 1.
+                for (int i = 1; i < pair.Length; i++)
                 {
                     if (pair[i].IsStaying)
                     {
