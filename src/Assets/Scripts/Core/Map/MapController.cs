@@ -138,7 +138,7 @@ namespace Assets.Scripts.Core.Map
             ApplicationContainer.Instance.EventHolder.OnPuzzleMapOpenCloseEvent -= PuzzleOpenCloseAnimation;
         }
 
-        private void NextChapter(int step, bool isActiveAfterPuzzle = false)
+        private async void NextChapter(int step, bool isActiveAfterPuzzle = false)
         {
             // Input stays blocked from here until OnMapChangeAnimationFinish, so no second swipe
             // can start mid-slide.
@@ -156,7 +156,7 @@ namespace Assets.Scripts.Core.Map
                 ApplicationContainer.Instance.GlobalConst.CHAPTER_MIN_MAX[ApplicationContainer.Instance.DataBaseHolder.SessionData.CurrentSeason][1]);
             ApplicationContainer.Instance.DataBaseHolder.SessionData.CurrentMapChapter = m_currentChapterNumber;        
             
-            InitChapter(m_currentChapterNumber, isActiveAfterPuzzle);
+            await InitChapterAsync(m_currentChapterNumber, isActiveAfterPuzzle);
             
             // Only the sign of step sets the slide direction, so a step of 3 slides the same way
             // as a step of 1.
@@ -164,6 +164,11 @@ namespace Assets.Scripts.Core.Map
         }
 
         private async void InitChapter(int numberChapter, bool isActiveAfterPuzzle = false)
+        {
+            await InitChapterAsync(numberChapter, isActiveAfterPuzzle);
+        }
+
+        private async UniTask InitChapterAsync(int numberChapter, bool isActiveAfterPuzzle = false)
         {   
             ApplicationContainer.Instance.EventHolder.OnSetCurrentChapterNumber(numberChapter);
             m_currentChapterNumber = numberChapter; 
