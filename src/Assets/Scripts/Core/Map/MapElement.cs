@@ -198,6 +198,7 @@ namespace Assets.Scripts.Core.Map
 
         private void InitEvent()
         {
+            UnInitEvent();
             m_animUnlook.OnFinish += OnAnimLockFinish;
             ApplicationContainer.Instance.EventHolder.OnAnimUnlockCompliteEvent += CompliteAnimUnlock;
             ApplicationContainer.Instance.EventHolder.OnLoadingScreenFinishEvent += OnLoadingFinish;
