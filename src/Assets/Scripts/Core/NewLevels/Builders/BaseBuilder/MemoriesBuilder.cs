@@ -236,17 +236,14 @@ namespace Assets.Scripts.Core.NewLevels.Builders.BaseBuilder
             {
                 for (int j = 1; j <= sizeY; j++)
                 {
-                    // Stops filling a row once i * j passes the card count; with full layers every
-                    // cell is created.
-                    if (cards.Count < i * j)
-                    {
-                        break;
-                    }
+                    // Every cell is created; cells past the card count start occupied, so with
+                    // full layers every cell starts empty.
+                    bool isEmpty = idx < cards.Count;
 
                     Vector3 pos = new Vector3(fieldOffsetX + (j - CARD_SIZE) * CARD_SIZE * 2,
                                               fieldOffsetY - (i - CARD_SIZE) * CARD_SIZE * 2,
                                               -zIndex);
-                    m_cells[LayerIndex][i-1, j-1] = new Cell(pos, i-1, j-1, true);
+                    m_cells[LayerIndex][i-1, j-1] = new Cell(pos, i-1, j-1, isEmpty);
                     idx++;
                 }
             }
