@@ -172,14 +172,23 @@ namespace Assets.Scripts.Core.NewLevels.Builders.BaseBuilder
         }
 
         /// <summary>
-        /// When the pool runs dry, it pulls PairCount - i + 1 trash sprites. Example: 10 pairs,
-        /// empty at i = 7, pulls 4. Those sprites are then dropped from the trash list.
+        /// When the pool runs dry, it pulls PairCount - i + 1 groups of trash sprites (three per
+        /// group in colour levels, two in halves levels, otherwise one). Example: 10 pairs,
+        /// empty at i = 7, pulls 4 groups. Those sprites are then dropped from the trash list.
         /// </summary>
         private void CheckSprites(int i)
         {
             if(m_sprites.Count == 0)
             {
                 int countItemNeed = m_levelModel.PairCount-i + 1;
+                if (m_levelModel.Type == "halves")
+                {
+                    countItemNeed *= 2;
+                }
+                else if (m_levelModel.IsColor)
+                {
+                    countItemNeed *= 3;
+                }
                 for (int j = 0; j < countItemNeed; j++)
                 {
                     m_sprites.Add(m_trashSprites[j]);
