@@ -310,6 +310,15 @@ namespace Assets.Scripts.Core.NewLevels.Builders.BaseBuilder
             // The two heaps sit in opposite corners, pulled in by twice the screen offset: list 1
             // near the lower-left of the spawn area, list 2 near the upper-right.
             float offSet = m_randomPosForItemSerice.LevelBorderDataModel.OffSetScreen * 2;
+            float zOffset = -0.1f;
+            for (int i = 0; i < m_leveItems.Count; i++)
+            {
+                Vector2 pos = m_randomPosForItemSerice.RandomFakeItemPos(m_leveItems[i]);
+                m_leveItems[i].SetPosition(new Vector3(pos.x, pos.y, zOffset + zOffset * i));
+                m_leveItems[i].SetInitialSpawnPosition(new Vector3(pos.x, pos.y, zOffset + zOffset * i));
+                m_leveItems[i].SetRotate(m_randomRotateItemService.RandomRotate());
+                m_leveItems[i].IsDrugeble = true;
+            }
             m_leveItems.AddRange(SortItems(m_listItems1,
                 new Vector2(m_randomPosForItemSerice.LevelBorderDataModel.MinX + offSet,
                 m_randomPosForItemSerice.LevelBorderDataModel.MinYSpawnArea + offSet)));
@@ -332,7 +341,7 @@ namespace Assets.Scripts.Core.NewLevels.Builders.BaseBuilder
             {
                 var rotate = m_randomRotateItemService.RandomRotate();
                 levelItems[i].SetPosition(new Vector3(pos.x, pos.y, zOffset + zOffset * i));
-                levelItems[i].SetPosition(new Vector3(pos.x, pos.y, zOffset + zOffset * i));
+                levelItems[i].SetInitialSpawnPosition(new Vector3(pos.x, pos.y, zOffset + zOffset * i));
                 levelItems[i].SetRotate(rotate);
                 // Heaped items are made draggable so the player can pull them off the stack.
                 levelItems[i].IsDrugeble = true;
