@@ -94,9 +94,9 @@ namespace Assets.Scripts.Core.NewLevels.Builders.BaseBuilder
         {
             if (m_sprites.Count == 0)
             {
-                // Takes the remaining triple count plus one from the spare list. Example:
-                // PairCount 5 and empty at i = 3 takes 3 spares.
-                var count = m_levelModel.PairCount - i + 1;
+                // Takes the remaining triple count plus one from the spare list (in colour mode,
+                // three sprites per remaining triple). Example: PairCount 5 and empty at i = 3 takes 3 spares.
+                var count = m_levelModel.IsColor ? (m_levelModel.PairCount - i) * 3 : m_levelModel.PairCount - i + 1;
 
                 for (int j = 0; j < count; j++)
                 {
