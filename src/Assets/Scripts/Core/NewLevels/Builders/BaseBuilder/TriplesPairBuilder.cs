@@ -124,8 +124,8 @@ namespace Assets.Scripts.Core.NewLevels.Builders.BaseBuilder
             if (m_sprites.Count == 0)
             {
                 // Copies one more spare than the sets still to build. Example: PairCount 4, empty
-                // at i = 2 takes 3.
-                var count = m_levelModel.PairCount - i + 1;
+                // at i = 2 takes 3. In colour mode it copies a three-sprite group per remaining set.
+                var count = m_levelModel.IsColor ? (m_levelModel.PairCount - i) * 3 : m_levelModel.PairCount - i + 1;
 
                 for (int j = 0; j < count; j++)
                 {
