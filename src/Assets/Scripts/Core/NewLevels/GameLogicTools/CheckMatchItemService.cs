@@ -70,17 +70,17 @@ namespace Assets.Scripts.Core.NewLevels.GameLogicTools
             if (m_levelDataModel.IsAssociativeSerie)
             {
                 // In associative series the whole ID set must be selected first, unless the
-                // wildcard is armed.
-                if (tempItems.Count != levelItems.Count && !m_levelBoostService.IsWildCardClicked)
+                // player has the wildcard armed.
+                if (tempItems.Count != levelItems.Count && !(m_levelBoostService.IsWildCardClicked && !isBot))
                 {
                     return;
                 }
                 // From here the match set is the whole group of the first item, not just its ID.
                 tempItems = m_levelDataModel.LevelItems.FindAll(item => item.Group == levelItems[0].Group);
                 
-                // A false group is rejected and the selection dropped, but the wildcard overrides
-                // that and completes the group anyway.
-                if (levelItems[0].IsTrue || m_levelBoostService.IsWildCardClicked)
+                // A false group is rejected and the selection dropped, but the player's wildcard
+                // overrides that and completes the group anyway.
+                if (levelItems[0].IsTrue || (m_levelBoostService.IsWildCardClicked && !isBot))
                 {
                     for (int i = 0; i < tempItems.Count; i++)
                     {
@@ -88,7 +88,7 @@ namespace Assets.Scripts.Core.NewLevels.GameLogicTools
                             levelItems.Add(tempItems[i]);
                     }
                 }
-                else if (!m_levelBoostService.IsWildCardClicked)
+                else if (!(m_levelBoostService.IsWildCardClicked && !isBot))
                 {
                     m_wordSiluetService.ChangeEnableFalseItem(levelItems[0].ID);
                     levelItems.Clear();
