@@ -232,6 +232,11 @@ namespace Assets.Scripts.Core.NewLevels.GameLogicTools
                 item.LockByBot(false);
             }
 
+            foreach (var item in m_botDataModel.TargetBotItem)
+            {
+                item.LockByBot(false);
+            }
+
             m_activeItemsModel.ActiveItems.Clear();
             m_drugItemsDatModel.LevelItems.Clear();
             m_activeItemsModel.ActiveItemBot.Clear();
@@ -322,7 +327,7 @@ namespace Assets.Scripts.Core.NewLevels.GameLogicTools
                 {
                     foreach (var bItem in m_activeItemsModel.ActiveItemBot)
                     {
-                        if (!m_botDataModel.TargetBotItem.Contains(bItem))
+                        if (m_botDataModel.TargetBotItem.Contains(bItem))
                         {
                             m_botDataModel.TargetBotItem.Remove(bItem);
                         }
