@@ -162,11 +162,11 @@ namespace Assets.Scripts.Core.NewLevels.GameLogicTools
                     ApplicationContainer.Instance.TutorialController.IsActive)
                     m_dontDebitHint = true;
 
-                if (m_levelDataModel.IsTransform)
+                if (m_isActiveHint && m_levelDataModel.IsTransform)
                     ApplicationContainer.Instance.EventHolder.OnForceItemsTransform(m_hintObjects[0].ID);
             }
 
-            // Uses m_hintObjects[0] above only when transforming; an empty list there would throw.
+            // Uses m_hintObjects[0] above only when transforming and a hint was found.
             var itemTransform = m_hintObjects
                 .Select(item => item.transform)
                 .ToList();
@@ -595,6 +595,9 @@ namespace Assets.Scripts.Core.NewLevels.GameLogicTools
             bool result = false;
             List<LevelItem> tempItems = new List<LevelItem>();
             m_hintObjects.Clear();
+
+            if (m_levelDataModel.LevelCards.Count == 0)
+                return false;
 
             // A fake last card counts as success with an empty hint list, which leaves the hint
             // active without any object to mark.
