@@ -306,7 +306,7 @@ namespace Assets.Scripts.Core.NewLevels.GameLogicTools
                 }
                 else
                 {
-                    timeScore = Mathf.Clamp((m_levelDataModel.TimeSpentOnLevel + m_globalConstants.LEVEL_EXTRA_TIME - m_levelDataModel.TimeInLevel) * m_globalConstants.EXTRA_TIME_SCORE_MULTIPLIER, 0, float.PositiveInfinity);
+                    timeScore = Mathf.Clamp((m_levelDataModel.TimeInLevel + m_globalConstants.LEVEL_EXTRA_TIME - m_levelDataModel.TimeSpentOnLevel) * m_globalConstants.EXTRA_TIME_SCORE_MULTIPLIER, 0, float.PositiveInfinity);
                 }
             }
 
