@@ -367,13 +367,15 @@ namespace Assets.Scripts.Core.NewLevels.GameLogicTools
                 return false;
             }
 
-            // True when some card in the front layer shares its ItemID with the first card; other
-            // matching pairs are not checked.
-            for (int i = 1; i < activeLayer.Count; i++)
+            // True when any two cards in the front layer share an ItemID.
+            for (int j = 0; j < activeLayer.Count; j++)
             {
-                if (activeLayer[0].ItemID == activeLayer[i].ItemID)
+                for (int i = j + 1; i < activeLayer.Count; i++)
                 {
-                    return true;
+                    if (activeLayer[j].ItemID == activeLayer[i].ItemID)
+                    {
+                        return true;
+                    }
                 }
             }
             return false;
