@@ -162,7 +162,7 @@ namespace Assets.Scripts.Core.NewLevels.GameLogicTools
             m_levelBorderDataModels.MaxXSpawnArea = max.x + oxOyDif / 8f;
             // The top is pulled in by ratio / 2. With a ratio of 0.5625, that is about 0.28 units.
             m_levelBorderDataModels.MaxYSpawnArea = max.y - oxOyDif / 2;
-            m_levelBorderDataModels.BottomUIMinYValue = m_levelBorderDataModels.MinYSpawnArea + oxOyDif;
+            m_levelBorderDataModels.BottomUIMinYValue = m_levelBorderDataModels.MinYSpawnArea + oxOyDif * BOTTOM_UI_MIN_Y_OFFSET_MULTIPLIER;
             // The fake-item floor sits 1.2 times the ratio above the spawn floor. With a ratio of
             // 0.5625, that is 0.675 units.
             m_levelBorderDataModels.FakeItemMinYSpawnArea = m_levelBorderDataModels.MinYSpawnArea + oxOyDif * FAKE_ITEMS_SPAWN_OFFSET_MULTIPLIER;
