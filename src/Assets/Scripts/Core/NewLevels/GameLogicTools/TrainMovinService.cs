@@ -111,7 +111,7 @@ namespace Assets.Scripts.Core.NewLevels.GameLogicTools
             }
 
             List<LevelItem> itemList = new List<LevelItem>();
-            var pairFindTuto = m_levelDataModel.LevelItems.Find(it => it.ID == m_trainCarriages[MIDDLE_TUTORIAL_ELEMENT_INDEX].LevelItem.ID && it.gameObject.activeSelf);
+            var pairFindTuto = m_levelDataModel.LevelItems.Find(it => it != m_trainCarriages[MIDDLE_TUTORIAL_ELEMENT_INDEX].LevelItem && it.ID == m_trainCarriages[MIDDLE_TUTORIAL_ELEMENT_INDEX].LevelItem.ID && it.gameObject.activeSelf);
             
             itemList.Add(m_trainCarriages[MIDDLE_TUTORIAL_ELEMENT_INDEX].LevelItem);
             itemList.Add(pairFindTuto);
