@@ -207,6 +207,11 @@ namespace Assets.Scripts.Core.NewLevels.GameLogicTools
             for (var j = 0; j < m_siluetsCount; j++)
             {
                 int indexItem = (tempItems.Count - currentIndexCount - 1);
+                if (indexItem < 0)
+                {
+                    m_levelDataModel.EnableItem.Add(-2);
+                    continue;
+                }
                 LevelItem tempItem = tempItems[indexItem];
                 currentIndexCount += m_levelDataModel.LevelItems.FindAll(it => it.ID == tempItem.ID).Count;
                 m_levelDataModel.EnableItem.Add(tempItem.ID);
