@@ -60,4 +60,17 @@ namespace Spine.Unity
         public Skeleton Skeleton => Holder.Skeleton;
         public AnimationState AnimationState => Holder.AnimationState;
     }
+
+    /// <summary>For a coroutine: waits until the track entry reports Complete.</summary>
+    public class WaitForSpineAnimationComplete : CustomYieldInstruction
+    {
+        private bool m_completed;
+
+        public WaitForSpineAnimationComplete(TrackEntry trackEntry)
+        {
+            trackEntry.Complete += _ => m_completed = true;
+        }
+
+        public override bool keepWaiting => !m_completed;
+    }
 }

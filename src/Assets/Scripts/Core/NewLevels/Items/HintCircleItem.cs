@@ -154,8 +154,8 @@ namespace Assets.Scripts.Core.NewLevels.Items
 
         private IEnumerator HintAnimationRoutine()
         {
-            // Yielding the track entry holds the idle loop until the show clip completes.
-            yield return m_hintAnimator.AnimationState.SetAnimation(0, m_hintShowAnimClip, false);
+            // Waiting for the track entry to complete holds the idle loop until the show clip completes.
+            yield return new WaitForSpineAnimationComplete(m_hintAnimator.AnimationState.SetAnimation(0, m_hintShowAnimClip, false));
             m_hintAnimator.AnimationState.SetAnimation(0, m_hintIdleAnimClip, true);
         }
 
