@@ -9,6 +9,7 @@ namespace Assets.Scripts.Core.NewLevels.Models
     public class LevelAdPlacementModel
     {
         private readonly Action m_onTimerEndAction;
+        private bool m_completed;
 
         public MotivationTriggerType PlacementType { get; }
         public float TimeLeft { get; private set; }
@@ -21,19 +22,19 @@ namespace Assets.Scripts.Core.NewLevels.Models
         }
 
         /// <summary>
-        /// Once TimeLeft reaches zero, every later Tick fires the callback again, because nothing
-        /// stops or resets the timer.
+        /// Once TimeLeft reaches zero, the callback fires once; later Ticks do not fire it again.
         /// </summary>
         public void Tick(float tick)
         {
             TimeLeft -= tick;
 
-            if (TimeLeft <= 0)
+            if (TimeLeft <= 0 && !m_completed)
                 MarkCompleted();
         }
 
         private void MarkCompleted()
         {
+            m_completed = true;
             m_onTimerEndAction?.Invoke();
         }
     }
