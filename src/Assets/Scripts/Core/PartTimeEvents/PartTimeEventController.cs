@@ -15,7 +15,7 @@ namespace Assets.Scripts.Core.PartTimeEvents
 
         /// <summary>
         /// Any event type other than the one set in the inspector finishes at once; a matching type
-        /// other than Strongbox does nothing and never calls onFinish.
+        /// other than Strongbox also finishes at once.
         /// </summary>
         private void ActivateCurrentEventWindow(System.Application.PartTimeEventType eventType, Action onFinish)
         {
@@ -28,6 +28,10 @@ namespace Assets.Scripts.Core.PartTimeEvents
             if (eventType == System.Application.PartTimeEventType.Strongbox)
             {
                 ShowStrongBoxFillWindow(onFinish);
+            }
+            else
+            {
+                onFinish?.Invoke();
             }
         }
 
