@@ -267,7 +267,7 @@ namespace Assets.Scripts.Core.Puzzle
                 }
                 else
                 {
-                    m_puzzles[i].InitializePuzzle(i, false, OnPuzzlePlaced);
+                    m_puzzles[i].InitializePuzzle(i, true);
                 }
 
                 if (!Singleton<ApplicationContainer>.Instance.DataBaseHolder.GameState.
