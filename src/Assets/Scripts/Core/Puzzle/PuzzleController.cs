@@ -84,6 +84,10 @@ namespace Assets.Scripts.Core.Puzzle
                 m_mapPuzzles.Initialize(m_currentPuzzle, puzzlesCollected, OnAllPuzzlesPlaced, OnFadeFinish);
                 Singleton<ApplicationContainer>.Instance.EventHolder.OnPuzzleActive(false);
             }
+            if (m_mapPuzzles == null)
+            {
+                return;
+            }
             m_bgItem                                                                        = m_mapPuzzles.gameObject.GetComponent<SpriteRenderer>();
             m_swipeComponent                                                                = gameObject.AddComponent<SwipeComponent>();
             m_swipeComponent.Initialize(m_bgItem);
