@@ -67,8 +67,8 @@ namespace Assets.Scripts.System.Application
         [SerializeField] private PartTimeEventController m_partTimeEventController;
         
         [SerializeField] private bool m_isTutorialEnabled = true;
-        private Texture2D m_cursoreTexture = null;
-        private Texture2D m_hammerCursorTexture = null;
+        [SerializeField] private Texture2D m_cursoreTexture = null;
+        [SerializeField] private Texture2D m_hammerCursorTexture = null;
 
         [SerializeField] private AudioController m_audioController;
         [SerializeField] private GameObject m_tutorialControllerObj;
