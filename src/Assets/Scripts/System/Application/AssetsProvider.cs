@@ -120,7 +120,7 @@ namespace Assets.Scripts.System.Application
                 {
                     HandleError(dlError);
                 }
-                else
+                else if (h.Status == AsyncOperationStatus.Succeeded)
                 {
                     Debug.Log("[Addressable] Asset " + asset + ": download complete");
                     m_eventHolder.AssetDownloadComplete(asset);
