@@ -977,9 +977,16 @@ namespace Assets.Scripts.System.Application
                             strFullName = strFullName.Remove(0, 1); //Remove '>' in begin
                             strName = strName.Remove(0, 1); //Remove '\t' in begin
 
-                            // SortedList.Add throws if two objects have the same name path. The
+                            // Objects with the same name path share one entry, one line each. The
                             // sorted keys give the same output order on every call.
-                            tree.Add(strFullName, strName);
+                            if (tree.ContainsKey(strFullName))
+                            {
+                                tree[strFullName] += '\n' + strName;
+                            }
+                            else
+                            {
+                                tree.Add(strFullName, strName);
+                            }
                         }
 
                     }
