@@ -248,7 +248,12 @@ namespace Assets.Scripts.System.Application
         private void LoadBundles()
         {
             List<string> foundAssets = new List<string>();
-            foreach (var bundleName in m_bundlesForDownload)
+            // Bundles already loaded are dropped and the total is set before the loads start, so
+            // the list holds only the bundles still expected to report a download (a cached one
+            // can report during the loop) and the percent goes from zero to exactly one.
+            m_bundlesForDownload.RemoveAll(bundleName => m_assetsProvider.IsBundleLoaded(bundleName));
+            m_totalBundlesForDownload = m_bundlesForDownload.Count;
+            foreach (var bundleName in m_bundlesForDownload.ToList())
             {
                 // Once a download error has set the provider's error flag, no more loads are
                 // started. The retry path clears the flag and runs the pending operation again.
@@ -288,12 +293,9 @@ namespace Assets.Scripts.System.Application
             // during the foreach over the same list would throw.
             foreach (var bundleName in foundAssets)
             {
-                m_bundlesForDownload.Remove(bundleName);
+                m_bundlesForDownload?.Remove(bundleName);
             }
             
-            // The total counts only the bundles still expected to report a download, so the
-            // percent starts at zero and ends at exactly one.
-            m_totalBundlesForDownload = m_bundlesForDownload.Count;
         }
 
         private void OnAssetDownloaded(string asset)
@@ -344,7 +346,15 @@ namespace Assets.Scripts.System.Application
 
             foreach (var bundleName in m_bundlesForDownload)
             {
-                m_assetsProvider.Load<GameObject>(bundleName);
+                if (bundleName.Contains(m_historyData.NameBegin) ||
+                    bundleName.Contains(m_historyData.NameEnd))
+                {
+                    m_assetsProvider.Load<StoryBackgroundData>(bundleName);
+                }
+                else
+                {
+                    m_assetsProvider.Load<GameObject>(bundleName);
+                }
             }
         }
 
