@@ -250,8 +250,8 @@ namespace Assets.Scripts.System.DataBase.Models.Level
                     // fraction of .3 means sub-level 3 (fraction × 10, rounded). The new score may
                     // only replace the stored one if both carry the same sub-level, or if the
                     // stored score has no fraction.
-                    var levelFloat1 = (score - Mathf.RoundToInt(score));
-                    var levelFloat2 = (m_levelScore[level] - Mathf.RoundToInt(m_levelScore[level]));
+                    var levelFloat1 = (score - Mathf.FloorToInt(score));
+                    var levelFloat2 = (m_levelScore[level] - Mathf.FloorToInt(m_levelScore[level]));
                     if (levelFloat1 == levelFloat2 || levelFloat2 == 0)
                     {
                         if (m_levelScore[level] < score)
@@ -263,14 +263,18 @@ namespace Assets.Scripts.System.DataBase.Models.Level
                     else
                     {
                         // Find returns null if no sub-level has that index, and the TotalScore
-                        // read would then throw. Both star tiers use the same sub-level total,
-                        // because both variables read subLevel.TotalScore.
+                        // read would then throw. Each score's tier uses the total of the
+                        // sub-level that score carries.
                         var subLevel = m_dataBaseHolder.LevelDataController.GetLevelModel(level).GetSubLevels().Find((LevelModel el) =>
                         {
                             return el.IndexBonuseLevel == Mathf.RoundToInt(levelFloat2 * 10);
                         });
                         var subLevelScore = subLevel.TotalScore;
-                        var subLevelStoredScore = subLevel.TotalScore;
+                        var curentSubLevel = m_dataBaseHolder.LevelDataController.GetLevelModel(level).GetSubLevels().Find((LevelModel el) =>
+                        {
+                            return el.IndexBonuseLevel == Mathf.RoundToInt(levelFloat1 * 10);
+                        });
+                        var subLevelStoredScore = curentSubLevel.TotalScore;
                         // The tier is 3 or 2 only when the score is strictly above the threshold,
                         // otherwise 1. A score from a different sub-level wins only when it
                         // reaches a higher tier.
