@@ -67,14 +67,12 @@ namespace Assets.Scripts.System.DataBase.Tools
             m_levelCompleteBotsScore.Clear();
             m_levelCompleteBotsData.Clear();
 
-            // Looks for a rival, other than the player's avatar id, that already has an entry for
-            // this level with no positive score. When none qualifies, fresh scores are rolled and
-            // saved.
-            BotData nullScore = m_botsData.Find(it => it.GetLevelsInfo().ContainsKey(currentLevelData.LevelNumber)
-                                                        && it.GetLevelScore(currentLevelData.LevelNumber) <= 0
+            // Looks for a rival, other than the player's avatar id, that has no positive score for
+            // this level. When one is found, fresh scores are rolled and saved.
+            BotData nullScore = m_botsData.Find(it => it.GetLevelScore(currentLevelData.LevelNumber) <= 0
                                                         && it.id != playerAvatarIndex);
             // корректно отработать для 1 уровня, когда не было досохранено боты
-            if (nullScore == null || nullScore.GetLevelScore(currentLevelData.LevelNumber) <= 0)
+            if (nullScore != null)
             {
                 SaveNewBotData(currentBotIDsShuffled, currentLevelData);
             }
@@ -129,9 +127,7 @@ namespace Assets.Scripts.System.DataBase.Tools
             {
                 currentIndex = botIndex[i];
 
-                // Uses the bot id as a position in m_botsData. This relies on the ids lining up
-                // with the order in which LoadData added the rivals.
-                int currentScore = m_botsData[currentIndex].GetLevelScore(currentLevelData.LevelNumber);
+                int currentScore = GetBotData(currentIndex).GetLevelScore(currentLevelData.LevelNumber);
                 m_levelCompleteBotsScore.Add(currentScore);
 
                 if (currentLevelData.Score < currentScore)
@@ -146,7 +142,7 @@ namespace Assets.Scripts.System.DataBase.Tools
             {
                 currentIndex = botIndex[i];
 
-                m_levelCompleteBotsData.Add(m_botsData[currentIndex]);
+                m_levelCompleteBotsData.Add(GetBotData(currentIndex));
             }
         }
 
