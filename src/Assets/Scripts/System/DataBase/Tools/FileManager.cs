@@ -749,10 +749,9 @@ namespace Assets.Scripts.System.DataBase.Tools
                                 }
                                 if (childNode.Attributes?.GetNamedItem("PreLevelBoosterAdCooldown") != null)
                                 {
-                                    // Parsed with the current culture, not the invariant culture
-                                    // used elsewhere, so a decimal comma or point depends on
-                                    // device locale.
-                                    float.TryParse(childNode.Attributes.GetNamedItem("PreLevelBoosterAdCooldown").Value, out var preLevelBoosterAdCooldown);
+                                    // Parsed with the invariant culture used elsewhere, so a
+                                    // decimal point is expected regardless of device locale.
+                                    float.TryParse(childNode.Attributes.GetNamedItem("PreLevelBoosterAdCooldown").Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var preLevelBoosterAdCooldown);
                                     featureConfig.PreLevelBoosterAdCooldown = preLevelBoosterAdCooldown;
                                 }
                                 if (childNode.Attributes?.GetNamedItem("PreLevelBoosterAdAvailableForPayingUsers") != null)
@@ -772,12 +771,12 @@ namespace Assets.Scripts.System.DataBase.Tools
                                 }
                                 if (childNode.Attributes?.GetNamedItem("GameTimeAdCooldownInSeconds") != null)
                                 {
-                                    float.TryParse(childNode.Attributes.GetNamedItem("GameTimeAdCooldownInSeconds").Value, out var gameTimeAdCooldownInSeconds);
+                                    float.TryParse(childNode.Attributes.GetNamedItem("GameTimeAdCooldownInSeconds").Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var gameTimeAdCooldownInSeconds);
                                     featureConfig.GameTimeAdCooldownInSeconds = gameTimeAdCooldownInSeconds;
                                 }
                                 if (childNode.Attributes?.GetNamedItem("LevelAdClipRechargeDuration") != null)
                                 {
-                                    float.TryParse(childNode.Attributes.GetNamedItem("LevelAdClipRechargeDuration").Value, out var levelAdClipRechargeDuration);
+                                    float.TryParse(childNode.Attributes.GetNamedItem("LevelAdClipRechargeDuration").Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var levelAdClipRechargeDuration);
                                     featureConfig.LevelAdClipRechargeDuration = levelAdClipRechargeDuration;
                                 }
                                 if (childNode.Attributes?.GetNamedItem("LevelBoosterAdAvailableForPayingUsers") != null)
@@ -863,12 +862,12 @@ namespace Assets.Scripts.System.DataBase.Tools
                                 }
                                 if (childNode.Attributes?.GetNamedItem("PocketWatchAddTimeValue") != null)
                                 {
-                                    float.TryParse(childNode.Attributes.GetNamedItem("PocketWatchAddTimeValue").Value, out var pocketWatchAddTimeValue);
+                                    float.TryParse(childNode.Attributes.GetNamedItem("PocketWatchAddTimeValue").Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var pocketWatchAddTimeValue);
                                     featureConfig.PocketWatchAddTimeValue = pocketWatchAddTimeValue;
                                 }
                                 if (childNode.Attributes?.GetNamedItem("TimeFreezeDurationValue") != null)
                                 {
-                                    float.TryParse(childNode.Attributes.GetNamedItem("TimeFreezeDurationValue").Value, out var timeFreezeDurationValue);
+                                    float.TryParse(childNode.Attributes.GetNamedItem("TimeFreezeDurationValue").Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var timeFreezeDurationValue);
                                     featureConfig.TimeFreezeDurationValue = timeFreezeDurationValue;
                                 }
                                 if (childNode.Attributes?.GetNamedItem("StartWildCardCount") != null)
@@ -1181,7 +1180,7 @@ namespace Assets.Scripts.System.DataBase.Tools
                 var respawnMins = 0.0f;
                 if (node.Attributes?.GetNamedItem("respawnMins") != null)
                 {
-                    float.TryParse(node.Attributes?.GetNamedItem("respawnMins").Value, out respawnMins);
+                    float.TryParse(node.Attributes?.GetNamedItem("respawnMins").Value, NumberStyles.Float, CultureInfo.InvariantCulture, out respawnMins);
                 }
 
                 if (newPopupType.HasValue && intPriorityMajor != -1)
@@ -2443,20 +2442,20 @@ namespace Assets.Scripts.System.DataBase.Tools
                         if (childNode.Attributes?.GetNamedItem("respawnDurationSeconds") != null)
                         {
                             float.TryParse(childNode.Attributes?.GetNamedItem("respawnDurationSeconds").Value,
-                                out respawnDurationSeconds);
+                                NumberStyles.Float, CultureInfo.InvariantCulture, out respawnDurationSeconds);
                         }
 
                         var royalRespawnDurationSeconds = 0f;
                         if (childNode.Attributes?.GetNamedItem("royalRespawnDurationSeconds") != null)
                         {
                             float.TryParse(childNode.Attributes?.GetNamedItem("royalRespawnDurationSeconds").Value,
-                                out royalRespawnDurationSeconds);
+                                NumberStyles.Float, CultureInfo.InvariantCulture, out royalRespawnDurationSeconds);
                         }
 
                         var moveSpeed = 0f;
                         if (childNode.Attributes?.GetNamedItem("moveSpeed") != null)
                         {
-                            float.TryParse(childNode.Attributes?.GetNamedItem("moveSpeed").Value, out moveSpeed);
+                            float.TryParse(childNode.Attributes?.GetNamedItem("moveSpeed").Value, NumberStyles.Float, CultureInfo.InvariantCulture, out moveSpeed);
                         }
 
                         balloons.Add(new MysteryBalloonData(status, type, respawnDurationSeconds, royalRespawnDurationSeconds, moveSpeed));
@@ -2641,9 +2640,8 @@ namespace Assets.Scripts.System.DataBase.Tools
         }
 
         /// <summary>
-        /// Reads the file only when m_xmlText is empty, so text left over from an earlier failed
-        /// parse is parsed again in place of nameXMLfile. Clears m_xmlText only after a successful
-        /// parse. A missing file throws from File.ReadAllText; only XmlException is caught and
+        /// Reads the file only when m_xmlText is empty. Clears m_xmlText after every parse
+        /// attempt, successful or not. A missing file throws from File.ReadAllText; only XmlException is caught and
         /// turned into false. backupFile is never read.
         /// </summary>
         private bool LoadXmlText(string nameXMLfile, string backupFile = "")
@@ -2661,11 +2659,12 @@ namespace Assets.Scripts.System.DataBase.Tools
             catch (XmlException e)
             {
                 Application.Console.LOG(string.Format("[FileManager] Caught XML exception! File: {0}, problem: {1}, l:{2},p:{3}", nameXMLfile, e.Message, e.LineNumber, e.LinePosition));
+                m_xmlText = string.Empty;
                 return false;
             }
             
             // Clearing here is what lets the next call read its own file. On the false path above,
-            // the text is kept.
+            // the text is cleared as well.
             m_xmlText = string.Empty;
             return true;
         }
