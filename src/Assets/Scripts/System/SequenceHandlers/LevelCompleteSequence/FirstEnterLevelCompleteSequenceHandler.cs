@@ -82,9 +82,10 @@ namespace Assets.Scripts.System.SequenceHandlers.LevelCompleteSequence {
                 RunNewTask(m_chapterTutorialSequence.Execute);
             };
 
-            // Nothing here turns the blocker off again, so it stays on after this chain ends.
+            // The blocker is turned off again when this chain ends.
             m_chapterTutorialSequence.Release += () =>
             {
+                m_eventHolder.OnSetRaycastBlockerActivity(false);
                 m_sequenceStatus = SequenceStatus.InActive;
             };
         }
