@@ -687,6 +687,10 @@ namespace Assets.Scripts.System.Tools
 			{
 				m_wofTimer.Timetik();
 			}
+			if (m_newYearTimer != null)
+			{
+				m_newYearTimer.Timetik();
+			}
 			// Null entries in the added list are skipped rather than removed.
 			if (m_otherTimers.Count > 0)
 			{
