@@ -82,6 +82,9 @@ namespace Assets.Scripts.System.Tools
         /// <summary>Корутина, которая занимается обработкой перемещения камеры к точке назначения.</summary>
         private Coroutine m_movingHandler;
 
+        /// <summary>Корутина, которая занимается обработкой масштабирования камеры.</summary>
+        private Coroutine m_zoomHandler;
+
         /// <summary>
         /// Id последнего пальца.
         /// </summary>
@@ -344,6 +347,8 @@ namespace Assets.Scripts.System.Tools
                 // ratio the real borders can cross (min greater than max), and Mathf.Clamp needs
                 // an ordered range; Y and Z are clamped as stored, without that reordering.
                 m_movingDestination = new Vector3(Mathf.Clamp(destination.x, minX, maxX), Mathf.Clamp(destination.y, m_borderRealMin.y, m_borderRealMax.y), Mathf.Clamp(destination.z, m_borderRealMin.z, m_borderRealMax.z));
+                if (m_movingHandler != null)
+                    StopCoroutine(m_movingHandler);
                 m_movingTime = 0;
                 m_movingDuration = duration;
                 LocalTouchHandlerSetActive(false);
@@ -487,10 +492,10 @@ namespace Assets.Scripts.System.Tools
         /// <param name="value">Значение.</param>
         private void SetCameraZoom(float value)
         {
-            // This sets only the camera size: it neither updates m_currentZoom nor rebuilds the
-            // borders, and the next SetCameraZoom() call in HandleMouse overwrites it with
-            // m_currentZoom.
+            // This sets the zoom without clamping it to the min and max zoom.
+            m_currentZoom = value;
             m_camera.orthographicSize = value;
+            RecalculateBorder();
         }
 
 
@@ -541,9 +546,10 @@ namespace Assets.Scripts.System.Tools
             // SetCameraZoom() every frame and snap the size straight to the target, cancelling the
             // tween.
             LocalTouchHandlerSetActive(false);
-            // The zoom coroutine is stored in the move handle, so OnDestroy stops whichever of the
-            // two was started last.
-            m_movingHandler = StartCoroutine(ZoomUpdate(onFinish));
+            // The zoom coroutine has its own handle, so a new zoom stops the previous one.
+            if (m_zoomHandler != null)
+                StopCoroutine(m_zoomHandler);
+            m_zoomHandler = StartCoroutine(ZoomUpdate(onFinish));
         }
 
         /// <summary>
@@ -793,6 +799,10 @@ namespace Assets.Scripts.System.Tools
             if (m_movingHandler != null)
             {
                 StopCoroutine(m_movingHandler);
+            }
+            if (m_zoomHandler != null)
+            {
+                StopCoroutine(m_zoomHandler);
             }
         }
 
