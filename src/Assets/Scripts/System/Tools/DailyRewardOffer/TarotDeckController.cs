@@ -95,10 +95,14 @@ namespace Assets.Scripts.System.Tools.DailyRewardOffer
 
             // A winning roll with no Top card left falls back to the Base pool.
             var isTopAvailable = m_remainingCards.Exists(reward => reward.Tier == TarotRewardTier.Top);
-            // If only Top cards remain and the roll fails, the Base pool is empty and the indexing
-            // below throws.
+            // If only Top cards remain and the roll fails, the Base pool is empty and the draw
+            // falls back to the remaining cards.
             var bundlePool = (CanGetTopCard() && isTopAvailable) ? m_remainingCards.Where(reward => reward.Tier == TarotRewardTier.Top).ToList()
                                                                  : m_remainingCards.Where(reward => reward.Tier == TarotRewardTier.Base).ToList();
+            if (bundlePool.Count == 0)
+            {
+                bundlePool = m_remainingCards.ToList();
+            }
             
             var randomIndex = Random.Range(0, bundlePool.Count);
             var card = bundlePool[randomIndex];
