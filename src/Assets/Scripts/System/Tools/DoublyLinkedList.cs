@@ -87,6 +87,7 @@ namespace Assets.Scripts.System.Tools
         // Добавление в конец
         private void AddLast(DoublyNode<T> node)
         {
+            node.Next = null;
             // The node keeps whatever Previous it had; callers must clear it or rely on this
             // setter only being reached after unlinking.
             if (head == null)
@@ -104,6 +105,7 @@ namespace Assets.Scripts.System.Tools
         // Добавление в начало
         private void AddFirst(DoublyNode<T> node)
         {
+            node.Previous = null;
             DoublyNode<T> temp = head;
             node.Next = temp;
             head = node;
