@@ -59,7 +59,6 @@ namespace Assets.Scripts.System.Tools.EnergyCountHandler
                 // Ratio above 1 can occur when energy exceeds the maximum, hence the clamp to full
                 // width below.
                 var energyRatio = energyCount / energyController.MaxEnergy;
-                if (energyCount >= energyController.MaxEnergy)
                 {
                     m_energyCounterModel.EnergyCounterText.text =
                         $"{Mathf.Floor(energyCount)}/{energyController.MaxEnergy}";
@@ -76,7 +75,7 @@ namespace Assets.Scripts.System.Tools.EnergyCountHandler
                             m_energyCounterModel.EnergyProgressRect.sizeDelta.y);
                     }
                 }
-                else
+                if (energyCount < energyController.MaxEnergy)
                 {
                     // Below maximum the label alternates with the refill countdown until full.
                     m_rechargeEnergyRoutine = m_coroutineRunner.StartCoroutine(RechargeEnergyCycle());
