@@ -4397,14 +4397,14 @@ namespace Assets.Scripts.System.Tools
 
         public void OnShowDailyOfferCoreLoopPopup()
         {
-            OnShowDailyOfferCoreLoopPopupEvent.Invoke();
+            OnShowDailyOfferCoreLoopPopupEvent?.Invoke();
         }
 
         public Action<Action> OnShowDailyOfferEndPopupEvent;
 
         public void OnShowDailyOfferEndPopup(Action onCloseAction)
         {
-            OnShowDailyOfferEndPopupEvent.Invoke(onCloseAction);
+            OnShowDailyOfferEndPopupEvent?.Invoke(onCloseAction);
         }
 
         public Action<Action> OnShowTaroOfferPopupEvent;
