@@ -11,8 +11,8 @@ namespace Assets.Scripts.System.Tools
    
     /// <summary>
     /// Ray casting: counts the edges crossed by a horizontal ray from the point to the rightmost
-    /// vertex x. An odd count means inside. Both ends of the range are inclusive, so a vertex lying
-    /// on the ray can be counted by both of its edges.
+    /// vertex x. An odd count means inside. An edge is not counted where the ray meets its upper
+    /// end, so a vertex that the path passes through is counted once.
     /// </summary>
     public bool IsInside(Vector2 point, Vector2[] path)
     {
@@ -30,7 +30,8 @@ namespace Assets.Scripts.System.Tools
       for (int i = 0; i < path.Length-1; i++)
       {
         float cross;
-        if (CrossDetect(point.x, maxX, point.y, path[i], path[i+1], out cross))
+        if (CrossDetect(point.x, maxX, point.y, path[i], path[i+1], out cross) &&
+            point.y != Mathf.Max(path[i].y, path[i+1].y))
         {
           crosses.Add(cross);
         }
@@ -39,7 +40,8 @@ namespace Assets.Scripts.System.Tools
       float fCross;
       // Closing edge from the last vertex back to the first, so the path need not repeat its start
       // point.
-      if (CrossDetect(point.x, maxX, point.y, path[path.Length-1], path[0], out fCross))
+      if (CrossDetect(point.x, maxX, point.y, path[path.Length-1], path[0], out fCross) &&
+          point.y != Mathf.Max(path[path.Length-1].y, path[0].y))
       {
         crosses.Add(fCross);
       }
@@ -159,9 +161,9 @@ namespace Assets.Scripts.System.Tools
 
     public bool BelongTo(Vector2 line, Vector2 point)
     {
-      // Zero cross product means the point is collinear with the vector from the origin. Exact
-      // float equality, so rounding error makes it false.
-      return point.x*line.y == point.y*line.x ;
+      // Zero cross product means the point is collinear with the vector from the origin. Compared
+      // with Mathf.Approximately, so small rounding error is tolerated.
+      return Mathf.Approximately(point.x*line.y, point.y*line.x);
     }
 
     public bool BelongTo(Vector2 begin, Vector2 end, Vector2 point)
@@ -173,8 +175,8 @@ namespace Assets.Scripts.System.Tools
 
     public  bool InRange(float borderA, float borderB, float val)
     {
-      // True when val lies between the borders, inclusive. Exact float equality applies here too.
-      return Mathf.Abs(borderB - val) + Mathf.Abs(borderA - val) == Mathf.Abs(borderB - borderA);
+      // True when val lies between the borders, inclusive. Compared with Mathf.Approximately too.
+      return Mathf.Approximately(Mathf.Abs(borderB - val) + Mathf.Abs(borderA - val), Mathf.Abs(borderB - borderA));
     }
 
     /// <summary>
