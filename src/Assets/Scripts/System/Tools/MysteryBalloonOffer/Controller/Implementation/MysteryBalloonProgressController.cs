@@ -21,7 +21,7 @@ namespace Assets.Scripts.System.Tools.MysteryBalloonOffer.Controller.Implementat
 
         public void Initialize()
         {
-            // If the state entry is missing, m_progressData stays null and every accessor throws.
+            // If the state entry is missing, m_progressData falls back to fresh defaults.
             LoadProgress();
         }
         
@@ -111,6 +111,7 @@ namespace Assets.Scripts.System.Tools.MysteryBalloonOffer.Controller.Implementat
             var progressDataState = m_dataBaseHolder.GameState.MysteryBalloonOfferProgressState;
             if (progressDataState == null)
             {
+                m_progressData = new MysteryBalloonProgressData();
                 return;
             }
             
