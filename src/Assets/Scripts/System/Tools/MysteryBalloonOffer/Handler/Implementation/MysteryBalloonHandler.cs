@@ -306,6 +306,7 @@ namespace Assets.Scripts.System.Tools.MysteryBalloonOffer.Handler.Implementation
             // Checked again because availability may have changed during the async sprite load.
             if (!m_availabilityController.IsOfferAvailable())
             {
+                m_currentlyActiveBalloon = MysteryBalloonType.None;
                 return;
             }
             
@@ -328,6 +329,8 @@ namespace Assets.Scripts.System.Tools.MysteryBalloonOffer.Handler.Implementation
             // Unity-null check: the popup object may already be destroyed while its entry remains.
             if (mysteryBalloonPopup == null)
             {
+                m_activeBalloons.Remove(m_currentlyActiveBalloon);
+                m_currentlyActiveBalloon = MysteryBalloonType.None;
                 return;
             }
             
@@ -343,6 +346,7 @@ namespace Assets.Scripts.System.Tools.MysteryBalloonOffer.Handler.Implementation
         {
             if (!m_availabilityController.IsOfferAvailable())
             {
+                m_currentlyActiveBalloon = MysteryBalloonType.None;
                 return;
             }
             
