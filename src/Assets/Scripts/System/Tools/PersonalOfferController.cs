@@ -442,6 +442,7 @@ namespace Assets.Scripts.System.Tools
                 // by step.
                 for (int i = 0; i < downsCount; i++)
                     GenerateNextOffer(false, i == downsCount - 1);
+                SetCurrentOffers();
             }
             else if (idleTimer > offerCooldown)
             { 
