@@ -156,10 +156,13 @@ namespace Assets.Scripts.System.Tools.Popup
             if (maxPopupCount == 0)
             {
                 Debug.Log("[QueueController] No items to show");
+                m_onFinish = null;
                 onFinish?.Invoke();
                 return;
             }
 
+            // Kept for InterruptQueue; it also holds ResetCurrentPopupStatus.
+            m_onFinish = onFinish;
             m_eventHolder.IngamePanelElementsMove(true);
             var isFirstPopup = true;
             var bottomPopupItems = new List<PopupQueueItem>();
@@ -170,7 +173,12 @@ namespace Assets.Scripts.System.Tools.Popup
             {
                 Action elementAction;
                 if (isFirstPopup){
-                    elementAction = onFinish;
+                    elementAction = () =>
+                    {
+                        if (!ReferenceEquals(m_onFinish, onFinish)) return;
+                        m_onFinish = null;
+                        onFinish?.Invoke();
+                    };
                 }
                 else
                 {
@@ -184,6 +192,7 @@ namespace Assets.Scripts.System.Tools.Popup
                 // changed.
                 var cachedType = m_popupQueue.Queue[i].Type;
                 onCloseActions.Insert(0,() => {
+                    if (!ReferenceEquals(m_onFinish, onFinish)) return;
                     var queueItem = FindItemByType(cachedType);
                     if (queueItem != null)
                     {
@@ -208,8 +217,6 @@ namespace Assets.Scripts.System.Tools.Popup
                 onCloseActions.First().Invoke();
             }
 
-            // Kept for InterruptQueue; it also holds ResetCurrentPopupStatus.
-            m_onFinish = onFinish;
         }
 
         private void RemoveFromQueue(PopupQueueItem queueItem)
@@ -219,6 +226,8 @@ namespace Assets.Scripts.System.Tools.Popup
 
         private void KillSequences()
         {
+            if (m_delaySequence != null && m_delaySequence.IsActive())
+                m_delaySequence.Kill();
         }
 
         private void ShowWindowDelayed(PopupType type, Action onClose)
@@ -279,9 +288,11 @@ namespace Assets.Scripts.System.Tools.Popup
         //-----------------------------------------------------------------------------
         public void InterruptQueue() 
         {
-            // Cleared after invoking, so a second interrupt does nothing.
-            m_onFinish?.Invoke();
+            // Cleared before invoking, so a second interrupt does nothing.
+            KillSequences();
+            var onFinish = m_onFinish;
             m_onFinish = null;
+            onFinish?.Invoke();
         }
 
         private PopupQueueItem FindItemByType(PopupType type)
