@@ -53,7 +53,9 @@ namespace Assets.Scripts.System.Tools {
             // already returns 0 fires OnTimeRunOut here.
             m_prevTime = initial_val;
             m_format = format;
-            SetTimerText(m_getTime());
+            int seconds = m_getTime();
+            SetTimerText(seconds);
+            m_prevTime = seconds;
         }
 
         void Update() {
