@@ -578,9 +578,8 @@ namespace Assets.Scripts.System.Tools.Waterfall
         }
 
         /// <summary>
-        /// Throws for reward types it does not handle, including the crystal packs, SmallEnergy,
-        /// unlimited energy and UnlimDoubleEventScore. Such a reward would break
-        /// TriggerAllRewardsCollection partway through.
+        /// Logs a warning and skips reward types it does not handle, including the crystal packs,
+        /// SmallEnergy, unlimited energy and UnlimDoubleEventScore.
         /// </summary>
         private void ApplyReward(ItemRewardType rewardType, int count)
         {
@@ -679,7 +678,8 @@ namespace Assets.Scripts.System.Tools.Waterfall
 
                 default:
                 {
-                    throw new ArgumentOutOfRangeException();
+                    Debug.LogWarning($"WaterfallController: unhandled reward type {rewardType}");
+                    break;
                 }
             }
         }
