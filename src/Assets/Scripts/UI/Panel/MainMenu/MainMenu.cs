@@ -122,7 +122,11 @@ namespace Assets.Scripts.UI.Panel.MainMenu
             m_bundleLoadingSequence.Join(PlayProgressTextAnimation());
             // Chaining back here drains the queue one segment after another, and ends loading once
             // it is empty.
-            m_bundleLoadingSequence.AppendCallback(TryStartNextBundleProgress);
+            m_bundleLoadingSequence.AppendCallback(() =>
+            {
+                m_bundleLoadingSequence = null;
+                TryStartNextBundleProgress();
+            });
         }
 
         private Tween PlayProgressBarAnimation()
