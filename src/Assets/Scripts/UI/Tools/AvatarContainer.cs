@@ -110,6 +110,10 @@ namespace Assets.Scripts.UI.Tools
             ApplicationContainer.Instance.DataBaseHolder.GameState.Avatar(avatarID).IsAvatarClaimed.Set(1);
 
             AvatarContainerModel model = m_currentActiveAvatarsList.Find(it => it.AvatarID == avatarID);
+            if (model != null)
+            {
+                model.IsClaimed = true;
+            }
             // Stops repeat claims from adding duplicates. An unknown ID makes model null, and that
             // null is added once.
             if (!m_unlockedAvatars.Contains(model))
@@ -155,6 +159,12 @@ namespace Assets.Scripts.UI.Tools
                 // atlas; a miss leaves AvatarImage null.
                 var avatar = m_avatarsAtlas.GetSprite(item.AvatarName);
                 item.AvatarImage = avatar;
+                item.IsClaimed = CheckIfAvatarClaimed(item.AvatarID);
+
+                if (item.IsClaimed)
+                {
+                    m_unlockedAvatars.Add(item);
+                }
 
                 m_currentActiveAvatarsList.Add(item);
             }
