@@ -37,6 +37,7 @@ namespace Assets.Scripts.UI.Tools
         private float m_time = 3;
         private string m_message;
         private RealtimeTimer m_adTimer;
+        private TextMeshProUGUI m_timeMessage;
 
         public void Show(string header, string message, Vector3 position, Action onFinish)
         {
@@ -166,7 +167,7 @@ namespace Assets.Scripts.UI.Tools
         }
 
         /// <summary>
-        /// Countdown variant: the top message shows the remaining time instead of text.
+        /// Countdown variant: the chosen plate's message shows the remaining time instead of text.
         /// </summary>
         public void Show(string header, TimeSpan timeSpan, Vector3 position, Action onFinish)
         {
@@ -174,9 +175,7 @@ namespace Assets.Scripts.UI.Tools
             m_topPlate.gameObject.SetActive(false);
             m_bottomPlate.gameObject.SetActive(false);
 
-            // Start the timer before choosing a plate; TimeTick writes into m_topMessage whichever
-            // plate ends up active.
-            InitTimer(timeSpan);
+
             position = new Vector3(Mathf.Clamp(position.x, Singleton<ApplicationContainer>.Instance.ScrenMinPoint.x, Singleton<ApplicationContainer>.Instance.ScrenMaxPoint.x), Mathf.Clamp(position.y, Singleton<ApplicationContainer>.Instance.ScrenMinPoint.y, Singleton<ApplicationContainer>.Instance.ScrenMaxPoint.y), position.z);
 
             if (position.y > 2.5f)
@@ -187,6 +186,7 @@ namespace Assets.Scripts.UI.Tools
                 m_bottomPlate.gameObject.SetActive(true);
 
                 m_bottomHeader.text = header;
+                m_timeMessage = m_bottomMessage;
                 m_bottomPlate.transform.position = new Vector3(position.x, position.y, m_bottomPlate.transform.position.z);
             }
             else if (position.x < Singleton<ApplicationContainer>.Instance.ScrenMinPoint.x + 4f * ((float) Screen.width / (float) Screen.height / 2.1653333f))
@@ -197,6 +197,7 @@ namespace Assets.Scripts.UI.Tools
                 m_boostRight.SetActive(false);
                 m_boostLeftHeader.text = header;
                 m_boostLeftMessage.text = m_message;
+                m_timeMessage = m_boostLeftMessage;
                 m_boostLeft.transform.position = new Vector3(position.x, position.y, m_topPlate.transform.position.z);
 
             }
@@ -208,6 +209,7 @@ namespace Assets.Scripts.UI.Tools
                 m_boostRight.SetActive(true);
                 m_boostRightHeader.text = header;
                 m_boostRightMessage.text = m_message;
+                m_timeMessage = m_boostRightMessage;
                 m_boostRight.transform.position = new Vector3(position.x, position.y, m_topPlate.transform.position.z);
 
             }
@@ -218,8 +220,12 @@ namespace Assets.Scripts.UI.Tools
                 m_topPlate.gameObject.SetActive(true);
                 m_bottomPlate.gameObject.SetActive(false);
                 m_topHeader.text = header;
+                m_timeMessage = m_topMessage;
                 m_topPlate.transform.position = new Vector3(position.x, position.y, m_topPlate.transform.position.z);
             }
+
+            // Start the timer after choosing a plate; TimeTick writes into the active plate's message.
+            InitTimer(timeSpan);
 
             if (m_lifeTimer != null)
             {
@@ -253,6 +259,14 @@ namespace Assets.Scripts.UI.Tools
             Destroy(gameObject);
         }
 
+        private void OnDestroy()
+        {
+            if (m_adTimer != null)
+            {
+                m_adTimer.OnTimeTick -= TimeTick;
+            }
+        }
+
         private void InitTimer(TimeSpan time)
         {
             // Only a positive span starts the realtime timer; zero or negative gets a single
@@ -264,9 +278,9 @@ namespace Assets.Scripts.UI.Tools
                 {
                     m_adTimer = new RealtimeTimer();
                     Singleton<ApplicationContainer>.Instance.TimersHolder.AddOtherTimer(m_adTimer);
+                    m_adTimer.OnTimeTick += TimeTick;
                 }
 
-                m_adTimer.OnTimeTick += TimeTick;
                 m_adTimer.Run(time, 2);
             }
             else
@@ -282,7 +296,7 @@ namespace Assets.Scripts.UI.Tools
             {
                 // Hours and minutes in the main text, seconds as superscript, e.g. 1:05:09 shows
                 // as 1:05 with 09 raised.
-                m_topMessage.text = span.ToString("h\\:mm") + "<sup>" + span.ToString("ss") + "</sup>";
+                m_timeMessage.text = span.ToString("h\\:mm") + "<sup>" + span.ToString("ss") + "</sup>";
             }
         }
     }
