@@ -126,6 +126,9 @@ namespace DG.Tweening
             if (t.m_Active) t.Finish();
         }
 
+        /// <summary>As Complete(); the stand-in fires the callbacks on the way either way.</summary>
+        public static void Complete(this Tween t, bool withCallbacks) => t.Complete();
+
         public static void Restart(this Tween t, bool includeDelay = true)
         {
             if (t == null || !t.m_Active || t.m_Parent != null) return;

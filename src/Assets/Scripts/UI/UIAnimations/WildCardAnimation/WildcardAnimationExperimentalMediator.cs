@@ -550,7 +550,7 @@ namespace Assets.Scripts.UI.UIAnimations.WildCardAnimation
             // that callback.
             if (m_wildCardSequence != null && m_wildCardSequence.IsActive())
             {
-                m_wildCardSequence.Complete();
+                m_wildCardSequence.Complete(true);
                 m_wildCardSequence.Kill();
             }
 
