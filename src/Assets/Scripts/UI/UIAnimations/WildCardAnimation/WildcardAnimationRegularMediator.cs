@@ -454,7 +454,7 @@ namespace Assets.Scripts.UI.UIAnimations.WildCardAnimation
             m_wildCardAnimationModel.WildcardFlyingObject.SetActive(true);
             m_wildCardAnimationModel.WildcardFlyingObject.transform.localPosition = startPos;
             m_wildCardSequence = DOTween.Sequence();
-            m_wildCardSequence.SetRecyclable(true);
+            m_wildCardSequence.SetRecyclable(false);
             m_wildCardSequence.Append(m_wildCardAnimationModel.WildcardFlyingObject.transform.DOLocalMove(endPos, duration));
             
             m_wildCardSequence.AppendCallback(() =>
@@ -534,13 +534,14 @@ namespace Assets.Scripts.UI.UIAnimations.WildCardAnimation
 
         private void DeactivateAllCards()
         {
-            // The sixth slot is not hidden here.
+            // The sixth slot is hidden here as well.
             m_wildCardAnimationModel.FirstWildCard.SetActive(false);
             m_wildCardAnimationModel.WildcardFlyingObject.SetActive(false);
             m_wildCardAnimationModel.SecondWildCard.SetActive(false);
             m_wildCardAnimationModel.ThirdWildCard.SetActive(false);
             m_wildCardAnimationModel.FourthWildCard.SetActive(false);
             m_wildCardAnimationModel.FifthWildCard.SetActive(false);
+            m_wildCardAnimationModel.SixthWildCard.SetActive(false);
         }
 
         public void SetShakingRoutineActivity(bool flag)
