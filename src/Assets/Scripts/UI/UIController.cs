@@ -2005,9 +2005,8 @@ namespace Assets.Scripts.UI
         }
 
         /// <summary>
-        /// This reuses m_messageWindow. If the plain message window was already created, the
-        /// starbuilding-end prefab is never loaded and the plain one is shown with cleared text.
-        /// The reverse also holds for ShowMessageDialog.
+        /// This uses its own window, created from the starbuilding-end prefab, after clearing the
+        /// shared message data model.
         /// </summary>
         private void ShowStarbuildingEndsWindow()
         {
@@ -2015,11 +2014,11 @@ namespace Assets.Scripts.UI
             ApplicationContainer.Instance.RunTimeDataHub.MessageWindowDataModel.Header = null;
             ApplicationContainer.Instance.RunTimeDataHub.MessageWindowDataModel.ButtonOk = null;
             ApplicationContainer.Instance.RunTimeDataHub.MessageWindowDataModel.OnOk = null;
-            if (m_messageWindow == null)
+            if (m_starbuildingEndsWindow == null)
             {
-                m_messageWindow = CreateNewWindow<MessageWindow>(ApplicationContainer.Instance.GlobalConst.UIYStarbuildingEndsWindowWindowPath);
+                m_starbuildingEndsWindow = CreateNewWindow<MessageWindow>(ApplicationContainer.Instance.GlobalConst.UIYStarbuildingEndsWindowWindowPath);
             }
-            DisplayWindow(m_messageWindow);
+            DisplayWindow(m_starbuildingEndsWindow);
         }
 
         private void ShowRewardPopup(RewardPopupType popupType, Action onClose)
@@ -2209,8 +2208,8 @@ namespace Assets.Scripts.UI
         }
 
         /// <summary>
-        /// Initialize receives currentBoosters only when the window is first created. Later calls
-        /// reshow it with the first call's booster list.
+        /// Construct runs only when the window is first created. Initialize receives currentBoosters
+        /// on every show.
         /// </summary>
         private void ShowLevelBoosterAcquireWindow(List<AnimatedAcquireBoosterModel> currentBoosters, bool needShowFadePanel = true)
         {
@@ -2218,8 +2217,8 @@ namespace Assets.Scripts.UI
             {
                 m_levelBoostersAcquireWindow = Object.Instantiate(m_levelBoostersAcquireWindowPrefab, m_window.transform).GetComponent<LevelBoostersAcquireWindow>();
                 m_levelBoostersAcquireWindow.Construct();
-                m_levelBoostersAcquireWindow.Initialize(currentBoosters);
             }
+            m_levelBoostersAcquireWindow.Initialize(currentBoosters);
             if (!m_poolWindow.Contains(m_levelBoostersAcquireWindow))
             {
                 m_poolWindow.Add(m_levelBoostersAcquireWindow);
