@@ -92,11 +92,12 @@ namespace Assets.Scripts.UI.Window.ChooseAvatarWindow.Mediators
         }
 
         /// <summary>
-        /// Creates a new tile per active avatar each time. m_cachedAvatars is appended to and never
-        /// cleared, so repeated shows keep older tiles in the list that Find searches.
+        /// Creates a new tile per active avatar each time. m_cachedAvatars is cleared first, so Find
+        /// only searches the tiles of the current show.
         /// </summary>
         private void SetNewAvatar(List<AvatarContainerModel> avatarContainerModels)
         {
+            m_cachedAvatars.Clear();
             for (int i = 0; i < avatarContainerModels.Count; i++)
             {
                 var model = avatarContainerModels[i];
