@@ -8,13 +8,12 @@ namespace Assets.Scripts.UI.Window.ConfirmMessageWideWindow.Mediator
         private ConfirmMessageWideWindowDataModel m_dataModel;
 
         /// <summary>
-        /// Actions are cleared right after the texts are applied. Any callback assigned before
-        /// showing is gone by the time a button is pressed.
+        /// Applies the texts. Any callback assigned before showing stays in place until
+        /// a button is pressed.
         /// </summary>
         public void ExecutShow()
         {
             InitializeTextComponents(m_dataModel.Header, m_dataModel.Message);
-            ClearActions();
         }
 
         public void SetModel(IViewModel viewModel)
@@ -25,7 +24,9 @@ namespace Assets.Scripts.UI.Window.ConfirmMessageWideWindow.Mediator
         public void OnOkButtonClick()
         {
             // The callback runs before the click sound and the close. It is skipped when null.
-            m_dataModel.ConfirmAction?.Invoke();
+            var confirmAction = m_dataModel.ConfirmAction;
+            ClearActions();
+            confirmAction?.Invoke();
 
             Singleton<Assets.Scripts.System.Application.ApplicationContainer>.Instance.AudioController.OnButtonClickSound();
             Singleton<Assets.Scripts.System.Application.ApplicationContainer>.Instance.EventHolder.OnWindowCloseNew(m_viewModel.ThisWindow, true, true);
@@ -33,7 +34,9 @@ namespace Assets.Scripts.UI.Window.ConfirmMessageWideWindow.Mediator
 
         public void OnCancelButtonClick()
         {
-            m_dataModel.CancelAction?.Invoke();
+            var cancelAction = m_dataModel.CancelAction;
+            ClearActions();
+            cancelAction?.Invoke();
 
             Singleton<Assets.Scripts.System.Application.ApplicationContainer>.Instance.AudioController.OnButtonClickSound();
             // Cancel passes false as the third close flag, where confirm passes true.
