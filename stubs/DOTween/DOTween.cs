@@ -64,6 +64,19 @@ namespace DG.Tweening
             return all.Length;
         }
 
+        /// <summary>Pauses the tweens whose target or id is <paramref name="targetOrId"/>; returns how many.</summary>
+        public static int Pause(object targetOrId)
+        {
+            int n = 0;
+            foreach (Tween t in s_Tweens)
+                if (t.m_Playing && (Equals(t.m_Target, targetOrId) || Equals(t.m_Id, targetOrId)))
+                {
+                    t.m_Playing = false;
+                    n++;
+                }
+            return n;
+        }
+
         public static int PauseAll()
         {
             int n = 0;

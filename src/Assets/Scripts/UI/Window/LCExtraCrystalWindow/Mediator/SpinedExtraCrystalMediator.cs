@@ -107,9 +107,9 @@ namespace Assets.Scripts.UI.Window.LCExtraCrystalWindow.Mediator
 
             if (m_arrowRoutine != null)
             {
-                // Pauses every active DOTween tween, including the current sweep leg, so the
+                // Pauses the arrow's tweens, including the current sweep leg, so the
                 // coroutine cannot leave the arrow moving.
-                DOTween.PauseAll();
+                DOTween.Pause(m_viewModel.ArrowToAnimate);
                 m_viewModel.ThisWindow.StopCoroutine(m_arrowRoutine);
             }
 
@@ -160,6 +160,8 @@ namespace Assets.Scripts.UI.Window.LCExtraCrystalWindow.Mediator
         private async UniTask StartArrowAnimation()
         {
             await UniTask.Delay(TimeSpan.FromSeconds(1), true);
+            if (m_isAdButtonClicked)
+                return;
             
             TriggerAdButtonPulsateAnimation();
             TriggerTapToShow().Forget();
@@ -173,6 +175,8 @@ namespace Assets.Scripts.UI.Window.LCExtraCrystalWindow.Mediator
             // Waits out the first leg before the loop starts; both use unscaled time, so a zero
             // time scale does not stall them.
             await UniTask.Delay(TimeSpan.FromSeconds(m_cloudOfferService.GetAnimationSpeed() + 0.1f), true);
+            if (m_isAdButtonClicked)
+                return;
             m_arrowRoutine = m_viewModel.ThisWindow.StartCoroutine(LoopedArrowAnimation());
         }
 
