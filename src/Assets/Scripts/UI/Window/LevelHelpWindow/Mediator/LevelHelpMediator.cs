@@ -523,8 +523,7 @@ namespace Assets.Scripts.UI.Window.LevelHelpWindow.Mediator
 
         /// <summary>
         /// Sets the main mode icons: combined modes show two icons and others show one. The second
-        /// image is turned on here but never turned off in the default case, so it stays as the
-        /// last combined mode left it.
+        /// image is turned on for combined modes and turned off in the default case.
         /// </summary>
         private void SetMainMode()
         {
@@ -579,6 +578,7 @@ namespace Assets.Scripts.UI.Window.LevelHelpWindow.Mediator
                     // image without a sprite.
                     m_mainModelsList.Add(m_currentMainModel);
                     m_viewModel.MainModesImages[0].sprite = GetSprite(m_mainModelsList[0]);
+                    m_viewModel.MainModesImages[1].gameObject.SetActive(false);
                     break;
             }
             m_viewModel.MainModesImages[0].preserveAspect = true;
