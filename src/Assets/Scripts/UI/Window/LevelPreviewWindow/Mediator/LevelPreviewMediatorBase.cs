@@ -1233,7 +1233,7 @@ namespace Assets.Scripts.UI.Window.LevelPreviewWindow.Mediator
 				RemoveNonConsumable(model.BoosterType);
 			}
 			
-			if (isEnabled is false)
+			if (enablePanel is false)
 			{
 				return;
 			}
