@@ -74,6 +74,7 @@ namespace Assets.Scripts.UI.Window.LoseLevelAdPlacement.Mediator
             m_currentAdsWatched = 1;
             m_hasAppliedAdReward = false;
             m_isTipPressed = false;
+            UpdateNextBoosterType();
             m_viewModel.LockedTipHolder.SetActive(false);
             SetUpFirstTicketView();
             SetWatchTimeText();
