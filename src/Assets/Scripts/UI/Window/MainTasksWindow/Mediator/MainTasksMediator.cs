@@ -103,9 +103,10 @@ namespace Assets.Scripts.UI.Window.MainTasksWindow.Mediator
 
         public void SetUpWindow()
         {
-            // A fresh state machine is created on every setup, while m_currentTabs survives. Its
-            // entries must be re-registered here or Enter calls will not find them.
-            m_tabsStateMachine = new StarbuildingStateMachine();
+            // The state machine is created once and kept alongside m_currentTabs, so the tabs
+            // already registered in it stay available to Enter calls.
+            if (m_tabsStateMachine == null)
+                m_tabsStateMachine = new StarbuildingStateMachine();
 
             SetWindowSize();
             InitializeTabs();
