@@ -396,6 +396,9 @@ namespace Assets.Scripts.UI.Window.MessageWindow.Mediator
                     {
                         AnimateWindowShow();
                         SwitchCloseButtonStatus(true);
+                        m_viewModel.ADButton.image.raycastTarget = true;
+                        m_viewModel.LoseLevelAdButton.image.raycastTarget = true;
+                        m_viewModel.LoseLevelSecondAdButton.image.raycastTarget = true;
                     }
                 },
                 OnStart).Forget();
