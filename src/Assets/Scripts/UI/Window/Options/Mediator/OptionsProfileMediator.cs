@@ -76,15 +76,18 @@ namespace Assets.Scripts.UI.Window.Options.Mediator
         }
 
         /// <summary>
-        /// Moves the check mark and shine from the old choice to the new one; both IDs must be in
-        /// m_cachedAvatars, or Find returns null and this throws.
+        /// Moves the check mark and shine from the old choice to the new one; the new ID must be in
+        /// m_cachedAvatars, while an old ID with no match is skipped.
         /// </summary>
         public void OnAvatarButtonClick(int buttonIndex, int avaIndex)
         {
             ProfileAvatarModel profileAvatarModel1 = m_cachedAvatars.Find((Predicate<ProfileAvatarModel>)(it => it.AvatarID == m_choosedButton));
             ProfileAvatarModel profileAvatarModel2 = m_cachedAvatars.Find((Predicate<ProfileAvatarModel>)(it => it.AvatarID == buttonIndex));
-            profileAvatarModel1.CheckImage.gameObject.SetActive(false);
-            profileAvatarModel1.ShineObject.gameObject.SetActive(false);
+            if (profileAvatarModel1 != null)
+            {
+                profileAvatarModel1.CheckImage.gameObject.SetActive(false);
+                profileAvatarModel1.ShineObject.gameObject.SetActive(false);
+            }
             profileAvatarModel2.CheckImage.gameObject.SetActive(true);
             profileAvatarModel2.ShineObject.gameObject.SetActive(true);
             this.m_bufferedIndex = avaIndex;
