@@ -144,9 +144,8 @@ namespace Assets.Scripts.UI.Window.ShopWindow
 
         private Tween AnimateJumpText()
         {
-            // The punch vector is the current anchored position plus 3 on y, not a 3-unit offset
-            // alone.
-            Vector2 endValue = m_x3LabelTextRect.anchoredPosition;
+            // The punch vector is a 3-unit offset on y alone, not added to the anchored position.
+            Vector2 endValue = Vector2.zero;
 
             endValue.y += 3;
 
