@@ -277,8 +277,9 @@ namespace Assets.Scripts.UI.Window.ShopWindow
                 {
                     m_timer = new RealtimeTimer();
                     Singleton<ApplicationContainer>.Instance.TimersHolder.AddOtherTimer(m_timer);
-                    m_timer.OnTimeTick += TimeTick;
                 }
+                m_timer.OnTimeTick -= TimeTick;
+                m_timer.OnTimeTick += TimeTick;
                 // CheckForCounterUpdate is the timer's completion callback, refreshing counters
                 // when recharge ends.
                 m_timer.Run(time, 2.0f, CheckForCounterUpdate);
