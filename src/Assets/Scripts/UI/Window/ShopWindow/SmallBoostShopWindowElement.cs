@@ -79,8 +79,9 @@ namespace Assets.Scripts.UI.Window.ShopWindow
         /// </summary>
         public void Initialize(ShopWindowElementType type, Action onBuyItem)
         {
-            // Each call adds one more subscription, while OnDestroy removes one. Calling
-            // Initialize again on the same tile leaves extra handlers attached.
+            // Any earlier subscription is removed first, so the tile holds at most one handler
+            // and OnDestroy removes it.
+            UninitEvents();
             InitEvents();
             m_type = type;
             Sprite iconSprite = null;
