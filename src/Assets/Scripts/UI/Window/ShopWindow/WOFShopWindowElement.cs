@@ -108,6 +108,7 @@ namespace Assets.Scripts.UI.Window.ShopWindow
         private void OnDestroy()
         {
             UninitEvents();
+            if (m_timer != null) { m_timer.OnTimeTick -= TimeTick; }
         }
 
         private void InitTimer()
@@ -121,6 +122,7 @@ namespace Assets.Scripts.UI.Window.ShopWindow
             // The next free spin is 24 hours after the last one; if that time has passed the span
             // is negative and TimeTick hides the timer.
             m_timer.Run(m_wofController.LastFreeTry + TimeSpan.FromHours(24) - DateTime.UtcNow, 2f);
+            m_buyButton.interactable = ApplicationContainer.Instance.DataBaseHolder.GameState.HasKey(ApplicationContainer.Instance.GlobalConst.TUTORIAL_KEY_WOF);
             // && binds tighter than ||, so a free daily try always counts while extra free spins
             // count only after the wheel tutorial is done.
             if (m_wofController.FreeTryAvailable() || m_wofController.HasFreeSpinsAvailable() && ApplicationContainer.Instance.DataBaseHolder.GameState.HasKey(ApplicationContainer.Instance.GlobalConst.TUTORIAL_KEY_WOF))
@@ -147,8 +149,8 @@ namespace Assets.Scripts.UI.Window.ShopWindow
                     else
                     { 
                         m_buttonText.text = $"<material=\"nrkis - OutlineGray\"> {LocalizationManager.GetTranslation("common/spin_button")}";
-                        // Nothing in this class sets interactable back to true; once disabled, the
-                        // button stays disabled.
+                        // The button stays disabled until a later InitTimer finds a spin option
+                        // again.
                         m_buyButton.interactable = false;
                         m_buttonImage.material = ApplicationContainer.Instance.UIController.BWMaterial;
                     }
