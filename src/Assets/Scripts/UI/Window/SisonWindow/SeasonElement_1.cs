@@ -38,12 +38,11 @@ namespace Assets.Scripts.UI.Window.SisonWindow
             for (int i = 0; i < m_levelCountComplit; i++)
             {
                 LevelCompleteData lvl = System.Application.ApplicationContainer.Instance.DataBaseHolder.LevelDataController.GetLCData(i);
-                if (lvl.GetSeason() == System.Application.ApplicationContainer.Instance.GlobalConst.FIRST_SEASON_INDEX)
+                if (lvl.GetSeason() == System.Application.ApplicationContainer.Instance.GlobalConst.FIRST_SEASON_INDEX || lvl.GetSeason() == 0)
                 {
                     m_starCount += lvl.GetStarsCount();
-                    // The second test is true whenever the season is 0, so if FIRST_SEASON_INDEX
-                    // is 0 every level of this season earns a crown.
-                    if (lvl.GetPlace() == System.Application.ApplicationContainer.Instance.GlobalConst.FIRST_PLACE_INDEX || lvl.GetSeason() == 0)
+                    // Only a first place earns a crown, whatever the season tag.
+                    if (lvl.GetPlace() == System.Application.ApplicationContainer.Instance.GlobalConst.FIRST_PLACE_INDEX)
                     {
                         m_firstPlaceCrowns++;
                     }
