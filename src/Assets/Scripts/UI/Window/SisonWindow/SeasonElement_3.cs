@@ -53,8 +53,9 @@ namespace Assets.Scripts.UI.Window.SisonWindow
             // level.
             m_maxstarcount = (m_maxLevelNumber - m_minLevelNumber + 1) * Singleton<ApplicationContainer>.Instance.GlobalConst.STARS_COUNT_PER_LEVEL;
 
-            // Season-0 records count as third-season records. Totals accumulate across calls
-            // without a reset.
+            // Season-0 records count as third-season records. Totals are reset on each call.
+            m_starCount = 0;
+            m_firstPlaceCrowns = 0;
             for (int i = FIRST_LEVEL_INDEX_SEASON_3; i < m_levelCountComplit; i++)
             {
                 LevelCompleteData levelCompleteData = Singleton<ApplicationContainer>.Instance.DataBaseHolder.LevelDataController.GetLCData(i);
