@@ -42,7 +42,7 @@ namespace Assets.Scripts.UI.Window.WindowStruct.Mediator.TestWindow
             m_viewModel.Text.text = string.Empty;
             // Types the text over 3 seconds with rich text on; OnComplete turns the buttons back
             // on.
-            m_viewModel.Text.DOText("Clic OK", 3, true, ScrambleMode.Custom, null).OnComplete(() => { DeactiveControls(true); });
+            m_viewModel.Text.DOText("Clic OK", 3, true, ScrambleMode.None, null).OnComplete(() => { DeactiveControls(true); });
         }
     }
 }
