@@ -70,8 +70,11 @@ public class ChestRewardFX
         // WaitForSeconds uses scaled time, so a changed time scale changes the wait.
         yield return new WaitForSeconds(m_animationDuration);
 
-        m_isWaitingForAnimTriggered = false;
-        m_onFinish.Invoke();
+        if (m_isWaitingForAnimTriggered)
+        {
+            m_isWaitingForAnimTriggered = false;
+            m_onFinish.Invoke();
+        }
     }
 
 
