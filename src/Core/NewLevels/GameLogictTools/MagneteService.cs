@@ -157,8 +157,9 @@ namespace Core.NewLevels.GameLogictTools
             {
                 for (int i = 0; i < m_itemsMemory.Count; i++)
                 {
-                    // Cards are removed only from the last group in LevelMemoriesCards.
-                    m_levelDataModel.LevelMemoriesCards[m_levelDataModel.LevelMemoriesCards.Count - 1].Remove(m_itemsMemory[i]);
+                    // Cards are removed from whichever group in LevelMemoriesCards holds them.
+                    foreach (var group in m_levelDataModel.LevelMemoriesCards)
+                        group?.Remove(m_itemsMemory[i]);
                     m_itemsMemory[i].gameObject.SetActive(false);
                 }
             }
@@ -220,6 +221,7 @@ namespace Core.NewLevels.GameLogictTools
         {
             // Only items with a positive ID are candidates. Sorting by ID below makes the lowest
             // IDs get cleared first.
+            m_items.Clear();
             List<LevelItem> workList = m_levelDataModel.LevelItems.FindAll((it) => it != null && it.ID > 0 && it != null);
             if (workList != null && workList.Count > 0)
             {
