@@ -88,12 +88,13 @@ namespace Scripts.System.Tools.AdsChargesCheck.Implementation
 
         public void Dispose()
         {
-            // The stack is not emptied, so a later Dispose runs the same unsubscribes again on
-            // handlers already removed.
+            // The stack is emptied afterwards, so a later Dispose does not run the same unsubscribes
+            // again on handlers already removed.
             foreach (var disposable in _disposables)
             {
                 disposable.Dispose();
             }
+            _disposables.Clear();
         }
 
         private void ShowNoAdsWindow()
