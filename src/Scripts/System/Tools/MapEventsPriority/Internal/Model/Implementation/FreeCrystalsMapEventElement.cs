@@ -189,9 +189,13 @@ namespace Scripts.System.Tools.MapEventsPriority.Internal.Model.Implementation
         {
             m_animator.gameObject.SetActive(true);
             m_readyCrystalCrownObject.SetActive(hasCrown);
+            m_readyCrystalAdObject.SetActive(!hasCrown);
+            m_notReadyCrystalCrownObject.SetActive(false);
+            m_notReadyCrystalAdObject.SetActive(false);
 
             foreach (Image im in m_imagesToSetBWList)
             {
+                im.gameObject.SetActive(true);
                 // A null material returns the images to Unity's default UI material, which removes
                 // the grey look.
                 im.material = null;
@@ -204,11 +208,14 @@ namespace Scripts.System.Tools.MapEventsPriority.Internal.Model.Implementation
         private void SetUpInActiveView(TimeSpan span, bool hasCrown)
         {
             m_animator.gameObject.SetActive(false);
+            m_readyCrystalCrownObject.SetActive(false);
+            m_readyCrystalAdObject.SetActive(false);
             m_notReadyCrystalCrownObject.SetActive(hasCrown);
             m_notReadyCrystalAdObject.SetActive(!hasCrown);
 
             foreach (Image im in m_imagesToSetBWList)
             {
+                im.gameObject.SetActive(true);
                 im.material = m_bwImageMaterial;
             }
 
@@ -229,8 +236,7 @@ namespace Scripts.System.Tools.MapEventsPriority.Internal.Model.Implementation
 
             foreach (Image im in m_imagesToSetBWList)
             {
-                // These images are switched off here, but the ready and cooldown views only swap
-                // their material and never turn them back on.
+                // These images are switched off here; the ready and cooldown views turn them back on.
                 im.gameObject.SetActive(false);
             }
         }
