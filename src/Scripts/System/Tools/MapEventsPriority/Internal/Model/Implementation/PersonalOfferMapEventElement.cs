@@ -211,11 +211,12 @@ namespace Scripts.System.Tools.MapEventsPriority.Internal.Model.Implementation
         }
         
         /// <summary>
-        /// Only the reset for the active offer type runs, and it does nothing after a countdown
-        /// threshold has been passed.
+        /// Only the reset for the active offer type runs. The milestone is cleared first, so the
+        /// regular look is applied again even after a countdown threshold has been passed.
         /// </summary>
         private void ResetCurrentSpecialOffer()
         {
+            m_currentSpecialOfferMilestone = -1;
             switch (m_personalOfferController.GetCurrentEventType())
             {
                 case SpecialEventOfferCountType.Single:
