@@ -62,8 +62,10 @@ namespace Scripts.UISystem.Window.SisonWindow
             // Maximum stars is the level span times the stars per level. For example, levels 289
             // to 433 at 3 stars each give 145 × 3 = 435.
             m_maxstarcount = (m_maxLevelNumber - m_minLevelNumber + 1) * ApplicationContainer.Instance.GlobalConst.STARS_COUNT_PER_LEVEL;
+            m_starCount = 0;
+            m_firstPlaceCrowns = 0;
             // If the completed count is at or below the first index, the loop does not run and the
-            // totals keep their current values.
+            // totals stay at zero.
             for (int i = FIRST_LEVEL_INDEX_SEASON_4; i < m_levelCountComplit; i++)
             {
                 LevelCompleteData lcData = ApplicationContainer.Instance.DataBaseHolder.LevelDataController.GetLCData(i);
