@@ -17,8 +17,8 @@ public class TMPAutoSizeEqualizer : MonoBehaviour
         }
         foreach(TextMeshProUGUI text in m_textsList)
         {
-            // The cap is half the smallest current size: sizes 36 and 48 give a maximum of 18.
-            text.fontSizeMax = minSize / 2;
+            // The cap is the smallest current size: sizes 36 and 48 give a maximum of 36.
+            text.fontSizeMax = minSize;
         }
     }
 }
