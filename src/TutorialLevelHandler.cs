@@ -85,8 +85,9 @@ public class TutorialLevelHandler : IInitializable, System.IDisposable {
       SetPairsTutorPos(2);
       SetLastIndexPairs();
     } else if (m_levelDataModel.LevelNumber >= 19
-               && Singleton<ApplicationContainer>.Instance.DataBaseHolder.GameState.GetStateIntValue(m_globalConstants.TUTORIAL_KEY_DYNAMITE, 0) == 0) {
-      // GetTutorialBomb is called twice, and each call rescans LevelItems. Only the first bomb is
+               && Singleton<ApplicationContainer>.Instance.DataBaseHolder.GameState.GetStateIntValue(m_globalConstants.TUTORIAL_KEY_DYNAMITE, 0) == 0
+               && GetTutorialBomb().Count > 0) {
+      // GetTutorialBomb is called more than once, and each call rescans LevelItems. Only the first bomb is
       // moved.
       if (GetTutorialBomb().Count > 0) GetTutorialBomb()[0].SetTutorialPosition(Vector2.zero);
     } else if (m_levelDataModel.Leavs.Count > 0
@@ -173,7 +174,8 @@ public class TutorialLevelHandler : IInitializable, System.IDisposable {
       Singleton<ApplicationContainer>.Instance.EventHolder.TutorialTriggered(TutorialTriggerType.Start, m_globalConstants.TUTORIAL_KEY_LINEHINT);
       Singleton<ApplicationContainer>.Instance.EventHolder.TutorialTriggered(TutorialTriggerType.NextStep, m_globalConstants.TUTORIAL_KEY_LINEHINT);
     } else if (m_levelDataModel.LevelNumber >= 19
-           && Singleton<ApplicationContainer>.Instance.DataBaseHolder.GameState.GetStateIntValue(m_globalConstants.TUTORIAL_KEY_DYNAMITE, 0) == 0) {
+           && Singleton<ApplicationContainer>.Instance.DataBaseHolder.GameState.GetStateIntValue(m_globalConstants.TUTORIAL_KEY_DYNAMITE, 0) == 0
+           && GetTutorialBomb().Count > 0) {
       if (GetTutorialBomb().Count > 0) {
         Singleton<ApplicationContainer>.Instance.EventHolder.TutorialTriggered(TutorialTriggerType.Start, m_globalConstants.TUTORIAL_KEY_DYNAMITE);
         Singleton<ApplicationContainer>.Instance.EventHolder.TutorialTriggered(TutorialTriggerType.NextStep, m_globalConstants.TUTORIAL_KEY_DYNAMITE);
