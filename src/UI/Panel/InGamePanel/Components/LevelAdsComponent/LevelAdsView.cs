@@ -17,7 +17,7 @@ namespace UI.Panel.InGamePanel.Components.LevelAdsComponent
 
         private void Awake() {
             // Subscribes in Awake, so ApplicationContainer.Instance must already exist when this
-            // object wakes. These handlers are never unsubscribed here.
+            // object wakes. These handlers are unsubscribed in OnDestroy.
             ApplicationContainer.Instance.EventHolder.OnStartAdsLevelComponentEvent += OnLevelStartAction;
             ApplicationContainer.Instance.EventHolder.OnShowAdsLevelComponentEvent += ShowHide;
             ApplicationContainer.Instance.EventHolder.OnTickAdsLevelComponentEvent += Fill;
@@ -27,6 +27,17 @@ namespace UI.Panel.InGamePanel.Components.LevelAdsComponent
             m_viewModel.SecondPlayOfferButton.onClick.AddListener(OnPLayOfferButtonClick);
             // Starts hidden until a show event arrives.
             ResetOfferView();
+        }
+
+        private void OnDestroy() {
+            // The container can already be gone during shutdown; there is nothing to unsubscribe
+            // from then.
+            if (ApplicationContainer.Instance == null) return;
+            ApplicationContainer.Instance.EventHolder.OnStartAdsLevelComponentEvent -= OnLevelStartAction;
+            ApplicationContainer.Instance.EventHolder.OnShowAdsLevelComponentEvent -= ShowHide;
+            ApplicationContainer.Instance.EventHolder.OnTickAdsLevelComponentEvent -= Fill;
+            ApplicationContainer.Instance.EventHolder.OnSwitchObjectsForTutorialEvent -= SwitchTutorialObjects;
+            ApplicationContainer.Instance.EventHolder.OnSetImageAdsLevelEvent -= SetUpCurrentOfferData;
         }
 
         private void OnLevelStartAction() => ResetOfferView();
