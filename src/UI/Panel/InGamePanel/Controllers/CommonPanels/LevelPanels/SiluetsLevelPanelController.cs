@@ -384,6 +384,7 @@ namespace UI.Panel.InGamePanel.Controllers.CommonPanels.LevelPanels
                     if (m_siluetViewModel.SiluetRects[index].gameObject.activeSelf)
                     {
                         SiluetChangePanelInstantly(objective, index, fill);
+                        onFinish?.Invoke();
                     }
                     else
                     {
