@@ -94,6 +94,7 @@ namespace UI.Panel.InGamePanel.Controllers.CommonPanels.LevelPanels
                 m_wordsViewModel.WordsCrossLines[index].DOFillAmount(1f, ApplicationContainer.Instance.GlobalConst.WORDS_ANIMATION_DURATION / 2).OnComplete(() => {
 
                     FadeOutText(tempIndex);
+                    onFinish?.Invoke();
                 });
                 ApplicationContainer.Instance.AudioController.PlaySound("levelcomplete/Garland Appear");
             }
@@ -102,7 +103,7 @@ namespace UI.Panel.InGamePanel.Controllers.CommonPanels.LevelPanels
                 m_wordsViewModel.WordsCrossLines[index].DOFillAmount(1f, ApplicationContainer.Instance.GlobalConst.WORDS_ANIMATION_DURATION / 2).OnComplete(() =>
                 {
                     m_wordsViewModel.WordsCrossLines[index].DOFade(0f, ApplicationContainer.Instance.GlobalConst.WORDS_ANIMATION_DURATION / 2);
-                    m_wordsViewModel.WordsMesh[index].DOFade(0f, ApplicationContainer.Instance.GlobalConst.WORDS_ANIMATION_DURATION / 2).OnComplete(()=> OnCloseWordComplete(tempIndex)); });
+                    m_wordsViewModel.WordsMesh[index].DOFade(0f, ApplicationContainer.Instance.GlobalConst.WORDS_ANIMATION_DURATION / 2).OnComplete(()=> { OnCloseWordComplete(tempIndex); onFinish?.Invoke(); }); });
                 ApplicationContainer.Instance.AudioController.PlaySound("levelcomplete/Garland Appear");
             }
         }
