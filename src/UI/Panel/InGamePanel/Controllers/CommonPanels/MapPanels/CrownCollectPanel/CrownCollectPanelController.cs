@@ -288,9 +288,8 @@ namespace UI.Panel.InGamePanel.Controllers.CommonPanels.MapPanels.CrownCollectPa
 
         private void CheckForCrownReward()
         {
-            // This uses CurrentMapChapter + 1 without the fallback in GetMapIndex, so the key may
-            // differ when the session chapter is unset.
-            int currentMapIndex = m_sessionDataContainer.CurrentMapChapter + 1;
+            // This uses GetMapIndex, so the key matches the one read by CheckCurrentCrownsProgress.
+            int currentMapIndex = GetMapIndex();
 
             string crownsCountKey = $"{m_globalConst.COLLECTED_CROWNS_BY_CHAPTER}{currentMapIndex}";
             int crownsCount = m_levelDataController.GetCrownsCountByChapter(currentMapIndex);
