@@ -128,8 +128,9 @@ namespace UI.Panel.InGamePanel
             Singleton<ApplicationContainer>.Instance.EventHolder.OnCreateInGamePanelNewObjectEvent -= OnCreateFromPrefab;
             Singleton<ApplicationContainer>.Instance.EventHolder.OnCreateInGamePanelNewObjectNoParentEvent -= OnCreateFromPrefabNoParent;
             Singleton<ApplicationContainer>.Instance.EventHolder.OnDestroyInGamePanelObjectEvent -= OnDestroyObject;
-            // OnSwitchInGameViewSceneEvent, subscribed in InitEvents, is not removed in this list.
+            // OnSwitchInGameViewSceneEvent, subscribed in InitEvents, is also removed in this list.
             Singleton<ApplicationContainer>.Instance.EventHolder.OnChapterSwitchAnimationFinishEvent -= OnChapterSwitchAnimationFinish;
+            Singleton<ApplicationContainer>.Instance.EventHolder.OnSwitchInGameViewSceneEvent -= SwitchViewState;
         }
 
         /// <summary>
