@@ -70,7 +70,7 @@ namespace UI.Panel.InGamePanel.StateMachine
         }
 
         /// <summary>
-        /// States are exited but never removed from the list, so later calls exit them again.
+        /// States are exited and then removed from the list.
         /// </summary>
         public void ExitMultiple()
         {
@@ -78,6 +78,7 @@ namespace UI.Panel.InGamePanel.StateMachine
             {
                 state.Exit();
             }
+            m_cachedStates.Clear();
         }
         
         public void ExitAllStates()
@@ -86,6 +87,10 @@ namespace UI.Panel.InGamePanel.StateMachine
             {
                 state.Exit();
             }
+            m_cachedStates.Clear();
+
+            m_cachedState?.Exit();
+            m_cachedState = null;
         }
         
         public void DisposeAllStates()
