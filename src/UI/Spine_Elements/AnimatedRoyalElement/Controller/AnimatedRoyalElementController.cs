@@ -28,6 +28,9 @@ namespace UI.Spine_Elements.AnimatedRoyalElement.Controller
         private int m_currentChargesCount;
         private bool m_isCounterVisible;
 
+        private int m_timeScaleOverrideCount;
+        private float m_savedTimeScale;
+
         public AnimatedRoyalElementController(
             IAnimatedRoyalElementViewModel viewModel,
             IUISpineAnimationService spineAnimationService,
@@ -145,12 +148,25 @@ namespace UI.Spine_Elements.AnimatedRoyalElement.Controller
             // The clip is forced to run at normal speed even while the game is paused or slowed;
             // the old scale is restored after the wait.
             float previousTimeScale = Time.timeScale;
+            if (m_timeScaleOverrideCount++ == 0)
+            {
+                m_savedTimeScale = previousTimeScale;
+            }
             Time.timeScale = 1;
             m_spineAnimationService.SetAnimation(clip, isCycled);
             // The delay ignores time scale, so a timeScale of 0 cannot stall it. If the token is
-            // cancelled, the old time scale and the completion action are skipped.
-            await UniTask.Delay(TimeSpan.FromSeconds(m_viewModel.AnimationDelayDuration), true, cancellationToken: m_cancellationTokenSource.Token);
-            Time.timeScale = previousTimeScale;
+            // cancelled, the completion action is skipped.
+            try
+            {
+                await UniTask.Delay(TimeSpan.FromSeconds(m_viewModel.AnimationDelayDuration), true, cancellationToken: m_cancellationTokenSource.Token);
+            }
+            finally
+            {
+                if (--m_timeScaleOverrideCount == 0)
+                {
+                    Time.timeScale = m_savedTimeScale;
+                }
+            }
             onCompleteAction?.Invoke();
         }
 
