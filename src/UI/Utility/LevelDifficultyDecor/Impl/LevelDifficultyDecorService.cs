@@ -26,6 +26,7 @@ namespace UI.Utility.LevelDifficultyDecor.Impl
             if (decorationConfig == null)
             {
                 Debug.LogWarning($"[LevelDifficultyDecorService] model config is NULL");
+                return;
             }
 
             foreach (var model in decorationConfig.Models)
