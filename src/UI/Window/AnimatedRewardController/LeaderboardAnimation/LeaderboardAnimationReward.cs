@@ -239,10 +239,9 @@ namespace UI.Window.AnimatedRewardController.LeaderboardAnimation
             // single preset.
             List<AnimationPathPreset> currentPreset = SetCurrentEndPositions(rewardModels.Count);
 
-            // The loop follows the preset size, not the reward count. Rewards beyond the preset
-            // size are never shown, and a preset longer than the reward list throws when indexing
-            // rewardModels.
-            for (int i = 0; i < currentPreset.Count; i++)
+            // The loop stops at the shorter of the preset and the reward list. Rewards beyond the
+            // preset size are never shown.
+            for (int i = 0; i < currentPreset.Count && i < rewardModels.Count; i++)
             {
                 InitializeFlyingPrefab(rewardModels[i],
                     currentPreset[i].PathPreset, m_rewardItemFlyTime);
