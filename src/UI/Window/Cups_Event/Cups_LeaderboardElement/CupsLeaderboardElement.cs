@@ -19,10 +19,10 @@ namespace UI.Window.Cups_Event.Cups_LeaderboardElement
     public class CupsLeaderboardElement : MonoBehaviour
     {
         /// <summary>
-        /// Places are compared as stored, so the crown shows only for a LeaderboardPlace of 0;
+        /// Places are compared as stored, so the crown shows only for a LeaderboardPlace of 1;
         /// every other place shows its number instead.
         /// </summary>
-        private const int FIRST_PLACE_INDEX = 0;
+        private const int FIRST_PLACE_INDEX = 1;
 
         [SerializeField] 
         private RectTransform m_elementRect;
