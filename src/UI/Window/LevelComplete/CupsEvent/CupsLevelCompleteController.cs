@@ -34,6 +34,12 @@ namespace UI.Window.LevelComplete.CupsEvent
 
         public void InitializeCupsCount(int cupsCount)
         {
+            SkeletonGraphic previousAnimator = GetCorrectAnimator();
+            if (previousAnimator != null)
+            {
+                previousAnimator.gameObject.SetActive(false);
+            }
+
             m_cupsCount = cupsCount;
         }
 
@@ -43,6 +49,8 @@ namespace UI.Window.LevelComplete.CupsEvent
         /// </summary>
         public void Dispose()
         {
+            m_animationShowSequence?.Kill();
+            m_animationShowSequence = null;
             ClearCurrentTweens();
 
             for (int i = 0; i < m_cupsModel.CupBackFadeImages.Count; i++)
@@ -88,7 +96,7 @@ namespace UI.Window.LevelComplete.CupsEvent
             m_animationShowSequence?.Pause();
             m_animationShowSequence?.Kill();
 
-            m_animationShowSequence = DOTween.Sequence();
+            m_animationShowSequence = DOTween.Sequence().SetUpdate(true);
             // Waits for exactly one play of the Show clip. For example, a 1.5 s clip switches to
             // Idle after 1.5 s.
             m_animationShowSequence.AppendInterval(animationReferenceAsset.Animation.Duration);
