@@ -305,6 +305,8 @@ namespace UI.Window.LevelComplete.Mediator
                     m_viewModel.ProgressBar.fillAmount = progressBarFill;
                 }
 
+                m_totalStars = 0;
+
                 if (m_currentLevelData.Score >= m_currentLevelData.TotalScore * m_oneStarNeededProgressValue)  
                 {
                     m_viewModel.StarGlow1.Play();
@@ -1296,6 +1298,12 @@ namespace UI.Window.LevelComplete.Mediator
 
         private void CheckForProgressDecrease(ITimedGameEvent evt)
         {
+            // Only Bags and Flowers have a progress bar controller to animate.
+            if (evt.Info.Type != GameEventType.Bags && evt.Info.Type != GameEventType.Flowers)
+            {
+                return;
+            }
+
             // gather all relevant data
             int lastLevel = evt.Progress.LastRewardsLevel;
             int currentLevel = evt.Progress.RewardsLevel;
@@ -1951,7 +1959,7 @@ namespace UI.Window.LevelComplete.Mediator
                 else
                 {
                     m_viewModel.LeaderBord.horizontalNormalizedPosition =
-                        Mathf.Lerp(startPosition, 0, (movePositionsNum / m_botsCount));
+                        Mathf.Lerp(startPosition, 0, ((float)movePositionsNum / (m_botsCount + 1)));
 
                     break;
                 }
