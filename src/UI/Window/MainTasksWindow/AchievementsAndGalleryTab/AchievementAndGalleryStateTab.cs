@@ -70,6 +70,8 @@ namespace UI.Window.MainTasksWindow.AchievementsAndGalleryTab
 
             m_stateMachine.RegisterNewState(m_galleryStateController);
             m_stateMachine.InitializeState(m_galleryStateController);
+
+            InitializeButtons();
         }
 
         private void InitializeButtons()
@@ -98,9 +100,11 @@ namespace UI.Window.MainTasksWindow.AchievementsAndGalleryTab
             m_stateMachine.Enter<AchievementsStateController>();
             ApplicationContainer.Instance.AudioController.OnButtonClickSound();
 
-            // Unlike the gallery path, this one does not refresh the header or font after setting
+            // Like the gallery path, this one refreshes the header and font after setting
             // the flag.
             m_isFirstTab = true;
+            UpdateTabHeader();
+            UpdateHeaderFont();
         }
 
         private void OnGalleryButtonClick()
