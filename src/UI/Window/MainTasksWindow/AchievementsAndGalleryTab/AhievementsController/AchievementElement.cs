@@ -347,7 +347,7 @@ namespace UI.Window.MainTasksWindow.AchievementsAndGalleryTab.AhievementsControl
 
         private void SetButtonActiveState(bool value)
         {
-            m_claimButton.interactable = value;
+            m_claimButton.interactable = value && m_currentReward.IsCompleted() && !m_currentReward.IsRewardClaimed();
         }
 
         private void OnDestroy()
