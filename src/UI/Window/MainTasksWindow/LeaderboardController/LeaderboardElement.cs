@@ -79,9 +79,20 @@ namespace UI.Window.MainTasksWindow.LeaderboardController
             m_rewardButton.onClick.AddListener(OnTipButtonClick);
         }
         
+        private void Start()
+        {
+            InitializeRewardList();
+        }
+
         private void InitializeEvents()
         {
+            Singleton<ApplicationContainer>.Instance.EventHolder.OnDisableLeaderboardTipEvent -= DisableTip;
             Singleton<ApplicationContainer>.Instance.EventHolder.OnDisableLeaderboardTipEvent += DisableTip;
+        }
+
+        private void OnDestroy()
+        {
+            Singleton<ApplicationContainer>.Instance.EventHolder.OnDisableLeaderboardTipEvent -= DisableTip;
         }
         
         private void CheckForCrownPosition(int positionNumber)
@@ -151,8 +162,9 @@ namespace UI.Window.MainTasksWindow.LeaderboardController
         
         private bool CheckForReward()
         {
-            // Rewards cannot be claimed while a tutorial is running, so the tip is shown then.
-            if (!m_leaderboardReward.IsCompleted() ||
+            // Rewards cannot be claimed without a season reward or while a tutorial is running, so
+            // the tip is shown then.
+            if (m_leaderboardReward == null || !m_leaderboardReward.IsCompleted() ||
                 Singleton<ApplicationContainer>.Instance.TutorialController.IsActive)
             {
                 return false;
@@ -182,12 +194,16 @@ namespace UI.Window.MainTasksWindow.LeaderboardController
         {
             int currentSeasonIndex = Singleton<ApplicationContainer>.Instance.DataBaseHolder.SessionData.CurrentSeason;
             
-            // Find returns null when no reward matches the current season, and the loop below
-            // would then throw.
+            // Find returns null when no reward matches the current season; the row then has no
+            // reward to list.
             m_leaderboardReward = Singleton<ApplicationContainer>.Instance.AchievementsManager.GetLeaderboardRewards.Find
             (
                 it => it.SeasonIndex == currentSeasonIndex
             );
+            if (m_leaderboardReward == null)
+            {
+                return;
+            }
             
             for (int i = 0; i < m_leaderboardReward.RewardModels.Count; i++)
             {
