@@ -197,9 +197,9 @@ namespace Assets.Scripts.Core.GameEvents
                 var eventProgress = m_dataBaseHolder.GameState.PermanentGameEventProgress(evt.Info.ID);
                 if (eventProgress == null || !eventProgress.DataJson.HasValue)
                 {
-                    // As with timed events, the first event with no saved progress ends the whole
-                    // loop.
-                    return;
+                    // As with timed events, an event with no saved progress is skipped and keeps
+                    // its default progress; loading goes on for the events after it.
+                    continue;
                 }
 
                 var progress = JsonConvert.DeserializeObject<PermanentGameEventProgress>(eventProgress.DataJson);
