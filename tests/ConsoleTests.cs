@@ -24,13 +24,14 @@ namespace Tests
         {
             var run = DebugRun(("SEASONAL_BUILD", "halloween")).Run(1800, "m_playButton", "m_right", "text:`", "text:`",
                 "text:addcrystal 100", "key:Return", "text:setenergy 7", "key:Return", "text:nosuch", "key:Return",
-                "text:halloween on", "key:Return", "m_crystalShopButton", "HalloweenDecor1");
+                "text:hierarchy 2", "key:Return", "text:halloween on", "key:Return", "m_crystalShopButton", "HalloweenDecor1");
 
             Assert.Empty(run.Exceptions);
             string opened = run.Log.Substring(run.Log.LastIndexOf("Host: tapped text:`"));
             Assert.Contains("GUI: ", opened.Substring(0, opened.IndexOf("Host: tapped text:addcrystal")));
             Assert.Contains("GUI: addcrystal 100\nExecuting AddCrystal Command", run.Log);
             Assert.Contains("GUI: nosuch\ncommand not found", run.Log);
+            Assert.Contains("GUI: hierarchy 2\nAchievementsManager(Clone)", run.Log);   // objects of the same name, such as two SceneContexts, listed
             Assert.Equal("100", run.Saved["Test_0_CrystalsCount"]);
             Assert.Equal("7", run.Saved["Test_0_energyCount"]);
             // the Halloween event on: the shop's crystal packs show its decoration
