@@ -174,12 +174,19 @@ namespace Assets.Scripts.Core.Level.Builders {
             Sprite spriteB = null;
             var index = 0;
 
-            for (var i = 0; i < count; ++i) {
+            for (var i = 0; i < count && m_spriteList.Count > 0; ++i) {
                         
                 index = UnityEngine.Random.Range(0, m_spriteList.Count);
                 
                 for (var j = 0; m_spriteList[index].Count < 2 && j < m_spriteList.Count; ++j) {
                     index = UnityEngine.Random.Range(0, m_spriteList.Count);
+                }
+
+                if (m_spriteList[index].Count < 2) {
+                    index = m_spriteList.FindIndex(list => list.Count >= 2);
+                    if (index < 0) {
+                        break;
+                    }
                 }
 
                 spriteA = m_spriteList[index][UnityEngine.Random.Range(0, m_spriteList[index].Count)];
