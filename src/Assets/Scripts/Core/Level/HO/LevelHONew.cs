@@ -403,6 +403,7 @@ namespace Assets.Scripts.Core.Level.HO
                         // Bigsmall keeps four entries per sprite, so twice as many entries (32)
                         // are set aside for the bot restore pool.
                         m_storage.AddRange(m_instants.GetRange(m_instants.Count - 33, 32));
+                        m_currentObjectives.RemoveRange(m_currentObjectives.Count - 33, 32);
 
                         foreach (HO_Element[] storedPair in m_storage)
                         {
