@@ -596,7 +596,7 @@ namespace Assets.Scripts.UI.UIAnimations.WildCardAnimation
             m_wildCardAnimationModel.WildcardFlyingObject.transform.localPosition = startPos;
 
             m_wildCardSequence = DOTween.Sequence();
-            m_wildCardSequence.SetRecyclable(true);
+            m_wildCardSequence.SetRecyclable(false);
             m_wildCardSequence.Append(m_wildCardAnimationModel.WildcardFlyingObject.transform.DOLocalMove(endPos, duration, false));
             m_wildCardSequence.AppendCallback(() =>
             {
