@@ -423,7 +423,7 @@ namespace Assets.Scripts.UI.UIAnimations.WildCardAnimation
             // goes back to the rest position before a new move starts.
             if (m_wildCardSequence != null && m_wildCardSequence.IsActive())
             {
-                m_wildCardSequence.Complete();
+                m_wildCardSequence.Complete(true);
                 m_wildCardSequence.Kill();
             }
 
