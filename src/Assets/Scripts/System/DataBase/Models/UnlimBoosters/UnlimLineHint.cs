@@ -7,6 +7,6 @@ namespace Assets.Scripts.System.DataBase.Models.UnlimBoosters
     {
         public override string NameUnlimBoost => nameof(UnlimLineHint);
 
-        public bool IsUsed { get; set; }
+        public new bool IsUsed { get => base.IsUsed; set => base.IsUsed = value; }
     }
 }
