@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -28,6 +29,15 @@ namespace Tests
             Assert.DoesNotContain("Host: tapped m_right", second.Log);
             Assert.Contains("[Addressable] Get Resource: map_1", second.Log);
             Assert.Equal("2", second.Saved["count_enter_game"]);
+
+            // a later launch whose downloaded popup settings were cut short: the configs read after them are still read
+            var cut = HostRun.Later(second.PlayerData);
+            string configs = Directory.CreateDirectory(Path.Combine(cut.PlayerData, "Scenario", "Configs", "Features", "Experiment", "NotPaying")).FullName;
+            File.WriteAllText(Path.Combine(configs, "popup_settings.xml"), "<popup_settings>\n  <setting type=\"BeginnerOffer\" class=\"Purc");
+            cut.Run(Frames, "m_playButton");
+
+            Assert.Empty(cut.Exceptions);
+            Assert.Contains("[Addressable] Get Resource: map_1", cut.Log);
         }
     }
 }
