@@ -182,7 +182,7 @@ namespace Assets.Scripts.Core.NewLevels.GameLogicTools
                     // When the spent time reached or passed TimeInLevel, only the extra-time
                     // window counts, and the clamp floors the result at zero once the overrun
                     // exceeds LEVEL_EXTRA_TIME.
-                    timeScore = Mathf.Clamp((m_levelDataModel.TimeSpentOnLevel + m_globalConstants.LEVEL_EXTRA_TIME - m_levelDataModel.TimeInLevel) * m_globalConstants.EXTRA_TIME_SCORE_MULTIPLIER, 0, float.PositiveInfinity);
+                    timeScore = Mathf.Clamp((m_levelDataModel.TimeInLevel + m_globalConstants.LEVEL_EXTRA_TIME - m_levelDataModel.TimeSpentOnLevel) * m_globalConstants.EXTRA_TIME_SCORE_MULTIPLIER, 0, float.PositiveInfinity);
                 }
             }
 
