@@ -281,6 +281,7 @@ namespace Assets.Scripts.Core.NewLevels.Builders.BaseBuilder
             {
                 Vector3 rot = m_randomRotateItemService.RandomRotate();
                 levelItems[i].SetPosition(new Vector3(pos.x, pos.y, stepZ + stepZ * i));
+                levelItems[i].SetInitialSpawnPosition(new Vector3(pos.x, pos.y, stepZ + stepZ * i));
                 levelItems[i].SetRotate(rot);
                 levelItems[i].IsDrugeble = true;
             }
