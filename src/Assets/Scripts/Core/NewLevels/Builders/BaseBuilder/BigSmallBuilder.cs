@@ -179,7 +179,7 @@ namespace Assets.Scripts.Core.NewLevels.Builders.BaseBuilder
         private void RandomSortItems()
         {
             // Heap levels return before the scatter below, so heaped items keep their stacked
-            // position and get no initial spawn position.
+            // position.
             if (m_levelModel.IsHeap == true)
             {
                 if(m_levelModel.IsDouble == true)
@@ -270,6 +270,7 @@ namespace Assets.Scripts.Core.NewLevels.Builders.BaseBuilder
             {
                 var rotate = m_randomRotateItemService.RandomRotate();
                 levelItems[i].SetPosition(new Vector3(pos.x, pos.y, offcet + offcet * i));
+                levelItems[i].SetInitialSpawnPosition(new Vector3(pos.x, pos.y, offcet + offcet * i));
                 levelItems[i].SetRotate(rotate);
                 levelItems[i].IsDrugeble = true;
             }
