@@ -133,9 +133,9 @@ namespace UI.Panel.InGamePanel.Controllers.CommonPanels.LevelPanels
         IEnumerator HintAnimationRoutine()
         {
             m_cardSpotModeViewModel.HintAnimationHolder.SetActive(true);
-            // Yields the show track entry so the coroutine waits until that clip completes, then
-            // loops the idle clip for CIRCLEHINT_DURATION seconds.
-            yield return m_cardSpotModeViewModel.HintAnimator.AnimationState.SetAnimation(0, m_cardSpotModeViewModel.HintShowAnimClip, false);
+            // Waits for the show track entry to complete, then loops the idle clip for
+            // CIRCLEHINT_DURATION seconds.
+            yield return new Spine.Unity.WaitForSpineAnimationComplete(m_cardSpotModeViewModel.HintAnimator.AnimationState.SetAnimation(0, m_cardSpotModeViewModel.HintShowAnimClip, false));
             m_cardSpotModeViewModel.HintAnimator.AnimationState.SetAnimation(0, m_cardSpotModeViewModel.HintIdleAnimClip, true);
             yield return new WaitForSeconds(m_globalConst.CIRCLEHINT_DURATION);
             StopHintAnimation();
