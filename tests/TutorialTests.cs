@@ -150,6 +150,8 @@ namespace Tests
         [InlineData(8, "level_9 m_playButtonCentral 600 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60 LevelItem#0 LevelItem#1 60", "Color_Tutorial", "AddTime_Tutorial")]
         // the twentieth level: the dynamite to tap
         [InlineData(19, "level_20 m_playButtonCentral 600 LevelItemBomb 60", "Dynamite_Tutorial", null)]
+        // the twenty-third level, a transformation level without dynamite (its tutorial not done): a panel, then the pair
+        [InlineData(22, "level_23 m_playButtonCentral 600 m_tapButton 60 LeveItemTransform#0 LeveItemTransform#1 60", "TransformationLevel_Tutorial", null)]
         // the twenty-second level, against the bot: its pointer, the player's score, the bot's, each a panel
         [InlineData(21, "level_22 m_playButtonCentral 900 m_tapButton 60 m_tapButton 60 m_tapButton 60", "LevelBot_Tutorial", null)]
         // the map once five levels are done: the wheel's button, its free spin, the reward's window closed
