@@ -111,9 +111,8 @@ namespace Assets.Scripts.UI.Window.ShopWindow
 
         private Tween AnimateJumpText()
         {
-            // The punch vector is the current position plus 3 on y, so the jump scales with where
-            // the label sits.
-            Vector2 punch = m_x3LabelTextRect.anchoredPosition;
+            // The punch vector is a 3-unit offset on y alone, not added to the anchored position.
+            Vector2 punch = Vector2.zero;
             punch.y +=3;
             return m_x3LabelTextRect.DOPunchAnchorPos(punch, 1, 6, 1, false).Play();
         }
