@@ -83,7 +83,9 @@ namespace Assets.Scripts.UI.Window.ShopWindow
             m_type = type;
             SetData();
             // SetData runs once here and again on every energy change, so the tile rebuilds itself
-            // after a purchase or an applied bottle.
+            // after a purchase or an applied bottle. An earlier subscription is removed first, so
+            // OnDestroy leaves none behind.
+            UnInitEvents();
             InitEvents();
         }
 
