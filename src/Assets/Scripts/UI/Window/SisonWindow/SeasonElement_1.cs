@@ -35,6 +35,8 @@ namespace Assets.Scripts.UI.Window.SisonWindow
             // Maximum stars come from the serialized max level number, not the 144 cap; with 3
             // stars per level and 144 levels it is 432.
             m_maxstarcount = m_maxLevelNumber * System.Application.ApplicationContainer.Instance.GlobalConst.STARS_COUNT_PER_LEVEL;
+            m_starCount = 0;
+            m_firstPlaceCrowns = 0;
             for (int i = 0; i < m_levelCountComplit; i++)
             {
                 LevelCompleteData lvl = System.Application.ApplicationContainer.Instance.DataBaseHolder.LevelDataController.GetLCData(i);
