@@ -44,14 +44,14 @@ namespace Assets.Scripts.UI.Window.SisonWindow
 
             // Records with season 0 are counted too. If fewer than 145 levels are complete, the
             // loop does not run and the totals stay 0.
+            m_starCount = 0;
+            m_firstPlaceCrowns = 0;
             for (int i = FIRST_LEVEL_INDEX_SEASON_2; i < m_levelCountComplit; i++)
             {
                 LevelCompleteData levelCompleteData = Singleton<ApplicationContainer>.Instance.DataBaseHolder.LevelDataController.GetLCData(i);
                 if(levelCompleteData.GetSeason() == Singleton<ApplicationContainer>.Instance.GlobalConst.SECOND_SEASON_INDEX 
                    || levelCompleteData.GetSeason() == 0)
                 {
-                    // The totals are added onto the fields without being reset, so calling this
-                    // twice on one instance doubles them.
                     m_starCount += levelCompleteData.GetStarsCount();
 
                     if(levelCompleteData.GetPlace() == Singleton<ApplicationContainer>.Instance.GlobalConst.FIRST_PLACE_INDEX)
