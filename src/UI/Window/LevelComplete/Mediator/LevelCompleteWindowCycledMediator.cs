@@ -89,7 +89,8 @@ namespace UI.Window.LevelComplete.Mediator
                 }
                 
                 // The star checks run in ascending order, so m_totalStars ends at the highest
-                // threshold reached. It stays unchanged if no threshold is met.
+                // threshold reached. It stays 0 if no threshold is met.
+                m_totalStars = 0;
                 if (m_currentLevelData.Score >= m_currentLevelData.TotalScore * m_oneStarNeededProgressValue)
                 {
                     m_viewModel.StarGlow1.Play();
