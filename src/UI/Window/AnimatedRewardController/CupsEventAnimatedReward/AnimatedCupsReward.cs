@@ -267,9 +267,9 @@ namespace UI.Window.AnimatedRewardController.CupsEventAnimatedReward
             // single preset.
             List<AnimationPathPreset> currentPreset = SetCurrentEndPositions(rewardModels.Count);
 
-            // The preset length drives the loop. Extra rewards are dropped, and too few rewards
-            // throw on rewardModels[i].
-            for (int i = 0; i < currentPreset.Count; i++)
+            // The loop stops at the shorter of the preset and the reward list. Extra rewards are
+            // dropped.
+            for (int i = 0; i < currentPreset.Count && i < rewardModels.Count; i++)
             {
                 InitializeFlyingPrefab(rewardModels[i],
                     currentPreset[i].PathPreset, m_rewardItemFlyTime);
