@@ -276,7 +276,7 @@ namespace UI.Window.AnimatedRewardController.ChestAnimation
         {
             var currentEndPositions = SetCurrentEndPositions(rewardModels.Count);
             
-            for (int i = 0; i < currentEndPositions.Count; i++)
+            for (int i = 0; i < currentEndPositions.Count && i < rewardModels.Count; i++)
             {
                 InitializeFlyingPrefab(rewardModels[i], currentEndPositions[i].PathPreset, m_rewardItemFlyTime);
             }
