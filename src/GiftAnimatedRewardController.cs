@@ -309,10 +309,10 @@ public class GiftAnimatedRewardController : AnimatedReward
         // the first reward.
         var currentPositionPreset = SetCurrentEndPositions(rewardModels.Count);
 
-        for (int i = 0; i < currentPositionPreset.Count; i++)
+        for (int i = 0; i < currentPositionPreset.Count && i < rewardModels.Count; i++)
         {
-            // Assumes each preset entry has a reward at the same index. This holds when the preset
-            // size equals the reward count.
+            // Stops at the end of the reward list, so a preset longer than the list spawns no
+            // more.
             InitializeFlyingPrefab(rewardModels[i], currentPositionPreset[i].PathPreset, m_rewardItemFlyTime);
         }
     }
