@@ -25,16 +25,19 @@ namespace Assets.Scripts.UI.Window.ChooseAvatarWindow.Mediators
         }
 
         /// <summary>
-        /// Both ids are the same AvatarID in the current wiring. Find returns null if no cached
-        /// tile matches, and the dereference then throws.
+        /// Both ids are the same AvatarID in the current wiring. The new ID must match a cached
+        /// tile, while an old ID with no match is skipped.
         /// </summary>
         private void OnAvatarButtonClick(int buttonIndex, int avaIndex)
         {
             ProfileAvatarModel oldModel = m_cachedAvatars.Find(it => it.AvatarID == m_choosedButton);
             ProfileAvatarModel newModel = m_cachedAvatars.Find(it => it.AvatarID == buttonIndex);
 
-            oldModel.CheckImage.gameObject.SetActive(false);
-            oldModel.ShineObject.gameObject.SetActive(false);
+            if (oldModel != null)
+            {
+                oldModel.CheckImage.gameObject.SetActive(false);
+                oldModel.ShineObject.gameObject.SetActive(false);
+            }
 
             newModel.CheckImage.gameObject.SetActive(true);
             newModel.ShineObject.gameObject.SetActive(true);
