@@ -47,56 +47,56 @@ namespace Assets.Scripts.Core.Level.Builders {
             Dictionary<PeplineItem, bool> finishItem
         ) {
             string[] array = null;
-            var num = 0;
+            var cellNumber = 0;
 
             for (var i = 0; i < m_currentLevelModel.ItemsPepline.Length; i++) {
                 for (var j = 0; j < m_currentLevelModel.ItemsPepline[i].Length; j++) {
-                    ++num;
-                    var num2 = -1;
-                    var num3 = -1f;
+                    ++cellNumber;
+                    var colorIndex = -1;
+                    var cellValue = -1f;
 
                     array = m_currentLevelModel.ItemsPepline[i][j].Split(':');
 
-                    float.TryParse(array[0], NumberStyles.Float, CultureInfo.InvariantCulture, out num3);
+                    float.TryParse(array[0], NumberStyles.Float, CultureInfo.InvariantCulture, out cellValue);
 
-                    // A negative piece value, or a cell that fails to parse (num3 stays -1),
-                    // leaves a gap: num is still counted, so the item names keep their grid index.
-                    if (num3 < 0.0) {
+                    // A negative piece value, or a cell that fails to parse (cellValue stays -1),
+                    // leaves a gap: cellNumber is still counted, so the item names keep their grid index.
+                    if (cellValue < 0.0) {
                         continue;
                     }
 
                     if (array.Length > 1) {
-                        int.TryParse(array[1], out num2);
+                        int.TryParse(array[1], out colorIndex);
                     }
 
                     // The cast truncates, so "3.25" selects prefab 3 with a turn fraction of 0.25.
-                    var num4 = (int)num3;
+                    var prefabIndex = (int)cellValue;
                     var item = new PeplineItem();
                         
-                    item = UnityEngine.Object.Instantiate(pepletsObject[num4], transform, false).GetComponent<PeplineItem>();
+                    item = UnityEngine.Object.Instantiate(pepletsObject[prefabIndex], transform, false).GetComponent<PeplineItem>();
 
                     // m_colorCount goes up each time a colour differs from the one before it in
                     // reading order, not once per distinct colour. Colours A, B, A give 3.
-                    if (num2 >= 0) {
+                    if (colorIndex >= 0) {
                         Color32 white2 = m_prevColor;
-                        Color32 color32 = ApplicationContainer.Instance.GlobalConst.COLORS[num2];
+                        Color32 color32 = ApplicationContainer.Instance.GlobalConst.COLORS[colorIndex];
 
                         if (white2.ToString() != color32.ToString()) {
                             ++m_colorCount;
-                            this.m_prevColor = ApplicationContainer.Instance.GlobalConst.COLORS[num2];
+                            this.m_prevColor = ApplicationContainer.Instance.GlobalConst.COLORS[colorIndex];
                         }            
                     }
 
-                    var color = num2 < 0 ? new Color32() : ApplicationContainer.Instance.GlobalConst.COLORS[num2];
+                    var color = colorIndex < 0 ? new Color32() : ApplicationContainer.Instance.GlobalConst.COLORS[colorIndex];
                     // The piece type must have an enum member whose value equals the prefab index,
                     // otherwise GetName returns null and Parse throws.
-                    var type = (PepletsType) Enum.Parse(typeof(PepletsType), Enum.GetName(typeof(PepletsType), num4));
+                    var type = (PepletsType) Enum.Parse(typeof(PepletsType), Enum.GetName(typeof(PepletsType), prefabIndex));
 
                     item.transform.localPosition = new Vector3(m_startPos.x + (m_shift * j), m_startPos.y, m_startPos.z);
 
                     item.Initialize(GetBack(), type, color);
 
-                    item.name = "item_" + num.ToString();
+                    item.name = "item_" + cellNumber.ToString();
                     fild.Add(item);
 
                     if (item.IsStart) {
@@ -107,32 +107,32 @@ namespace Assets.Scripts.Core.Level.Builders {
                         finishItem.Add(item, false);
                     }
 
-                    var num6 = -1;
-                    var num7 = num3 - (float) num4;
+                    var angleDegrees = -1;
+                    var turnFraction = cellValue - (float) prefabIndex;
 
                     // Prefab 0 and the prefab at Count - 2 keep their authored turn. Every other
                     // piece gets a random turn that differs from the authored one, so a level
                     // never starts with those pieces already turned to their authored value.
-                    if (num4 != 0 && num4 != pepletsObject.Count - 2) {
+                    if (prefabIndex != 0 && prefabIndex != pepletsObject.Count - 2) {
                         var list = new List<float>();
                         
                         for (var k = 0; k < m_angle.Count; ++k) {
-                            if (m_angle[k] != num7) {
+                            if (m_angle[k] != turnFraction) {
                                 list.Add(m_angle[k]);
                             }
                         }
                         
                         var index = UnityEngine.Random.Range(0, list.Count);
-                        num7 = list[index];
+                        turnFraction = list[index];
                     }
 
                     // A turn fraction maps to degrees, applied clockwise through the negative
                     // sign. For example, 0.25 gives -90.
-                    num6 = (int) (360f * num7) * -1;
+                    angleDegrees = (int) (360f * turnFraction) * -1;
                     
-                    item.SetRotate(num7);
+                    item.SetRotate(turnFraction);
                         
-                    item.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, num6));
+                    item.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, angleDegrees));
                 }
 
                 // After each row the start point moves down one shift. Because it is a field, a
