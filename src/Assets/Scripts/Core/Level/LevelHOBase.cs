@@ -632,15 +632,15 @@ namespace Assets.Scripts.Core.Level
             {
                 resultScore *= 2;
 
-                // Integer division happens before the float cast, so the remainder is dropped and
+                // Integer division happens before the conversion to float, so the remainder is dropped and
                 // RoundToInt has nothing to round; e.g. combo 250 with 100 per crystal gives 2 (or
                 // 5 when doubled).
-                cristalCount = Singleton<ApplicationContainer>.Instance.GlobalConst.BASE_CRYSTAL_FOR_LEVEL + Mathf.RoundToInt((float)(m_comboScore * 2 / Singleton<ApplicationContainer>.Instance.GlobalConst.COMBOSCORE_PER_CRYSTAL))
+                cristalCount = Singleton<ApplicationContainer>.Instance.GlobalConst.BASE_CRYSTAL_FOR_LEVEL + Mathf.RoundToInt(m_comboScore * 2 / Singleton<ApplicationContainer>.Instance.GlobalConst.COMBOSCORE_PER_CRYSTAL)
                     + m_crystalfound;
             }
             else
             {
-                cristalCount = Singleton<ApplicationContainer>.Instance.GlobalConst.BASE_CRYSTAL_FOR_LEVEL + Mathf.RoundToInt((float)(m_comboScore / Singleton<ApplicationContainer>.Instance.GlobalConst.COMBOSCORE_PER_CRYSTAL))
+                cristalCount = Singleton<ApplicationContainer>.Instance.GlobalConst.BASE_CRYSTAL_FOR_LEVEL + Mathf.RoundToInt(m_comboScore / Singleton<ApplicationContainer>.Instance.GlobalConst.COMBOSCORE_PER_CRYSTAL)
                     + m_crystalfound;
             }
 

@@ -155,7 +155,7 @@ namespace Assets.Scripts.Core.Map
             }
 
             var levelCompleteCount = Singleton<ApplicationContainer>.Instance.DataBaseHolder.LevelDataController.GetLevelCountComplete();
-            var firstLevelCompleteSequenceHandler = Singleton<ApplicationContainer>.Instance.InGameSequenceHub.GetSequence<FirstEnterLevelCompleteSequenceHandler>() as FirstEnterLevelCompleteSequenceHandler;
+            var firstLevelCompleteSequenceHandler = Singleton<ApplicationContainer>.Instance.InGameSequenceHub.GetSequence<FirstEnterLevelCompleteSequenceHandler>();
 
             // The handler is activated only when it cannot start yet and at least one level is
             // complete. Once ANIM_CROWN_BAR_PLAYED is saved, this check is skipped for good.
@@ -167,10 +167,10 @@ namespace Assets.Scripts.Core.Map
 
         private void ActivateCurrentSequence()
         {
-            var sequence = Singleton<ApplicationContainer>.Instance.InGameSequenceHub.GetSequence<ForcedHistorySequenceHandler>() as ForcedHistorySequenceHandler;
-            var firstLevelSequence = Singleton<ApplicationContainer>.Instance.InGameSequenceHub.GetSequence<FirstEnterLevelCompleteSequenceHandler>() as FirstEnterLevelCompleteSequenceHandler;
-            var levelCompleteSequence = Singleton<ApplicationContainer>.Instance.InGameSequenceHub.GetSequence<LevelCompleteSequenceHandler>() as LevelCompleteSequenceHandler;
-            var chapterLoadedSequence = Singleton<ApplicationContainer>.Instance.InGameSequenceHub.GetSequence<ChapterLoadedSequenceHandler>() as ChapterLoadedSequenceHandler;
+            var sequence = Singleton<ApplicationContainer>.Instance.InGameSequenceHub.GetSequence<ForcedHistorySequenceHandler>();
+            var firstLevelSequence = Singleton<ApplicationContainer>.Instance.InGameSequenceHub.GetSequence<FirstEnterLevelCompleteSequenceHandler>();
+            var levelCompleteSequence = Singleton<ApplicationContainer>.Instance.InGameSequenceHub.GetSequence<LevelCompleteSequenceHandler>();
+            var chapterLoadedSequence = Singleton<ApplicationContainer>.Instance.InGameSequenceHub.GetSequence<ChapterLoadedSequenceHandler>();
 
             // At most one sequence starts, in this priority order: forced history, first-level
             // completion, level completion, chapter loaded. Extra popups are considered only when

@@ -862,7 +862,7 @@ namespace Assets.Scripts.Core.Level.Builders
             fakeList = new List<HO_Element>();
             for (var i=0; i<count; i++)
             {
-                Sprite sprite = (Sprite) m_sprites[Random.Range(0, m_sprites.Count)];
+                Sprite sprite = m_sprites[Random.Range(0, m_sprites.Count)];
                 // Remove works by value and drops the first equal entry, which is the picked
                 // sprite itself.
                 m_sprites.Remove(sprite);
@@ -945,7 +945,7 @@ namespace Assets.Scripts.Core.Level.Builders
             for (var i = 0; i < count; i++)
             {
                 index = Random.Range(0, m_sprites.Count / 3);
-                sprite = (Sprite)m_sprites[index * 3];
+                sprite = m_sprites[index * 3];
                 m_sprites.RemoveRange(index*3,3);
                 HO_Element element = UnityEngine.Object.Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
                 {
@@ -997,7 +997,7 @@ namespace Assets.Scripts.Core.Level.Builders
             for (var i = 0; i < count; i++)
             {
                 index = Random.Range(0, m_sprites.Count / 2);
-                sprite = (Sprite)m_sprites[index * 2];
+                sprite = m_sprites[index * 2];
                 m_sprites.RemoveRange(index * 2, 2);
                 HO_Element element = UnityEngine.Object.Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
                 {

@@ -108,7 +108,7 @@ namespace Assets.Scripts.Core.Level.Builders {
                     }
 
                     var angleDegrees = -1;
-                    var turnFraction = cellValue - (float) prefabIndex;
+                    var turnFraction = cellValue - prefabIndex;
 
                     // Prefab 0 and the prefab at Count - 2 keep their authored turn. Every other
                     // piece gets a random turn that differs from the authored one, so a level

@@ -1447,7 +1447,7 @@ namespace Assets.Scripts.Core.Level.HO
                         m_timeRundomMove.Pause();
                         // The two elements of the first objective move one after the other, then
                         // random movement resumes.
-                        RandomMoveItem((LevelItem)m_currentObjectives[0][0], () => RandomMoveItem((LevelItem)m_currentObjectives[0][1], () => RestartRandomMove()));
+                        RandomMoveItem(m_currentObjectives[0][0], () => RandomMoveItem(m_currentObjectives[0][1], () => RestartRandomMove()));
                         ShowHintCircleWithoutAnim();
                         ApplicationContainer.Instance.DataBaseHolder.GameState.SetState(ApplicationContainer.Instance.GlobalConst.FIRST_LEVEL_ENTER + submod, 1);
                     }

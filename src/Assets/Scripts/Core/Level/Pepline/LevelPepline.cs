@@ -435,7 +435,7 @@ namespace Assets.Scripts.Core.Level.Pepline
                     data.Z = ApplicationContainer.Instance.GlobalConst.TUTORIAL_OBJECT_Z;
                     data.Step = 50;
                     data.NeedOkBtn = true;
-                    ApplicationContainer.Instance.EventHolder.OnShowTutorial((DataTools.TutorialData)data);
+                    ApplicationContainer.Instance.EventHolder.OnShowTutorial(data);
 
                 }
                 else if (!ApplicationContainer.Instance.DataBaseHolder.GameState.HasKey(ApplicationContainer.Instance.GlobalConst.TUTORIAL_STEP_NUMBER + 51))
@@ -452,7 +452,7 @@ namespace Assets.Scripts.Core.Level.Pepline
                     data.Z = ApplicationContainer.Instance.GlobalConst.TUTORIAL_OBJECT_Z;
                     data.Step = 51;
                     data.IsArrow = true;
-                    ApplicationContainer.Instance.EventHolder.OnShowTutorial((DataTools.TutorialData)data);
+                    ApplicationContainer.Instance.EventHolder.OnShowTutorial(data);
                 }
                 else
                 {

@@ -181,7 +181,7 @@ namespace Assets.Scripts.Core.Level.Tossing
         public HO_Element CreateItem(Sprite sprite, ElementType type, Vector3 scale, bool randomizeRatation, bool BWFlag)
         {
             HO_Element item = UnityEngine.Object.Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
-            item.Initialize(sprite as Sprite, type);
+            item.Initialize(sprite, type);
             item.transform.localScale = scale;
             
             if (BWFlag)
