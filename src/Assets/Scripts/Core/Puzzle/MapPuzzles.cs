@@ -336,7 +336,7 @@ namespace Assets.Scripts.Core.Puzzle
                     return;
                 }
             
-                if (Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.GetPuzzlesCollectedCount() == 11 &&
+                if (Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.GetPuzzlesCollectedCount() == Singleton<ApplicationContainer>.Instance.GlobalConst.TOTAL_PUZZLE_PIECES &&
                     Singleton<ApplicationContainer>.Instance.DataBaseHolder.GameState.GetStateIntValue(
                         Singleton<ApplicationContainer>.Instance.GlobalConst.TUTORIAL_KEY_COMPLETEPUZZLE, 0) == 0)
                 {
@@ -346,7 +346,7 @@ namespace Assets.Scripts.Core.Puzzle
                     return;
                 }
 
-                if (Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.GetPuzzlesCollectedCount() == 11 &&
+                if (Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.GetPuzzlesCollectedCount() == Singleton<ApplicationContainer>.Instance.GlobalConst.TOTAL_PUZZLE_PIECES &&
                     Singleton<ApplicationContainer>.Instance.DataBaseHolder.GameState.
                         GetStateIntValue(Singleton<ApplicationContainer>.Instance.GlobalConst.TUTORIAL_KEY_WAITFORCOMPLETEPUZZLE, 0) == 0)
                 {
@@ -377,7 +377,7 @@ namespace Assets.Scripts.Core.Puzzle
             // Runs even when no pieces are collected. It shows the reminder dialog only for that
             // exact progress state.
             if (Singleton<ApplicationContainer>.Instance.DataBaseHolder.LevelDataController.GetLevelCountComplete() < 13 &&
-                Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.GetPuzzlesCollectedCount() == 11 &&
+                Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.GetPuzzlesCollectedCount() == Singleton<ApplicationContainer>.Instance.GlobalConst.TOTAL_PUZZLE_PIECES &&
                 Singleton<ApplicationContainer>.Instance.DataBaseHolder.LevelDataController.GetCurrentPuzzleIndex() == 2 &&
                 Singleton<ApplicationContainer>.Instance.DataBaseHolder.LevelDataController.GetCurrentMapIndex() > Singleton<ApplicationContainer>.Instance.DataBaseHolder.LevelDataController.GetCurrentPuzzleIndex())
             {
@@ -409,7 +409,7 @@ namespace Assets.Scripts.Core.Puzzle
                 return;
             }
             
-            if (Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.GetPuzzlesCollectedCount() == 11 &&
+            if (Singleton<ApplicationContainer>.Instance.DataBaseHolder.Profiles.GetPuzzlesCollectedCount() == Singleton<ApplicationContainer>.Instance.GlobalConst.TOTAL_PUZZLE_PIECES &&
                 Singleton<ApplicationContainer>.Instance.DataBaseHolder.GameState.GetStateIntValue(
                     Singleton<ApplicationContainer>.Instance.GlobalConst.TUTORIAL_KEY_COMPLETEPUZZLE, 0) == 0)
             {
