@@ -51,7 +51,7 @@ namespace Assets.Scripts.Services.UnlimBoostersService
         public void SetTimeUnlimBoost<T>(float time) where T : IUnlimPreLevelBoostModel
         {
             var unlimBoostModel =
-                m_unlimBoostServiceModel.UnlimBoostModelsPreLevel.Find(it => it is T) as UnlimBoostModelPreLevel;
+                m_unlimBoostServiceModel.UnlimBoostModelsPreLevel.Find(it => it is T);
             unlimBoostModel.EndTime += time * 60f;
             unlimBoostModel.IsEnable = true;
             // Opened boosters are saved as an absolute end date. Unopened ones save only the raw
@@ -73,7 +73,7 @@ namespace Assets.Scripts.Services.UnlimBoostersService
         public bool UseUnlimBoost<T>() where T : IUnlimLevelBoostModel
         {
             bool isActive = false;
-            var unlimBoostModel = m_unlimBoostServiceModel.UnlimBoostModelsLevel.Find(it => it is T) as UnlimBoostModelLevel;
+            var unlimBoostModel = m_unlimBoostServiceModel.UnlimBoostModelsLevel.Find(it => it is T);
             if (unlimBoostModel.IsEnable)
             {
                 isActive = true;
@@ -93,7 +93,7 @@ namespace Assets.Scripts.Services.UnlimBoostersService
         public bool IsEnaleBoost<T>() where T : IUnlimBoostModel
         {
             var unlimBoostModel =
-                m_unlimBoostServiceModel.UnlimBoostModelsPreLevel.Find(it => it is T) as UnlimBoostModelPreLevel;
+                m_unlimBoostServiceModel.UnlimBoostModelsPreLevel.Find(it => it is T);
             return unlimBoostModel.IsEnable;
         }
 
@@ -104,7 +104,7 @@ namespace Assets.Scripts.Services.UnlimBoostersService
         public int GetCountUnlimBoostLevel<T>() where T : IUnlimLevelBoostModel
         {
             var unlimBoostModel =
-                m_unlimBoostServiceModel.UnlimBoostModelsLevel.Find(it => it is T) as UnlimBoostModelLevel;
+                m_unlimBoostServiceModel.UnlimBoostModelsLevel.Find(it => it is T);
             return unlimBoostModel.Count;
         }
 
@@ -115,7 +115,7 @@ namespace Assets.Scripts.Services.UnlimBoostersService
         public void AddUnlimBoost<T>(int value) where T : IUnlimLevelBoostModel
         {
             var unlimBoostCount =
-                (m_unlimBoostServiceModel.UnlimBoostModelsLevel.Find(it => it is T) as UnlimBoostModelLevel).Count;
+                m_unlimBoostServiceModel.UnlimBoostModelsLevel.Find(it => it is T).Count;
             unlimBoostCount += value;
             SetUnlimBust<T>(unlimBoostCount);
         }
@@ -127,7 +127,7 @@ namespace Assets.Scripts.Services.UnlimBoostersService
         public void SetUnlimBust<T>(int cont) where T : IUnlimLevelBoostModel
         {
             var unlimBoostModel =
-                m_unlimBoostServiceModel.UnlimBoostModelsLevel.Find(it => it is T) as UnlimBoostModelLevel;
+                m_unlimBoostServiceModel.UnlimBoostModelsLevel.Find(it => it is T);
             unlimBoostModel.Count = cont;
             if (unlimBoostModel.Count > 0)
             {
