@@ -103,7 +103,7 @@ namespace Assets.Scripts.System.DataBase.Tools
             {
                 // Each level score is rounded on its own before summing, so 2.5 and 3.5 add up to
                 // 2 + 4 = 6.
-                int score = (int)UnityEngine.Mathf.RoundToInt(m_levelDataController.GetScore(i));
+                int score = UnityEngine.Mathf.RoundToInt(m_levelDataController.GetScore(i));
                 playerTotalScore += score;
             }
 
@@ -137,10 +137,10 @@ namespace Assets.Scripts.System.DataBase.Tools
                 {
                     int totalScore = 0;
 
-                    // Bot scores are truncated by the cast, while player scores are rounded.
+                    // Bot scores are whole numbers already, while player scores are rounded.
                     for (var i = startLevel; i < completedLevelsCount; i++)
                     {
-                        int score = (int)bot.GetLevelScore(i);
+                        int score = bot.GetLevelScore(i);
                         totalScore += score;
                     }
 
