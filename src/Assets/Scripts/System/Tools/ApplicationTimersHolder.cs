@@ -313,11 +313,11 @@ namespace Assets.Scripts.System.Tools
 			int b = (Singleton<ApplicationContainer>.Instance.IsDebugMode ? Singleton<ApplicationContainer>.Instance.GlobalConst.OFFERS_REPEAT_TIME_2_DEBUG : Singleton<ApplicationContainer>.Instance.GlobalConst.OFFERS_REPEAT_TIME_2);
 			// The second repeat threshold is checked before the first. Each flag is raised only
 			// while its matching done key is missing, so a shown repeat is not requested again.
-			if (span.TotalMinutes < (double)b && !Singleton<ApplicationContainer>.Instance.DataBaseHolder.GameState.HasKey(Singleton<ApplicationContainer>.Instance.GlobalConst.PERSONAL_OFFER_SHOW_3_DONE))
+			if (span.TotalMinutes < b && !Singleton<ApplicationContainer>.Instance.DataBaseHolder.GameState.HasKey(Singleton<ApplicationContainer>.Instance.GlobalConst.PERSONAL_OFFER_SHOW_3_DONE))
 			{
 				Singleton<ApplicationContainer>.Instance.DataBaseHolder.GameState.SetState(Singleton<ApplicationContainer>.Instance.GlobalConst.PERSONAL_OFFER_SHOW_3_NEEDED, 1);
 			}
-			if (span.TotalMinutes < (double)a && !Singleton<ApplicationContainer>.Instance.DataBaseHolder.GameState.HasKey(Singleton<ApplicationContainer>.Instance.GlobalConst.PERSONAL_OFFER_SHOW_2_DONE))
+			if (span.TotalMinutes < a && !Singleton<ApplicationContainer>.Instance.DataBaseHolder.GameState.HasKey(Singleton<ApplicationContainer>.Instance.GlobalConst.PERSONAL_OFFER_SHOW_2_DONE))
 			{
 				Singleton<ApplicationContainer>.Instance.DataBaseHolder.GameState.SetState(Singleton<ApplicationContainer>.Instance.GlobalConst.PERSONAL_OFFER_SHOW_2_NEEDED, 1);
 			}
@@ -341,11 +341,11 @@ namespace Assets.Scripts.System.Tools
 		{
 			int a = (Singleton<ApplicationContainer>.Instance.IsDebugMode ? Singleton<ApplicationContainer>.Instance.GlobalConst.OFFERS_REPEAT_TIME_1_DEBUG : Singleton<ApplicationContainer>.Instance.GlobalConst.OFFERS_REPEAT_TIME_1);
 			int b = (Singleton<ApplicationContainer>.Instance.IsDebugMode ? Singleton<ApplicationContainer>.Instance.GlobalConst.OFFERS_REPEAT_TIME_2_DEBUG : Singleton<ApplicationContainer>.Instance.GlobalConst.OFFERS_REPEAT_TIME_2);
-			if (span.TotalMinutes < (double)b && !Singleton<ApplicationContainer>.Instance.DataBaseHolder.GameState.HasKey(Singleton<ApplicationContainer>.Instance.GlobalConst.BEGINNER_OFFER_SHOW_3_DONE))
+			if (span.TotalMinutes < b && !Singleton<ApplicationContainer>.Instance.DataBaseHolder.GameState.HasKey(Singleton<ApplicationContainer>.Instance.GlobalConst.BEGINNER_OFFER_SHOW_3_DONE))
 			{
 				Singleton<ApplicationContainer>.Instance.DataBaseHolder.GameState.SetState(Singleton<ApplicationContainer>.Instance.GlobalConst.BEGINNER_OFFER_SHOW_3_NEEDED, 1);
 			}
-			if (span.TotalMinutes < (double)a && !Singleton<ApplicationContainer>.Instance.DataBaseHolder.GameState.HasKey(Singleton<ApplicationContainer>.Instance.GlobalConst.BEGINNER_OFFER_SHOW_2_DONE))
+			if (span.TotalMinutes < a && !Singleton<ApplicationContainer>.Instance.DataBaseHolder.GameState.HasKey(Singleton<ApplicationContainer>.Instance.GlobalConst.BEGINNER_OFFER_SHOW_2_DONE))
 			{
 				Singleton<ApplicationContainer>.Instance.DataBaseHolder.GameState.SetState(Singleton<ApplicationContainer>.Instance.GlobalConst.BEGINNER_OFFER_SHOW_2_NEEDED, 1);
 			}
