@@ -566,7 +566,7 @@ namespace Assets.Scripts.System.Tools
             else
             {
                 Singleton<ApplicationContainer>.Instance.EventHolder.ShowShopWindow(ShopWindow.ShopWindowTab.CrystalTab, false, m_onClose, true);
-                UnityEngine.Debug.Log((object)"[AdsController] MotivationADSHolder. TryToInvoke. show pending window");
+                UnityEngine.Debug.Log("[AdsController] MotivationADSHolder. TryToInvoke. show pending window");
             }
         }
         public void ChangeDuration(MotivationTriggerType type, float duration)
