@@ -1698,7 +1698,7 @@ namespace Assets.Scripts.UI
         {
             // The in-game menu opens only if it is not already active in the hierarchy, so
             // repeated menu button events do not reshow it.
-            if (m_ingameLevelMenu == null || !((Component)m_ingameLevelMenu).gameObject.activeInHierarchy)
+            if (m_ingameLevelMenu == null || !m_ingameLevelMenu.gameObject.activeInHierarchy)
             {
                 if (m_ingameLevelMenu == null)
                 {
@@ -1766,7 +1766,7 @@ namespace Assets.Scripts.UI
         {
             if (tutorialStepData.WindowType != 0)
             {
-                ((Component)m_tutorialPanelUI).gameObject.SetActive(value: true);
+                m_tutorialPanelUI.gameObject.SetActive(value: true);
                 m_tutorialPanelUI.Initialize(tutorialStepData.WindowType, tutorialStepData.Text, tutorialStepData.OnOkButtonClick, tutorialStepData.IsHidPanel, new int[1] { tutorialStepData.IndexArrow }, tutorialStepData.HaveOkButton, tutorialStepData.IsDialog, tutorialStepData.IndexAvatar, null, tutorialStepData.IsSkippable);
             }
         }
@@ -1805,10 +1805,10 @@ namespace Assets.Scripts.UI
         /// </summary>
         private void RestoreHighLitedObjects()
         {
-            ((Component)m_tutorialPanelUI).gameObject.SetActive(value: false);
+            m_tutorialPanelUI.gameObject.SetActive(value: false);
             foreach (KeyValuePair<Transform, Transform> uiHighlitedObject in m_uiHighlitedObjects)
             {
-                if (!(uiHighlitedObject.Key == null) && ((Component)uiHighlitedObject.Key).gameObject.activeSelf)
+                if (!(uiHighlitedObject.Key == null) && uiHighlitedObject.Key.gameObject.activeSelf)
                 {
                     uiHighlitedObject.Key.parent = uiHighlitedObject.Value;
                 }
