@@ -2286,12 +2286,12 @@ namespace Assets.Scripts.UI
         /// </summary>
         private void ShowRoyalClubWindow(Action onWindowClosedOrTriggered)
         {
-            bool flag = !ApplicationContainer.Instance.FeatureConfigManager.Config.RoyalClubNewOfferEnabled;
-            bool flag2 = ApplicationContainer.Instance.AspectRatio <= ApplicationContainer.Instance.GlobalConst.ASPECT_RATIO_16X10;
-            if (flag)
+            bool useOldRoyalClub = !ApplicationContainer.Instance.FeatureConfigManager.Config.RoyalClubNewOfferEnabled;
+            bool isPadScreen = ApplicationContainer.Instance.AspectRatio <= ApplicationContainer.Instance.GlobalConst.ASPECT_RATIO_16X10;
+            if (useOldRoyalClub)
             {
                 ApplicationContainer.Instance.RunTimeDataHub.OldRoyalClubRuntimeData.OnWindowCloseAction = onWindowClosedOrTriggered;
-                string prefab = (flag2 ? ApplicationContainer.Instance.GlobalConst.UIOldRoyalClubWindowPadPath : ApplicationContainer.Instance.GlobalConst.UIOldRoyalClubWindowPhonePath);
+                string prefab = (isPadScreen ? ApplicationContainer.Instance.GlobalConst.UIOldRoyalClubWindowPadPath : ApplicationContainer.Instance.GlobalConst.UIOldRoyalClubWindowPhonePath);
                 if (m_oldRoyalClubWindow == null)
                 {
                     m_oldRoyalClubWindow = CreateNewWindow<OldRoyalClubWindow>(prefab);
@@ -2301,10 +2301,10 @@ namespace Assets.Scripts.UI
             else
             {
                 ApplicationContainer.Instance.RunTimeDataHub.RoyalClubRuntimeData.OnWindowCloseAction = onWindowClosedOrTriggered;
-                string prefab2 = (flag2 ? ApplicationContainer.Instance.GlobalConst.UIRoyalClubWindowPadPath : ApplicationContainer.Instance.GlobalConst.UIRoyalClubWindowPhonePath);
+                string prefab = (isPadScreen ? ApplicationContainer.Instance.GlobalConst.UIRoyalClubWindowPadPath : ApplicationContainer.Instance.GlobalConst.UIRoyalClubWindowPhonePath);
                 if (m_royalClubWindow == null)
                 {
-                    m_royalClubWindow = CreateNewWindow<RoyalClubWindow>(prefab2);
+                    m_royalClubWindow = CreateNewWindow<RoyalClubWindow>(prefab);
                 }
                 DisplayWindow(m_royalClubWindow);
             }
