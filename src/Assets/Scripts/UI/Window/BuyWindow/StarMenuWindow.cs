@@ -269,9 +269,8 @@ namespace Assets.Scripts.UI.Window.BuyWindow
         {
             if (!ApplicationContainer.Instance.DataBaseHolder.GameState.HasKey(ApplicationContainer.Instance.GlobalConst.TUTORIAL_STEP_NUMBER + 3.ToString()))
             {
-                GameObject[] objects = null;
                 Assets.Scripts.DataTools.TutorialData obj2 = new Assets.Scripts.DataTools.TutorialData {
-                    objects = objects,
+                    objects = null,
                     Indexes = null,
                     Text = I2.Loc.LocalizationManager.GetTranslation(string.Format("Tutorial/Tutorial_step_{0}", 3), true, 0, true, false, null, null),
                     Z = 200f,
@@ -286,9 +285,8 @@ namespace Assets.Scripts.UI.Window.BuyWindow
             }
             else if (!ApplicationContainer.Instance.DataBaseHolder.GameState.HasKey(ApplicationContainer.Instance.GlobalConst.TUTORIAL_STEP_NUMBER + 15.ToString()))
             {
-                GameObject[] objArray2 = null;
                 Assets.Scripts.DataTools.TutorialData obj3 = new Assets.Scripts.DataTools.TutorialData {
-                    objects = objArray2,
+                    objects = null,
                     Indexes = null,
                     Text = I2.Loc.LocalizationManager.GetTranslation(string.Format("Tutorial/Tutorial_step_{0}", 15), true, 0, true, false, null, null),
                     Z = 200f,
@@ -301,9 +299,8 @@ namespace Assets.Scripts.UI.Window.BuyWindow
             }
             else if ((ApplicationContainer.Instance.DataBaseHolder.LevelDataController.GetLevelCountComplete() == 2) && !ApplicationContainer.Instance.DataBaseHolder.GameState.HasKey(ApplicationContainer.Instance.GlobalConst.TUTORIAL_STEP_NUMBER + 0x16.ToString()))
             {
-                GameObject[] objArray3 = null;
                 Assets.Scripts.DataTools.TutorialData obj4 = new Assets.Scripts.DataTools.TutorialData {
-                    objects = objArray3,
+                    objects = null,
                     Indexes = null,
                     Text = I2.Loc.LocalizationManager.GetTranslation(string.Format("Tutorial/Tutorial_step_{0}", 0x16), true, 0, true, false, null, null),
                     Z = 200f,
