@@ -269,7 +269,7 @@ namespace Assets.Scripts.UI.Window.BuyWindow
         {
             if (!ApplicationContainer.Instance.DataBaseHolder.GameState.HasKey(ApplicationContainer.Instance.GlobalConst.TUTORIAL_STEP_NUMBER + 3.ToString()))
             {
-                Assets.Scripts.DataTools.TutorialData obj2 = new Assets.Scripts.DataTools.TutorialData {
+                Assets.Scripts.DataTools.TutorialData tutorialData = new Assets.Scripts.DataTools.TutorialData {
                     objects = null,
                     Indexes = null,
                     Text = I2.Loc.LocalizationManager.GetTranslation(string.Format("Tutorial/Tutorial_step_{0}", 3), true, 0, true, false, null, null),
@@ -281,11 +281,11 @@ namespace Assets.Scripts.UI.Window.BuyWindow
                 this.m_closeButton.interactable = false;
                 this.m_starCounterButton.interactable = false;
                 ApplicationContainer.Instance.EventHolder.TutorialHighliteObjectsUI(new List<Transform> { this.m_starCounterButton.transform });
-                ApplicationContainer.Instance.EventHolder.OnShowTutorial(obj2);
+                ApplicationContainer.Instance.EventHolder.OnShowTutorial(tutorialData);
             }
             else if (!ApplicationContainer.Instance.DataBaseHolder.GameState.HasKey(ApplicationContainer.Instance.GlobalConst.TUTORIAL_STEP_NUMBER + 15.ToString()))
             {
-                Assets.Scripts.DataTools.TutorialData obj3 = new Assets.Scripts.DataTools.TutorialData {
+                Assets.Scripts.DataTools.TutorialData tutorialData = new Assets.Scripts.DataTools.TutorialData {
                     objects = null,
                     Indexes = null,
                     Text = I2.Loc.LocalizationManager.GetTranslation(string.Format("Tutorial/Tutorial_step_{0}", 15), true, 0, true, false, null, null),
@@ -294,12 +294,12 @@ namespace Assets.Scripts.UI.Window.BuyWindow
                     IsArrow = true
                 };
                 this.m_closeButton.interactable = false;
-                ApplicationContainer.Instance.EventHolder.OnShowTutorial(obj3);
+                ApplicationContainer.Instance.EventHolder.OnShowTutorial(tutorialData);
                 ApplicationContainer.Instance.EventHolder.TutorialHighliteObjectsUI(new List<Transform> { this.m_taskItems[0].transform });
             }
             else if ((ApplicationContainer.Instance.DataBaseHolder.LevelDataController.GetLevelCountComplete() == 2) && !ApplicationContainer.Instance.DataBaseHolder.GameState.HasKey(ApplicationContainer.Instance.GlobalConst.TUTORIAL_STEP_NUMBER + 0x16.ToString()))
             {
-                Assets.Scripts.DataTools.TutorialData obj4 = new Assets.Scripts.DataTools.TutorialData {
+                Assets.Scripts.DataTools.TutorialData tutorialData = new Assets.Scripts.DataTools.TutorialData {
                     objects = null,
                     Indexes = null,
                     Text = I2.Loc.LocalizationManager.GetTranslation(string.Format("Tutorial/Tutorial_step_{0}", 0x16), true, 0, true, false, null, null),
@@ -308,7 +308,7 @@ namespace Assets.Scripts.UI.Window.BuyWindow
                     IsArrow = true
                 };
                 this.m_closeButton.interactable = false;
-                ApplicationContainer.Instance.EventHolder.OnShowTutorial(obj4);
+                ApplicationContainer.Instance.EventHolder.OnShowTutorial(tutorialData);
                 ApplicationContainer.Instance.EventHolder.TutorialHighliteObjectsUI(new List<Transform> { this.m_taskItems[0].transform });
             }
         }
