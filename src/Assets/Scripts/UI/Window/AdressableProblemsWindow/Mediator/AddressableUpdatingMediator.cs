@@ -169,7 +169,7 @@ namespace Assets.Scripts.UI.Window.AdressableProblemsWindow.Mediator
             // The sequence is not stored or killed, so TimerComplete still fires after the
             // interval even if the window closed earlier.
             var sequence = DOTween.Sequence();
-            sequence.AppendInterval((float) m_globalConst.ADDRESSABLE_UPDATE_WINDOW_MINIMUM_TIME);
+            sequence.AppendInterval(m_globalConst.ADDRESSABLE_UPDATE_WINDOW_MINIMUM_TIME);
             sequence.AppendCallback(TimerComplete);
         }
     }

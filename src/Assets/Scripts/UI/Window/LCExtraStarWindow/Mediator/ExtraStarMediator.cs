@@ -156,11 +156,11 @@ namespace Assets.Scripts.UI.Window.LCExtraStarWindow.Mediator
         {
             // Reference comparison against the EventData found in SetUpWindowView; events from
             // other skeletons never match.
-            if ((EventData) e.Data == m_firstEventTrigger)
+            if (e.Data == m_firstEventTrigger)
             {
                 AnimateFirstElements();
             }
-            else if ((EventData) e.Data == m_secondEventTrigger)
+            else if (e.Data == m_secondEventTrigger)
             {
                 AnimateSecondElements();
             }

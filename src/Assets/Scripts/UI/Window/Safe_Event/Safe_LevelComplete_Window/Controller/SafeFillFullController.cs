@@ -255,7 +255,7 @@ namespace Assets.Scripts.UI.Window.Safe_Event.Safe_LevelComplete_Window.Controll
             m_animFullLifeCycleSequence.AppendCallback(()=>
             {
                 // Label fades out without delay once the full animation has played.
-                StartDragonLabelAnimation((byte)0, false);
+                StartDragonLabelAnimation(0, false);
                 TriggerFullIdleAnimation();
             });
             m_animFullLifeCycleSequence.Play();
