@@ -29,7 +29,7 @@ namespace Assets.Scripts.UI.Window.BotBattlePreviewWindow.Mediator
 		/// </summary>
 		private readonly WaitForSeconds m_delayBeforeStartText = new WaitForSeconds(2.5f);
 		private readonly WaitForSeconds m_delayBetweenNumberText = new WaitForSeconds(1.2f);
-		private readonly WaitForSeconds m_delayBetweenPulseAnimation = new WaitForSeconds(0.75f);
+		private readonly WaitForSeconds m_delayBetweenPulseAnimation = new WaitForSeconds(PULSE_TICK_DURATION);
 		private readonly WaitForSeconds m_delayBeforeFinish = new WaitForSeconds(1.5f);
 
 		private readonly GlobalConst m_globalConst;
