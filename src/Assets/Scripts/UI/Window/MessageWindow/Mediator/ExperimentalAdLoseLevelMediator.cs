@@ -344,8 +344,8 @@ namespace Assets.Scripts.UI.Window.MessageWindow.Mediator
                 {
                     // This is true exactly when no time is restored, that is, when a bot lost on
                     // matches and this purchase restores pairs instead.
-                    var prevTimeRestore = m_timeRestore <= 0f;
-                    m_eventHolder.OnLevelTimeRestored(m_timeRestore, m_bonusWild, false, m_bonusFreeze, prevTimeRestore);
+                    var restorePairs = m_timeRestore <= 0f;
+                    m_eventHolder.OnLevelTimeRestored(m_timeRestore, m_bonusWild, false, m_bonusFreeze, restorePairs);
                 }
                 else
                 {

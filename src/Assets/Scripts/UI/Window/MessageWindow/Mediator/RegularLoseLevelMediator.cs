@@ -305,10 +305,10 @@ namespace Assets.Scripts.UI.Window.MessageWindow.Mediator
             {
                 if (m_runtimeData.IsBot)
                 {
-                    // Matches the hasTime meaning in InitializeBotView, but inverted: this is true
-                    // only when m_timeRestore is 0, which means a matches restore.
-                    var hasTime = m_timeRestore <= 0;
-                    m_eventHolder.OnLevelTimeRestored(m_timeRestore, m_bonusWild, false, m_bonusFreeze, hasTime);
+                    // True when no time is restored (m_timeRestore is 0): the bot lost on matches
+                    // and this purchase restores pairs instead.
+                    var restorePairs = m_timeRestore <= 0;
+                    m_eventHolder.OnLevelTimeRestored(m_timeRestore, m_bonusWild, false, m_bonusFreeze, restorePairs);
                 }
                 else
                 {
@@ -348,7 +348,7 @@ namespace Assets.Scripts.UI.Window.MessageWindow.Mediator
                     {
                         if (m_runtimeData.IsBot)
                         {
-                            // The bot ad path always passes hasTime as true, unlike the crystal
+                            // The bot ad path always passes restorePairs as true, unlike the crystal
                             // path, which works it out from m_timeRestore.
                             m_eventHolder.OnLevelTimeRestored(m_timeRestore, m_bonusWild, false, m_bonusFreeze, true);
                         }
