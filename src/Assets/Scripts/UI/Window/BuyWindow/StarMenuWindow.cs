@@ -297,14 +297,14 @@ namespace Assets.Scripts.UI.Window.BuyWindow
                 ApplicationContainer.Instance.EventHolder.OnShowTutorial(tutorialData);
                 ApplicationContainer.Instance.EventHolder.TutorialHighliteObjectsUI(new List<Transform> { this.m_taskItems[0].transform });
             }
-            else if ((ApplicationContainer.Instance.DataBaseHolder.LevelDataController.GetLevelCountComplete() == 2) && !ApplicationContainer.Instance.DataBaseHolder.GameState.HasKey(ApplicationContainer.Instance.GlobalConst.TUTORIAL_STEP_NUMBER + 0x16.ToString()))
+            else if ((ApplicationContainer.Instance.DataBaseHolder.LevelDataController.GetLevelCountComplete() == 2) && !ApplicationContainer.Instance.DataBaseHolder.GameState.HasKey(ApplicationContainer.Instance.GlobalConst.TUTORIAL_STEP_NUMBER + 22.ToString()))
             {
                 Assets.Scripts.DataTools.TutorialData tutorialData = new Assets.Scripts.DataTools.TutorialData {
                     objects = null,
                     Indexes = null,
-                    Text = I2.Loc.LocalizationManager.GetTranslation(string.Format("Tutorial/Tutorial_step_{0}", 0x16), true, 0, true, false, null, null),
+                    Text = I2.Loc.LocalizationManager.GetTranslation(string.Format("Tutorial/Tutorial_step_{0}", 22), true, 0, true, false, null, null),
                     Z = 200f,
-                    Step = 0x16,
+                    Step = 22,
                     IsArrow = true
                 };
                 this.m_closeButton.interactable = false;
