@@ -316,17 +316,15 @@ namespace Assets.Scripts.Core.Level.MatchThree
 			{
 				m_taskOneType = (MatchThreeElementType)Enum.ToObject(typeof(MatchThreeElementType), m_levelModel.ModelForMatchTree.TaskOneType);
 				m_taskOneCounter = m_levelModel.ModelForMatchTree.TaskOneCount;
-				MatchThreeElementType matchThreeElementType = m_taskOneType;
 				list.Add(m_taskOneCounter);
-				list2.Add(GetSprite(matchThreeElementType));
+				list2.Add(GetSprite(m_taskOneType));
 			}
 			if (m_levelModel.ModelForMatchTree.TaskTwoCount > 0)
 			{
 				m_taskTwoType = (MatchThreeElementType)Enum.ToObject(typeof(MatchThreeElementType), m_levelModel.ModelForMatchTree.TaskTwoType);
 				m_taskTwoCounter = m_levelModel.ModelForMatchTree.TaskTwoCount;
-				MatchThreeElementType matchThreeElementType2 = m_taskTwoType;
 				list.Add(m_taskTwoCounter);
-				list2.Add(GetSprite(matchThreeElementType2));
+				list2.Add(GetSprite(m_taskTwoType));
 			}
 			// Chip goals are found by the enum name containing "Chip", so renaming an element type
 			// changes this check.
@@ -398,17 +396,15 @@ public override void OnRestart()
     {
         m_taskOneType = (MatchThreeElementType)Enum.ToObject(typeof(MatchThreeElementType), m_levelModel.ModelForMatchTree.TaskOneType);
         m_taskOneCounter = m_levelModel.ModelForMatchTree.TaskOneCount;
-        MatchThreeElementType matchThreeElementType = m_taskOneType;
         list.Add(m_taskOneCounter);
-        list2.Add(GetSprite(matchThreeElementType));
+        list2.Add(GetSprite(m_taskOneType));
     }
     if (m_levelModel.ModelForMatchTree.TaskTwoCount > 0)
     {
         m_taskTwoType = (MatchThreeElementType)Enum.ToObject(typeof(MatchThreeElementType), m_levelModel.ModelForMatchTree.TaskTwoType);
         m_taskTwoCounter = m_levelModel.ModelForMatchTree.TaskTwoCount;
-        MatchThreeElementType matchThreeElementType2 = m_taskTwoType;
         list.Add(m_taskTwoCounter);
-        list2.Add(GetSprite(matchThreeElementType2));
+        list2.Add(GetSprite(m_taskTwoType));
     }
     if (m_taskOneType.ToString().Contains("Chip") || m_taskTwoType.ToString().Contains("Chip"))
     {
