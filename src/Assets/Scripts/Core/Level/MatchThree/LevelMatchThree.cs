@@ -309,22 +309,22 @@ namespace Assets.Scripts.Core.Level.MatchThree
 				m_movesCount = 0;
 			}
 			ChangeMovesText(m_movesCount);
-			List<int> list = new List<int>();
-			List<Sprite> list2 = new List<Sprite>();
+			List<int> taskCounts = new List<int>();
+			List<Sprite> taskSprites = new List<Sprite>();
 			// A goal count of 0 means the goal is absent, and its type field is left unchanged.
 			if (m_levelModel.ModelForMatchTree.TaskOneCount > 0)
 			{
 				m_taskOneType = (MatchThreeElementType)Enum.ToObject(typeof(MatchThreeElementType), m_levelModel.ModelForMatchTree.TaskOneType);
 				m_taskOneCounter = m_levelModel.ModelForMatchTree.TaskOneCount;
-				list.Add(m_taskOneCounter);
-				list2.Add(GetSprite(m_taskOneType));
+				taskCounts.Add(m_taskOneCounter);
+				taskSprites.Add(GetSprite(m_taskOneType));
 			}
 			if (m_levelModel.ModelForMatchTree.TaskTwoCount > 0)
 			{
 				m_taskTwoType = (MatchThreeElementType)Enum.ToObject(typeof(MatchThreeElementType), m_levelModel.ModelForMatchTree.TaskTwoType);
 				m_taskTwoCounter = m_levelModel.ModelForMatchTree.TaskTwoCount;
-				list.Add(m_taskTwoCounter);
-				list2.Add(GetSprite(m_taskTwoType));
+				taskCounts.Add(m_taskTwoCounter);
+				taskSprites.Add(GetSprite(m_taskTwoType));
 			}
 			// Chip goals are found by the enum name containing "Chip", so renaming an element type
 			// changes this check.
@@ -390,21 +390,21 @@ public override void OnRestart()
     }
     m_hammerHlObject.transform.localPosition = new Vector3(-10f, 0f, 300f);
     ChangeMovesText(m_movesCount);
-    List<int> list = new List<int>();
-    List<Sprite> list2 = new List<Sprite>();
+    List<int> taskCounts = new List<int>();
+    List<Sprite> taskSprites = new List<Sprite>();
     if (m_levelModel.ModelForMatchTree.TaskOneCount > 0)
     {
         m_taskOneType = (MatchThreeElementType)Enum.ToObject(typeof(MatchThreeElementType), m_levelModel.ModelForMatchTree.TaskOneType);
         m_taskOneCounter = m_levelModel.ModelForMatchTree.TaskOneCount;
-        list.Add(m_taskOneCounter);
-        list2.Add(GetSprite(m_taskOneType));
+        taskCounts.Add(m_taskOneCounter);
+        taskSprites.Add(GetSprite(m_taskOneType));
     }
     if (m_levelModel.ModelForMatchTree.TaskTwoCount > 0)
     {
         m_taskTwoType = (MatchThreeElementType)Enum.ToObject(typeof(MatchThreeElementType), m_levelModel.ModelForMatchTree.TaskTwoType);
         m_taskTwoCounter = m_levelModel.ModelForMatchTree.TaskTwoCount;
-        list.Add(m_taskTwoCounter);
-        list2.Add(GetSprite(m_taskTwoType));
+        taskCounts.Add(m_taskTwoCounter);
+        taskSprites.Add(GetSprite(m_taskTwoType));
     }
     if (m_taskOneType.ToString().Contains("Chip") || m_taskTwoType.ToString().Contains("Chip"))
     {
