@@ -442,24 +442,24 @@ public override void OnRestart()
 			// Screens narrower than 1.5:1 use the 3x4 set; all others use the 16x9 set.
 			if (Singleton<ApplicationContainer>.Instance.AspectRatio < 1.5f)
 			{
-				// The integer Random.Range excludes its upper bound, so num picks a whole pair. A
+				// The integer Random.Range excludes its upper bound, so pairIndex picks a whole pair. A
 				// trailing unpaired sprite is never chosen. An empty array gives 0, and the
 				// indexing then throws.
-				int num = UnityEngine.Random.Range(0, m_bgImages3x4.Length / 2);
-				m_bgLeftSide.sprite = m_bgImages3x4[num * 2];
+				int pairIndex = UnityEngine.Random.Range(0, m_bgImages3x4.Length / 2);
+				m_bgLeftSide.sprite = m_bgImages3x4[pairIndex * 2];
 				// Halves sit at ±9.6 × ratio / 1.77. At 1.77 that is ±9.6, and at 1.33 about
 				// ±7.21, so they track the screen edges. z = -1 keeps them in front of their
 				// parent's plane.
 				m_bgLeftSide.transform.localPosition = new Vector3(-9.6f * (Singleton<ApplicationContainer>.Instance.AspectRatio / 1.77f), m_bgLeftSide.transform.localPosition.y, -1f);
-				m_bgRightSide.sprite = m_bgImages3x4[num * 2 + 1];
+				m_bgRightSide.sprite = m_bgImages3x4[pairIndex * 2 + 1];
 				m_bgRightSide.transform.localPosition = new Vector3(9.6f * (Singleton<ApplicationContainer>.Instance.AspectRatio / 1.77f), m_bgRightSide.transform.localPosition.y, -1f);
 			}
 			else
 			{
-				int num2 = UnityEngine.Random.Range(0, m_bgImages16x9.Length / 2);
-				m_bgLeftSide.sprite = m_bgImages16x9[num2 * 2];
+				int pairIndex = UnityEngine.Random.Range(0, m_bgImages16x9.Length / 2);
+				m_bgLeftSide.sprite = m_bgImages16x9[pairIndex * 2];
 				m_bgLeftSide.transform.localPosition = new Vector3(-9.6f * (Singleton<ApplicationContainer>.Instance.AspectRatio / 1.77f), m_bgLeftSide.transform.localPosition.y, -1f);
-				m_bgRightSide.sprite = m_bgImages16x9[num2 * 2 + 1];
+				m_bgRightSide.sprite = m_bgImages16x9[pairIndex * 2 + 1];
 				m_bgRightSide.transform.localPosition = new Vector3(9.6f * (Singleton<ApplicationContainer>.Instance.AspectRatio / 1.77f), m_bgRightSide.transform.localPosition.y, -1f);
 			}
 		}
