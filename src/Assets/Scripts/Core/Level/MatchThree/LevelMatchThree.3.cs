@@ -665,7 +665,7 @@ namespace Assets.Scripts.Core.Level.MatchThree
 
                     foreach (var I_cell in aList)
                     {
-                        var emptyYouHuiSha = I_cell.CellModel.ItemOnCell.CurrentMatchThreeType ==
+                        var isEmptyItem = I_cell.CellModel.ItemOnCell.CurrentMatchThreeType ==
                                              MatchThreeElementType.M3_Emty_Item;
                         if (!rainbowMatch)
                         {
@@ -706,7 +706,7 @@ namespace Assets.Scripts.Core.Level.MatchThree
                             // Neighbouring tiles are hit only when the cell's own tile was not
                             // changed and the item is not an empty item, unless this is a rainbow
                             // match. The single bar is a non-short-circuit OR on two bools.
-                            if (!isChanged && (!emptyYouHuiSha | rainbowMatch))
+                            if (!isChanged && (!isEmptyItem | rainbowMatch))
                             {
                                 NeighborTilesChecker(I_cell);
                             }
