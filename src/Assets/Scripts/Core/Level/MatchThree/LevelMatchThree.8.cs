@@ -288,7 +288,7 @@ namespace Assets.Scripts.Core.Level.MatchThree
                     while (!m_levelModel.ModelForMatchTree.LevelColors.Contains(colorName - 100))
                     {
                         randomNum = rnd.Next(ApplicationContainer.Instance.GlobalConst.MATCHTHREE_BALLOONS_TYPES.Count);
-                        type = ApplicationContainer.Instance.GlobalConst.MATCHTHREE_BALLOONS_TYPES[(int)randomNum];
+                        type = ApplicationContainer.Instance.GlobalConst.MATCHTHREE_BALLOONS_TYPES[randomNum];
                         colorName = (int)type;
                     }
 
@@ -317,7 +317,7 @@ namespace Assets.Scripts.Core.Level.MatchThree
                 while (!m_levelModel.ModelForMatchTree.LevelColors.Contains(colorName - 100))
                 {
                     randomNum = rnd.Next(ApplicationContainer.Instance.GlobalConst.MATCHTHREE_BALLOONS_TYPES.Count);
-                    type = ApplicationContainer.Instance.GlobalConst.MATCHTHREE_BALLOONS_TYPES[(int)randomNum];
+                    type = ApplicationContainer.Instance.GlobalConst.MATCHTHREE_BALLOONS_TYPES[randomNum];
                     colorName = (int)type;
                 }
 
