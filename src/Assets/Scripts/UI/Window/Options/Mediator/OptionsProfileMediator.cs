@@ -81,8 +81,8 @@ namespace Assets.Scripts.UI.Window.Options.Mediator
         /// </summary>
         public void OnAvatarButtonClick(int buttonIndex, int avaIndex)
         {
-            ProfileAvatarModel profileAvatarModel1 = m_cachedAvatars.Find((Predicate<ProfileAvatarModel>)(it => it.AvatarID == m_choosedButton));
-            ProfileAvatarModel profileAvatarModel2 = m_cachedAvatars.Find((Predicate<ProfileAvatarModel>)(it => it.AvatarID == buttonIndex));
+            ProfileAvatarModel profileAvatarModel1 = m_cachedAvatars.Find(it => it.AvatarID == m_choosedButton);
+            ProfileAvatarModel profileAvatarModel2 = m_cachedAvatars.Find(it => it.AvatarID == buttonIndex);
             if (profileAvatarModel1 != null)
             {
                 profileAvatarModel1.CheckImage.gameObject.SetActive(false);
@@ -119,7 +119,7 @@ namespace Assets.Scripts.UI.Window.Options.Mediator
                 profileAvatarModel.AvatarButton.gameObject.SetActive(true);
                 // The lambda captures the per-iteration local `model`, so each button reports its
                 // own ID, which serves as both the button and the avatar index.
-                profileAvatarModel.AvatarButton.onClick.AddListener((UnityAction)(() => this.OnAvatarButtonClick(model.AvatarID, model.AvatarID)));
+                profileAvatarModel.AvatarButton.onClick.AddListener(() => this.OnAvatarButtonClick(model.AvatarID, model.AvatarID));
                 profileAvatarModel.CheckImage.gameObject.SetActive(false);
                 // Preselects the saved avatar; if no ID matches, both fields keep their defaults
                 // of 0.
