@@ -81,15 +81,15 @@ namespace Assets.Scripts.UI.Window.Options.Mediator
         /// </summary>
         public void OnAvatarButtonClick(int buttonIndex, int avaIndex)
         {
-            ProfileAvatarModel profileAvatarModel1 = m_cachedAvatars.Find(it => it.AvatarID == m_choosedButton);
-            ProfileAvatarModel profileAvatarModel2 = m_cachedAvatars.Find(it => it.AvatarID == buttonIndex);
-            if (profileAvatarModel1 != null)
+            ProfileAvatarModel previousAvatar = m_cachedAvatars.Find(it => it.AvatarID == m_choosedButton);
+            ProfileAvatarModel clickedAvatar = m_cachedAvatars.Find(it => it.AvatarID == buttonIndex);
+            if (previousAvatar != null)
             {
-                profileAvatarModel1.CheckImage.gameObject.SetActive(false);
-                profileAvatarModel1.ShineObject.gameObject.SetActive(false);
+                previousAvatar.CheckImage.gameObject.SetActive(false);
+                previousAvatar.ShineObject.gameObject.SetActive(false);
             }
-            profileAvatarModel2.CheckImage.gameObject.SetActive(true);
-            profileAvatarModel2.ShineObject.gameObject.SetActive(true);
+            clickedAvatar.CheckImage.gameObject.SetActive(true);
+            clickedAvatar.ShineObject.gameObject.SetActive(true);
             this.m_bufferedIndex = avaIndex;
             this.m_choosedButton = buttonIndex;
         }
