@@ -6,7 +6,5 @@ namespace Assets.Scripts.System.DataBase.Models.UnlimBoosters
     public class UnlimFrezTime : UnlimBoostModelLevel, IUnlimFrezTime
     {
         public override string NameUnlimBoost => nameof(UnlimFrezTime);
-
-        public new bool IsUsed { get => base.IsUsed; set => base.IsUsed = value; }
     }
 }

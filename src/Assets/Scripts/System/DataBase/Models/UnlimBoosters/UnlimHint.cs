@@ -6,7 +6,5 @@ namespace Assets.Scripts.System.DataBase.Models.UnlimBoosters
     public class UnlimHint : UnlimBoostModelLevel, IUnlimHint
     {
         public override string NameUnlimBoost => nameof(UnlimHint);
-
-        public new bool IsUsed { get => base.IsUsed; set => base.IsUsed = value; }
     }
 }

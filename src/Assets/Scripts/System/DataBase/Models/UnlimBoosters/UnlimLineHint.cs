@@ -6,7 +6,5 @@ namespace Assets.Scripts.System.DataBase.Models.UnlimBoosters
     public class UnlimLineHint : UnlimBoostModelLevel, IUnlimLineHint
     {
         public override string NameUnlimBoost => nameof(UnlimLineHint);
-
-        public new bool IsUsed { get => base.IsUsed; set => base.IsUsed = value; }
     }
 }
