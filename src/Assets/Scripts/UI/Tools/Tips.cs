@@ -175,7 +175,6 @@ namespace Assets.Scripts.UI.Tools
             m_topPlate.gameObject.SetActive(false);
             m_bottomPlate.gameObject.SetActive(false);
 
-
             position = new Vector3(Mathf.Clamp(position.x, Singleton<ApplicationContainer>.Instance.ScrenMinPoint.x, Singleton<ApplicationContainer>.Instance.ScrenMaxPoint.x), Mathf.Clamp(position.y, Singleton<ApplicationContainer>.Instance.ScrenMinPoint.y, Singleton<ApplicationContainer>.Instance.ScrenMaxPoint.y), position.z);
 
             if (position.y > 2.5f)
