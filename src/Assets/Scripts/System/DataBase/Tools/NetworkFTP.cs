@@ -25,7 +25,7 @@ namespace Assets.Scripts.System.DataBase.Tools
         {
             UnityWebRequest request = UnityWebRequest.Get(URL);
 
-            ShamanCertificateHandler certificateHandler = new ShamanCertificateHandler();
+            ShamanCertificateHandler certificateHandler = new ShamanCertificateHandler(URL);
             request.certificateHandler = certificateHandler;
 
             // The request and handler are disposed only after the callback returns, so if the
@@ -50,7 +50,7 @@ namespace Assets.Scripts.System.DataBase.Tools
 
             UnityWebRequest request = UnityWebRequest.Get(url);
 
-            ShamanCertificateHandler certificateHandler = new ShamanCertificateHandler();
+            ShamanCertificateHandler certificateHandler = new ShamanCertificateHandler(url);
             request.certificateHandler = certificateHandler;
 
             yield return request.SendWebRequest();
