@@ -1237,8 +1237,8 @@ namespace Assets.Scripts.System.Application
 		public readonly string CROWN_PROGRESS_BAR_SHOWN = "crown_progress_bar_shown";
 		public readonly string WILD_CARD_BEFORE_TUTOR_COUNT= "cards_count_before_tutor";
 		public readonly string DOUBLE_SCORE_BEFORE_TUTOR_COUNT="doubleScore_count_before_tutor";
-		public readonly string ADD_TIME_BEFORE_TUTOR_COUNT = "doubleScore_count_before_tutor";
-		public readonly string MAGNET_BEFORE_TUTOR_COUNT = "doubleScore_count_before_tutor";
+		public readonly string ADD_TIME_BEFORE_TUTOR_COUNT = "addTime_count_before_tutor";
+		public readonly string MAGNET_BEFORE_TUTOR_COUNT = "magnet_count_before_tutor";
 		public readonly string MAX_COMBO_BEFORE_TUTOR_COUNT="maxCombo_count_before_tutor";
 		public readonly string TUTORIAL_KEY_FIRSTLEVEL = "FirstLevel_Tutorial";
 		public readonly string TUTORIAL_KEY_HEAP = "HeapLevel_Tutorial";
