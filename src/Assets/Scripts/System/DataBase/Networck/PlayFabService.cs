@@ -584,21 +584,38 @@ namespace Assets.Scripts.System.DataBase.Networck
                             StarsCount = 0,
                         };
 
-                        try
+                        Action useCloud = () =>
                         {
-                            disableUpdates = true;
-                            // no changes in local -> use cloud
-                            foreach (var item in result.Data)
+                            try
                             {
-                                factory.Deserialize(new InstanceKey(item.Key), item.Value.Value);
+                                disableUpdates = true;
+                                foreach (var item in result.Data)
+                                {
+                                    factory.Deserialize(new InstanceKey(item.Key), item.Value.Value);
+                                }
                             }
-                        }
-                        finally
-                        {
-                            disableUpdates = false;
-                        }
+                            finally
+                            {
+                                disableUpdates = false;
+                            }
 
-                        CompleteCloudValidation();
+                            CompleteCloudValidation();
+                        };
+
+                        if (isLocalChangesAvailable)
+                        {
+                            // changes in both -> the player chooses
+                            ShowVersionSelectionDialog(localProgress, cloudProgress, () => UploadDataToCloud(unsavedChanges, false, () =>
+                            {
+                                PlayerPrefs.SetString(UNSAVED_CHANGES, "");
+                                UnsavedChanges.Clear();
+                            }), useCloud);
+                        }
+                        else
+                        {
+                            // no changes in local -> use cloud
+                            useCloud();
+                        }
                     }
                     else
                     {
