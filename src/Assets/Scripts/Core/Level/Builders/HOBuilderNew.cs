@@ -35,6 +35,8 @@ namespace Assets.Scripts.Core.Level.Builders
 
             // In this path, decoys are built before the objectives, so they take sprites out of
             // m_sprites first. The color and halves paths build decoys after the objectives.
+            // The bigsmall flag is set first, as the decoys' scale reads it.
+            m_isBigsmall = m_currentModel.Type == "bigsmall";
             BuildFakeItems(out fakeItems, levelModel.FakeCount, m_itemScale, true);
 
             int forWhile;
