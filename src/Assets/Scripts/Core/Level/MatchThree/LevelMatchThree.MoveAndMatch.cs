@@ -223,11 +223,12 @@ namespace Assets.Scripts.Core.Level.MatchThree
 
 
 
-                    // This reads the cell at Row - 1, so it assumes the landed item is never in
-                    // row 0. If that neighbour is Cell_In_Action and holds the same type, the
-                    // collapse is held back while there is a vertical match. If no match is found,
-                    // or the neighbour differs, SwapCollapse runs on the landing cell.
-                    if (m_fieldCellsArray[moveModel.ItemToMove.CurrentCell.Row - 1, moveModel.ItemToMove.CurrentCell.Column].CellModel.CellType == TypeOfCell.Cell_In_Action &&
+                    // This reads the cell above, at Row - 1; an item landed in row 0 has none. If
+                    // that neighbour is Cell_In_Action and holds the same type, the collapse is
+                    // held back while there is a vertical match. If no match is found, or the
+                    // neighbour differs or is missing, SwapCollapse runs on the landing cell.
+                    if (moveModel.ItemToMove.CurrentCell.Row > 0 &&
+                        m_fieldCellsArray[moveModel.ItemToMove.CurrentCell.Row - 1, moveModel.ItemToMove.CurrentCell.Column].CellModel.CellType == TypeOfCell.Cell_In_Action &&
                         (m_fieldCellsArray[moveModel.ItemToMove.CurrentCell.Row - 1, moveModel.ItemToMove.CurrentCell.Column].CellModel.ItemOnCell.CurrentMatchThreeType ==
                          moveModel.ItemToMove.CurrentMatchThreeType))
                     {
