@@ -109,9 +109,12 @@ namespace Assets.Scripts.Core.Level.Train
             for (int i = 0; i < count; i++)
             {
                 // Each decoy sprite is removed so it cannot reappear as a decoy or a target; m_sprites
-                // must hold at least FakeCount sprites, plus those the pairs need.
-                sprite = m_sprites[UnityEngine.Random.Range(0, m_sprites.Count)];
-                m_sprites.Remove(sprite);
+                // must hold at least FakeCount sprites, plus those the pairs need. In half mode a
+                // decoy takes a pair's big picture and removes both halves (two sprites a decoy),
+                // so the pairs stay aligned on even indices.
+                int index = m_isHalf ? UnityEngine.Random.Range(0, m_sprites.Count / 2) * 2 : UnityEngine.Random.Range(0, m_sprites.Count);
+                sprite = m_sprites[index];
+                m_sprites.RemoveRange(index, m_isHalf ? 2 : 1);
 
                 element = UnityEngine.Object.Instantiate(m_itemPrefab, m_itemsParent).GetComponent<HO_Element>();
                 element.Initialize(sprite, ElementType.HoElement,BoxType.none, false, false, m_itemsAreaShape);
