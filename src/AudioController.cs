@@ -396,6 +396,7 @@ public class AudioController : MonoBehaviour
         float changeAmount = Mathf.Abs(0 - audioSource.volume);
         m_musicFadeOutRoutine = StartCoroutine(ChangeVolume(audioSource, 0, speed, () =>
         {
+            m_musicFadeOutRoutine = null;
             m_musicFadeOutAction?.Invoke();
         }));
     }
