@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -181,6 +182,28 @@ namespace Tests
             Assert.Equal(64, Count(saved, "energyCount"));        // the popup's doubled energy (24)
             Assert.Equal(710, Count(saved, "CrystalsCount"));     // its price (300), and the waterfall's first reward (10)
             Assert.Equal("1", saved["waterfall_reward_index"]);
+        }
+
+        [Fact]
+        public void TheSecondSeriesGivesTheSlotLeftToALongUpdatingOfferBeforeTheSecondaryOnes()
+        {
+            // the server's popup settings, for the queue's advanced algorithm: the strongbox shows first (a primary offer); back
+            // from a level started, the energy popup (its energy spent under five levels' price) is the series' event, and
+            // the slot left goes to the starter pack, seen once before, not to the secondary offers seen before it
+            var player = Player(6, "StarterPackOffer", ("popup_shown_RoyalClub", 1), ("popup_shown_WaterfallOffer", 1), ("popup_shown_once_StarterPackOffer", 1),
+                    ("FirstLevel_Tutorial", 1), ("energyCount", 65f), ("energyUpdateTime", DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture)))
+                .WithServerFeatureConfig("maxPopupCount=\"3\"", "enableAdvancedPopupPriorityAlgorithms=\"true\"");
+            File.WriteAllText(Path.Combine(player.PlayerData, "Scenario", "Configs", "Features", "Experiment", "NotPaying", "popup_settings.xml"), "<popup_settings>\n"
+                + "  <setting type=\"Energy\" class=\"Event\" subClass=\"Event\" priority=\"3\"/>\n  <setting type=\"Strongbox\" class=\"Advertisement\" priority=\"5\"/>\n"
+                + "  <setting type=\"RoyalClub\" class=\"Purchasing\" priority=\"6\"/>\n  <setting type=\"WaterfallOffer\" class=\"Purchasing\" priority=\"7\"/>\n"
+                + "  <setting type=\"StarterPackOffer\" class=\"Purchasing\" subClass=\"LongUpdating\" priority=\"8\"/>\n</popup_settings>\n");
+            var run = player.Run(2000, "m_playButton", "300", "m_firstTimeOpenButton", "30", "m_tapToContinueButton", "100",
+                "level_7", "m_playButtonCentral", "600", "m_buttonMenu", "90", "m_mapButton", "60", "m_closeButton", "300");
+
+            Assert.Empty(run.Exceptions);
+            string secondSeries = run.Log.Substring(run.Log.IndexOf("[QueueController] Series: 1."));
+            Assert.Contains("[QueueController] Adding popup: StarterPackOffer", secondSeries);
+            Assert.Contains(">>> Queue Item Energy", secondSeries);
         }
 
         [Fact]

@@ -133,15 +133,15 @@ namespace Assets.Scripts.System.Tools.Popup
 						m_popupSeriesIndex, remaining));
 					
 					//add long popups
+					AddPopupsFromList(longPopups, ref result, ref remaining);
+					Debug.Log(string.Format("[QueueController] Series: {0}. Remaining after long: {1}",
+						m_popupSeriesIndex, remaining));
+					
 					if (secondaryCount < 2 && remaining > 0)
 					{
 						remaining--;
 						secondaryCount++;
 					}
-					
-					AddPopupsFromList(longPopups, ref result, ref remaining);
-					Debug.Log(string.Format("[QueueController] Series: {0}. Remaining after long: {1}",
-						m_popupSeriesIndex, remaining));
 					
 					// This draws on secondaryCount, not remaining, so secondary pop-ups cannot use
 					// slots meant for long pop-ups.
