@@ -40,6 +40,21 @@ namespace Tests
         }
 
         [Fact]
+        public void TheWheelsAdSpinShowsNoAdAndSpinsNothingAndTheWheelCanBeClosed()
+        {
+            // the server's feature config turns the wheel's ad spins on; the ad button plays the crown element, no ad is shown
+            var first = OfferTests.Player(6, null, ("WheelOfFortune_Tutorial", 1)).WithServerFeatureConfig("enableADSWhellOfFortune=\"true\"", "culdaunWOF=\"300\"");
+            var before = first.Saved;
+            var run = first.Run(1300, "m_playButton", "100", "m_wofButton", "100", "m_adSpinButtonTwo", "400", "m_closeButton", "30");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_closeButton", run.Log);   // the close button is back, as after an ad closed unwatched
+            var saved = run.Saved;
+            Assert.False(saved.ContainsKey("WOFLastADTry"));          // no ad try spent
+            Assert.DoesNotContain(s_rewardKeys, key => Count(saved, key) != Count(before, key));
+        }
+
+        [Fact]
         public void TheDailyRewardOfANewDayIsClaimedOnceAndItsTarotCardsAreTaken()
         {
             HostRun first = PlayerWithLevels(3);

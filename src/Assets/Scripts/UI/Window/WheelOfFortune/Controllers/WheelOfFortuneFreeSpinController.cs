@@ -182,9 +182,9 @@ namespace Assets.Scripts.UI.Window.WheelOfFortune.Controllers
             }
             else if (m_wofController.ADTryAvailable())
             {
-                // The ad branch only starts the ad flow here. The actual spin comes later from
-                // OnWOFAdClosed once the ad has completed.
-                m_viewModel.RoyalElementFree.OnButtonClicked().Forget();
+                // The ad branch only starts the ad flow here. No ad is shown after the crown
+                // element, so the flow goes on as an ad closed without a reward (OnWOFAdClosed).
+                TriggerAdAsync().Forget();
             }
             else if (m_wofController.CoinTryAvailable())
             {
@@ -213,6 +213,12 @@ namespace Assets.Scripts.UI.Window.WheelOfFortune.Controllers
             // The 6 seconds match the spin tween's length, so the timer is refreshed after the
             // wheel stops.
             m_viewModel.ThisWindow.StartCoroutine(ApplicationContainer.Instance.Utility.TransformAnimation.WaitFor(6, InitTimer));
+        }
+
+        private async UniTask TriggerAdAsync()
+        {
+            await m_viewModel.RoyalElementFree.OnButtonClicked();
+            OnWOFAdClosed();
         }
 
         private void FreeSpin()

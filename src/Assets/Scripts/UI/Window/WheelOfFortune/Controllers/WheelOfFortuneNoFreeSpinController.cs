@@ -242,7 +242,7 @@ namespace Assets.Scripts.UI.Window.WheelOfFortune.Controllers
             if (m_wofController.ADTryAvailable())
             {
                 OnSpinButtonClick();
-                m_viewModel.RoyalElementNotFree.OnButtonClicked().Forget();
+                TriggerAdAsync().Forget();
             }
 
             if (!m_viewModel.IsWheelOfFortuneTutorFinished)
@@ -250,6 +250,16 @@ namespace Assets.Scripts.UI.Window.WheelOfFortune.Controllers
                 ApplicationContainer.Instance.EventHolder.TutorialTriggered(TutorialTriggerType.Complete,
                     ApplicationContainer.Instance.GlobalConst.TUTORIAL_KEY_WOF);
             }
+        }
+
+        /// <summary>
+        /// No ad is shown after the crown element, so the flow goes on as an ad closed without a
+        /// reward (ADSWatchFinish).
+        /// </summary>
+        private async UniTask TriggerAdAsync()
+        {
+            await m_viewModel.RoyalElementNotFree.OnButtonClicked();
+            ADSWatchFinish();
         }
 
         private void OnCrystalSpinButtonClick()
