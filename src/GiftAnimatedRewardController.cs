@@ -354,11 +354,12 @@ public class GiftAnimatedRewardController : AnimatedReward
 
     private void SwitchTapToOption(bool isEnabled)
     {
+        m_tapToContinueButton.interactable = isEnabled;
+        m_tapToContinueText.SetActive(isEnabled);
+
         if (m_tapToContinueAnimator != null)
         {
             m_tapToContinueAnimator.gameObject.SetActive(isEnabled);
-            m_tapToContinueButton.interactable = isEnabled;
-            m_tapToContinueText.SetActive(isEnabled);
 
             if (isEnabled)
             {
