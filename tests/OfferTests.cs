@@ -151,6 +151,18 @@ namespace Tests
         }
 
         [Fact]
+        public void TheWaterfallsAdButtonShowsNoAdAndTheWindowStillClosesAtTheOffersEnd()
+        {
+            // an offer shown before, with 30 s of its day left: the free reward taken, the ad button tapped, then the offer ends
+            string start = DateTime.Now.AddDays(-1).AddSeconds(30).ToString(System.Globalization.CultureInfo.InvariantCulture);
+            var run = Player(6, "WaterfallOffer", ("waterfall_shown", 1), ("waterfall_start_datetime", start))
+                .Run(2500, "m_playButton", "100", "m_firstClaimButton", "100", "m_adButton", "1900");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Equal(10, Count(run.Saved, "CrystalsCount"));   // the free reward, given as the window closes
+        }
+
+        [Fact]
         public void TheFreeCrystalsPopupGivesItsCrystalsOnceAndItsAdButtonNothingAndTheQueueGoesOn()
         {
             // the queue's next popup, the Wheel of Fortune (its tutorial done), shows once the ad button has closed the popup

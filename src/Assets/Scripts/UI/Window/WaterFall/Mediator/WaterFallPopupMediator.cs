@@ -269,11 +269,12 @@ namespace Assets.Scripts.UI.Window.WaterFall.Mediator
                 ApplicationContainer.Instance.DataBaseHolder.GameState.HasKey(ApplicationContainer.Instance.GlobalConst
                     .WATERFALL_FREE_OFFER_SHOWN_KEY);
 
-            // When the key is already set the tap only marks an ad as pending; the reward then
-            // waits for OnAdClosed.
+            // When the key is already set the tap asks for an ad; none is shown, so the flow goes
+            // on as an ad closed without a reward (OnAdClosed), which grants nothing.
             if (isAdShowed)
             {
                 m_isAdShowPending = true;
+                OnAdClosed();
                 return;
             }
             
