@@ -327,5 +327,16 @@ namespace Tests
             Assert.Equal("3", saved["royal_club_crowns_count_time"]);   // the crown element spends none
             Assert.Equal("1", saved["extra_stars_watched"]);
         }
+
+        [Fact]
+        public void TheCloudThatTheServersConfigAlsoOffersToPayingUsersShowsAfterTheLevel()
+        {
+            var run = PlayerBeforeTheThirdLevel().WithServerFeatureConfig("IsDoubleCrystalAdOfferActive=\"true\"", "IsDoubleCrystalAdOfferAvailableOnAllLevels=\"true\"",
+                "DoubleCrystalAdOfferStartLevel=\"2\"", "IsDoubleCrystalAdOfferAvailableForPayingUsers=\"true\"").Run(4700, s_thirdLevel.Concat(new[] { "m_skipOfferButton", "300", "m_buttonOk", "30" }).ToArray());
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_skipOfferButton", run.Log);   // the cloud, with no extra star (the config has no enableStarADS)
+            Assert.Contains("[Addressable] Get Resource: map_1", run.Log.Substring(run.Log.IndexOf("Host: tapped m_buttonOk")));
+        }
     }
 }

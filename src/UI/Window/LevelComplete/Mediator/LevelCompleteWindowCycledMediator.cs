@@ -250,7 +250,7 @@ namespace UI.Window.LevelComplete.Mediator
             bool displayForPayingUsers = Singleton<ApplicationContainer>.Instance.FeatureConfigManager.Config.IsDoubleCrystalAdOfferAvailableForPayingUsers;
 
             // Unlike the standard window, there is no start-level check here.
-            return isOfferActive && showForAllLevels && !displayForPayingUsers;
+            return isOfferActive && showForAllLevels && (displayForPayingUsers || !Singleton<ApplicationContainer>.Instance.PurchaseController.IsPayingUserOnSessionStart);
         }
         
         public override void SetUpWinCondition()

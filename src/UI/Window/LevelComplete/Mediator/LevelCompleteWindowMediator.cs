@@ -42,9 +42,9 @@ namespace UI.Window.LevelComplete.Mediator
             bool showForAllLevels = Singleton<ApplicationContainer>.Instance.FeatureConfigManager.Config.IsDoubleCrystalAdOfferAvailableOnAllLevels;
             bool displayForPayingUsers = Singleton<ApplicationContainer>.Instance.FeatureConfigManager.Config.IsDoubleCrystalAdOfferAvailableForPayingUsers;
 
-            // All four conditions must hold. The offer is hidden whenever the paying-users flag is
-            // set.
-            return isOfferActive && isOfferOnValidLevel && showForAllLevels && !displayForPayingUsers;
+            // All four conditions must hold. The offer is hidden from a paying user unless the
+            // paying-users flag is set.
+            return isOfferActive && isOfferOnValidLevel && showForAllLevels && (displayForPayingUsers || !Singleton<ApplicationContainer>.Instance.PurchaseController.IsPayingUserOnSessionStart);
         }
         
         protected override void LeaderBordInit()
