@@ -38,10 +38,10 @@ namespace UI.Window.MainTasksWindow.AchievementsAndGalleryTab.AhievementsControl
 
         public override void Enter()
         {   
-            InitializeAchievements();
-            
-            // Runs after the rows are built, so the rows show the state from before this refresh.
+            // Runs before the rows are built, so the rows show the current progress.
             ApplicationContainer.Instance.AchievementsManager.UpdateAchievements();   
+            
+            InitializeAchievements();
             
             CheckForTutorial();
         }
