@@ -55,6 +55,17 @@ namespace Tests
         }
 
         [Fact]
+        public void TheSnakeOffersFreeRewardIsKeptWhenTheGameQuitsWithThePopupOpen()
+        {
+            var run = Player(6, "SnakeOffer").Run(600, "m_playButton", "100", "m_claimButton", "150");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_claimButton", run.Log);
+            Assert.Equal("1", run.Saved["snake_bundle_index"]);     // the next reward's index, saved
+            Assert.Equal(10, Count(run.Saved, "CrystalsCount"));   // with the reward taken
+        }
+
+        [Fact]
         public void ThePersonalOfferShowsOnceItsCooldownIsOverAndItsBuyIsNotPaid()
         {
             var run = Player(6, "PersonalOffer", ("personal_offer_sum_pre_cooldown_over", 1)).Run(1100, "m_playButton", "100", "m_buyButton", "30");

@@ -27,8 +27,8 @@ namespace Scripts.System.Tools.SnakeOfferFeature.Abstractions
         bool HasRewardsToApply { get; }
 
         /// <summary>
-        /// Grants the rewards still pending when the popup closes; HasRewardsToApply tells whether
-        /// any remain.
+        /// Shows the rewards collected (and granted) since the popup opened, when it closes;
+        /// HasRewardsToApply tells whether any remain.
         /// </summary>
         void ApplyRewardsOnExit();
         SnakeOfferType GetCurrentOfferType();

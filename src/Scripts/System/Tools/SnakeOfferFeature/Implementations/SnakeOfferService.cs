@@ -23,8 +23,8 @@ namespace Scripts.System.Tools.SnakeOfferFeature.Implementations
 {
     /// <summary>
     /// Runs the snake offer: picks a group and bundle, walks the player through the bundle's
-    /// rewards one index at a time, stores progress in GameState and grants the collected rewards
-    /// in one batch.
+    /// rewards one index at a time, stores progress in GameState, grants each reward as it is
+    /// collected and shows the collected rewards in one batch.
     /// </summary>
     public sealed class SnakeOfferService : ISnakeOfferService, ISnakeOfferDebugService, IDisposable
     {
@@ -330,18 +330,19 @@ namespace Scripts.System.Tools.SnakeOfferFeature.Implementations
         }
 
         /// <summary>
-        /// The reward is only queued here. Nothing is granted until ApplyRewardsOnExit runs. Moving
-        /// to the next reward also saves progress.
+        /// The reward is granted here and queued for ApplyRewardsOnExit to show. Moving to the
+        /// next reward also saves progress.
         /// </summary>
         public void CollectCurrentReward()
         {
             m_cachedReadyForRewardList.Add(CurrentReward);
+            ApplyReward(CurrentReward.Type, CurrentReward.Count);
             GoToNextReward();
         }
 
         /// <summary>
-        /// Merges queued rewards of the same type, so each type is granted and announced once. For
-        /// example, Crystal 50 and Crystal 30 become a single grant of 80.
+        /// Merges queued rewards of the same type, so each type is announced once. For example,
+        /// Crystal 50 and Crystal 30 are shown as 80. CollectCurrentReward has granted them.
         /// </summary>
         public void ApplyRewardsOnExit()
         {
@@ -368,10 +369,9 @@ namespace Scripts.System.Tools.SnakeOfferFeature.Implementations
                 string rewardText = ParseRewardText(rewardType, amount);
 
                 ApplicationContainer.Instance.RewardClaimHandler.RegisterNewReward(rewardType, rewardText);
-                ApplyReward(rewardType, amount);
             }
             
-            // Energy and inventory listeners are notified once, after every type has been granted.
+            // Energy and inventory listeners are notified once, after every type has been shown.
             m_eventHolder.OnEnergyValueChanged();
             m_eventHolder.OnInventoryCounterChanged();
         }

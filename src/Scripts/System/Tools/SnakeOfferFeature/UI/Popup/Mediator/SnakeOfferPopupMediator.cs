@@ -96,7 +96,7 @@ namespace Scripts.System.Tools.SnakeOfferFeature.UI.Popup.Mediator
         }
 
         /// <summary>
-        /// Rewards collected but not yet applied are applied here. The close callback then runs
+        /// Rewards collected but not yet shown are shown here. The close callback then runs
         /// after the reward display rather than straight away.
         /// </summary>
         private void ExitFromWindowAction()
