@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -86,6 +87,25 @@ namespace Tests
             Assert.Contains("[QueueController] Adding item DailyRewardsOffer to queue", next.Log);
             Assert.True(Count(next.Saved, "hint") > Count(dayOne, "hint"));
             Assert.Equal("0", next.Saved["daily_calendar_reward_day_progress"]);   // its claim completes the shipped two days, which start over
+        }
+
+        [Fact]
+        public void TheDailyRewardsEnergyFromTheServersConfigIsGiven()
+        {
+            // the server's calendar gives small energy, and its tarot deck infinite-hour energy (minutes) on every card
+            HostRun first = PlayerWithLevels(3);
+            string configs = Directory.CreateDirectory(Path.Combine(first.PlayerData, "Scenario", "Configs", "Features", "Experiment", "NotPaying")).FullName;
+            File.WriteAllText(Path.Combine(configs, "daily_calendar_rewards.xml"),
+                "<daily_calendar_rewards><bundle day=\"1\"><reward type=\"SmallEnergy\" count=\"5\"/></bundle></daily_calendar_rewards>");
+            File.WriteAllText(Path.Combine(configs, "daily_tarot_rewards.xml"), "<daily_tarot_rewards><bundle day=\"1\"><deck index=\"0\">"
+                + string.Concat(Enumerable.Repeat("<reward type=\"InfiniteHourEnergy\" count=\"30\" tier=\"Base\"/>", 8)) + "</deck></bundle></daily_tarot_rewards>");
+            var run = first.Run(2000, "m_playButton", "m_tapToButton", "120", "m_cardButton", "200", "m_tutorialWatchButton", "200", "m_cardButton", "200",
+                "m_getRewardButton", "m_tapToCloseButton", "m_gotchaButton", "60");
+
+            Assert.Empty(run.Exceptions);
+            Assert.Contains("Host: tapped m_gotchaButton", run.Log);
+            Assert.Equal(77, Count(run.Saved, "energyCount"));   // the first launch's 72 and the calendar's 5
+            Assert.True(DateTime.Parse(run.Saved["unlimEnergyTime"], CultureInfo.InvariantCulture) > DateTime.Now.AddMinutes(30));   // two cards' 30 minutes each
         }
 
         /// <summary>A first launch's player data with the levels completed that a later session saved.</summary>

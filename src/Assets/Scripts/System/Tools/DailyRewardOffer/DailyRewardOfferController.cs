@@ -248,7 +248,10 @@ namespace Assets.Scripts.System.Tools.DailyRewardOffer
         {
             switch (rewardType)
             {
+                // The reward window reads an infinite-hour-energy text as its minutes, so it gets
+                // the bare count, as crystals do.
                 case ItemRewardType.Crystal:
+                case ItemRewardType.InfiniteHourEnergy:
                     {
                         return $"{count}";
                     }
@@ -405,9 +408,17 @@ namespace Assets.Scripts.System.Tools.DailyRewardOffer
                         energy, rewardCount);
                     break;
                 }
+                // Small energy is a number of energy points.
+                case ItemRewardType.SmallEnergy:
+                {
+                    Singleton<ApplicationContainer>.Instance.EnergyController.PurchaseEnergy(rewardCount);
+                    break;
+                }
                 // For unlimited rewards, rewardCount is a length of time in minutes, matching the
-                // text built in ParseRewardText.
+                // text built in ParseRewardText (and, for infinite-hour energy, in the reward
+                // window).
                 case ItemRewardType.UnlimitedEnergy:
+                case ItemRewardType.InfiniteHourEnergy:
                 {
                     Singleton<ApplicationContainer>.Instance.EnergyController.EnergyUnlimActivateInMinutes(
                         rewardCount);
@@ -450,8 +461,8 @@ namespace Assets.Scripts.System.Tools.DailyRewardOffer
                         rewardCount);
                     break;
                 }
-                // InfiniteHourEnergy and SmallEnergy have icons but no case here, so applying
-                // either one throws when the queue is processed.
+                // Any other type has no case here, so applying it throws when the queue is
+                // processed.
                 default:
                 {
                     throw new ArgumentOutOfRangeException();
