@@ -559,13 +559,15 @@ namespace Assets.Scripts.System.DataBase.Networck
                 }
                 else
                 {
+                    Action useLocal = () => UploadDataToCloud(unsavedChanges, false, () =>
+                    {
+                        PlayerPrefs.SetString(UNSAVED_CHANGES, "");
+                        UnsavedChanges.Clear();
+                    });
+
                     if (!isCloudDataAvailable && isLocalChangesAvailable)
                     {
-                        UploadDataToCloud(unsavedChanges, false, () =>
-                        {
-                            PlayerPrefs.SetString(UNSAVED_CHANGES, "");
-                            UnsavedChanges.Clear();
-                        });
+                        useLocal();
                     }
                     else if (isCloudDataAvailable)
                     {
@@ -605,11 +607,7 @@ namespace Assets.Scripts.System.DataBase.Networck
                         if (isLocalChangesAvailable)
                         {
                             // changes in both -> the player chooses
-                            ShowVersionSelectionDialog(localProgress, cloudProgress, () => UploadDataToCloud(unsavedChanges, false, () =>
-                            {
-                                PlayerPrefs.SetString(UNSAVED_CHANGES, "");
-                                UnsavedChanges.Clear();
-                            }), useCloud);
+                            ShowVersionSelectionDialog(localProgress, cloudProgress, useLocal, useCloud);
                         }
                         else
                         {
