@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -32,8 +31,7 @@ namespace Tests
 
             // a later launch whose downloaded popup settings were cut short: the configs read after them are still read
             var cut = HostRun.Later(second.PlayerData);
-            string configs = Directory.CreateDirectory(Path.Combine(cut.PlayerData, "Scenario", "Configs", "Features", "Experiment", "NotPaying")).FullName;
-            File.WriteAllText(Path.Combine(configs, "popup_settings.xml"), "<popup_settings>\n  <setting type=\"BeginnerOffer\" class=\"Purc");
+            cut.WithServerConfig("popup_settings.xml", "<popup_settings>\n  <setting type=\"BeginnerOffer\" class=\"Purc");
             cut.Run(Frames, "m_playButton");
 
             Assert.Empty(cut.Exceptions);

@@ -70,11 +70,15 @@ namespace Tests
 
         /// <summary>The feature config that the game's server sends, as the game keeps a downloaded one in the player's data, with
         /// the given settings (each an attribute and its value).</summary>
-        public HostRun WithServerFeatureConfig(params string[] settings)
+        public HostRun WithServerFeatureConfig(params string[] settings) =>
+            WithServerConfig("feature_config.xml", "<feature_config>\n  <setting configName=\"Experiment\"/>\n"
+                + string.Concat(settings.Select(setting => "  <setting " + setting + "/>\n")) + "</feature_config>\n");
+
+        /// <summary>A config file that the game's server sends, by its name, as the game keeps a downloaded one in the player's data.</summary>
+        public HostRun WithServerConfig(string file, string text)
         {
             string configs = Directory.CreateDirectory(Path.Combine(PlayerData, "Scenario", "Configs", "Features", "Experiment", "NotPaying")).FullName;
-            File.WriteAllText(Path.Combine(configs, "feature_config.xml"), "<feature_config>\n  <setting configName=\"Experiment\"/>\n"
-                + string.Concat(settings.Select(setting => "  <setting " + setting + "/>\n")) + "</feature_config>\n");
+            File.WriteAllText(Path.Combine(configs, file), text);
             return this;
         }
 

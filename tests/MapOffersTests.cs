@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -93,12 +92,10 @@ namespace Tests
         public void TheDailyRewardsEnergyFromTheServersConfigIsGiven()
         {
             // the server's calendar gives small energy, and its tarot deck infinite-hour energy (minutes) on every card
-            HostRun first = PlayerWithLevels(3);
-            string configs = Directory.CreateDirectory(Path.Combine(first.PlayerData, "Scenario", "Configs", "Features", "Experiment", "NotPaying")).FullName;
-            File.WriteAllText(Path.Combine(configs, "daily_calendar_rewards.xml"),
-                "<daily_calendar_rewards><bundle day=\"1\"><reward type=\"SmallEnergy\" count=\"5\"/></bundle></daily_calendar_rewards>");
-            File.WriteAllText(Path.Combine(configs, "daily_tarot_rewards.xml"), "<daily_tarot_rewards><bundle day=\"1\"><deck index=\"0\">"
-                + string.Concat(Enumerable.Repeat("<reward type=\"InfiniteHourEnergy\" count=\"30\" tier=\"Base\"/>", 8)) + "</deck></bundle></daily_tarot_rewards>");
+            HostRun first = PlayerWithLevels(3)
+                .WithServerConfig("daily_calendar_rewards.xml", "<daily_calendar_rewards><bundle day=\"1\"><reward type=\"SmallEnergy\" count=\"5\"/></bundle></daily_calendar_rewards>")
+                .WithServerConfig("daily_tarot_rewards.xml", "<daily_tarot_rewards><bundle day=\"1\"><deck index=\"0\">"
+                    + string.Concat(Enumerable.Repeat("<reward type=\"InfiniteHourEnergy\" count=\"30\" tier=\"Base\"/>", 8)) + "</deck></bundle></daily_tarot_rewards>");
             var run = first.Run(2000, "m_playButton", "m_tapToButton", "120", "m_cardButton", "200", "m_tutorialWatchButton", "200", "m_cardButton", "200",
                 "m_getRewardButton", "m_tapToCloseButton", "m_gotchaButton", "60");
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -215,8 +214,8 @@ namespace Tests
             // the slot left goes to the starter pack, seen once before, not to the secondary offers seen before it
             var player = Player(6, "StarterPackOffer", ("popup_shown_RoyalClub", 1), ("popup_shown_WaterfallOffer", 1), ("popup_shown_once_StarterPackOffer", 1),
                     ("FirstLevel_Tutorial", 1), ("energyCount", 65f), ("energyUpdateTime", DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture)))
-                .WithServerFeatureConfig("maxPopupCount=\"3\"", "enableAdvancedPopupPriorityAlgorithms=\"true\"");
-            File.WriteAllText(Path.Combine(player.PlayerData, "Scenario", "Configs", "Features", "Experiment", "NotPaying", "popup_settings.xml"), "<popup_settings>\n"
+                .WithServerFeatureConfig("maxPopupCount=\"3\"", "enableAdvancedPopupPriorityAlgorithms=\"true\"")
+                .WithServerConfig("popup_settings.xml", "<popup_settings>\n"
                 + "  <setting type=\"Energy\" class=\"Event\" subClass=\"Event\" priority=\"3\"/>\n  <setting type=\"Strongbox\" class=\"Advertisement\" priority=\"5\"/>\n"
                 + "  <setting type=\"RoyalClub\" class=\"Purchasing\" priority=\"6\"/>\n  <setting type=\"WaterfallOffer\" class=\"Purchasing\" priority=\"7\"/>\n"
                 + "  <setting type=\"StarterPackOffer\" class=\"Purchasing\" subClass=\"LongUpdating\" priority=\"8\"/>\n</popup_settings>\n");
