@@ -196,13 +196,15 @@ namespace Assets.Scripts.UI.Window.LoseLevelAdPlacement.Mediator
 
         /// <summary>
         /// The ad button ignores taps while the ad call is pending, so one click cannot start two
-        /// ads.
+        /// ads. No ad is shown after the crown element, so the flow goes on as an ad closed
+        /// without a reward (OnFinishAd), which grants nothing and clears the raycast blocker.
         /// </summary>
         private async UniTask TriggerAdAsync()
         {
             m_viewModel.WatchAdButton.image.raycastTarget = false;
             await m_viewModel.RoyalElement.OnButtonClicked();
             m_viewModel.WatchAdButton.image.raycastTarget = true;
+            OnFinishAd();
         }
         
         private void PlayButtonClickSound()
