@@ -612,6 +612,7 @@ namespace Assets.Scripts.UI.Window.ShopWindow
             m_rewardSprites.Add(Singleton<ApplicationContainer>.Instance.UIController.BoosterIconsSpriteAtlas.GetSprite(Singleton<ApplicationContainer>.Instance.GlobalConst.ICON_LINEHINT_NAME));
             m_rewardSprites.Add(Singleton<ApplicationContainer>.Instance.UIController.BoosterIconsSpriteAtlas.GetSprite(Singleton<ApplicationContainer>.Instance.GlobalConst.ICON_WILDCARD_NAME));
             m_rewardSprites.Add(Singleton<ApplicationContainer>.Instance.UIController.BoosterIconsSpriteAtlas.GetSprite(Singleton<ApplicationContainer>.Instance.GlobalConst.ICON_MAXCOMBO_NAME));
+            m_rewardSprites.Add(Singleton<ApplicationContainer>.Instance.UIController.EnergyIconsSpriteAtlas.GetSprite(Singleton<ApplicationContainer>.Instance.GlobalConst.ICON_ENERGY_FOR_DISPLAY_NAME));
 
             m_rewardCount.Add(Singleton<ApplicationContainer>.Instance.GlobalConst.HALLOWEEN_CRYSTAL_COUNT.ToString());
             m_rewardCount.Add(Singleton<ApplicationContainer>.Instance.GlobalConst.HALLOWEEN_HINT_COUNT.ToString());
@@ -619,6 +620,7 @@ namespace Assets.Scripts.UI.Window.ShopWindow
             m_rewardCount.Add(Singleton<ApplicationContainer>.Instance.GlobalConst.HALLOWEEN_LINEHINT_COUNT.ToString());
             m_rewardCount.Add(Singleton<ApplicationContainer>.Instance.GlobalConst.HALLOWEEN_WILD_COUNT.ToString());
             m_rewardCount.Add(Singleton<ApplicationContainer>.Instance.GlobalConst.HALLOWEEN_MAXCOMBO_COUNT.ToString());
+            m_rewardCount.Add($"{Singleton<ApplicationContainer>.Instance.GlobalConst.HALLOWEEN_ENERGYTIME_COUNT} {LocalizationManager.GetTranslation("common/hours_single_text")}");
 
             SetCurrentRewardPrefab();
             
@@ -673,8 +675,7 @@ namespace Assets.Scripts.UI.Window.ShopWindow
         /// <summary>
         /// Picks the reward grid prefab from the number of reward sprites. 4 sprites use holder 0,
         /// 7 use holder 1, 8 use holder 2 and 9 use holder 3. Any other count matches no case and
-        /// adds no grid, so the card shows no reward icons. For example, the six rewards built for
-        /// the Halloween bundle match no case.
+        /// adds no grid, so the card shows no reward icons.
         /// </summary>
         private void SetCurrentRewardPrefab()
         {
