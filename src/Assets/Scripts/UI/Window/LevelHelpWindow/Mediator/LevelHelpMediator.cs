@@ -401,6 +401,7 @@ namespace Assets.Scripts.UI.Window.LevelHelpWindow.Mediator
                 case TRANSFORMATION_TYPE:
                     return m_viewModel.ListImage[4];
                 case CARDSPOT_TYPE:
+                case IS_CARD_TYPE:
                     return m_viewModel.ListImage[5];
                 case HALVES_TYPE:
                     return m_viewModel.ListImage[6];

@@ -534,6 +534,7 @@ namespace Assets.Scripts.UI.Window.LevelPreviewWindow.Mediator
 				case TRANSFORMATION_TYPE:
 					return m_viewModelBase.ListImage[4];
 				case CARDSPOT_TYPE:
+				case IS_CARD_TYPE:
 					return m_viewModelBase.ListImage[5];
 				case HALVES_TYPE:
 					return m_viewModelBase.ListImage[6];
