@@ -130,7 +130,7 @@ namespace Core.GameEvents
         /// A replay of an already-starred level clears both the pending pairs and the last-won
         /// animation points.
         /// </summary>
-        private void OnWinStreak(LevelData data, int count)
+        public void OnWinStreak(LevelData data, int count)
         {
             if (!IsActive())
             {

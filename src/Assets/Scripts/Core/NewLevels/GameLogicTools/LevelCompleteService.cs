@@ -8,6 +8,7 @@ using Random = UnityEngine.Random;
 using Assets.Scripts.Core.NewLevels.Models;
 using UnityEngine;
 using Assets.Scripts.Core.GameEvents;
+using Core.GameEvents;
 
 namespace Assets.Scripts.Core.NewLevels.GameLogicTools
 {
@@ -537,6 +538,7 @@ namespace Assets.Scripts.Core.NewLevels.GameLogicTools
                 return;
             }
             var treasureEvent = hub.FindActiveTimedEvent(GameEventType.TreasurePath);
+            (treasureEvent as GameEventTreasurePath)?.OnWinStreak(levelData, m_levelDataModel.PairCount);
         }
 
         /// <summary>
