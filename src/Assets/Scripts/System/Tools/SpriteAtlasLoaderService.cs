@@ -21,9 +21,8 @@ namespace Assets.Scripts.System.Tools
                 Sprite[] sprites = new Sprite[atlas.spriteCount];
                 atlas.GetSprites(sprites);
                 spriteList.AddRange(sprites);
+                Resources.UnloadAsset(atlas);
             }
-
-            Resources.UnloadAsset(atlas);
 
             return spriteList;
         }
