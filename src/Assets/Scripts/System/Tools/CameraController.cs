@@ -504,9 +504,9 @@ namespace Assets.Scripts.System.Tools
         /// </summary>
         private void ZoomIn()
         {
-            // Raising the orthographic size shows more of the world, so this widens the view
-            // despite the name ZoomIn; ZoomOut does the opposite.
-            SetCameraZoomClamped(m_currentZoom + Singleton<ApplicationContainer>.Instance.GlobalConst.CAMERA_ZOOM_SPEED);
+            // Lowering the orthographic size shows less of the world, as a pinch spread does;
+            // ZoomOut does the opposite.
+            SetCameraZoomClamped(m_currentZoom - Singleton<ApplicationContainer>.Instance.GlobalConst.CAMERA_ZOOM_SPEED);
         }
 
         /// <summary>
@@ -514,7 +514,7 @@ namespace Assets.Scripts.System.Tools
         /// </summary>
         private void ZoomOut()
         {
-            SetCameraZoomClamped(m_currentZoom - Singleton<ApplicationContainer>.Instance.GlobalConst.CAMERA_ZOOM_SPEED);
+            SetCameraZoomClamped(m_currentZoom + Singleton<ApplicationContainer>.Instance.GlobalConst.CAMERA_ZOOM_SPEED);
         }
 
 
