@@ -259,6 +259,7 @@ namespace Assets.Scripts.UI
 
         private LevelComplete m_levelLoseComplete;
 
+        [SerializeField]
         private LevelBegin m_levelBegin;
 
         private LoadingScreen m_loadingScren;
@@ -1076,8 +1077,8 @@ namespace Assets.Scripts.UI
         }
 
         /// <summary>
-        /// m_levelBegin is never assigned in this class, so this relies on the field being set
-        /// elsewhere. Initialize runs on every show so the window resets before new data.
+        /// m_levelBegin is not created here: it is the window that the prefab's inspector sets.
+        /// Initialize runs on every show so the window resets before new data.
         /// </summary>
         private void ShowLevelBegin(string main, List<string> subSprites, Action onFinish)
         {
