@@ -268,6 +268,7 @@ namespace Assets.Scripts.UI
 
         private MatchThreeMessageFrame m_matchThreeMessage;
 
+        [SerializeField]
         private StarMenuWindow m_starMenuWindow;
 
         private PuzzleWindow m_puzzleWindow;
@@ -1710,8 +1711,8 @@ namespace Assets.Scripts.UI
         }
 
         /// <summary>
-        /// m_starMenuWindow is also never assigned here. Showing it always slides the in-game panel
-        /// elements out, whether or not a popup sequence is running.
+        /// m_starMenuWindow is also the window that the prefab's inspector sets. Showing it always
+        /// slides the in-game panel elements out, whether or not a popup sequence is running.
         /// </summary>
         private void ShowStarMenu()
         {
