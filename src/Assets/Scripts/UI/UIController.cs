@@ -266,6 +266,7 @@ namespace Assets.Scripts.UI
 
         private Tips m_tips;
 
+        [SerializeField]
         private MatchThreeMessageFrame m_matchThreeMessage;
 
         [SerializeField]
