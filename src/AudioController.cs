@@ -163,10 +163,11 @@ public class AudioController : MonoBehaviour
 
     public void PlaySelectedRandomLevelMusic(List<string> selectedTracks)
     {
-        if (!string.IsNullOrEmpty(m_previousLevelMusicTrackName))
+        if (!string.IsNullOrEmpty(m_previousLevelMusicTrackName) && selectedTracks.Count > 1)
         {
-            // This removes an item from the caller's list. If the only remaining item is the
-            // previous track, the list becomes empty and the next line throws.
+            // The previous track is removed from a copy, so the caller's list keeps its tracks; a
+            // list of one track keeps it.
+            selectedTracks = new List<string>(selectedTracks);
             selectedTracks.Remove(m_previousLevelMusicTrackName);
         }
 
