@@ -181,8 +181,9 @@ public class AudioController : MonoBehaviour
 
     public void PlaySelectedRandomMusic(List<string> selectedTracks)
     {
-        if (!string.IsNullOrEmpty(m_previousLevelMusicTrackName))
+        if (!string.IsNullOrEmpty(m_previousLevelMusicTrackName) && selectedTracks.Count > 1)
         {
+            selectedTracks = new List<string>(selectedTracks);
             selectedTracks.Remove(m_previousLevelMusicTrackName);
         }
 
