@@ -221,6 +221,8 @@ public class AudioController : MonoBehaviour
             {
                 FadeIn(m_musikSource, 2);
             }
+
+            m_musicIsPlayed = true;
         }
     }
 
