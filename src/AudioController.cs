@@ -213,11 +213,18 @@ public class AudioController : MonoBehaviour
     {
         if (m_musikSource.clip != null)
         {
+            // A fade-out that still runs would stop the resumed music, or change its track, when it
+            // ends; it is ended first.
+            if (m_musicFadeOutRoutine != null)
+            {
+                EndCurrentFadeRoutine();
+            }
+
             m_musikSource.Play();
 
-            // Fades in only after a mute or stop left the volume near 0; otherwise it plays at the
-            // current volume.
-            if (m_musikSource.volume < 0.01)
+            // Fades in after a stop, or after a mute left the volume near 0; otherwise it plays at
+            // the current volume.
+            if (!m_musicIsPlayed || m_musikSource.volume < 0.01)
             {
                 FadeIn(m_musikSource, 2);
             }
