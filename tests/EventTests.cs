@@ -62,6 +62,25 @@ namespace Tests
             Assert.Contains("SendDataNow: DONE, DataVersion=2", run.Log.Substring(levelUp));   // the level's result, after the level
         }
 
+        /// <summary>A brief loss of the connection as the level's result is sent: the save cycle after it, online again, sends
+        /// the result.</summary>
+        [Fact]
+        public void AfterABriefLossOfTheConnectionTheNextCloudSaveGoesOut()
+        {
+            var taps = s_taps.Take(6).Concat(new[] { "30", "m_confirmButton", "30", "m_retryButton", "30", "m_closeButton", "level_7", "m_playButtonCentral", "600" })
+                .Concat(Enumerable.Repeat(new[] { "LevelItem#0", "LevelItem#1", "LevelItem#2", "120", "LevelItem#0", "LevelItem#1", "120" }, 3).SelectMany(t => t));
+            var player = PlayerWithScheduledCups(levelsCompleted: 6);
+            player.Settings["DOTNET_STARTUP_HOOKS"] = typeof(StartupHook).Assembly.Location;
+            player.Settings["CONNECTION_LOST"] = "[Adjust] LevelUp: 7;60";
+
+            var run = player.Run(5200, taps.ToArray());
+
+            Assert.Empty(run.Exceptions);
+            int back = run.Log.IndexOf("Connection back");
+            Assert.True(back > 0);
+            Assert.Contains("SendDataNow: DONE", run.Log.Substring(back));
+        }
+
         /// <summary>
         /// The window's join asks for the server's sign-in first (the no-connection window, retried once the game has
         /// logged in); then the join goes to the server, which answers with an error, and the leaderboard's play button

@@ -129,7 +129,9 @@ namespace Tests
 
 /// <summary>Loaded into the host's process by the runtime's startup hook (DOTNET_STARTUP_HOOKS): writes to the log what a
 /// player sees or hears and the host does not print, as a frame changes it: the engine's music volume and the loading
-/// screen's tip (the runtime finds the hook by this name, outside any namespace).</summary>
+/// screen's tip (the runtime finds the hook by this name, outside any namespace). With the setting CONNECTION_LOST
+/// ("text;frames"), the log line holding that text takes the connection away for that many frames: the game's ping goes
+/// to the loopback's broadcast address, which no ping reaches.</summary>
 static class StartupHook
 {
     public static void Initialize()
@@ -138,8 +140,28 @@ static class StartupHook
         FieldInfo tips = typeof(LoadingScreen).GetField("m_tips", BindingFlags.NonPublic | BindingFlags.Instance);
         float volume = -1;
         string tip = null;
+        FieldInfo ping = typeof(ApplicationContainer).GetField("m_pingAddress", BindingFlags.NonPublic | BindingFlags.Instance);
+        string[] lost = Environment.GetEnvironmentVariable("CONNECTION_LOST")?.Split(';');
+        string address = null;
+        int back = -1;
+        UnityEngine.Application.logMessageReceived += (text, stack, type) =>
+        {
+            if (lost != null && back < 0 && text.Contains(lost[0]))
+            {
+                back = UnityEngine.Time.frameCount + int.Parse(lost[1]);
+                address = (string)ping.GetValue(Singleton<ApplicationContainer>.Instance);
+                ping.SetValue(Singleton<ApplicationContainer>.Instance, "127.255.255.255");
+                UnityEngine.Debug.Log("Connection lost");
+            }
+        };
         EngineLoop.AfterLateUpdate += () =>
         {
+            if (address != null && UnityEngine.Time.frameCount >= back)
+            {
+                ping.SetValue(Singleton<ApplicationContainer>.Instance, address);
+                address = null;
+                UnityEngine.Debug.Log("Connection back");
+            }
             if (Singleton<ApplicationContainer>.Instance?.AudioController is AudioController audio && ((AudioSource)source.GetValue(audio)).volume != volume)
             {
                 volume = ((AudioSource)source.GetValue(audio)).volume;

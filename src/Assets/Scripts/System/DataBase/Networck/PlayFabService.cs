@@ -868,7 +868,7 @@ namespace Assets.Scripts.System.DataBase.Networck
             Singleton<ApplicationContainer>.Instance.ApplicationController.TestNetwork(() =>
             {
                 if (!Singleton<ApplicationContainer>.Instance.ApplicationController.IsInternetAvailable())
-                    IsCloudSaveValidated = false;
+                    return;
 
                 if (!IsCloudSaveValidated)
                 {
