@@ -62,6 +62,20 @@ namespace Tests
             Assert.Contains("SendDataNow: DONE, DataVersion=2", run.Log.Substring(levelUp));   // the level's result, after the level
         }
 
+        /// <summary>The changes that a later launch keeps for the cloud save, none kept before (crystals spent on energy in the
+        /// shop), hold no empty key.</summary>
+        [Fact]
+        public void TheChangesKeptForTheCloudSaveHoldNoEmptyKey()
+        {
+            var run = HostRun.Later(s_firstLaunch.Value, new (string, object)[] { ("CrystalsCount", 3500) })
+                .Run(900, "m_playButton", "300", "m_crystalShopButton", "120", "EnergyTabButton", "120", "m_buyButtonTrue#1", "60");
+
+            Assert.Contains("Host: tapped m_buyButtonTrue#1", run.Log);
+            string[] changes = run.Saved["CloudUnsavedChanges"].Split(',');
+            Assert.Contains("CrystalsCount", changes);
+            Assert.DoesNotContain("", changes);
+        }
+
         /// <summary>A brief loss of the connection as the level's result is sent: the save cycle after it, online again, sends
         /// the result.</summary>
         [Fact]

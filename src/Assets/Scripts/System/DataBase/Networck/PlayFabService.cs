@@ -479,7 +479,7 @@ namespace Assets.Scripts.System.DataBase.Networck
                 if (_unsavedChanges == null)
                 {
                     var str = PlayerPrefs.GetString(UNSAVED_CHANGES);
-                    _unsavedChanges = new HashSet<string>(str.Split(','));
+                    _unsavedChanges = new HashSet<string>(str.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
                 }
                 return _unsavedChanges;
             }
