@@ -95,11 +95,16 @@ namespace Assets.Scripts.UI.Window.ChooseAvatarWindow.Mediators
         }
 
         /// <summary>
-        /// Creates a new tile per active avatar each time. m_cachedAvatars is cleared first, so Find
-        /// only searches the tiles of the current show.
+        /// Creates a new tile per active avatar each time. The previous show's tiles are destroyed
+        /// and m_cachedAvatars cleared first, so the container and Find hold only the tiles of the
+        /// current show.
         /// </summary>
         private void SetNewAvatar(List<AvatarContainerModel> avatarContainerModels)
         {
+            foreach (ProfileAvatarModel cachedAvatar in m_cachedAvatars)
+            {
+                Object.Destroy(cachedAvatar.gameObject);
+            }
             m_cachedAvatars.Clear();
             for (int i = 0; i < avatarContainerModels.Count; i++)
             {
